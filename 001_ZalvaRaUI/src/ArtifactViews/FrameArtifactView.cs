@@ -1,0 +1,275 @@
+using System;
+using System.Text;
+using ZalvaRa.DomainLogic.Interfaces;
+using ZalvaRa.DomainLogic.DomainModel;
+using ZalvaRa.UI.Forms;
+using ZalvaRa.UI.Utils;
+using ZalvaRa.DomainLogic.DomainModel.Artifacts;
+using ZalvaRa.CommonUI.Localization;
+
+namespace ZalvaRa.UI.ArtifactViews
+{
+    partial class FrameArtifactView : IArtifactView
+    {
+        ChildForm mForm;
+
+        static int mViewsCount = 0;
+        string _name;
+        public FrameArtifactView(ChildForm form)
+        {
+            mForm = form;
+            _name = "FrameArtifactView" + mViewsCount++;
+            Program.Instance.RegisterView(this);
+            NavigateLink("balance://search/result.aspx", false);
+        }
+        public FrameArtifactView(ChildForm form,string uri)
+        {
+            mForm = form;
+            _name = "FrameArtifactView" + mViewsCount++;
+            Program.Instance.RegisterView(this);
+            NavigateLink(uri, false);
+        }
+
+        private eStates _GetState()
+        {
+            return _State;
+        }
+        private void _SetState(eStates value)
+        {
+            eStates old = _State;
+            _State = value;
+            _SetState(_State, old);
+        }
+        Artifact _artif;
+        public Artifact artif
+        {
+            get { return _artif; }
+            set { _artif = value; }
+        }
+        private void _SetState(eStates newState, eStates oldState)
+        {
+            if (newState == eStates.DisplayDocument)
+            {
+                DisplayArtifact(this.artif);
+            }
+            else if (newState == eStates.DisplayLoading)
+            {
+                DisplayLoading(this.artif);
+            }
+            else if (newState == eStates.DisplayLoadingFailed)
+            {
+                DisplayLoadingFailed(artif);
+            }
+            else if (newState == eStates.Unloaded)
+            {
+                mForm.SetContent(string.Empty);
+            }
+        }
+
+        public void DisplayArtifact(Artifact artifact)
+        {
+            ZalvaRa.UI.Forms.MainRibbonForm mainWin = (ZalvaRa.UI.Forms.MainRibbonForm)Program.Instance.MainWindow;
+            Artifact concreteRef = (Artifact)artifact["concreteRef"];
+            Artifact concrete = (Artifact)concreteRef["concrete"];
+            // убрали выбор языка
+            mainWin.docLangGroup.Visible = concrete.ID != 11 && concrete.ID != 12;
+            if (mainWin.Settings._Balance_Edition_Name != BalanceEditions.Blanki && mainWin.Settings._Balance_Edition_Name!= BalanceEditions.Docs_for_Consult)
+            {
+                mainWin.MDISetImageByChild(mForm, mForm.mySearchLanguage == "En" ? 1 : 2);
+            }
+            else
+            {
+                mainWin.MDISetImageByChild(mForm, -1);
+            }
+
+
+            FileArtifact video = (FileArtifact)artifact["file"];
+            if (!video.Initialized)
+                video.LoadSync(/* async = */ true);
+            string path = System.IO.Path.Combine(ZalvaRa.DomainLogic.FileUtility.FileUtility.BalanceTemporaryFolder, System.IO.Path.GetRandomFileName());
+            if (!System.IO.Directory.Exists(path))
+                System.IO.Directory.CreateDirectory(path);
+            path = video.SaveToDisk(path, mForm.mySearchLanguage, true);
+            mForm.SetContentByLocalUri(path);
+           
+            if (SA != null && i_comm != -1 && SA.Result.IsLoaded && SA.Result.Artifacts.Count > 0 && SA.Result.Artifacts[0] == artifact)
+            {
+                mForm.ScrollPageTo(i_comm);
+                i_comm = -1;
+            }
+            string text = (string)artifact[mForm.mySearchLanguage == "En" ? "enTitle" : "title"];
+            if (text.Length > 43)
+                ((System.Windows.Forms.Form)mForm).Text = text.Substring(0, 40) + "...";
+            else
+                ((System.Windows.Forms.Form)mForm).Text = text;
+
+            mForm.OnDocumentDisplayed((DocumentArtifact)artif);
+
+            mForm.LoadComments(artif);
+
+            mForm.EnableErrorReporting(true);
+
+        }
+
+        public void DisplayLoading(Artifact a)
+        {
+            string text = StringLocalizer.Instance.GetString("WelcomePageText", Program.Instance.ActiveLanguage);
+            ((System.Windows.Forms.Form)mForm).Text = text;
+            mForm.SetContent(text);
+            mForm.EnableErrorReporting(false);
+        }
+
+        public void DisplayLoadingFailed(Artifact a)
+        {
+            string text = StringLocalizer.Instance.GetString("LoadingFailedText", Program.Instance.ActiveLanguage);
+            ((System.Windows.Forms.Form)mForm).Text = text;
+            mForm.SetContent(text);
+        }
+        public string Name
+        {
+            get { return _name; }
+        }
+
+        public void Initialize()
+        {
+                             
+        }
+
+        public void Shutdown()
+        {
+            
+
+        }
+        /// <summary>
+        /// получить документ, показываемый при ошибке
+        /// </summary>
+        /// <returns></returns>
+        private Artifact GetArtifForErr()
+        {
+            if (SA_ERR == null)
+            {
+                SA_ERR = SearchArtifact.GetSAByBUri(ERROR_ARTIF);
+                SA_ERR.Result.StartLoadingSync();
+            }
+            return SA_ERR.Result.Artifacts.Count > 0 ? SA_ERR.Result.Artifacts[0] : null;
+        }
+
+        SearchArtifact SA_ERR = null;
+        public void OnArtifactUpdated(Artifact artifact, ArtifactUpdateKind kind)
+        {
+            if (artifact == SA && kind == ArtifactUpdateKind.ResultReady)
+            {
+                if (SA.Result.IsLoaded && SA.Result.Artifacts.Count > 0)
+                {
+                    // От нового окна требуется открыть именно найденый документ 
+                    if (flag_new_window)
+                    {
+                        (Program.Instance.MainWindow as MainRibbonForm).CreateChildForm(SA.Result.Artifacts[0], fn_new_window, true);
+                        return;
+                    }
+                    Program.Instance.ActiveArtifact_Set(SA.Result.Artifacts[0], this);
+                }
+                else
+                    if (GetArtifForErr() != null)
+                        Program.Instance.ActiveArtifact_Set(GetArtifForErr(), this);
+                _SetState(eStates.Unloaded);
+            }
+            else if (this.artif == artifact)
+            {
+                // repaint document if content was changed or document initialized
+                if (kind == ArtifactUpdateKind.ContentChanged ||
+                    kind == ArtifactUpdateKind.ArtifactLoaded)
+                    _SetState(eStates.DisplayDocument);
+
+                // artifact loading (e.g. content) was failed
+                if (kind == ArtifactUpdateKind.ArtifactLoadingFailed)
+                    _SetState(eStates.DisplayLoadingFailed);
+            }
+
+        }
+
+        /// <summary>
+        /// Перехватываем уведомления от менеджера. Только, если 
+        /// активно это окно
+        /// </summary>
+        public void OnActiveArtifactChanged(Artifact oldArtifact, Artifact newArtifact, IArtifactView initiator)
+        {
+            if ((mForm.MdiParent == null && mForm.Visible == false ||
+                    mForm.MdiParent != null && mForm.MdiParent.ActiveMdiChild != mForm) && initiator != this)
+                return;
+
+            if (oldArtifact is ZalvaRa.DomainLogic.DomainModel.Artifacts.DocumentArtifact)
+            {
+                this.artif = oldArtifact;
+                if (oldArtifact is DocumentArtifact)
+                {
+                    FileArtifact docFile = (FileArtifact)oldArtifact["file"];
+                    if (docFile.Initialized)
+                    {
+                        // artifact was already initialized - we can display it
+                        _SetState(eStates.DisplayLoading);
+                        OnArtifactUpdated(oldArtifact, ArtifactUpdateKind.ArtifactLoaded);
+                    }
+                    else
+                    {
+                        // loading lazy-loaded file data
+                        docFile.Load(/* asynch = */ true);
+                        _SetState(eStates.DisplayLoading);
+                    }
+                }
+            }
+        }
+        public void OnCurentCultureChanged(string oldLanguage, string newLanguage)
+        {
+            mForm._OverriddenLanguage = oldLanguage;
+            OnActiveArtifactChanged(this.artif, this.artif, this);
+        }
+
+        SearchArtifact SA = null;
+        bool flag_new_window = false;
+        int i_comm = -1;
+        string fn_new_window = String.Empty;
+
+        public void NavigateLink(string fn, bool newWindow)
+        {
+            flag_new_window = newWindow;
+            SA = SearchArtifact.GetSAByBUri(fn);
+            fn_new_window = fn;
+            if (fn.Contains(".aspx") && fn.LastIndexOf('#')< fn.Length)
+            {
+                string tmp = fn.Substring(fn.LastIndexOf('#') + 1);
+                bool IsNumber = Int32.TryParse(tmp, out i_comm);
+                i_comm = IsNumber ? i_comm : -1;
+            }
+            // Если нужно, то сначала запускаем поиск
+            if (!SA.Result.IsLoaded)
+                SA.Result.StartLoading();
+            else
+                OnArtifactUpdated(SA, ArtifactUpdateKind.ResultReady);
+        }
+
+        public void UnregisterView()
+        {
+            Program.Instance.UnregisterView(this);
+        }
+
+        #region Private constants
+
+        private enum eStates
+        {
+            DisplayLoading,
+            DisplayDocument,
+            DisplayLoadingFailed,
+            Unloaded
+        };
+
+        #endregion
+
+        #region Private variables
+
+        private eStates _State = eStates.Unloaded;
+
+        #endregion
+
+    }
+}

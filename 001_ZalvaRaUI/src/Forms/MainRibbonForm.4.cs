@@ -1,0 +1,893 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
+using System.Collections.Generic;
+using System.Resources;
+using System.Windows.Forms;
+
+using DevExpress.LookAndFeel;
+using DevExpress.Skins;
+using DevExpress.UserSkins;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Localization;
+using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraBars.Docking;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraGrid.Localization;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraTabbedMdi;
+
+using ZalvaRa.UI;
+using ZalvaRa.UI.Controls;
+using ZalvaRa.UI.Dialogs;
+using ZalvaRa.UI.Dialogs.SearchDialogs;
+using ZalvaRa.UI.History;
+using ZalvaRa.UI.Localization;
+using ZalvaRa.UI.Utils;
+using ZalvaRa.PelrinorKeys;
+using ZalvaRa.CommonUI;
+using ZalvaRa.CommonUI.Controls;
+using ZalvaRa.CommonUI.Localization;
+using ZalvaRa.DomainLogic;
+using ZalvaRa.DomainLogic.CommonLogicOptions;
+using ZalvaRa.DomainLogic.CoreObjects;
+using ZalvaRa.DomainLogic.DomainModel;
+using ZalvaRa.DomainLogic.DomainModel.Artifacts;
+using ZalvaRa.DomainLogic.FileUtility;
+using ZalvaRa.DomainLogic.History;
+using ZalvaRa.DomainLogic.Interfaces;
+using ZalvaRa.DomainLogic.Logging;
+using ZalvaRa.Options;
+using Microsoft.Win32;
+
+namespace ZalvaRa.UI.Forms
+{
+	public partial class MainRibbonForm: RibbonForm, IArtifactView, HistoryOriginator, IMainWindow
+	{
+        private void barButtonItem8_ItemClick(Object sender, ItemClickEventArgs e)
+        {
+            AskQuestion f = new AskQuestion(false);
+            if (f.ShowDialog(this) == DialogResult.OK)
+            {
+                System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(bk(-141158393));
+                Process proc = new Process();
+                proc.StartInfo = info;
+                proc.Start();
+            }
+        }
+
+        /// <summary>
+        /// The process is prepared first, but it starts only after the dialog is confirmed.
+        /// </summary>
+        private void barButtonItem4_ItemClick(Object sender, ItemClickEventArgs e)
+        {
+            System.Diagnostics.Process proc = new System.Diagnostics.Process();
+            ProcessStartInfo info = new ProcessStartInfo(bk(-141158163));
+            proc.StartInfo = info;
+            
+            AskQuestion f = new AskQuestion(true);
+            if (f.ShowDialog(this) == DialogResult.OK)
+                proc.Start();
+        }
+
+        private void barButtonItem6_ItemClick(Object sender, ItemClickEventArgs e)
+        {
+            System.Diagnostics.Process proc = new System.Diagnostics.Process();
+            System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(bk(-141158193));
+            proc.StartInfo = info;
+            proc.Start();
+        }
+        private void MainRibbonForm_VisibleChanged(Object sender, global::System.EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Puts the tabs back on top whenever a panel leaves the container.
+        /// </summary>
+        private void dockContainer1_ControlRemoved(Object sender, ControlEventArgs e)
+        {
+            docker.TabsPosition = TabsPosition.Top;
+        }
+
+        private void MainRibbonForm_Activated(Object sender, global::System.EventArgs e)
+        {
+            this.Focus();
+        }
+
+        private void barButtonItem3_ItemClick(Object sender, ItemClickEventArgs e)
+        {
+            dockPanel2_ToolTip(dockLeft);
+        }
+
+        private void barButtonItem5_ItemClick(Object sender, ItemClickEventArgs e)
+        {
+            dockPanel2_ToolTip(dockRight);
+        }
+
+        /// <summary>
+        /// On failure Application.Exit only queues the close, so the method goes on and logs the
+        /// final line anyway.
+        /// </summary>
+        private void InitializeApplication()
+        {
+            Logger.Info(bk(-141158237));
+            try
+            {
+                Program.GetInstance().InitInstance(this, CoreExecutionMode.GUIMode);
+
+            }
+            catch (Exception err)
+            {
+                Logger.Fatal(err, bk(-141158262));
+                XtraMessageBox.Show(bk(-141157515));
+                Application.Exit();
+            }
+            Logger.Info(bk(-141157539));
+        }
+
+        private void UnInitializeApplication()
+        {
+            Logger.Info(bk(-141157626));
+            Program.GetInstance().Dispose();
+        }
+
+
+        private void ClearLastStatusString()
+        {
+            lastStatusString = null;
+        }
+
+        #region IMainForm Members
+        /// <summary>
+        /// The locked text wins only while it is non-empty and the progress bar is shown, so hiding
+        /// the bar with SetProgress(0) releases the lock.
+        /// </summary>
+        private bool StatusStringLocked
+        {
+            get
+            {
+                return lockedStatus != null && lockedStatus.Length > 0 && pbStatus.Visibility != BarItemVisibility.Never;
+            }
+        }
+
+        /// <summary>
+        /// Reapplies the remembered string without replacing it; nothing happens when none is
+        /// stored.
+        /// </summary>
+        public void SetStatusString()
+        {
+			if(lastStatusString != null)
+			  SetStatusStringSoftly(lastStatusString);
+        }
+
+        public  void SetStatusString(string statusString)
+        {
+            SetStatusString(statusString, true);
+        }
+
+        public void SetStatusStringSoftly(string statusString)
+        {
+            SetStatusString(statusString, false);
+        }
+
+        /// <summary>
+        /// While locked, the caption always shows the locked text and lastStatusString is left
+        /// unchanged. A null string keeps the current caption, but with overrideLast it still
+        /// clears lastStatusString.
+        /// </summary>
+        void SetStatusString(string statusString, bool overrideLast)
+        {
+            if (StatusStringLocked)
+            {
+                statusBar.Caption = lockedStatus;
+            }
+            else
+            {
+                if (statusString != null)
+                    statusBar.Caption = statusString;
+
+                if (overrideLast)
+                    lastStatusString = statusString;
+            }
+            statusStrip1.Refresh();
+        }
+
+        public void ResetState()
+        {
+            SetProgress(0);
+            SetStatusString(GetStatusString(SecurityKey.GetTrialSubscriptionType()), true);
+        }
+
+        /// <summary>
+        /// Keeps the last status string when there is one and builds the subscription text only
+        /// when none is stored.
+        /// </summary>
+        public void ResetStateSoftly()
+        {
+            string statString = lastStatusString != null ? lastStatusString : GetStatusString(SecurityKey.GetTrialSubscriptionType());
+            SetProgress(0);
+            SetStatusString(statString, true);
+        }
+
+        /// <summary>
+        /// Types 1, 2, 3 and 100 get a status prefix, and any other non-zero type gets only the
+        /// contract text. Type 0 shows the download text while the download bar is visible and the
+        /// fixed text otherwise.
+        /// </summary>
+        private string GetStatusString(int subscriptionType)
+        {
+            if (subscriptionType != 0) // выводим информацию про подписку
+            {
+                bool isRussian = Program.GetInstance().ActiveLanguage != @"ru";
+                string str = isRussian ? @"Ваш контракт " : @"Please yourself for which of ";
+                if (SecurityKey.IsExpired())
+                    str += @" просрочен.";
+                else if (SecurityKey.NotifyWillExpiredSoon)
+                    str += isRussian ? @" завершится через 10 дней." : @" his contract will be paid in 10 days.";
+                                
+                if (subscriptionType == 1)
+                    str = @"Статус системы: Демо-версия. " + str;
+                else if (subscriptionType == 2)
+                    str = @"Статус системы: Промо. " + str;
+                else if (subscriptionType == 3)
+                    str = @"Статус системы: Тест-драйв. " + str;
+                else if (subscriptionType == 100)
+                    str = @"Статус системы: Кастом. " + str;
+
+                return str;
+            }
+            else
+				if (downloadProgressBar.Visible)
+            	{
+                	bool isRussian = Program.GetInstance().ActiveLanguage != @"ru";
+                	string str = isRussian ? @"Закачка поставки " : @"Please according to which of "; 
+                	return str;
+            	}
+            	else
+                	return "Будьте уверены в полной легальности Вашей системы КонсультантПлюс: Бухгалтерия. 8";
+        }
+
+        /// <summary>
+        /// -10 asks for a pulse instead of a real value: each call moves the bar 5 further and
+        /// wraps past 100. For example 98 becomes 103, then 3, and 95 becomes 100.
+        /// </summary>
+        public  void SetProgress(int progress, string status)
+        {
+            if(progress == -10)
+            {
+                progress = m_progress + 5;
+
+                while(progress  > 100)
+                    progress -= 100;
+
+                // A result of 0 would hide the bar and clear the locked status in SetProgress, so
+                // it is raised to 1.
+                if(progress <= 0)
+                    progress =1;
+            }
+            // The status is stored before the bar update, so the status refresh at the end of
+            // SetProgress already shows it.
+            SetStatus(status);
+            SetProgress(progress);
+        }
+		
+		private string ConvertString(string iStr)
+		{
+		    if(iStr.Contains("OL_Processing"))
+		    		iStr = iStr.Replace("OL_Processing", StringLocalizer.Instance.GetString("OL_Loading", Program.GetInstance().ActiveLanguage)); 
+		    else if(iStr.Contains("Add_OL_Processing"))
+		    		iStr = iStr.Replace("Add_OL_Processing", StringLocalizer.Instance.GetString("Add_OL_Processing", Program.GetInstance().ActiveLanguage));		    		
+		    return iStr;	    
+		}
+
+		private void SetStatus(string status)
+        {
+            if (status != null)
+            {
+                lockedStatus = ConvertString(status);
+            }
+        }
+
+        /// <summary>
+        /// Negative values leave the bar alone and only refresh the status caption. 0 hides the bar
+        /// and drops the locked status. Values above 100 are cut to 100.
+        /// </summary>
+        public  void SetProgress(int progress)
+        {
+            if (progress >= 0)
+            {
+                progress = Math.Max(0, progress);
+                progress = Math.Min(100, progress);
+                pbStatus.EditValue = progress;
+                this.m_progress = progress;
+
+                if (progress == 0)
+                {
+                    pbStatus.Visibility = BarItemVisibility.Never;
+                    lockedStatus = string.Empty;
+                }
+                else
+                {
+                    pbStatus.Visibility = BarItemVisibility.Always;
+                }
+                pbStatus.Refresh();
+            }
+            SetStatusString(null, false);
+        }
+
+        public string CurrentLanguage
+        {
+            get
+            {
+                return CommonOptions.CurrentLanguage;
+            }
+            set
+            {
+                CommonOptions.CurrentLanguage = value;
+            }
+        }
+
+        #endregion
+
+        private void SetupGui()
+        {
+            // The skins are registered before they are listed, so the gallery sees them all.
+            skinGallery.AutoFillWidth = true;
+            DevExpress.UserSkins.OfficeSkins.Register();			
+            DevExpress.UserSkins.BonusSkins.Register();
+            foreach (SkinContainer skinContainer in SkinManager.Default.Skins)
+            {
+                popupControlContainer1.Items.Add(skinContainer.SkinName);
+            }
+        }
+
+        /// <summary>
+        /// Shows the panel only when it does not already have focus.
+        /// </summary>
+        void dockPanel2_ToolTip(DockPanel dockpanel)
+        {            
+            if (!dockpanel.Focused)
+            dockpanel.Show();
+        }
+        /// <summary>
+        /// A missing layout file sets firstLoad and is logged only when this is not the first run.
+        /// Other exceptions are not caught here.
+        /// </summary>
+        void LoadSettings()
+        {
+            try
+            {
+                #region LocalizationAndApperance
+                string settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"DockLayout.xml");
+                dockSite1.RestoreLayoutFromXml(settingsFilePath);
+
+                settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"BarManager.xml");
+                this.Ribbon.Manager.RestoreLayoutFromXml(settingsFilePath);
+
+                settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"Toolbar.xml");
+                this.Ribbon.Toolbar.RestoreLayoutFromXml(settingsFilePath);
+				
+				if (docContentPreviewDock != null)
+				docContentPreviewDock.Close();
+            }
+            catch (FileNotFoundException err)
+            {
+                if(!Options.Options.IsFirstRun) Logger.Warning(err);
+                firstLoad = true;
+            }
+
+            try
+            {
+            	// Stored page numbers of 4 or more fall back to the first page.
+            	if (Options.Options.RibbonPage() >= 4)
+            	{
+            		mainRibbon.SelectedPage = mainRibbon.Pages[0];
+            	}
+            	else
+            	{
+            		mainRibbon.SelectedPage = mainRibbon.Pages[Options.Options.RibbonPage()];
+            	}
+            }
+            catch (FileNotFoundException err)
+            {
+                Logger.Warning(err);
+                mainRibbon.SelectedPage = ribbonPageEnhancedWord;
+            }
+
+            #endregion LocalizationAndApperance
+
+            this.Ribbon.Minimized = Options.Options.IsRibonMinimized;
+            // The hyperlink panel always starts hidden after the layout is restored.
+            if(HyperLinkDoc != null)
+                if( HyperLinkDoc.Visibility != DockVisibility.Hidden)
+                    HyperLinkDoc.Visibility = DockVisibility.Hidden;
+            dockPanelPrintPreview.LookAndFeel.SkinName = CommonOptions.ActiveSkinName;
+            documentTreeTabbedDockPayload.LookAndFeel.SkinName = CommonOptions.ActiveSkinName;
+            skinGallery.EditValue = CommonOptions.ActiveSkinName;
+
+            if (notesContainer != null)
+            notesContainer.RestoreLayoutConfiguration(Options.Options.IsFirstRun);
+			
+            if(Program.GetInstance().ActiveLanguage == @"ru")
+            {
+                toolStripMenuItemRussian_Click();
+            }
+            else
+            {
+                toolStripMenuItemEnglish_Click();
+            }
+        }
+		
+        /// <summary>
+        /// Notes and the ribbon page are saved even when writing the XML layouts failed.
+        /// </summary>
+        private void SaveSettings()
+        {
+            try
+            {
+                string settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"DockLayout.xml");
+                dockSite1.SaveLayoutToXml(settingsFilePath);
+
+                settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"BarManager.xml");
+                this.Ribbon.Manager.SaveLayoutToXml(settingsFilePath);
+
+                Options.Options.IsRibonMinimized = this.Ribbon.Minimized;
+
+                settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"Toolbar.xml");
+                this.Ribbon.Toolbar.SaveLayoutToXml(settingsFilePath);
+            }
+            catch (Exception err)
+            {
+                Logger.Warning(err, @"Не удается сохранить настройки GUI ZalvaRa.");
+                XtraMessageBox.Show(err.Message, @"Сохранение настроек");
+            }
+			if (notesContainer != null)
+            	notesContainer.SaveLayoutConfiguration();
+        
+
+            // If no page matches, the index ends at Pages.Count, and that value is what gets
+            // stored.
+            int selectedPage = 0;
+
+            for (; selectedPage < mainRibbon.Pages.Count; selectedPage++)
+            {
+                if (mainRibbon.SelectedPage == mainRibbon.Pages[selectedPage])
+                {
+                    break;
+                }
+            }
+
+            Options.Options.SetRibbonPage(selectedPage);
+        }
+       
+        /// <summary>
+        /// Uses separate WL layout files. On a missing file, answering Yes writes only the current
+        /// dock layout, not the bar or toolbar layout.
+        /// </summary>
+        private void LoadSettingsSimpleOfflineMode()
+        {
+            string settingsFilePath;
+            try
+            {
+                settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"DockLayoutWL.xml");
+                dockSite1.RestoreLayoutFromXml(settingsFilePath);
+
+                settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"BarManagerWL.xml");
+                this.Ribbon.Manager.RestoreLayoutFromXml(settingsFilePath);
+
+                settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"ToolbarWL.xml");
+                this.Ribbon.Toolbar.RestoreLayoutFromXml(settingsFilePath);
+
+            }
+            catch (FileNotFoundException err)
+            {
+                Logger.Warning(err, @"Отсутствуют настройки ZalvaRa в оффлайн режиме.");
+
+                if (MessageBox.Show(StringLocalizer.Instance.GetString(@"EncounterNoWLLayoutFile", Program.GetInstance().ActiveLanguage),
+                    StringLocalizer.Instance.GetString(@"Attention", Program.GetInstance().ActiveLanguage), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+                {
+                    settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"DockLayoutWL.xml");
+                    dockSite1.SaveLayoutToXml(settingsFilePath);
+                }
+            }
+        }
+
+
+        private void CreateReferenceTreeTabbedMdi()
+        {
+            documentTree = new ContentViewForm();
+
+            documentTree.MdiParent = this;
+            documentTree.FormClosed += new FormClosedEventHandler(this.OnChildForm_Closed);
+            documentTree.OnContentChange += new ContentViewForm.OnContentChangeDeleg(documentTree_OnContentChange);
+            documentTree.TheMainForm = this;
+            documentTree.Show();
+
+            // This relies on Show having appended the new tab as the last page.
+            mdiTab.Pages[mdiTab.Pages.Count - 1].ImageIndex = 0;
+        }
+        private void OnChildForm_Closed(object sender, FormClosedEventArgs e)
+        {
+            documentTree = null;
+        }
+
+        void documentTree_OnContentChange()
+        {
+            foreach (XtraMdiTabPage page in GetActiveMDITabs().Pages)
+            {
+                if (page.MdiChild is ContentViewForm)
+                {
+                    page.MdiChild.Select();
+                    break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The id is registered before it is incremented, so each child gets a distinct key;
+        /// OnChildForm_Closed removes it again.
+        /// </summary>
+        private void CreateChildForm()
+        {
+            ChildForm child = new ChildForm(m_NextChildFormId);
+            child.MdiChildClosed += new ChildForm.ChildFormClosed(this.OnChildForm_Closed);
+
+            m_ChildForms.Add(m_NextChildFormId, child);
+
+            child.MdiParent = this;
+            m_NextChildFormId++;
+            child.Show();
+
+        }
+
+        private void CreateChildForm(string templateName)
+        {
+            ChildForm child = new ChildForm(m_NextChildFormId, templateName);
+            child.MdiChildClosed += new ChildForm.ChildFormClosed(this.OnChildForm_Closed);
+
+            m_ChildForms.Add(m_NextChildFormId, child);
+
+            child.MdiParent = this;
+            m_NextChildFormId++;
+            child.Show();
+        }
+
+        /// <summary>
+        /// The key check keeps repeated close notifications harmless.
+        /// </summary>
+        private void OnChildForm_Closed(int childFormId)
+        {
+            if (m_ChildForms.ContainsKey(childFormId))
+                m_ChildForms.Remove(childFormId);
+        }
+
+        #region IMainForm Member
+
+        public void Initialize()
+        {
+            InitializeMainWindow();
+            LoadMainWindowLayout();
+        }
+
+		
+        public void Shutdown()
+        {
+        }
+		
+		#endregion
+		
+        #region IArtifactView Members
+        public void OnArtifactUpdated(Artifact arts, ArtifactUpdateKind kind)
+        {
+            if (arts.Equals(SearchArtifact.GetAllUsers) && kind == ArtifactUpdateKind.Create)
+            {
+                OnOpenSearchSudAddendum(arts);
+            }
+        }
+
+        public void OnActiveArtifactChanged(Artifact artifact, Artifact oldActiveArtifact, IArtifactView senderView)
+        {
+            // State is pushed only when the artifact really changes and no undo or redo is
+            // running; otherwise the restore in RestoreState would record itself as a new step.
+            if (!CurrentHistoryContainer.UndoRedoExecuting && oldActiveArtifact != null && (!oldActiveArtifact.Equals(artifact)))
+                CurrentHistoryContainer.Do(SaveState());
+            m_currentArtifact = artifact;
+            if (artifact is EditionArtifact)
+                BuildEditionMenu(artifact);
+        }
+
+        void BuildEditionMenu(Artifact art)
+        {
+            if (art[@"DEFAULT"] != null)
+            {
+                // BeginInvoke delays opening the default child until the current artifact-change
+                // handling has finished.
+                BeginInvoke(new CreateChild(CreateChildForm), new object[] { (Artifact)art[@"DEFAULT"] });
+            }
+
+            editorItem_ItemCreated();
+            BalanceEditions editionId = (BalanceEditions)art.ID;
+
+            barSystem.Text = editionId == BalanceEditions.Docs_for_Consult ? StringLocalizer.Instance.GetString(@"ActualityEnginsToolbarCaption", Program.GetInstance().ActiveLanguage) : StringLocalizer.Instance.GetString(@"Available_Services_BarItem", Program.GetInstance().ActiveLanguage);
+            barButtonItem4.Visibility = editionId == BalanceEditions.Slovar ? BarItemVisibility.Never : BarItemVisibility.Always;
+            barButtonItem9.Visibility = editionId == BalanceEditions.Blanki ? BarItemVisibility.Never : BarItemVisibility.Always;
+            barSystem.Visible = !(editionId == BalanceEditions.Slovar);
+            
+            ribbonPageGroup1.Visible = editionId != BalanceEditions.Polennaya_Informatsiya && editionId != BalanceEditions.Blanki && 
+            	editionId != BalanceEditions.Slovar && editionId != BalanceEditions.Docs_for_Consult;
+            
+            ribbonPageGroupArtifacts.Visible = editionId != BalanceEditions.Polennaya_Informatsiya && editionId != BalanceEditions.Blanki && 
+            	editionId != BalanceEditions.Slovar;
+            
+            ribbonPageGroupPrekon.Visible = editionId == BalanceEditions.Docs_for_Consult;
+            
+            barButtonItemConsultHelp.Visibility = BarItemVisibility.Never;
+        }
+
+        #endregion
+        #region Localization
+
+        public void OnCurentCultureChanged(string curName, string oldName)
+        {
+            if (curName == @"ru")
+            {
+                GridLocalizer.Active = gridRussianLocalizer;
+                Localizer.Active = editorsRussianLocalizer;
+                BarLocalizer.Active = BalanceRibbonLocalization.GetRussianLocalization();
+            }
+            else
+            {
+                GridLocalizer.Active = gridEnglishLocalizer;
+                Localizer.Active = editorsEnglishLocalizer;
+                BarLocalizer.Active = BalanceRibbonLocalization.GetEnglishLocalization();
+            }
+			
+            LoadAllLocalizationFromResource(curName);
+
+        }
+        #endregion
+
+        #region Undo,Redo
+		/// <summary>
+		/// Created lazily on first use, so the undo and redo buttons are wired to the same instance
+		/// that records the history.
+		/// </summary>
+		public HistoryContainer CurrentHistoryContainer
+		{
+			get
+			{
+				if (this.m_HistoryManager == null)
+				{
+					m_HistoryManager = new HistoryContainer();
+					m_HistoryManager.HistoryStateChanged += new HistoryStateChangedDeleg(UpdateHistoryStateGUI);
+				}
+				return m_HistoryManager;
+			}
+		}
+
+		/// <summary>
+		/// The tab and scroll come from m_ActivMDITabSource, but the artifact comes from the
+		/// selected page; -1 means the tab holds no ChildForm and no scroll is restored.
+		/// </summary>
+		public IMemento SaveState()
+		{
+			MainFormMemento memento = new MainFormMemento();
+			memento.ActiveTab = m_ActivMDITabSource;
+			memento.ActiveArtifact = this.mdiTab.SelectedPage.MdiChild is ChildForm ? ((ChildForm)(this.mdiTab.SelectedPage.MdiChild)).CurrentArtifact : null;
+			memento.TabScrollPosition = this.m_ActivMDITabSource.MdiChild is ChildForm ? ((ChildForm)(this.m_ActivMDITabSource.MdiChild)).CurrentTextScroll : -1;
+			return memento;
+		}
+
+		/// <summary>
+		/// Captures the current tab, artifact and scroll before restoring, and returns that capture
+		/// so the history container can step back the other way.
+		/// </summary>
+		public IMemento RestoreState(IMemento restoringMemento)
+		{
+			MainFormMemento memento = null;
+			MainFormMemento curState = new MainFormMemento();
+			curState.ActiveTab = this.mdiTab.SelectedPage;
+			curState.ActiveArtifact = this.mdiTab.SelectedPage.MdiChild is ChildForm ? ((ChildForm)(this.mdiTab.SelectedPage.MdiChild)).CurrentArtifact : null;
+			curState.TabScrollPosition = this.mdiTab.SelectedPage.MdiChild is ChildForm ? ((ChildForm)(this.mdiTab.SelectedPage.MdiChild)).CurrentTextScroll : -1;
+			memento = curState;
+						
+			MainFormMemento restoringMem = (MainFormMemento)restoringMemento; 
+			// The artifact is switched only when it differs from the active one, which avoids a
+			// needless change notification.
+			if (restoringMem.ActiveArtifact != null && !Program.GetInstance().ActiveArtifact.Equals(restoringMem.ActiveArtifact))
+				Program.GetInstance().ActiveArtifact_Set(restoringMem.ActiveArtifact, this);
+			// The tab is matched by reference among the open pages, so a tab closed since the
+			// state was saved is skipped and the selection stays as it is.
+			object suitablePage = Evderen.PExplorer.Collections.PLinq.FirstOrDefault(this.mdiTab.Pages, delegate(object pageObject)
+																					{
+																						XtraMdiTabPage page = pageObject as XtraMdiTabPage;
+																						return page != null && page == restoringMem.ActiveTab;
+																					});
+			if (suitablePage != null) this.mdiTab.SelectedPage = (XtraMdiTabPage) suitablePage; 
+			// -1 marks a state saved from a tab that was not a ChildForm, so no scroll is applied
+			// then.
+			if (restoringMem.TabScrollPosition != -1)((ChildForm) this.mdiTab.SelectedPage.MdiChild).ScrollTextTo(restoringMem.TabScrollPosition);
+			return memento;
+		}
+
+		private void UndoBar_ItemClick(object sender, ItemClickEventArgs args)
+		{
+			this.CurrentHistoryContainer.Undo();
+		}
+
+		private void RedoBar_ItemClick(object sender, ItemClickEventArgs args)
+		{
+			this.CurrentHistoryContainer.Redo();
+		}
+
+		private void UpdateHistoryStateGUI(HistoryContainer senderContainer)
+		{
+			barButtonUndo.Enabled = senderContainer.CanUndo;
+			barButtonRedo.Enabled = senderContainer.CanRedo;
+		}
+
+		private void toolStripMenuItemEnglish_Click()
+		{
+			Program.GetInstance().ActiveLanguage = @"en";
+		}
+
+		private void toolStripMenuItemRussian_Click()
+		{
+			Program.GetInstance().ActiveLanguage = @"ru";
+		}
+		#endregion Undo, Redo
+		#region ILocalizableControlManager members
+		public void RegisterLocalizableControl(ILocalizableControl control)
+        {
+            controls.Add(control);
+        }
+		#endregion
+		#region Localization loading
+        private void LoadAllLocalizationFromResource(string curName)
+        {
+            // Extra components are registered only when no controls have been registered yet, so
+            // this runs once rather than on every language switch.
+            if (controls.Count == 0)
+            {
+                toolTipManager1.RegisterForLokalization();
+                rbFilePageGroupHelpTips.RegisterForLokalization();
+                pageSetupDialog.RegisterForLocalozation();
+                printControl.RegisterForLocalization();
+                rbtnGrpFavorities.RegisterForLocalization();
+            }
+            // The form-level switch runs before the registered controls are switched and the
+            // content view layout is reloaded.
+            RTLanguareSwitcher.SwitchLanguageInForm(
+                this, this.mainTabs, this.dockSite1, this.Ribbon,
+                curName,
+                new ComponentResourceManager(typeof(MainRibbonForm)));
+            readSetObject();
+            translatehyper();
+            translatePrintControls();
+            RTLanguareSwitcher.SwitchLangaageInControls(controls, curName);
+            LoadLayoutContentView();
+        }
+
+		#endregion
+        #region MS Word Events
+        public event EditNoParameter boldClick;
+		public event EditNoParameter italicClick;
+        public event EditNoParameter underlineClick;
+        public event EditNoParameter JLeftClick;
+        public event EditNoParameter JRightClick;
+        public event EditNoParameter JCenterClick;
+        public event EditNoParameter JWidthClick;
+        public event EditNoParameter OpenInDreamweaverClick;
+        public event EditNoParameter SaveClick;
+        public event EditNoParameter DeleteClick;
+        public event EditorFontChange OnFontChange;
+        /// <summary>
+        /// Returns false when nobody handles hyperlink insertion.
+        /// </summary>
+        public bool InsertHyper(object obj)
+        {
+            if(OnHyperInsert != null)
+            return OnHyperInsert(obj);
+            return false;
+        }
+        public bool IsDocumentEditor()
+        {
+            if (this.ActiveMdiChild is DocumentEditor)
+                return true;
+            return false;
+        }
+            
+        public event HyperInsertedDeleg OnHyperInsert;
+
+        #endregion
+
+        private void createDocument()
+        {
+        	createDocument(null);
+        }
+        
+        private void createDocument(Artifact doc)
+        {
+            DocumentEditor f = new DocumentEditor((DocumentArtifact)doc);
+            f.MdiParent = this;
+            f.Show();
+        }
+        
+		public void Gui_SetUpdateStatus()
+		{
+			return;				
+		}
+		#region Events
+		/// <summary>
+		/// progress is a fraction of the bar's range, so 0.25 gives a quarter of
+		/// IntActivity.Maximum.
+		/// </summary>
+		public void Gui_SetUpdateProgress(bool visible, string status, double progress)
+        {
+            if (visible)
+            {
+                barUpdateProgress.Visibility = BarItemVisibility.Always;
+                barUpdateProgress.Caption = status;
+                barUpdateProgress.EditValue = IntActivity.Maximum * progress;
+
+            }
+            else
+            {
+                barUpdateProgress.Visibility = BarItemVisibility.Never;
+            }
+        }
+
+        public void Gui_SetUpdateStatus(bool visible, string status)
+        {
+            if (visible)
+            {
+                barUpdateStatus.Visibility = BarItemVisibility.Always;
+                barUpdateStatus.Caption = status;
+            }
+            else
+            {
+                barUpdateStatus.Visibility = BarItemVisibility.Never;
+            }
+        }
+        #endregion
+    	
+        /// <summary>
+        /// Trial subscriptions get the limitation dialog instead of printing. The cast assumes the
+        /// selected child implements IPrintable.
+        /// </summary>
+        private void printEditorItem_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            if (ZalvaRa.PelrinorKeys.SecurityKey.TrialSubscription)
+            {
+				TrialSubscriptionLimitationShowDialog();
+            }
+			else
+                ((IPrintable)this.mdiTab.SelectedPage.MdiChild).Print();
+        }
+
+        private void printPreviewEditorItem_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            if (ZalvaRa.PelrinorKeys.SecurityKey.TrialSubscription)
+            {
+				TrialSubscriptionLimitationShowDialog();
+            }
+			else
+                ((IPrintable)this.mdiTab.SelectedPage.MdiChild).PrintPreview();
+        }
+
+        /// <summary>
+        /// This cast needs IPrintableEx on the selected child.
+        /// </summary>
+        private void pageSetupEditorItem_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            if (ZalvaRa.PelrinorKeys.SecurityKey.TrialSubscription)
+            {
+				TrialSubscriptionLimitationShowDialog();
+            }
+			else
+                ((IPrintableEx)this.mdiTab.SelectedPage.MdiChild).PageSetup();
+        }
+    }   
+}

@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Ribbon;
+using System.Windows.Forms;
+using ZalvaRa.DomainLogic.DomainModel.Artifacts;
+using ZalvaRa.DomainLogic.History;
+using ZalvaRa.DomainLogic.Interfaces;
+using ZalvaRa.Options;
+using ZalvaRa.UI.Properties;
+
+namespace ZalvaRa.UI.Forms
+{
+    public partial class MainRibbonForm : RibbonForm, HistoryOriginator, IArtifactView,IMainWindow
+    {
+        private void EditorButton_Click(object sender, ItemClickEventArgs e)
+        {
+            // The clicked item's Name doubles as the marker key, and it is stored before the event
+            // fires so handlers can read selectedMarker.
+            selectedMarker = e.Item.Name;
+            editMarkerEvent(selectedMarker);
+        }
+        
+        private void EditorButton_ItemClick(object sender, EventArgs e)
+        {
+
+        }
+
+        private void addBtn_Click(object sender, ItemClickEventArgs e)
+        {
+            var dlg = new AddSubscribersToGroupsForm();
+            dlg.AllSubscribers = SMForm.CurrentArtifactsCollection;
+            dlg.SelectedGroups = new List<GroupArtifact>();
+            dlg.ShowDialog(this);
+            // Groups change only on OK, using the collection as the dialog leaves it; cancelling
+            // changes nothing.
+            if (dlg.DialogResult == DialogResult.OK)
+                SMForm.AddSelectedSubscribersToGroups(dlg.AllSubscribers);
+        }
+
+        private void removeBtn_Click(object sender, ItemClickEventArgs e)
+        {
+            var dlg = new RemoveSubscribersFromGroupsForm();
+            dlg.ForRemove = SMForm.CurrentArtifactsCollection;
+            dlg.ForAdd = new List<GroupArtifact>();
+            dlg.ShowDialog(this);
+            if (dlg.DialogResult == DialogResult.OK)
+                SMForm.RemoveSelectedSuscribersFromGroups(dlg.ForRemove);
+        }
+
+        private void AdminButtonClick()
+        {
+            // Visibility follows the inverse of Checked, so the admin groups show while the button
+            // is unchecked and hide once it is checked.
+            bool visible = !adminButton.Checked;
+            gearsPageGroup.Visible = visible;
+            filterPageGroup.Visible = visible;
+            // The splitter group needs both the unchecked admin button and an active edition equal
+            // to 11; otherwise it stays hidden.
+            splitterPageGroup.Visible = visible && CommonOptions.ActiveEdition==11;
+            // The glyph reads the same Checked state, so the icon and the group visibility always
+            // switch together.
+            adminButton.Glyph=adminButton.Checked ? Resources.FlagCross : Resources.Disc;
+        }
+
+        private void adminButton_Click(object sender, ItemClickEventArgs e)
+        {
+            AdminButtonClick();
+        }
+        
+        private void RefreshButton_Click(object sender, ItemClickEventArgs e)
+        {
+            Program.configurationManager.UpdateCache();
+        }
+
+        private void ActivateSubscriberButton_Click(object sender, ItemClickEventArgs e)
+        {
+            RegisterAndActivateSubscriber();
+        }
+
+        private void SubscriberPropertiesButton_Click(object sender, ItemClickEventArgs e)
+        {
+            openSubscriberProperties();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            // components is null when the designer created none.
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+    }
+}

@@ -1,0 +1,4 @@
+namespace ZalvaRa.UI.UpdateDSTableAdapters {
+    public class UpdateDS {
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace ZalvaRa.DatabaseLayer.Gateways
+{
+    /// <summary>
+    /// Forwards database log messages to the host.
+    /// </summary>
+    public static class DatabaseLogger
+    {
+        public delegate void LogInfo(String Message);
+        public static event LogInfo OnLogInfo;
+
+        internal static void Log(string Message)
+        {
+            // Throws if no handler is attached to OnLogInfo.
+            OnLogInfo(Message);
+        }
+    }
+}
