@@ -1,0 +1,2 @@
+using Xunit;
+public class PLinqTests { [Fact] public void T() { Assert.True(true); } }
