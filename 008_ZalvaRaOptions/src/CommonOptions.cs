@@ -40,7 +40,7 @@ namespace ZalvaRa.Options
 
         private static void SetUserDataValue(string keyName, string strValue)
         {
-            var rKey1 = Registry.CurrentUser.OpenSubKey(@"Software\SolroLia", RegistryKeyPermissionCheck.ReadWriteSubTree);
+            var rKey1 = Registry.CurrentUser.CreateSubKey(@"Software\SolroLia", RegistryKeyPermissionCheck.ReadWriteSubTree);
             var rKey2 = rKey1.CreateSubKey(GetUserDataKeyName(), RegistryKeyPermissionCheck.ReadWriteSubTree);
             rKey2.SetValue(keyName, strValue ??String.Empty);
             rKey2.Close();
@@ -50,6 +50,8 @@ namespace ZalvaRa.Options
         private static string GetUserDataValue(string keyName)
         {
             var rKey1 = Registry.CurrentUser.OpenSubKey(@"Software\SolroLia", RegistryKeyPermissionCheck.ReadSubTree);
+            if (rKey1 == null)
+                return String.Empty;
             var rKey2 = rKey1.OpenSubKey(GetUserDataKeyName(), RegistryKeyPermissionCheck.ReadSubTree);
 
             if(rKey2 == null)
@@ -66,7 +68,7 @@ namespace ZalvaRa.Options
 
         private static void SetSettingsDataValue(string keyName, string strValue)
         {
-            var rKey = Registry.LocalMachine.OpenSubKey(@"Software\SolroLia", RegistryKeyPermissionCheck.ReadWriteSubTree);
+            var rKey = Registry.LocalMachine.CreateSubKey(@"Software\SolroLia", RegistryKeyPermissionCheck.ReadWriteSubTree);
             var rKey2 = rKey.CreateSubKey(GetUserDataKeyName(), RegistryKeyPermissionCheck.ReadWriteSubTree);
             rKey2.SetValue(keyName, strValue ?? String.Empty);
             rKey2.Close();
@@ -76,6 +78,8 @@ namespace ZalvaRa.Options
         private static string GetSettingsDataValue(string keyName)
         {
             var rKey = Registry.LocalMachine.OpenSubKey(@"Software\SolroLia", RegistryKeyPermissionCheck.ReadSubTree);
+            if (rKey == null)
+                return String.Empty;
             var rKey2 = rKey.OpenSubKey(GetUserDataKeyName(), RegistryKeyPermissionCheck.ReadSubTree);
 
             if (rKey2 == null)

@@ -40,6 +40,15 @@ namespace ZalvaRa.SevenZipWrapper
                     Assembly o = Assembly.GetExecutingAssembly();
                     string path = Path.Combine(Path.GetDirectoryName(o.Location), Resource._7z);
 
+                    // on Linux 7-Zip is not shipped beside the assembly: take the one on PATH (p7zip-full)
+                    if (!File.Exists(path) && Environment.OSVersion.Platform == PlatformID.Unix)
+                        foreach (var dir in Environment.GetEnvironmentVariable("PATH").Split(Path.PathSeparator))
+                            if (File.Exists(Path.Combine(dir, Resource._7z)))
+                            {
+                                path = Path.Combine(dir, Resource._7z);
+                                break;
+                            }
+
                     // When no 7z executable sits next to the assembly, the embedded 7za is written
                     // to a new random folder under the temp path; this happens once per process
                     // because the result is cached in sevenZipPath.
@@ -151,7 +160,7 @@ namespace ZalvaRa.SevenZipWrapper
             Directory.CreateDirectory(tempDir);
 
             // path to 'res' data
-            string path = tempDir + '\\' + Resource.res;
+            string path = Path.Combine(tempDir, Resource.res);
 
             // write data to archive
             File.WriteAllBytes(path, data);
@@ -214,9 +223,9 @@ namespace ZalvaRa.SevenZipWrapper
 
             process.Start();
 
-            // WaitForExit is called while stdout and stderr are redirected but never read; if
-            // 7-Zip fills either pipe buffer, the child process blocks and this call never
-            // returns.
+            // drain the redirected output so that 7-Zip never blocks on a full pipe
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
             process.WaitForExit();
 
             // A non-zero exit code from 7-Zip is the only failure signal, and its output text is
@@ -248,8 +257,9 @@ namespace ZalvaRa.SevenZipWrapper
 
             process.Start();
 
-            // This has the same blocking risk as in Compress, because the redirected output
-            // streams are never drained.
+            // drain the redirected output so that 7-Zip never blocks on a full pipe
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
             process.WaitForExit();
 
             if (process.ExitCode != 0)
