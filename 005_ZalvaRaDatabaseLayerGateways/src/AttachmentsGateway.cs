@@ -26,7 +26,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand cmd = Gateway.CreateCommand())
             {
-                cmd.CommandText = "SELECT * FROM Attachments WHERE DocID = @DocID";
+                cmd.CommandText = "SELECT * FROM Attachments WHERE DocumentID = @DocID";
                 cmd.Parameters.AddWithValue("DocID", docID);
                 return cmd.ExecuteReader();
             }

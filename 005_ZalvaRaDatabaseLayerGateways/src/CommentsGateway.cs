@@ -39,7 +39,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand cmd = Gateway.CreateCommand())
             {
-                cmd.CommandText = "SELECT * FROM Comments WHERE DocID = @DocID";
+                cmd.CommandText = "SELECT * FROM Comments WHERE DocumentID = @DocID";
                 cmd.Parameters.AddWithValue("DocID", docID);
                 return cmd.ExecuteReader();
             }

@@ -15,5 +15,14 @@ namespace ZalvaRa.DatabaseLayer.Gateways
             // Throws if no handler is attached to OnLogInfo.
             OnLogInfo(Message);
         }
+
+        /// <summary>
+        /// As Log, but says nothing when no handler is attached.
+        /// </summary>
+        internal static void cLogString(string Message)
+        {
+            if (OnLogInfo != null)
+                OnLogInfo(Message);
+        }
     }
 }

@@ -32,7 +32,8 @@ namespace ZalvaRa.DatabaseLayer.Gateways
             OK = 0,
             Yes = 0,
             No = 1,
-            Cancel = 2
+            Cancel = 2,
+            ABORT = 3
         }
 
         internal static void StartOverallCleanUpProcess()
@@ -81,6 +82,42 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         internal static void StartFinailization()
         {
             OnStartupProgress("Finalize", "finalizing", 0, String.Empty, false);
+        }
+
+        /// <summary>
+        /// Number of the last step defined, giving each defined step its own name.
+        /// </summary>
+        private static int m_definedSteps = 0;
+
+        /// <summary>
+        /// The c* methods speak the splash screen's commands: a definition opens with Define, gets
+        /// one Define_Name per step, is closed by Insert, and each Tick moves to the next step.
+        /// Nothing is sent when no handler is attached.
+        /// </summary>
+        internal static void cSetDatabaseStartupProgress()
+        {
+            cSendStartupProgress("Define", null, 0, null, false);
+        }
+
+        internal static void cSetDatabaseStartupProgress(int stepExpectedTime, String explanatoryText, bool showProgramVersionText)
+        {
+            cSendStartupProgress("Define_Name", "DatabaseStep" + (++m_definedSteps), stepExpectedTime, explanatoryText, showProgramVersionText);
+        }
+
+        internal static void cStepDatabaseStartupProgress()
+        {
+            cSendStartupProgress("Tick", null, 0, null, false);
+        }
+
+        internal static void cEndDatabaseStartupProgress()
+        {
+            cSendStartupProgress("Insert", null, 0, null, false);
+        }
+
+        private static void cSendStartupProgress(String operationID, String stepID, int stepExpectedTime, String stepExplanatoryText, bool showProgramVersionText)
+        {
+            if (OnStartupProgress != null)
+                OnStartupProgress(operationID, stepID, stepExpectedTime, stepExplanatoryText, showProgramVersionText);
         }
     }
 }

@@ -1,4 +1,3 @@
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using MySql.Data.MySqlClient;
 using System.Data;
 
@@ -17,21 +16,21 @@ namespace ZalvaRa.DatabaseLayer.Gateways
             // reader stays usable until the caller closes it.
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM documents WHERE id = @id";
+                command.CommandText = "SELECT * FROM documents WHERE DocumentID = @id";
                 command.Parameters.AddWithValue("@id", documentID);
                 return command.ExecuteReader();
             }
         }
 
         /// <summary>
-        /// Returns every document whose id_issue equals the given id, and no rows when nothing
+        /// Returns every document whose IssueID equals the given id, and no rows when nothing
         /// matches.
         /// </summary>
         public static IDataReader GetByIssue(int issueID)
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM documents WHERE id_issue = @ID";
+                command.CommandText = "SELECT * FROM documents WHERE IssueID = @ID";
                 command.Parameters.AddWithValue("@ID", issueID);
                 return command.ExecuteReader();
             }
@@ -41,7 +40,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM documents WHERE id_rubric = @ID";
+                command.CommandText = "SELECT * FROM documents WHERE RubricID = @ID";
                 command.Parameters.AddWithValue("@ID", rubricID);
                 return command.ExecuteReader();
             }
@@ -51,8 +50,8 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM documents"+
-                                      " WHERE documents.id_topic = @ID";
+                command.CommandText = "SELECT documents.* FROM documents JOIN documentstopics ON documentstopics.DocumentID = documents.DocumentID"+
+                                      " WHERE documentstopics.TopicID = @ID";
                 command.Parameters.AddWithValue("@ID", topicID);
                 return command.ExecuteReader();
             }
@@ -62,7 +61,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM documents WHERE id_update=@ID";
+                command.CommandText = "SELECT documents.* FROM documents JOIN updatedocuments ON updatedocuments.DocumentID = documents.DocumentID WHERE updatedocuments.UpdateID=@ID";
                 command.Parameters.AddWithValue("@ID", updateID);
                 return command.ExecuteReader();
             }
@@ -76,8 +75,8 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT* FROM link_docs_and_docs"+
-                                      " WHERE (link_docs_and_docs.id_initiator=@ID)OR(link_docs_and_docs.id_related=@ID)";
+                command.CommandText = "SELECT documents.* FROM documentlinks JOIN documents ON documents.DocumentID=IF(documentlinks.DocIDSource=@ID, documentlinks.DocIDTarget, documentlinks.DocIDSource)"+
+                                      " WHERE (documentlinks.DocIDSource=@ID)OR(documentlinks.DocIDTarget=@ID)";
                                       
                 command.Parameters.AddWithValue("@ID", documentID);
                 return command.ExecuteReader();
@@ -85,46 +84,30 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         }
 
         /// <summary>
-        /// For a revision (a row whose id differs from id_primarydoc), gets the primary document's
-        /// id and title through link rows where this id is id_inbound.
+        /// The documents this one links to: OUTBOUND link rows with this id as the source.
         /// </summary>
         public static IDataReader GetOutbounds(int documentID)
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                // The inner query maps the revision to its primary document; the outer join keeps
-                // only link rows whose id_revision is that revision.
-                command.CommandText = "SELECT revs.id as 'id', revs.title as 'title'"  +
-                " FROM link_docs_and_revisions"+
-                " JOIN(SELECT newTable.id as 'id_doc', oldTable.id as 'id', oldTable.title as title" +
-                " FROM(SELECT documents.id, documents.id_primarydoc FROM documents WHERE documents.id!=documents.id_primarydoc)as 'newTable' " +
-                " JOIN(SELECT documents.id, documents.title FROM documents WHERE documents.id=documents.id_primarydoc) as 'oldTable'"+
-                " ON newTable.id_primarydoc=oldTable.id" +
-                " WHERE newTable.id=@ID)as 'revs'"+
-                "ON revs.id_doc=link_docs_and_revisions.id_revision"+
-                " WHERE link_docs_and_revisions.id_inbound=@ID";
+                command.CommandText = "SELECT documents.* FROM documentlinks" +
+                " JOIN documents ON documents.DocumentID=documentlinks.DocIDTarget" +
+                " WHERE documentlinks.DocIDSource=@ID AND documentlinks.Relation='OUTBOUND'";
                 command.Parameters.AddWithValue("@ID", documentID);
                 return command.ExecuteReader();
             }
         }
 
         /// <summary>
-        /// The same join as GetOutbounds, but filtered on id_outbound, so it reads the opposite
-        /// direction of the same link table.
+        /// The same link rows as GetOutbounds read the other way: documents linking to this one.
         /// </summary>
         public static IDataReader GetInbounds(int documentID)
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT revs.id as 'id', revs.title as 'title'" +
-                " FROM link_docs_and_revisions" +
-                " JOIN(SELECT newTable.id as 'id_doc', oldTable.id as 'id', oldTable.title as title" +
-                " FROM(SELECT documents.id, documents.id_primarydoc FROM documents WHERE documents.id!=documents.id_primarydoc)as 'newTable' " +
-                " JOIN(SELECT documents.id, documents.title FROM documents WHERE documents.id=documents.id_primarydoc) as 'oldTable'" +
-                " ON newTable.id_primarydoc=oldTable.id" +
-                " WHERE newTable.id=@ID)as 'revs'" +
-                "ON revs.id_doc=link_docs_and_revisions.id_revision" +
-                " WHERE link_docs_and_revisions.id_outbound=@ID";
+                command.CommandText = "SELECT documents.* FROM documentlinks" +
+                " JOIN documents ON documents.DocumentID=documentlinks.DocIDSource" +
+                " WHERE documentlinks.DocIDTarget=@ID AND documentlinks.Relation='OUTBOUND'";
                 command.Parameters.AddWithValue("@ID", documentID);
                 return command.ExecuteReader();
             }
@@ -140,15 +123,15 @@ namespace ZalvaRa.DatabaseLayer.Gateways
             {
                 // split_string takes dot-separated fields by position, so the version text must
                 // keep the same field layout for these comparisons to hold.
-                command.CommandText = "SELECT documents.id, documents.title " +
-                                      "FROM (SELECT documents.* FROM documents WHERE documents.id = @ID) AS curDoc "+
+                command.CommandText = "SELECT documents.* " +
+                                      "FROM (SELECT documents.* FROM documents WHERE documents.DocumentID = @ID) AS curDoc "+
                                       "JOIN documents ON cast(split_string(curDoc.version, '.', 1) as unsigned) = cast(split_string(documents.version, '.', 1) as unsigned) "+
-                                      "WHERE curDoc.id_primarydoc = documents.id_primarydoc AND curDoc.id != documents.id AND "+
+                                      "WHERE curDoc.id_primarydoc = documents.id_primarydoc AND curDoc.DocumentID != documents.DocumentID AND "+
                                       "(cast(split_string(curDoc.version, '.', 3) as unsigned) > cast(split_string(documents.version, '.', 3) as unsigned) OR "+
-                                      "(cast(split_string(curDoc.version, '.', 3) = cast(split_string(documents.version, '.', 3) as unsigned) AND "+
-                                      "(cast(split_string(documents.version, '.', 5) as unsigned) >= cast(split_string(curDoc.version, '.', 5) as unsigned)) ))) " +
-                                      "ORDER BY (cast(split_string(curDoc.version, '.', 3) as unsigned) - cast(split_string(documents.version, '.', 3) as unsigned))," +
-                                      "(cast(split_string(curDoc.version, '.', 4) as unsigned) - cast(split_string(documents.version, '.', 4) as unsigned)) ASC LIMIT 1";
+                                      "(cast(split_string(curDoc.version, '.', 3) as unsigned) = cast(split_string(documents.version, '.', 3) as unsigned) AND "+
+                                      "(cast(split_string(documents.version, '.', 5) as unsigned) < cast(split_string(curDoc.version, '.', 5) as unsigned)) )) " +
+                                      "ORDER BY (cast(split_string(curDoc.version, '.', 3) as signed) - cast(split_string(documents.version, '.', 3) as signed))," +
+                                      "(cast(split_string(curDoc.version, '.', 4) as signed) - cast(split_string(documents.version, '.', 4) as signed)) ASC LIMIT 1";
                 // One @ID value is bound to both the inner and the outer use, so one parameter is
                 // enough.
                 command.Parameters.AddWithValue("@ID", documentID);
@@ -166,14 +149,14 @@ namespace ZalvaRa.DatabaseLayer.Gateways
             {
                 // The ORDER BY takes the smallest field-3 gap first and field 4 second, so the
                 // closest version sorts to the top.
-                command.CommandText = "SELECT documents.id, documents.title "+
-                                      "FROM (SELECT documents.* FROM documents WHERE documents.id = @ID) AS curDoc "+
+                command.CommandText = "SELECT documents.* "+
+                                      "FROM (SELECT documents.* FROM documents WHERE documents.DocumentID = @ID) AS curDoc "+
                                       "JOIN documents ON cast(split_string(curDoc.version, '.', 1) as unsigned) = cast(split_string(documents.version, '.', 1) as unsigned) "+
-                                      "WHERE curDoc.id_primarydoc = documents.id_primarydoc AND curDoc.id != documents.id AND "+
+                                      "WHERE curDoc.id_primarydoc = documents.id_primarydoc AND curDoc.DocumentID != documents.DocumentID AND "+
                                       "(cast(split_string(curDoc.version, '.', 3) as unsigned) < cast(split_string(documents.version, '.', 3) as unsigned) "+
-                                      "OR (cast(split_string(curDoc.version, '.', 3) = cast(split_string(documents.version, '.', 3) as unsigned) AND cast(split_string(documents.version, '.', 5) as unsigned) > cast(split_string(curDoc.version, '.', 5) as unsigned)) )) " +
-                                      "ORDER BY (cast(split_string(documents.version, '.', 3) as unsigned) - cast(split_string(curDoc.version, '.', 3) as unsigned))," +
-                                      "(cast(split_string(documents.version, '.', 4) as unsigned) - cast(split_string(curDoc.version, '.', 4) as unsigned)) ASC LIMIT 1";
+                                      "OR (cast(split_string(curDoc.version, '.', 3) as unsigned) = cast(split_string(documents.version, '.', 3) as unsigned) AND cast(split_string(documents.version, '.', 5) as unsigned) > cast(split_string(curDoc.version, '.', 5) as unsigned)) ) " +
+                                      "ORDER BY (cast(split_string(documents.version, '.', 3) as signed) - cast(split_string(curDoc.version, '.', 3) as signed))," +
+                                      "(cast(split_string(documents.version, '.', 4) as signed) - cast(split_string(curDoc.version, '.', 4) as signed)) ASC LIMIT 1";
 
                 command.Parameters.AddWithValue("@ID", documentID);
                 return command.ExecuteReader();

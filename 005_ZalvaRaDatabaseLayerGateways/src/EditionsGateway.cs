@@ -1,4 +1,3 @@
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using MySql.Data.MySqlClient;
 using System.Data;
 
@@ -13,7 +12,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM editions WHERE id = @id";
+                command.CommandText = "SELECT * FROM editions WHERE EditionID = @id";
                 command.Parameters.AddWithValue("@id", editionID);
                 return command.ExecuteReader();
             }
@@ -26,7 +25,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 		{
 			using (MySqlCommand command = Gateway.CreateCommand())
 			{
-				command.CommandText = "SELECT * FROM editions ORDER BY name_rus";
+				command.CommandText = "SELECT * FROM editions ORDER BY NameRus";
 				return command.ExecuteReader();
 			}
 		}

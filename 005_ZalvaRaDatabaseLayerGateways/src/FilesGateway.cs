@@ -16,7 +16,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 
 			using (MySqlCommand fileCommand = Gateway.CreateCommand())
 			{
-				fileCommand.CommandText = "SELECT * FROM `files` WHERE id = @id";
+				fileCommand.CommandText = "SELECT * FROM `files` WHERE FileID = @id";
 				fileCommand.Parameters.AddWithValue("@id", fileID);
 				// This reader must close before ImagesGateway runs its query, because both use the
 				// one shared connection.
@@ -38,8 +38,8 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         }
 
 		/// <summary>
-		/// Overwrites both encrypted bodies and both texts of the existing row, then writes each
-		/// image; the file must already exist.
+		/// Overwrites both bodies and both texts of the existing row and clears its CRCs, as the
+		/// bodies are stored unencrypted, then writes each image; the file must already exist.
 		/// </summary>
 		public static void SaveFile(DBFile file)
 		{
@@ -47,11 +47,12 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 			{
 				fileSaveCommand.CommandText =
 					"UPDATE `files` " +
-					" SET file_enc_rus = ?file_enc_rus" +
-					" , file_enc_ukr = ?file_enc_ukr" +
-					" , text_rus = ?text_rus" +
-					" , text_ukr = ?text_ukr " +
-					" WHERE id = ?id";
+					" SET FileRus = ?file_enc_rus" +
+					" , FileUkr = ?file_enc_ukr" +
+					" , TextRus = ?text_rus" +
+					" , TextUkr = ?text_ukr " +
+					" , CRCRus = NULL, CRCUkr = NULL " +
+					" WHERE FileID = ?id";
 				// The SQL uses ?name markers while these names use @; the connector accepts both
 				// prefixes for the same parameter.
 				fileSaveCommand.Parameters.AddWithValue("@id", file.id);
@@ -71,7 +72,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 					imageSaveCommand.CommandText =
 						"REPLACE INTO `images` " +
 						" SET image = ?image" +
-						" , id_file = ?id_file" +
+						" , FileID = ?id_file" +
 						" , culture = ?culture" +
 						" , name = ?name ";
 					imageSaveCommand.Parameters.AddWithValue("@image", image.image);
@@ -91,10 +92,8 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 			using (MySqlCommand createEmptyFileCommand = Gateway.CreateCommand())
 			{
 				createEmptyFileCommand.CommandText =
-					"INSERT INTO `files` (title, file_enc_rus, file_enc_ukr, text_rus, text_ukr)" +
-					" VALUES(?title, ?file_enc_rus, ?file_enc_ukr, ?text_rus, ?text_ukr) ";
-				// Parameters that are not added here (title, text_rus, text_ukr) get no value from
-				// this code.
+					"INSERT INTO `files` (FileRus, FileUkr)" +
+					" VALUES(?file_enc_rus, ?file_enc_ukr) ";
 				createEmptyFileCommand.Parameters.AddWithValue("@file_enc_rus", new byte[1]);
 				createEmptyFileCommand.Parameters.AddWithValue("@file_enc_ukr", new byte[1]);
 				createEmptyFileCommand.ExecuteNonQuery();

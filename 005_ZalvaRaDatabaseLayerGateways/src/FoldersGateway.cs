@@ -1,4 +1,3 @@
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using MySql.Data.MySqlClient;
 using System.Data;
 
@@ -13,7 +12,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM folders WHERE id = @id";
+                command.CommandText = "SELECT * FROM folders WHERE FolderID = @id";
                 command.Parameters.AddWithValue("@id", folderID);
                 return command.ExecuteReader();
             }
@@ -26,7 +25,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM folders WHERE id_parent = @id_parent";
+                command.CommandText = "SELECT * FROM folders WHERE ChildToFolder = @id_parent";
                 command.Parameters.AddWithValue("@id_parent", folderID);
                 return command.ExecuteReader();
             }
@@ -39,7 +38,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM folders WHERE id_user = @id_user";
+                command.CommandText = "SELECT * FROM folders WHERE UserID = @id_user";
                 command.Parameters.AddWithValue("@id_user", userID);
                 return command.ExecuteReader();
             }

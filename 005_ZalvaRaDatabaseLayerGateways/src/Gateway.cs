@@ -1,6 +1,5 @@
 using System;
 using MySql.Data.MySqlClient;
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using ZalvaRa.Options;
 using System.Data;
 
@@ -19,6 +18,24 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         private static MySqlConnection serviceConnection;
         public static readonly string schema = "balancebase";
         private static string culture = "uk-UA";
+        private static string server = null;
+        private static int port = 0;
+
+        /// <summary>
+        /// Points both connections at this server and port; until it is called, they come from
+        /// CommonOptions.
+        /// </summary>
+        public static void ConfigureConnectionString(string server, int port)
+        {
+            Gateway.server = server;
+            Gateway.port = port;
+        }
+
+        private static string serverAndPort
+        {
+            get { return "server=" + (server ?? CommonOptions.DatabaseServerAddress) +
+                         ";port=" + (port != 0 ? port : CommonOptions.DatabaseServerPort) + ";charset=utf8mb4"; }
+        }
 
         /// <summary>
         /// The 600-second timeout allows long queries and the update-generation procedures.
@@ -32,13 +49,13 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 
         private static string mainConnectionString
         {
-            get { return "server=" + CommonOptions.DatabaseServerAddress +
+            get { return serverAndPort +
                          ";user id=<database user>;password=<database password>;database=" + schema; }
         }
 
 		private static string serviceConnectionString
 		{
-			get { return "server=" + CommonOptions.DatabaseServerAddress +
+			get { return serverAndPort +
 						 ";user id=ServiceUser1;password=<service password>;database=balancebase"; }
 		}
         
@@ -60,13 +77,13 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 
         public static void OpenConnection()
         {
-			OpenConnection(OnOpenConnectionDo.Nothing);
+			OpenConnection(OnOpenConnectionDo.NothingSpecial);
         }
 
 		public enum OnOpenConnectionDo
 		{
-			Nothing,
-			OptimizeDatabase,
+			NothingSpecial,
+			ExecuteDatabaseOptimization,
 		}
 
 		/// <summary>
@@ -105,7 +122,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 			}
 
 			DatabaseSupporter.TestOnFirstConnection(connection);
-			if (whatDo == OnOpenConnectionDo.OptimizeDatabase)
+			if (whatDo == OnOpenConnectionDo.ExecuteDatabaseOptimization)
 				DatabaseSupporter.ExecuteDatabaseOptimization(connection);
 		}
         

@@ -1,5 +1,4 @@
 using MySql.Data.MySqlClient;
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using System.Data;
 
 namespace ZalvaRa.DatabaseLayer.Gateways
@@ -13,7 +12,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM `groups` WHERE id = @id";
+                command.CommandText = "SELECT * FROM `groups` WHERE GroupID = @id";
                 command.Parameters.AddWithValue("@id", groupID);
                 return command.ExecuteReader();
             }
@@ -36,8 +35,8 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 			using (MySqlCommand command = Gateway.CreateCommand())
 			{
 				command.CommandText =
-					"SELECT `groups`.* FROM `groups` JOIN link_groups_and_subscribers " +
-					" on `groups`.id = link_groups_and_subscribers.id_group WHERE link_groups_and_subscribers.id_subscriber = ?id_subscriber ORDER BY name";
+					"SELECT `groups`.* FROM `groups` JOIN subscribersgroups " +
+					" on `groups`.GroupID = subscribersgroups.GroupID WHERE subscribersgroups.SubscriberID = ?id_subscriber ORDER BY name";
 				// The parameter name has no prefix; the connector still matches it to
 				// ?id_subscriber.
 				command.Parameters.AddWithValue("id_subscriber", subscriberID);

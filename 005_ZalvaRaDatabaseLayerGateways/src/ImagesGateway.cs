@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using MySql.Data.MySqlClient;
 using System.Data;
 using ZalvaRa.DatabaseLayer.Encryption;
@@ -18,7 +17,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
             IDataReader ImageReader = null;
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM images WHERE id_file = @id_file";
+                command.CommandText = "SELECT * FROM images WHERE FileID = @id_file";
                 command.Parameters.AddWithValue("@id_file", fileID);
                 ImageReader = command.ExecuteReader();
             }

@@ -1,4 +1,3 @@
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using MySql.Data.MySqlClient;
 using System.Data;
 
@@ -10,7 +9,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM issues WHERE id = @ID";
+                command.CommandText = "SELECT * FROM issues WHERE IssueID = @ID";
                 command.Parameters.AddWithValue("@ID", ID);
                 return command.ExecuteReader();
             }
@@ -23,7 +22,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-				command.CommandText = "SELECT * FROM issues WHERE id_edition = @id_edition ORDER BY year DESC, number DESC";
+				command.CommandText = "SELECT * FROM issues WHERE EditionID = @id_edition ORDER BY year DESC, number DESC";
                 command.Parameters.AddWithValue("@id_edition", editionID);
                 return command.ExecuteReader();
             }
@@ -36,7 +35,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 		{
 			using (MySqlCommand command = Gateway.CreateCommand())
 			{
-				command.CommandText = "SELECT DISTINCT year FROM issues WHERE id_edition = @id_edition ORDER BY year DESC";
+				command.CommandText = "SELECT DISTINCT year FROM issues WHERE EditionID = @id_edition ORDER BY year DESC";
 				command.Parameters.AddWithValue("@id_edition", editionID);
 				return command.ExecuteReader();
 			}

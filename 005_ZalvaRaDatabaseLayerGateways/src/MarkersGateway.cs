@@ -1,4 +1,3 @@
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using MySql.Data.MySqlClient;
 using System.Data;
 
@@ -13,7 +12,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM marks WHERE id = @id";
+                command.CommandText = "SELECT * FROM markers WHERE MarkerID = @id";
                 command.Parameters.AddWithValue("@id", markerID);
                 return command.ExecuteReader();
             }
@@ -26,7 +25,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM marks WHERE id_user = @id_user";
+                command.CommandText = "SELECT * FROM markers WHERE UserID = @id_user";
                 command.Parameters.AddWithValue("@id_user", userID);
                 return command.ExecuteReader();
             }
@@ -38,7 +37,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM marks WHERE id_doc = @id_doc";
+                command.CommandText = "SELECT * FROM markers WHERE DocumentID = @id_doc";
                 command.Parameters.AddWithValue("@id_doc", docID);
                 return command.ExecuteReader();
             }

@@ -1,4 +1,3 @@
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using MySql.Data.MySqlClient;
 using System.Data;
 
@@ -13,7 +12,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM publishers WHERE id = @id";
+                command.CommandText = "SELECT * FROM publishers WHERE PublisherID = @id";
                 command.Parameters.AddWithValue("@id", publisherID);
                 return command.ExecuteReader();
             }

@@ -1,4 +1,3 @@
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using MySql.Data.MySqlClient;
 using System.Data;
 
@@ -13,7 +12,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM rubrics WHERE id = @id";
+                command.CommandText = "SELECT * FROM rubrics WHERE RubricID = @id";
                 command.Parameters.AddWithValue("@id", rubricID);
                 return command.ExecuteReader();
             }
@@ -35,7 +34,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 		{
 			using (MySqlCommand command = Gateway.CreateCommand())
 			{
-				command.CommandText = "SELECT * FROM rubrics WHERE id_edition = @id_edition ORDER BY number";
+				command.CommandText = "SELECT * FROM rubrics WHERE EditionID = @id_edition ORDER BY number";
 				command.Parameters.AddWithValue("@id_edition", editionID);
 				return command.ExecuteReader();
 			}

@@ -1,5 +1,4 @@
 using MySql.Data.MySqlClient;
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using System.Data;
 
 namespace ZalvaRa.DatabaseLayer.Gateways
@@ -13,7 +12,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM subscribers WHERE id = @id";
+                command.CommandText = "SELECT * FROM subscribers WHERE SubscriberID = @id";
                 command.Parameters.AddWithValue("@id", subscriberID);
                 return command.ExecuteReader();
             }
@@ -37,8 +36,8 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 			using (MySqlCommand command = Gateway.CreateCommand())
 			{
 				command.CommandText =
-                    "SELECT subscribers.* FROM subscribers, link_groups_and_subscribers, `groups`" +
-					" WHERE `groups`.id = @group_id AND `groups`.id = link_groups_and_subscribers.id_group AND link_groups_and_subscribers.id_subscriber = subscribers.id ORDER BY name";
+                    "SELECT subscribers.* FROM subscribers, subscribersgroups, `groups`" +
+					" WHERE `groups`.GroupID = @group_id AND `groups`.GroupID = subscribersgroups.GroupID AND subscribersgroups.SubscriberID = subscribers.SubscriberID ORDER BY subscribers.name";
 				command.Parameters.AddWithValue("@group_id", groupID);
 				return command.ExecuteReader();
 			}

@@ -1,4 +1,3 @@
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using MySql.Data.MySqlClient;
 using System.Data;
 
@@ -13,7 +12,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM subscriptions WHERE id = @id";
+                command.CommandText = "SELECT * FROM subscriptions WHERE SubscriptionID = @id";
                 command.Parameters.AddWithValue("@id", subscriptionID);
                 return command.ExecuteReader();
             }
@@ -26,7 +25,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 		{
 			using (MySqlCommand command = Gateway.CreateCommand())
 			{
-				command.CommandText = "SELECT * FROM subscriptions WHERE id_edition = @id_edition";
+				command.CommandText = "SELECT * FROM subscriptions WHERE EditionID = @id_edition";
 				command.Parameters.AddWithValue("@id_edition", editionID);
 				return command.ExecuteReader();
 			}
@@ -39,7 +38,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 		{
 			using (MySqlCommand command = Gateway.CreateCommand())
 			{
-				command.CommandText = "SELECT * FROM subscriptions WHERE id_subscriber = @id_subscriber";
+				command.CommandText = "SELECT * FROM subscriptions WHERE SubscriberID = @id_subscriber";
 				command.Parameters.AddWithValue("@id_subscriber", subscriberID);
 				return command.ExecuteReader();
 			}

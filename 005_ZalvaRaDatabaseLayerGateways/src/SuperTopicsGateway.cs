@@ -1,4 +1,3 @@
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using MySql.Data.MySqlClient;
 using System.Data;
 
@@ -13,7 +12,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM supertopics WHERE id = @id";
+                command.CommandText = "SELECT * FROM supertopics WHERE SuperTopicID = @id";
                 command.Parameters.AddWithValue("@id", superTopicID);
                 return command.ExecuteReader();
             }
@@ -26,7 +25,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 		{
 			using (MySqlCommand command = Gateway.CreateCommand())
 			{
-				command.CommandText = "SELECT * FROM supertopics WHERE id_edition = @id_edition";
+				command.CommandText = "SELECT * FROM supertopics WHERE EditionID = @id_edition";
 				command.Parameters.AddWithValue("@id_edition", editionID);
 				return command.ExecuteReader();
 			}

@@ -1,4 +1,3 @@
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using MySql.Data.MySqlClient;
 using System.Data;
 
@@ -13,7 +12,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM topics WHERE id = @id";
+                command.CommandText = "SELECT * FROM topics WHERE TopicID = @id";
                 command.Parameters.AddWithValue("@id", topicID);
                 return command.ExecuteReader();
             }
@@ -23,14 +22,14 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 		{
 			using (MySqlCommand command = Gateway.CreateCommand())
 			{
-				command.CommandText = "SELECT * FROM topics WHERE id_supertopic = @id_supertopic";
+				command.CommandText = "SELECT * FROM topics WHERE SuperTopicID = @id_supertopic";
 				command.Parameters.AddWithValue("@id_supertopic", superTopicID);
 				return command.ExecuteReader();
 			}
 		}
 
         /// <summary>
-        /// The subquery must return one row at most; when the document is missing or has no topic,
+        /// Every topic the document is linked to; when the document is missing or has no topic,
         /// the result is empty.
         /// </summary>
         public static IDataReader FindByDocument(int documentID)
@@ -38,7 +37,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
             using (MySqlCommand command = Gateway.CreateCommand())
             {
                 command.CommandText = "SELECT topics.*  FROM topics"+
-                                      " WHERE topics.id=(SELECT documents.id_topic FROM documents WHERE documents.id=@id_document)";
+                                      " WHERE topics.TopicID IN (SELECT documentstopics.TopicID FROM documentstopics WHERE documentstopics.DocumentID=@id_document)";
                 command.Parameters.AddWithValue("@id_document", documentID);
                 return command.ExecuteReader();
             }

@@ -1,4 +1,3 @@
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using MySql.Data.MySqlClient;
 using System.Data;
 
@@ -13,20 +12,20 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM `updates_history` WHERE id = @id";
+                command.CommandText = "SELECT * FROM `updatehistory` WHERE RecordID = @id";
                 command.Parameters.AddWithValue("@id", updateNum);
                 return command.ExecuteReader();
             }
         }
 
         /// <summary>
-        /// The whole update history, in no set order.
+        /// The whole update history, in the order of its records.
         /// </summary>
         public static IDataReader GetAll()
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM `updates_history`";
+                command.CommandText = "SELECT * FROM `updatehistory` ORDER BY RecordID";
                 return command.ExecuteReader();
             }
         }

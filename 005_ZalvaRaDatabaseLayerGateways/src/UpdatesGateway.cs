@@ -1,5 +1,4 @@
 using System.Linq;
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using MySql.Data.MySqlClient;
 using System.Data;
 
@@ -11,7 +10,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM `updates` WHERE id = @id";
+                command.CommandText = "SELECT * FROM `updates` WHERE UpdateID = @id";
                 command.Parameters.AddWithValue("@id", updateID);
                 return command.ExecuteReader();
             }
@@ -21,7 +20,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 		{
 			using (MySqlCommand command = Gateway.CreateCommand())
 			{
-				command.CommandText = "SELECT * FROM `updates` WHERE id_subscriber = @id_subscriber";
+				command.CommandText = "SELECT * FROM `updates` WHERE SubscriberID = @id_subscriber";
 				command.Parameters.AddWithValue("@id_subscriber", subscriberID);
 				return command.ExecuteReader();
 			}
@@ -37,7 +36,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 			{
                 // The comparison (19<month(now())) evaluates to 1 or 0, so last year's rows need
                 // issue_num above 1 or above 0. AND binds tighter than OR.
-                command.CommandText = "Select count(*) from subscriptions where id_subscriber=?subscriber_id and ( year=(year(now())-1)and issue_num > (19<month(now()) ) or (year=year(now())) )";
+                command.CommandText = "Select count(*) from subscriptions where SubscriberID=?subscriber_id and ( year=(year(now())-1)and issue_num > (19<month(now()) ) or (year=year(now())) )";
 
 				command.Parameters.AddWithValue("subscriber_id", subscriberID);
                 res = int.Parse(command.ExecuteScalar().ToString());

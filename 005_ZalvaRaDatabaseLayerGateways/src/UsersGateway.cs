@@ -1,5 +1,4 @@
 using MySql.Data.MySqlClient;
-using ZalvaRa.DatabaseLayer.MySqlDB;
 using System.Data;
 
 namespace ZalvaRa.DatabaseLayer.Gateways
@@ -13,7 +12,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
-                command.CommandText = "SELECT * FROM `users` WHERE id = @id";
+                command.CommandText = "SELECT * FROM `users` WHERE UserID = @id";
                 command.Parameters.AddWithValue("@id", userID);
                 return command.ExecuteReader();
             }

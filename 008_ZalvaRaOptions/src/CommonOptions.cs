@@ -268,6 +268,15 @@ namespace ZalvaRa.Options
 			}
 		}
 
+		public static int DatabaseServerPort
+		{
+			get
+			{
+				var port = GetUserDataValue("DatabaseServerPort");
+				return String.IsNullOrEmpty(port) ? 26661 : int.Parse(port);
+			}
+		}
+
 		public static string UserLogin
 		{
 			get { return GetUserDataValue("UserLogin"); }

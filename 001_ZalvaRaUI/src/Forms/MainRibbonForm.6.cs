@@ -17,7 +17,6 @@ using DevExpress.XtraBars.Ribbon;
 using ZalvaRa.UI.Forms.MailingForms;
 using ZalvaRa.UI.Forms.SearchForms;
 using DevExpress.XtraEditors.Repository;
-using UpdaterTask;
 using ZalvaRa.DomainLogic.Queries;
 using System.IO;
 using Microsoft.Win32;
@@ -363,7 +362,7 @@ namespace ZalvaRa.UI.Forms
 			int mode = int.Parse(updateMode);
 			string updatesFolder = null;
 			List<string> updateFiles = null;
-			if (!OnlineUpdater.OnlineUpdater.Instance.GetUpdatesToInstallDirAndList(ref updatesFolder, ref updateFiles))
+			if (!OnlineUpdater.OnlineUpdater.Instance.GetUpdatesToInstallDirAndList(out updatesFolder, out updateFiles))
 				return;
 			if (updatesFolder == null)
 				return;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using ZalvaRa.DomainLogic.Base;
 using ZalvaRa.DomainLogic.CoreObjects;
 using ZalvaRa.OnlineUpdater;
 using ZalvaRa.CommonUI.Localization;

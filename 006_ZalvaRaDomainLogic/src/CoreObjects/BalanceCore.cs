@@ -4,20 +4,15 @@ using System.Linq;
 using ZalvaRa.DatabaseLayer.Gateways;
 using ZalvaRa.DomainLogic.Interfaces;
 using System.Threading;
-using ZalvaRa.DatabaseLayer.Entities;
 using ZalvaRa.DomainLogic.DomainModel;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.DomainLogic.CoreObjects.Commands;
 using ZalvaRa.DomainLogic.Search;
 using ZalvaRa.Options;
-using ZalvaRa.DomainLogic.Interfaces.ReadableLinks;
 using System.Security;
-using ZalvaRa.DomainLogic.CoreObjects.Usecases;
-using ZalvaRa.DomainLogic.Interfaces.WritableLinks;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using ZalvaRa.DomainLogic.Logging;
-using ZalvaRa.Collections;
 using ZalvaRa.DatabaseLayer;
 
 namespace ZalvaRa.DomainLogic.CoreObjects
@@ -154,7 +149,7 @@ namespace ZalvaRa.DomainLogic.CoreObjects
         /// Views are shut down while IsRunning is still true. Clearing it afterwards stops any
         /// notification that arrives later from reaching the views.
         /// </summary>
-        void IDisposable.Dispose()
+        public void Dispose()
         {
             foreach (IArtifactView view in ArtifactViewList)
             {

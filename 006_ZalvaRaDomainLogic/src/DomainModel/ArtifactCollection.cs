@@ -75,10 +75,10 @@ namespace ZalvaRa.DomainLogic.DomainModel
                 // StartLoadingSync.
                 if (!_IsLoaded && !_Loading)
                 {
-                    LoadArtifacts();
-                    // The flag is set after the load is queued; if the command runs synchronously
-                    // and finishes first, this line marks the collection as loading again.
+                    // The flag is set before the load is queued, so a command that runs
+                    // synchronously and finishes (or fails) first leaves the final state.
                     Loading = true;
+                    LoadArtifacts();
                 }
                 return _Artifacts;
             }
@@ -161,11 +161,12 @@ namespace ZalvaRa.DomainLogic.DomainModel
             // created child
 
             // so we just call callback - which afterwards will return
-            // this is not an ideal solution - but simplicity is in rule of the game :)
-            ConnectArtifact(Artifacts[Artifacts.Count - 1]); // try to connect it to current artifacts (same as doing a double-move operation)
-            // The returned child is the last element, which assumes nothing else was appended in
-            // the meantime.
-            return Artifacts[Artifacts.Count - 1];
+            // The command replaces the stub in args.art with the created child; a failed create
+            // leaves the stub there.
+            if (args.art == null || args.art is ArtifactStub)
+                throw new Exception("Creating a child of " + this + " failed");
+            ConnectArtifact(args.art); // try to connect it to current artifacts (same as doing a double-move operation)
+            return args.art;
         }
 
         /// <summary>

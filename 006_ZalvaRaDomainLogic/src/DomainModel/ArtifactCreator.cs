@@ -16,6 +16,11 @@ namespace ZalvaRa.DomainLogic.DomainModel
         /// </summary>
         /// <param name="type">типа создаваемого артефакта</param>
         /// <param name="id">its ID</param>
+        public static Artifact Create (Type type, int id)
+        {
+            return Create (type, id, null);
+        }
+
         public static Artifact Create (Type type, int id, IDataReader reader)
         {
             // here we figure out whether such an artifact hexists - return it if yes,
@@ -29,13 +34,20 @@ namespace ZalvaRa.DomainLogic.DomainModel
             Artifact ret = null;
             if (BalanceCore.Instance.ArtifactCache.TryGetCached (buri, out ret))
             {
-                // A cached artifact marked invalid is refreshed from the reader when one is given;
-                // without a reader it is still marked valid and keeps its old values.
+                // A cached artifact marked invalid is refreshed from the reader when one is given,
+                // or else reads its row again through its finder.
                 if ((! ret.Valid) &&
                     (reader != null)
                 )
                 {
                     ret.ReloadProperties (reader);
+                }
+                else if (! ret.Valid)
+                {
+                    using (new Connection ())
+                    using (IDataReader r = ret.FindDeleg (id))
+                        if (r.Read ())
+                            ret.ReloadProperties (r);
                 }
                 ret.Valid = true;
                 return ret;

@@ -7,7 +7,6 @@ using System.Security.AccessControl;
 
 using ZalvaRa.DomainLogic.Logging;
 using CommonOptions = ZalvaRa.Options.CommonOptions;
-using Word = Microsoft.Office.Interop.Word;
 
 
 namespace ZalvaRa.DomainLogic.FileUtility
@@ -78,6 +77,10 @@ namespace ZalvaRa.DomainLogic.FileUtility
 
 
             appdata = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+            // On Unix that is /usr/share, which only root may write: the user's data folder is
+            // used instead.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                appdata = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
             var subpath = "BalanceCommon" + version;
             var directoryPath = Path.Combine(appdata, subpath);
 
@@ -147,11 +150,11 @@ namespace ZalvaRa.DomainLogic.FileUtility
                     _balanceDatabaseDirectory = CommonOptions.BalanceDatabaseFolder;
 
                     // Fallback is BalanceTemp at the root of the drive holding this assembly, e.g.
-                    // "C:\BalanceTemp".
+                    // "C:\BalanceTemp"; on Unix, where the root is "/", under the app data folder.
                     if (String.IsNullOrEmpty(_balanceDatabaseDirectory))
                     {
                         // get the root of the file
-                        _balanceDatabaseDirectory = Path.Combine(Path.GetPathRoot(
+                        _balanceDatabaseDirectory = Path.Combine(Environment.OSVersion.Platform == PlatformID.Unix ? GetAppdataPath() : Path.GetPathRoot(
                             Assembly.GetExecutingAssembly().Location), "BalanceTemp");
 
 

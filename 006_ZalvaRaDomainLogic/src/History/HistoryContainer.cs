@@ -114,12 +114,12 @@ namespace ZalvaRa.DomainLogic.History
         }
 
         /// <summary>
-        /// Pushes the compound even if it is empty. StateChanged fires twice: once inside _Do and
-        /// once here.
+        /// An empty compound is dropped. StateChanged fires twice: once inside _Do and once here.
         /// </summary>
         public void EndCompound()
         {
-            _Do(Compound);
+            if (Compound.items.Count > 0)
+                _Do(Compound);
             Compound = null;
             StateChanged();
         }

@@ -111,7 +111,7 @@ namespace ZalvaRa.DomainLogic.Queries
             }
 
             // Applied after the AND chain, so the edition condition wraps everything; with no
-            // other filter it is ANDed with a null expression.
+            // other filter it stands alone.
             select.where_part = EncloseWithEdition(sp.EditionID, select.where_part);
 
             var doc_builder = new QueryBuilder() { TopLevelExpression = select };
@@ -159,9 +159,8 @@ namespace ZalvaRa.DomainLogic.Queries
                     continue;
                 }
             }
-            // If the query holds only operator words, qp stays null and a bracket of null is
-            // returned.
-            return new ExprBracet(qp);
+            // If the query holds only operator words, qp stays null and so does the title part.
+            return qp == null ? null : new ExprBracet(qp);
         }
         /// <summary>
         /// Same word parsing as TitlePart, but matched against the Files table and joined through a
@@ -204,6 +203,7 @@ namespace ZalvaRa.DomainLogic.Queries
                     continue;
                 }
             }
+            if (qp == null) return null;
             select.where_part = qp;
             return new ExprBracet(new ExprIn(new ExprField("FileID"), select));
         }
@@ -286,7 +286,8 @@ namespace ZalvaRa.DomainLogic.Queries
             select.tables.Add(new ExprTable("Issues"));
             select.fields.Add(new ExprField("IssueID"));
             select.where_part = new ExprEqual(new ExprField("EditionID"), new ExprParam("editID", editionID));
-            return new ExprAnd(new ExprBracet(new ExprIn(new ExprField("IssueID"), select)), enclosed);
+            var bracket = new ExprBracet(new ExprIn(new ExprField("IssueID"), select));
+            return enclosed == null ? (Expression)bracket : new ExprAnd(bracket, enclosed);
         }
 
         private static Expression DocDatePart(DateTime start, DateTime end,string field,string paramPref)
@@ -340,7 +341,7 @@ namespace ZalvaRa.DomainLogic.Queries
             var select = new ExprSelect(false);
             select.tables.Add(new ExprTable("Issues"));
             select.fields.Add(new ExprField("IssueID"));
-            select.where_part = !upperLimit ? new ExprGreaterEqual(new ExprField("dDate"), new ExprParam("pdS", sp.PublicationDateStart)) : new ExprLessEqual(new ExprField("dDate"), new ExprParam("pdE", sp.PublicationDateEnd));
+            select.where_part = !upperLimit ? (Expression)new ExprGreaterEqual(new ExprField("dDate"), new ExprParam("pdS", sp.PublicationDateStart)) : new ExprLessEqual(new ExprField("dDate"), new ExprParam("pdE", sp.PublicationDateEnd));
             return new ExprBracet(new ExprIn(new ExprField("IssueID"), select));
         }
         #endregion

@@ -23,6 +23,17 @@ namespace ZalvaRa.DomainLogic.Reports
         private Word._Document Document { get; set; }
         private Word.Table Table { get; set; }
 
+        /// <summary>
+        /// Starts Word with a new document holding a one-row, five-column table; the title goes
+        /// into that row.
+        /// </summary>
+        public ReportCreator()
+        {
+            WordApp = new Word.Application();
+            Document = WordApp.Documents.Add(ref NullObj, ref NullObj, ref NullObj, ref NullObj);
+            Table = Document.Tables.Add(Document.Range(ref NullObj, ref NullObj), 1, 5, ref NullObj, ref NullObj);
+        }
+
         public void ShowWord()
         {
             WordApp.Visible = true;
@@ -30,9 +41,8 @@ namespace ZalvaRa.DomainLogic.Reports
 
         public void FormatHeader(string edition, DateTime start, DateTime end)
         {
-            // Writes the title into an existing cell; Table must be set and already have that cell
-            // before this runs.
-            Word.Cell cell = Table.Cell(0, 2);
+            // Writes the title into the name cell of the table's first row (Word counts from 1).
+            Word.Cell cell = Table.Cell(1, 2);
             // Each header line gets its own paragraph so size and boldness can differ per line.
             Word.Paragraph par = cell.Range.Paragraphs.Add(ref NullObj);
             par.Range.Font.Size = 16;

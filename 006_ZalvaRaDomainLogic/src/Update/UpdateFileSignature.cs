@@ -169,7 +169,7 @@ namespace ZalvaRa.DomainLogic.Update
                 length -= bytesRead;
 
                 //fill block  md5 data
-                if (pos == 64)
+                if (pos == 32)
                 {
                     //next block, save block md5 to head and reinit it as file content md5 repository
                     Array.Copy(md5Provider.ComputeHash(blockmd5), blockmd5, 16);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 
 using ZalvaRa.DomainLogic.Utils;
@@ -239,9 +240,10 @@ namespace ZalvaRa.DomainLogic.Update
         {
             get
             {
-                // A negative value means the header was not produced by a conversion; only the
-                // conversion operator sets this field.
-                if (_realHeaderVersion >= 0)
+                // Only the conversion operator sets this field; a deserialised header has 0 in it
+                // (BinaryFormatter leaves non-serialised fields at their default) and, like a new
+                // one, reports the current format.
+                if (_realHeaderVersion > 0)
                 {
                     return _realHeaderVersion;
                 }
@@ -251,8 +253,7 @@ namespace ZalvaRa.DomainLogic.Update
         }
 
         /// <summary>
-        /// Not serialised, so after deserialisation it is back to its default and RealHeaderVersion
-        /// reports the current format.
+        /// Not serialised: 0 after deserialisation, -1 in a new header, 1 after a conversion.
         /// </summary>
         [NonSerialized]
         private int _realHeaderVersion = -1;
@@ -318,6 +319,23 @@ namespace ZalvaRa.DomainLogic.Update
             // Must come after every field is set, since the checksum covers the whole header.
             self.ComputeCheckSum();
 
+            return self;
+        }
+
+        /// <summary>
+        /// Header of a package being written: the counts and number of uh, the subscriber, type and
+        /// issue its file name carries, dated now.
+        /// </summary>
+        internal static UpdateHeaderEx Create(UpdateHeader uh, UpdateInfo ui)
+        {
+            UpdateHeaderEx self = (UpdateHeaderEx)uh;
+            self._realHeaderVersion = -1;
+            self._subscriberID = ui.SubscriberId;
+            self._updateType = (int)ui.UpdateType;
+            self._issueEditionID = ui.IssueEditionId;
+            self._issueDate = ui.IssueDate;
+            self._updateDate = self._updateFileDate = DateTime.Now;
+            self.ComputeCheckSum();
             return self;
         }
 
@@ -401,15 +419,15 @@ namespace ZalvaRa.DomainLogic.Update
             sb.Append(_updateFileVersion).Append(";");
             // A default DateTime gives "00010101000000"; fractions of a second are dropped, so
             // they are never covered by the checksum.
-            sb.Append(_updateFileDate.ToString("yyyyMMddHHmmss")).Append(";");
+            sb.Append(_updateFileDate.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture)).Append(";");
             sb.Append(_clientVersionMajor).Append(";");
             sb.Append(_clientVersionMinor).Append(";");
             sb.Append(_subscriberID).Append(";");
             sb.Append(_updateID).Append(";");
-            sb.Append(_updateDate.ToString("yyyyMMddHHmmss")).Append(";");
+            sb.Append(_updateDate.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture)).Append(";");
             sb.Append(_issueID).Append(";");
             sb.Append(_issueEditionID).Append(";");
-            sb.Append(_issueDate.ToString("yyyyMMddHHmmss")).Append(";");
+            sb.Append(_issueDate.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture)).Append(";");
             sb.Append(_updateType).Append(";");
             // Null and empty attributes both become an empty field and so give the same checksum.
             sb.Append(_updateAttrs != null && _updateAttrs.Length > 0 ? ByteArray.BytesToBase64(_updateAttrs) : "").Append(";");

@@ -331,9 +331,9 @@ namespace ZalvaRa.DomainLogic.Update
 			sb.Append(_updateNumber).Append(";");
 			sb.Append(_fileName).Append(";");
 			sb.Append(_fileSize).Append(";");
-			sb.Append(_published.ToString("yyyyMMddHHmmss")).Append(";");
-			sb.Append(_downloaded.ToString("yyyyMMddHHmmss")).Append(";");
-			sb.Append(_applied.ToString("yyyyMMddHHmmss"));
+			sb.Append(_published.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture)).Append(";");
+			sb.Append(_downloaded.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture)).Append(";");
+			sb.Append(_applied.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture));
 			
 			if ( _fileCRC != null && _fileCRC.Length > 0 )
 				foreach ( byte b in _fileCRC )
@@ -378,7 +378,7 @@ namespace ZalvaRa.DomainLogic.Update
 				return;
 			
 			DomainModel.Artifacts.ArtifactStub a = new DomainModel.Artifacts.ArtifactStub();
-			a.GeneratePropertiesStub("updatehistory", "recordid", typeof(DomainModel.Artifacts.UpdateHistoryArtifact) );
+			a.GeneratePropertiesStub(DomainModel.Artifacts.UpdateHistoryArtifact.SourceTable, DomainModel.Artifacts.UpdateHistoryArtifact.PrimaryKey, typeof(DomainModel.Artifacts.UpdateHistoryArtifact) );
 			
 			a["recordid"] = _recordId;
 			a["subscriberid"] = _subscriberId;

@@ -86,7 +86,7 @@ namespace ZalvaRa.DomainLogic.Update
 				if ( Path.GetFileName(fName).Trim().ToUpper() == fName )
 					SetUpdateFileName(fName);
 				else
-					SetLocalFilePath(fName);
+					SetLocalFilePath(fileNameStr.Trim());
 			}
 			catch ( ArgumentException )
 			{
@@ -174,7 +174,7 @@ namespace ZalvaRa.DomainLogic.Update
 			{
 				SetUpdateFileName(Path.GetFileName(filePath));
 				if ( !_error )
-					_localFilePath = filePath.Trim().ToUpper();
+					_localFilePath = filePath.Trim();
 			}
 			catch ( ArgumentException )
 			{
@@ -283,13 +283,14 @@ namespace ZalvaRa.DomainLogic.Update
 			List<UpdateTypes> lt = new List<UpdateTypes>();
 			
 			// Patterns are tried in list order, and the first full match decides the type.
-			// Matching ignores case, so the upper-cased names still match.
-			l.Add(@"BalanceDBUpdate_[1-9][0-9]*_N\d+\.(upd|7z|7z\.001)");
+			// Matching ignores case, so the upper-cased names still match. Of the extensions the
+			// longer one is tried first, since a match must cover the whole name.
+			l.Add(@"BalanceDBUpdate_[1-9][0-9]*_N\d+\.(upd|7z\.001|7z)");
 			lt.Add(UpdateTypes.PublishedBySite);
 			
 			// Numbers such as "BalanceDBUpdate_12-2024-3-7__N5.7z": the subscriber id ends at '-',
 			// the date uses unpadded month and day, and a double underscore comes before N.
-			l.Add(@"BalanceDBUpdate_[1-9][0-9]*-20\d\d-([1-9]|1[0-2])-([1-9]|[12][0-9]|3[01])__N\d+\.(upd|7z|7z\.001)");
+			l.Add(@"BalanceDBUpdate_[1-9][0-9]*-20\d\d-([1-9]|1[0-2])-([1-9]|[12][0-9]|3[01])__N\d+\.(upd|7z\.001|7z)");
 			lt.Add(UpdateTypes.DeliveredByEMail);
 			
 			// The date is 8 digits with zero padding, followed by a two-letter edition code.
@@ -701,7 +702,7 @@ namespace ZalvaRa.DomainLogic.Update
 				if ( ui._issueEditionId != updFileSignature.IssueEditionId )
 					return null;
 				// Dates are compared by day only, so a time part in the signature is ignored.
-				if ( ui._issueDate.ToString("yyyyMMdd") != updFileSignature.IssueDate.ToString("yyyyMMdd") )
+				if ( ui._issueDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture) != updFileSignature.IssueDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture) )
 					return null;
 			}
 			else
@@ -743,7 +744,7 @@ namespace ZalvaRa.DomainLogic.Update
 			{
 				if ( ui._issueEditionId != updFileHeader.IssueEditionID )
 					return null;
-				if ( ui._issueDate.ToString("yyyyMMdd") != updFileHeader.IssueDate.ToString("yyyyMMdd") )
+				if ( ui._issueDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture) != updFileHeader.IssueDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture) )
 					return null;
 			}
 			else

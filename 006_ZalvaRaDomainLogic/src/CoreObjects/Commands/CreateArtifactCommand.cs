@@ -62,6 +62,9 @@ namespace ZalvaRa.DomainLogic.CoreObjects.Commands
                     }
                 }
 
+                // On a duplicate key the existing row's ID becomes LAST_INSERT_ID, so it is found
+                // below.
+                insert.onDuplicates.Add(new ExprEqual(new ExprField(args.art.IDField), new ExprField("LAST_INSERT_ID(" + args.art.IDField + ")")));
                 qb.TopLevelExpression = insert;
 
                 using (new Connection())
@@ -71,12 +74,10 @@ namespace ZalvaRa.DomainLogic.CoreObjects.Commands
                     // marked as saved.
                     args.art.PendingChanges = false;
 
-                    //last insert id returns 0 when no new id created (might happen if on duplicate found existing element)
                     int artId = CommonGateway.GetLastInsertedID(args.art.TableName);
 
                     if (args.art.FindDeleg != null)
                     {
-                        // When no new row was created, artId is 0 and the lookup runs with 0.
                         using (IDataReader dr = args.art.FindDeleg.Invoke(artId))
                         {
                             dr.Read(); // must be called before creator, cause artifact constructor is expecting it                        

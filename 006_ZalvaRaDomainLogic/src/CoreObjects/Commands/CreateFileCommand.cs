@@ -1,15 +1,11 @@
 using System;
 using ZalvaRa.DomainLogic.CoreObjects;
-using ZalvaRa.DomainLogic.CoreObjects.Usecases;
-using ZalvaRa.DomainLogic.Interfaces.WritableLinks;
 using ZalvaRa.DatabaseLayer.Gateways;
 using ZalvaRa.DomainLogic.Interfaces;
-using ZalvaRa.DatabaseLayer.Entities;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.DomainLogic.DomainModel;
 using System.Windows.Forms;
 using System.Threading;
-using ZalvaRa.Collections;
 
 namespace ZalvaRa.DomainLogic.CoreObjects.Commands
 {

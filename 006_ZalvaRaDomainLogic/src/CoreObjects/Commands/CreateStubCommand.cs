@@ -12,8 +12,8 @@ using ZalvaRa.DomainLogic.Interfaces;
 namespace ZalvaRa.DomainLogic.CoreObjects.Commands
 {
     /// <summary>
-    /// Fills an ArtifactStub with one default value per column of its table, read from the COLUMNS
-    /// catalog, and marks it initialized.
+    /// Fills an ArtifactStub with one default value per column of its table, read from the
+    /// information_schema COLUMNS catalog, and marks it initialized.
     /// </summary>
     class CreateStubCommand : Command
     {
@@ -39,7 +39,7 @@ namespace ZalvaRa.DomainLogic.CoreObjects.Commands
                 {
                     // The schema and table names are spliced into the SQL text, so each is passed
                     // through EscapeLiteral first; the parameter list is empty.
-                    using (System.Data.IDataReader rdr = CommonGateway.ExecuteQuery(@"SELECT COLUMN_NAME, DATA_TYPE FROM COLUMNS WHERE TABLE_SCHEMA = '" + EscapeLiteral(ZalvaRa.DatabaseLayer.Gateways.Gateway.schema) + "' AND TABLE_NAME = '" + EscapeLiteral(argsObj.stub.TableName) + "'", new List<ZalvaRa.DatabaseLayer.Gateways.SQLParam>()))
+                    using (System.Data.IDataReader rdr = CommonGateway.ExecuteQuery(@"SELECT COLUMN_NAME, DATA_TYPE FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = '" + EscapeLiteral(ZalvaRa.DatabaseLayer.Gateways.Gateway.schema) + "' AND TABLE_NAME = '" + EscapeLiteral(argsObj.stub.TableName) + "'", new List<ZalvaRa.DatabaseLayer.Gateways.SQLParam>()))
                     {
                         // Column names are lower-cased, so two columns differing only in case
                         // would make Add throw and send the stub down the failure path.

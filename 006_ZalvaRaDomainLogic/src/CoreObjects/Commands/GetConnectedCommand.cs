@@ -9,7 +9,6 @@ namespace ZalvaRa.DomainLogic.CoreObjects.Commands
     using ZalvaRa.DomainLogic.Interfaces;
     using System.Threading;
     using ZalvaRa.DomainLogic.Logging;
-    using ZalvaRa.DomainLogic.Options;
     using System.IO;
     using System.Data;
     

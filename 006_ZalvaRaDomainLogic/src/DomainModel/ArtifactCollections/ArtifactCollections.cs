@@ -8,7 +8,6 @@ namespace ZalvaRa.DomainLogic.DomainModel.ArtifactCollections
     using ZalvaRa.DomainLogic.CoreObjects;
     using ZalvaRa.DomainLogic.DomainModel;
     using ZalvaRa.DomainLogic.DomainModel.Artifacts;
-    using ZalvaRa.DomainLogic.CoreObjects.Events;
     using ZalvaRa.DomainLogic.CoreObjects.Commands;
 
     /// <summary>
@@ -608,8 +607,9 @@ namespace ZalvaRa.DomainLogic.DomainModel.ArtifactCollections
         /// <param name="documents"></param>
         public UpdateArtifact AddNewUpdate (System.Collections.Generic.List <Artifact> documents)
         {
-            // The next number comes from the in-memory updates, so the collection must be fully
-            // loaded or numbers may repeat.
+            // The next number comes from the in-memory updates, so the collection is loaded
+            // first or numbers may repeat.
+            StartLoadingSync ();
             int nmr = LastUpdateNumber + 1;
             ArtifactStub stub = AddNewChild ();
             stub["UpdateNumber"] = nmr;

@@ -7,6 +7,7 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
     using ZalvaRa.DatabaseLayer;
     using ZalvaRa.DatabaseLayer.Gateways;
     using ZalvaRa.DomainLogic.DomainModel.ArtifactCollections;
+    using ZalvaRa.DomainLogic.DomainModel.AttributeQualifiers;
 
     /// <summary>
     /// закладка
@@ -17,6 +18,10 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
         public readonly static string SourceTable = "Bookmarks";
         public readonly static string PrimaryKey = "BookmarkID";
         public readonly static GetReaderDeleg Finder = new GetReaderDeleg (BookmarksGateway.Find);
+        /// <summary>The connection holding the bookmarked document.</summary>
+        public readonly static string DocPropName = "document";
+        /// <summary>The prefix of bookmark links (see CreateBUri).</summary>
+        public readonly static StringQualifier IndentField = new StringQualifier ("balance://bookmark/");
 
         /// <summary>
         /// конструктор с ID - используется для создания артефактов,

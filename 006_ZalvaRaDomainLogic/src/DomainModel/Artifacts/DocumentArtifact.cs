@@ -3,11 +3,9 @@ using System.Data;
 
 using ZalvaRa.DatabaseLayer.Gateways;
 
-using ZalvaRa.Collections;
 
 using ZalvaRa.DomainLogic.DomainModel.ArtifactCollections;
 
-using ZalvaRa.DomainLogic.DomainModel.AttributeQualifiers;
 
 namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 {
@@ -70,9 +68,9 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 				issue.InitConnections();
 
 				_connections["issue"]			= issue;
-				// Rubric and publisher are optional; a null column stores a null link so that
-				// later lookups of the key still succeed.
-				if (this["RubricID"] != null)
+				// Rubric and publisher are optional; a null or 0 column (0 is a new stub's default)
+				// stores a null link so that later lookups of the key still succeed.
+				if (this["RubricID"] != null && Convert.ToInt32(this["RubricID"]) > 0)
 				{
 					Artifact rubric		= ArtifactCreator.Create (typeof (RubricArtifact), 
 						int.Parse(this["RubricID"].ToString()));
@@ -90,7 +88,7 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 				_type.InitConnections();
 				_connections["type"]			= _type;
 
-				if (this["PublisherID"] != null)
+				if (this["PublisherID"] != null && Convert.ToInt32(this["PublisherID"]) > 0)
 				{
 					Artifact _pub				= ArtifactCreator.Create (typeof (PublisherArtifact), 
 						int.Parse(this["PublisherID"].ToString()));

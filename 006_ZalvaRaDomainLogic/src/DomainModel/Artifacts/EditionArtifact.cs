@@ -3,7 +3,6 @@ using System.Data;
 
 using ZalvaRa.DatabaseLayer.Gateways;
 
-using ZalvaRa.Collections;
 
 using ZalvaRa.DomainLogic.DomainModel.ArtifactCollections;
 
@@ -77,8 +76,8 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 
 				_connections["subscriptions"]	= new SubscriptionCollection(this);
 
-				// The title document is optional; without titledocid the link is stored as null.
-				if(_properties["titledocid"]!=null)
+				// The title document is optional; without titledocid (null or 0) the link is stored as null.
+				if(_properties["titledocid"]!=null && Convert.ToInt32(_properties["titledocid"]) > 0)
 				{
 					int tdID = int.Parse(_properties["titledocid"].ToString());
 					Artifact tDoc	= ArtifactCreator.Create(typeof(DocumentArtifact), tdID );

@@ -387,10 +387,18 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 		private const string k_strUnathorizedRusHTML = "Страница недоступна. Возможно Вы на нее не подписаны.";
 		private const string k_strUnathorizedUkrHTML = "Сторінка недоступна. Можливо Ви на неї не підписані.";
 
+		/// <summary>
+		/// Callers name the Russian culture "ru" or "RUS"; anything else is Ukrainian.
+		/// </summary>
+		private static bool IsRus(string culture)
+		{
+			return culture != null && culture.StartsWith("ru", StringComparison.OrdinalIgnoreCase);
+		}
+
 		private byte[] getContent(string culture)
 		{
 			string text;
-			if (culture == "ru")
+			if (IsRus(culture))
 				text = k_strUnathorizedRusHTML;
 			else
 				text = k_strUnathorizedUkrHTML;
@@ -439,12 +447,12 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
             // Reading DecrFileRus or DecrFileUkr may trigger decryption and can throw on a CRC
             // mismatch.
             if (!hooked)
-                File.WriteAllBytes(fileName, (culture == "ru") ? this.DecrFileRus : this.DecrFileUkr);
+                File.WriteAllBytes(fileName, IsRus(culture) ? this.DecrFileRus : this.DecrFileUkr);
 
 			//------ Save Images
 			foreach( ImageArtifact image in this.Images )
 			{
-				if ((string)image["culture"] == culture)
+				if (IsRus((string)image["culture"]) == IsRus(culture))
 				{
 					image.SaveToDisk( Path.GetDirectoryName(fileName) );
 				}
@@ -454,9 +462,9 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 		public string SaveToDisk (string tempFolderPath, string culture, bool rewrite)
 		{
 			_saveToDiskCall = true;
-			// Path pattern is {folder}\{id}{culture}.htm, e.g. 42 and "ru" give 42ru.htm; an
+			// Path pattern is {folder}/{id}{culture}.htm, e.g. 42 and "ru" give 42ru.htm; an
 			// existing file is reused unless rewrite is set.
-			string filePath = tempFolderPath + "\\" + ID.ToString() + culture + ".htm";
+			string filePath = Path.Combine(tempFolderPath, ID.ToString() + culture + ".htm");
 			if (!File.Exists(filePath) || rewrite)
 			{
 				SaveToDisk(filePath, culture);
@@ -476,7 +484,7 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 		/// </summary>
 		public void SetBytes (byte[] data, string wordIndex, string culture)
 		{
-			if (culture == "ru")
+			if (IsRus(culture))
 			{
 				DecrFileRus		= data;
                 this["FileRus"] = data;
@@ -508,7 +516,7 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 			// items down.
 			while (i < Images.Count )
 			{
-				if (Images[i]["culture"].ToString() == culture)
+				if (IsRus(Images[i]["culture"].ToString()) == IsRus(culture))
 				{
 					Images[i].Delete();
 					Images.RemoveAt(i);

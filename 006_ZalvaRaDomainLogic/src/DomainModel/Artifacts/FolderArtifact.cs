@@ -5,7 +5,6 @@ using ZalvaRa.DatabaseLayer.Gateways;
 
 using ZalvaRa.DomainLogic.DomainModel.ArtifactCollections;
 
-using ZalvaRa.DomainLogic.DomainModel.AttributeQualifiers;
 
 namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 {
@@ -75,9 +74,9 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 			{
 				base.InitConnections();
 
-				// A null ChildToFolder marks a top-level folder; the parent is initialised in
+				// A null or 0 ChildToFolder marks a top-level folder; the parent is initialised in
 				// turn, up to the root.
-				if (this["ChildToFolder"] != null)
+				if (this["ChildToFolder"] != null && Convert.ToInt32(this["ChildToFolder"]) > 0)
 				{
 					Artifact parent = ArtifactCreator.Create (typeof (FolderArtifact), 
 						int.Parse(this["ChildToFolder"].ToString()));

@@ -59,6 +59,11 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 			this._connections["subscribers"] = new SubscribersCollection(this);
 		}
 
+		public SubscribersCollection Subscribers
+		{
+			get { return (SubscribersCollection)this._connections["subscribers"]; }
+		}
+
 		public override ArtifactCollection GetChildren()
 		{
 			return (ArtifactCollection)this._connections["subscribers"];

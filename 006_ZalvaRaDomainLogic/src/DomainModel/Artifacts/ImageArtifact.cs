@@ -56,7 +56,7 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 		{
 			// Only the file name part is kept, so a stored name cannot point outside folderPath.
 			string name = Path.GetFileName((string)this["name"]);
-			using (FileStream file = File.Create(folderPath + @"\" + name))
+			using (FileStream file = File.Create(Path.Combine(folderPath, name)))
 			{
 				byte[] image = (byte[]) this["image"];
 				file.Write (image, 0, image.Length);

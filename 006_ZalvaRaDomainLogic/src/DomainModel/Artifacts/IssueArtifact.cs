@@ -3,7 +3,6 @@ using System.Data;
 
 using ZalvaRa.DatabaseLayer.Gateways;
 
-using ZalvaRa.Collections;
 
 using ZalvaRa.DomainLogic.DomainModel.ArtifactCollections;
 

@@ -388,8 +388,8 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
     }
 
 		/// <summary>
-		/// Only edition, issue, document, folder and group URIs are supported; any other type
-		/// yields null rather than an exception.
+		/// Only edition, issue, document, folder, group and bookmark URIs are supported; any other
+		/// type yields null rather than an exception.
 		/// </summary>
 		public static SearchArtifact GetSAByBUri(string buri)
 		{
@@ -419,6 +419,11 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 			else if (type == typeof(GroupArtifact))
 				return SearchArtifact.CreateSearch(
 					new FindByIDDeleg(GroupsGateway.Find),
+					ID,
+					type);
+			else if (type == typeof(BookmarkArtifact))
+				return SearchArtifact.CreateSearch(
+					new FindByIDDeleg(BookmarksGateway.Find),
 					ID,
 					type);
 

@@ -106,7 +106,7 @@ namespace ZalvaRa.OnlineUpdater
                     {
                         int release = int.Parse(update[KEY_RELEASE].ToString());
                         Logger.Info(LOG_INFO_PROCESS_UPDATA_RELEASE + release);
-                        UpdateItem updateItem = oldItems.Find(delegate (UpdateItem upd) { return upd.Release == release; });
+                        UpdateItem updateItem = oldItems.Find(delegate (UpdateItem upd) { return upd.Id == release; });
                         if (updateItem != null)
                         {
                             items.Add(updateItem);

@@ -15,6 +15,7 @@ namespace ZalvaRa.OnlineUpdater
     using ZalvaRa.DomainLogic.Logging;
     using ZalvaRa.DomainLogic.Update;
     using ZalvaRa.DomainLogic.UpdateXml;
+    using ZalvaRa.DomainLogic.Utils;
     using ZalvaRa.Options;
 
     public class OnlineUpdater
@@ -390,6 +391,7 @@ namespace ZalvaRa.OnlineUpdater
 
         public void CheckForUpdates()
         {
+            CheckForUpdates(null, 1);
         }
 
         public int GetUpdateModeId()

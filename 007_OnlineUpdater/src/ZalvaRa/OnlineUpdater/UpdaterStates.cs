@@ -124,9 +124,9 @@ namespace ZalvaRa.OnlineUpdater
         // The name is lowercased before any check, so the value returned from the else branch is
         // the lowercased file name rather than the stored spelling.
         string name = m_currentUpdateFile.ToLower();
-        if (name.IndexOf("Addition_00")==0)
+        if (name.IndexOf("addition_00")==0)
         {
-          name=name.Substring("Addition_00".Length);
+          name=name.Substring("addition_00".Length);
 
           // Обрезаем вторую расширение если нужно .bin-par
           int LastIndex=0;

@@ -40,9 +40,8 @@ namespace ZalvaRa.DatabaseLayer.Encryption
 
         public DBFile(IDataReader r, bool unpack)
         {
-            // A missing FileRus or FileUkr column value leaves fileEncRus or fileEncUkr null, and
-            // the copy below then throws.
-            id = Int32.Parse(r["id"].ToString());
+            // A missing FileRus or FileUkr column value leaves that body null.
+            id = Int32.Parse(r["FileID"].ToString());
             _CRCRus = r["CRCRus"] as Byte[];
             _CRCUkr = r["CRCUkr"] as Byte[];
             textRus = r["TextRus"].ToString();
@@ -51,10 +50,8 @@ namespace ZalvaRa.DatabaseLayer.Encryption
             fileEncUkr = r["FileUkr"] as Byte[];
             // fileRus and fileUkr start as separate copies of the stored bytes, so later changes
             // to one array do not touch the other.
-            fileRus = new byte[fileEncRus.Length];
-            Array.Copy(fileEncRus, fileRus, fileRus.Length);
-            fileUkr = new byte[fileEncUkr.Length];
-            Array.Copy(fileEncUkr, fileUkr, fileUkr.Length);
+            fileRus = fileEncRus == null ? null : (byte[])fileEncRus.Clone();
+            fileUkr = fileEncUkr == null ? null : (byte[])fileEncUkr.Clone();
             if (!unpack) return;
             // An empty or absent CRC in either language sets decrypted to 2; both present set it
             // to 1. The bytes themselves are not changed here.
@@ -83,9 +80,9 @@ namespace ZalvaRa.DatabaseLayer.Encryption
             fileEncUkr = fU;
             textRus = tR;
             textUkr = tU;
-            bool isZipped = SZipWrapper.Is7zCompressed(fileEncRus);
+            bool isZipped = fileEncRus == null || SZipWrapper.Is7zCompressed(fileEncRus);
             if (!isZipped) fileEncRus = SZipWrapper.CompressData(fileEncRus);
-            isZipped = SZipWrapper.Is7zCompressed(fileEncUkr);
+            isZipped = fileEncUkr == null || SZipWrapper.Is7zCompressed(fileEncUkr);
             if (!isZipped) fileEncUkr = SZipWrapper.CompressData(fileEncUkr);
         }
     }

@@ -31,7 +31,7 @@ namespace ZalvaRa.DatabaseLayer.Encryption
 
         public DBImage(IDataReader r, bool unpack)
         {
-            id = Int32.Parse(r["id"].ToString());
+            id = Int32.Parse(r["ImageID"].ToString());
             image = r["Image"] as Byte[];
             fileID = Int32.Parse(r["FileID"].ToString());
             culture = r["Culture"].ToString();
