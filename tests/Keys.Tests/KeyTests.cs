@@ -72,17 +72,19 @@ namespace Keys.Tests
         }
 
         [Fact]
-        public void ChangedKeyDataFailsTestKeyThroughCallback()
+        public void NoDeviceFailsTestKeyThroughCallbackAndChangedKeyDataIsAFault()
         {
             stored = null;
             SecurityKey.Initialize(new SettingsDataFunc(Settings));
             SecurityKey.SetSubscriberActivationData(2);
-            stored[1] ^= 1;
-            SecurityKey.ReadUserData();
-
+            Assert.False(SecurityKey.MustRegisterSubscriber);
             bool reported = false;
             Assert.False(SecurityKey.TestKey(() => reported = true));
             Assert.True(reported);
+
+            stored[1] ^= 1;
+            SecurityKey.ReadUserData();
+            Assert.True(SecurityKey.MustRegisterSubscriber);
             Assert.False(SecurityKey.TrialSubscription);
         }
 

@@ -188,10 +188,15 @@ namespace ZalvaRa.PelrinorKeys
         }
 
         /// <summary>
-        /// Fails when the stored key data was found damaged or a data check reported a fault.
+        /// Fails when no key device answers, when the stored key data was found damaged or when a
+        /// data check reported a fault.
         /// </summary>
         public static bool TestKey()
         {
+            uint serial = 0, device;
+            if (PelrinorDllFunctions.AConnect(IntPtr.Zero, 1, ref serial, out device) != 0)
+                return false;
+            PelrinorDllFunctions.ADisconnect(device);
             return violation == 0;
         }
 
