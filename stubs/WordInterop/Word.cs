@@ -66,7 +66,6 @@ namespace Microsoft.Office.Interop.Word
 
     public interface _Document
     {
-        string FullName { get; }
         Tables Tables { get; }
         Range Range(ref object Start, ref object End);
     }

@@ -11,12 +11,14 @@ using ZalvaRa.Options;
 using ZalvaRa.SevenZipWrapper;
 
 // The server started by .ci/mariadb.sh, reached through the address and port of CommonOptions.
+// Each test runs in a transaction that closing the connection rolls back, so no rows stay.
 public class GatewayTests : IDisposable
 {
     public GatewayTests()
     {
         CommonOptions.DatabaseServerAddress = "127.0.0.1";
         Gateway.OpenConnection();
+        CommonGateway.ExecuteQuery("START TRANSACTION", new List<SQLParam>()).Dispose();
     }
 
     public void Dispose()
@@ -181,8 +183,6 @@ public class GatewayTests : IDisposable
         UpdatesGateway.GenerateUpdateCleanupFast();
         Assert.Equal(new[] { issue }, Ids(UpdatesGateway.GetSubscribersNewIssues(sub)));
         Assert.Equal(new[] { sent, fresh }, Ids(UpdatesGateway.GenerateIssueUpdate(issue)));
-        // a partial history row would break the history checks of the other tests
-        CommonGateway.ExecuteQuery("DELETE FROM UpdateHistory WHERE RecordID = @p0", new List<SQLParam> { new SQLParam("@p0", record) }).Dispose();
     }
 
     [Fact]

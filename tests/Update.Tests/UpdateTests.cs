@@ -22,9 +22,10 @@ namespace Update.Tests
     /// The core as the "up" command line runs it (Update mode, no window) on the MariaDB of
     /// .ci/mariadb.sh; one subscriber for all tests.
     /// </summary>
-    public class Host
+    public class Host : IDisposable
     {
         public readonly int Subscriber;
+        private static readonly List<KeyValuePair<string, int>> inserted = new List<KeyValuePair<string, int>>();
 
         public Host()
         {
@@ -47,8 +48,22 @@ namespace Update.Tests
             using (new Connection())
             {
                 CommonGateway.ExecuteQuery("INSERT INTO " + table + " (" + columns + ") VALUES (" + string.Join(",", ps.ConvertAll(p => "?" + p.Name)) + ")", ps).Dispose();
-                return CommonGateway.GetLastInsertedID(table);
+                int id = CommonGateway.GetLastInsertedID(table);
+                inserted.Add(new KeyValuePair<string, int>(table, id));
+                return id;
             }
+        }
+
+        /// <summary>Deletes the rows Insert made (table Xs, key XID), their topic links and update history.</summary>
+        public void Dispose()
+        {
+            foreach (var row in inserted)
+            {
+                if (row.Key == "Documents") Scalar("DELETE FROM DocumentsTopics WHERE DocumentID = ?v", row.Value);
+                if (row.Key == "Subscribers") Scalar("DELETE FROM UpdateHistory WHERE SubscriberID = ?v", row.Value);
+                if (row.Key != "DocumentsTopics") Scalar("DELETE FROM " + row.Key + " WHERE " + row.Key.Substring(0, row.Key.Length - 1) + "ID = ?v", row.Value);
+            }
+            inserted.Clear();
         }
 
         public static object Scalar(string sql, object value)

@@ -92,14 +92,15 @@ namespace Updater.Tests
         /// <summary>
         /// The error marker HttpDownloader looks for is a hidden string, so a refusal is not told
         /// apart from other failures (-1) and the fixed mirrors are tried after it, as after a
-        /// closed port; the code left is the last mirror's.
+        /// closed port; the code left is the last mirror's (updates.example, mapped to this machine,
+        /// where port 80 is closed: 1).
         /// </summary>
         [Fact]
         public void RefusedSubscriberEndsInError()
         {
             OnlineUpdater updater = Check(true);
             Assert.IsType<WebException>(Assert.IsType<UpdaterStateError>(updater.State).UpdaterException);
-            Assert.Equal(-1, updater.GetLastHttpErrorCode());
+            Assert.Equal(1, updater.GetLastHttpErrorCode());
         }
 
         [Fact]
@@ -107,7 +108,7 @@ namespace Updater.Tests
         {
             OnlineUpdater updater = Check(false);
             Assert.IsType<UpdaterStateError>(updater.State);
-            Assert.Equal(-1, updater.GetLastHttpErrorCode());
+            Assert.Equal(1, updater.GetLastHttpErrorCode());
         }
 
         [Fact]

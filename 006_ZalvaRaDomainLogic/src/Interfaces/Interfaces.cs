@@ -27,15 +27,14 @@ namespace ZalvaRa.DomainLogic.Interfaces
     }
 
     /// <summary>
-    /// The GUI loads from several threads, so it runs on the multi-threaded queue; Update runs every
-    /// command on the caller's thread.
+    /// The GUI loads from several threads, so it runs on the multi-threaded queue; any other mode
+    /// (Update) runs every command on the caller's thread.
     /// </summary>
     public enum CoreExecutionMode
     {
         MULTITHREADED,
-        SINGLETHREADED,
         GUIMode = MULTITHREADED,
-        Update = SINGLETHREADED
+        Update
     }
 
     /// <summary>

@@ -121,16 +121,24 @@ namespace ZalvaRa.DomainLogic.Update
         }
 
         /// <summary>
-        /// Fills the mail text macros %NAME% (subscriber), %NUMBER% (update), %PART% and %PARTS%
-        /// (this file and the number of files); a notification has no parts.
+        /// Fills the macros of the mail texts (settings Body, NotificationBody): %FIO% the
+        /// subscriber, %ED% the editions subscribed to, %PRG% this archive as part/parts (empty in
+        /// a notification).
         /// </summary>
         public static void InsertMacros(ref string body, SubscriberArtifact subscriber, int part, int parts, int number, bool notification)
         {
             if (body == null) return;
-            body = body.Replace("%NAME%", subscriber.GetName("ru"))
-                .Replace("%NUMBER%", number.ToString(CultureInfo.InvariantCulture))
-                .Replace("%PART%", notification ? "" : part.ToString(CultureInfo.InvariantCulture))
-                .Replace("%PARTS%", notification ? "" : parts.ToString(CultureInfo.InvariantCulture));
+            List<string> editions = new List<string>();
+            if (body.Contains("%ED%"))
+            {
+                subscriber.InitConnections();
+                SubscriptionCollection subscriptions = (SubscriptionCollection)subscriber["subscriptions"];
+                subscriptions.StartLoadingSync();
+                foreach (Artifact s in subscriptions.Artifacts)
+                    editions.Add(ArtifactCreator.Create(typeof(EditionArtifact), Convert.ToInt32(s["EditionID"])).GetName("ru"));
+            }
+            body = body.Replace("%FIO%", subscriber.GetName("ru")).Replace("%ED%", string.Join(", ", editions))
+                .Replace("%PRG%", notification ? "" : part.ToString(CultureInfo.InvariantCulture) + "/" + parts.ToString(CultureInfo.InvariantCulture));
         }
 
         #endregion

@@ -9,14 +9,14 @@ using System.Windows.Forms;
 namespace DevExpress.Utils
 {
     public enum DefaultBoolean { Default, True, False }
-    public enum FormatType { None, Numeric, DateTime, Custom }
-    public enum GroupElementLocation { Default, BeforeText, AfterText }
-    public enum HorzAlignment { Default, Near, Center, Far }
-    public enum Locations { Default, Top, Left, Bottom, Right }
+    public enum FormatType { None, DateTime }
+    public enum GroupElementLocation { Default, AfterText }
+    public enum HorzAlignment { Default, Center, Far }
+    public enum Locations { Default, Left }
     public enum ToolTipIconSize { Small, Large }
     public enum ToolTipIconType { None, Information, Warning, Error, Exclamation, Question }
     public enum ToolTipLocation { Default, RightCenter }
-    public enum ToolTipType { Default, Standard, SuperTip }
+    public enum ToolTipType { Default, SuperTip }
 
     /// <summary>Colours and font of a control; a value applies when its Options.UseX flag is set.</summary>
     public class AppearanceObject
@@ -187,7 +187,7 @@ namespace DevExpress.UserSkins
 namespace DevExpress.Data
 {
     public enum ColumnSortOrder { None, Ascending, Descending }
-    public enum UnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
+    public enum UnboundColumnType { Bound, DateTime }
 
     public class SelectionChangedEventArgs : EventArgs { }
     public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);

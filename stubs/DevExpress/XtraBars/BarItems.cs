@@ -73,7 +73,7 @@ namespace DevExpress.XtraBars
         string caption, hint;
         bool enabled = true;
         BarItemVisibility visibility;
-        Image glyph, largeGlyph;
+        Image glyph;
         int imageIndex = -1, largeImageIndex = -1;
         SuperToolTip superTip;
         internal readonly List<BarItemLink> Links = new List<BarItemLink>();
@@ -88,14 +88,11 @@ namespace DevExpress.XtraBars
         public bool Enabled { get { return enabled; } set { enabled = value; UpdateLinks(); } }
         public BarItemVisibility Visibility { get { return visibility; } set { visibility = value; UpdateLinks(); } }
         public Image Glyph { get { return glyph; } set { glyph = value; UpdateLinks(); } }
-        public Image LargeGlyph { get { return largeGlyph; } set { largeGlyph = value; UpdateLinks(); } }
         public int ImageIndex { get { return imageIndex; } set { imageIndex = value; UpdateLinks(); } }
         public int LargeImageIndex { get { return largeImageIndex; } set { largeImageIndex = value; UpdateLinks(); } }
         public SuperToolTip SuperTip { get { return superTip; } set { superTip = value; UpdateLinks(); } }
 
         public event ItemClickEventHandler ItemClick;
-
-        public void PerformClick() { OnClick(null); }
 
         internal virtual void OnClick(BarItemLink link)
         {
@@ -137,7 +134,7 @@ namespace DevExpress.XtraBars
             t.AccessibleName = AccessibleName;
             t.AccessibleDescription = AccessibleDescription;
             t.ToolTipText = !string.IsNullOrEmpty(hint) ? hint : superTip != null ? superTip.ToString() : caption;
-            Image image = link.Large ? largeGlyph ?? ImageAt(Manager == null ? null : Manager.LargeImages, largeImageIndex) : null;
+            Image image = link.Large ? ImageAt(Manager == null ? null : Manager.LargeImages, largeImageIndex) : null;
             t.Image = image ?? glyph ?? ImageAt(Manager == null ? null : Manager.Images, imageIndex);
             t.DisplayStyle = t.Image == null ? ToolStripItemDisplayStyle.Text : ToolStripItemDisplayStyle.ImageAndText;
             t.TextImageRelation = link.Large ? TextImageRelation.ImageAboveText : TextImageRelation.ImageBeforeText;
@@ -190,7 +187,6 @@ namespace DevExpress.XtraBars
     {
         StringAlignment textAlignment;
         public StringAlignment TextAlignment { get { return textAlignment; } set { textAlignment = value; UpdateLinks(); } }
-        public bool AutoSize { get; set; }
         internal override ToolStripItem CreateLinkItem(BarItemLink link) { return new ToolStripLabel(); }
         internal override void UpdateLink(BarItemLink link)
         {
@@ -348,43 +344,7 @@ namespace DevExpress.XtraBars
         }
     }
 
-    public class ListItemClickEventArgs : EventArgs
-    {
-        public ListItemClickEventArgs(int index) { Index = index; }
-        public int Index { get; private set; }
-    }
-
-    public delegate void ListItemClickEventHandler(object sender, ListItemClickEventArgs e);
-
-    /// <summary>A drop-down of strings; choosing one sets ItemIndex and raises ListItemClick.</summary>
-    public class BarListItem : BarItem
-    {
-        public BarListItem() { Strings = new List<string>(); ItemIndex = -1; }
-        public List<string> Strings { get; private set; }
-        public int ItemIndex { get; set; }
-        public event ListItemClickEventHandler ListItemClick;
-        internal override ToolStripItem CreateLinkItem(BarItemLink link)
-        {
-            var button = new ToolStripDropDownButton();
-            button.DropDownOpening += delegate
-            {
-                button.DropDownItems.Clear();
-                for (int i = 0; i < Strings.Count; i++)
-                {
-                    int index = i;
-                    var entry = new ToolStripMenuItem(Strings[i]) { Checked = i == ItemIndex };
-                    entry.Click += delegate
-                    {
-                        ItemIndex = index;
-                        if (ListItemClick != null) ListItemClick(this, new ListItemClickEventArgs(index));
-                        OnClick(link);
-                    };
-                    button.DropDownItems.Add(entry);
-                }
-            };
-            return button;
-        }
-    }
+    public class BarListItem : BarItem { }
 
     /// <summary>Hosts a control in a ToolStrip. Not finalized: WinForms on Mono disposes the hosted
     /// control from the finalizer thread, which fails once the display is gone.</summary>
@@ -402,9 +362,7 @@ namespace DevExpress.XtraBars
     public class LinkPersistInfo
     {
         public LinkPersistInfo(BarItem item) { Item = item; }
-        public LinkPersistInfo(BarItem item, bool beginGroup) { Item = item; BeginGroup = beginGroup; }
         public BarItem Item { get; private set; }
-        public bool BeginGroup { get; private set; }
     }
 
     public class LinksInfo : List<LinkPersistInfo> { }

@@ -13,7 +13,7 @@ using System.Xml.Linq;
 namespace DevExpress.XtraBars
 {
     public enum BarDockStyle { None, Left, Top, Right, Bottom }
-    public enum BarCanDockStyle { All, Top, Bottom, Left, Right }
+    public enum BarCanDockStyle { All, Bottom }
 
     public class BarOptions
     {
@@ -230,8 +230,6 @@ namespace DevExpress.XtraBars
         public BarManager Manager { get; set; }
         public Ribbon.RibbonControl Ribbon { get; set; }
         public BarItemLinkCollection ItemLinks { get; private set; }
-        public void ShowPopup(Point screenPoint) { Menu.Show(screenPoint); }
-        public void HidePopup() { Menu.Close(); }
         public void BeginInit() { }
         public void EndInit() { }
         protected override void Dispose(bool disposing) { if (disposing) Menu.Dispose(); base.Dispose(disposing); }

@@ -12,7 +12,7 @@ using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraEditors
 {
-    public enum SplitFixedPanel { None, Panel1, Panel2 }
+    public enum SplitFixedPanel { None }
     public enum NavigatorButtonsTextLocation { None, Center, Begin, End }
 
     public class XtraForm : Form

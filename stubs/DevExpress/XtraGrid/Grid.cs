@@ -23,8 +23,8 @@ using DevExpress.XtraGrid.Views.Grid;
 
 namespace DevExpress.XtraGrid
 {
-    public enum ColumnGroupInterval { Default, Value, DisplayText }
-    public enum ColumnSortMode { Default, Value, DisplayText, Custom }
+    public enum ColumnGroupInterval { Default, DisplayText }
+    public enum ColumnSortMode { Default, Value, Custom }
 
     public class GridControl : DataGridView, ISupportInitialize
     {
@@ -87,7 +87,7 @@ namespace DevExpress.XtraGrid
 
 namespace DevExpress.XtraGrid.Columns
 {
-    public enum AutoFilterCondition { Default, Like, Equals, Contains }
+    public enum AutoFilterCondition { Default, Contains }
 
     public class OptionsColumn
     {

@@ -15,8 +15,8 @@ using DevExpress.XtraGrid.Views.Base;
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
-    public enum DrawFocusRectStyle { Default, RowFocus, CellFocus, None }
-    public enum NewItemRowPosition { None, Top, Bottom }
+    public enum DrawFocusRectStyle { Default, RowFocus }
+    public enum NewItemRowPosition { None, Bottom }
 
     public class GridOptionsBehavior
     {
@@ -238,7 +238,7 @@ namespace DevExpress.XtraLayout
 namespace DevExpress.XtraGrid.Views.Layout
 {
     public enum CardsAlignment { Center, Near, Far }
-    public enum LayoutViewMode { SingleRecord, Row, Column, MultiRow, MultiColumn, Carousel }
+    public enum LayoutViewMode { SingleRecord, Carousel }
 
     public class LayoutViewField : XtraLayout.BaseLayoutItem, System.ComponentModel.ISupportInitialize
     {

@@ -22,8 +22,8 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
 namespace DevExpress.XtraGrid.Views.Base
 {
-    public enum ShowButtonModeEnum { Default, ShowAlways, ShowForFocusedRow, ShowOnlyInEditor }
-    public enum ShowFilterPanelMode { Default, ShowAlways, Never }
+    public enum ShowButtonModeEnum { Default, ShowForFocusedRow }
+    public enum ShowFilterPanelMode { Default, Never }
 
     public class BaseView : Component, ISupportInitialize
     {
@@ -98,9 +98,8 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             int now = FocusedRowHandle;
             if (now == focused) return;
-            int before = focused;
             focused = now;
-            if (FocusedRowChanged != null) FocusedRowChanged(this, new FocusedRowChangedEventArgs(before, now));
+            if (FocusedRowChanged != null) FocusedRowChanged(this, new FocusedRowChangedEventArgs(now));
         }
         void OnGridCellValueChanged(object s, DataGridViewCellEventArgs e) { if (e.RowIndex >= 0) rowDirty = true; }
         void OnGridCellValidating(object s, DataGridViewCellValidatingEventArgs e)
@@ -341,8 +340,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
     public class FocusedRowChangedEventArgs : EventArgs
     {
-        public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle) { PrevFocusedRowHandle = prevFocusedRowHandle; FocusedRowHandle = focusedRowHandle; }
-        public int PrevFocusedRowHandle { get; private set; }
+        public FocusedRowChangedEventArgs(int focusedRowHandle) { FocusedRowHandle = focusedRowHandle; }
         public int FocusedRowHandle { get; private set; }
     }
     public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);

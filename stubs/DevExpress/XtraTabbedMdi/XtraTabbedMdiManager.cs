@@ -91,9 +91,7 @@ namespace DevExpress.XtraTabbedMdi
         public void BeginInit() { }
         public void EndInit() { }
 
-        public event MdiTabPageEventHandler PageAdded;
         public event MdiTabPageEventHandler PageRemoved;
-        public event EventHandler SelectedPageChanged;
 
         void OnMdiChildActivate(object sender, EventArgs e) { Sync(); }
 
@@ -109,7 +107,6 @@ namespace DevExpress.XtraTabbedMdi
                 if (selected != null) tabs.SelectedTab = selected.Tab;
             }
             finally { syncing = false; }
-            if (SelectedPageChanged != null) SelectedPageChanged(this, EventArgs.Empty);
         }
 
         void Add(Form child)
@@ -121,7 +118,6 @@ namespace DevExpress.XtraTabbedMdi
             child.WindowState = FormWindowState.Maximized;
             child.TextChanged += delegate { page.Text = child.Text; };
             child.FormClosed += delegate { Remove(page); };
-            if (PageAdded != null) PageAdded(this, new MdiTabPageEventArgs(page));
         }
 
         void Remove(XtraMdiTabPage page)

@@ -121,8 +121,6 @@ namespace ZalvaRa.OnlineUpdater
     {
       get
       {
-        // The name is lowercased before any check, so the value returned from the else branch is
-        // the lowercased file name rather than the stored spelling.
         string name = m_currentUpdateFile.ToLower();
         if (name.IndexOf("addition_00")==0)
         {

@@ -14,7 +14,7 @@ using DevExpress.LookAndFeel;
 
 namespace DevExpress.XtraBars.Docking
 {
-    public enum DockVisibility { Visible, Hidden, AutoHide }
+    public enum DockVisibility { Visible, Hidden }
     public enum TabsPosition { Bottom, Top, Left, Right }
 
     public class ReadOnlyPanelCollection : List<DockPanel>
@@ -187,16 +187,6 @@ namespace DevExpress.XtraBars.Docking
                 value.Show();
                 value.Focus();
             }
-        }
-
-        /// <summary>Makes a panel docked at an edge of Form.</summary>
-        public DockPanel AddPanel(DockStyle dock)
-        {
-            var panel = new DockPanel { Dock = dock, Manager = this };
-            panel.Controls.Add(new ControlContainer());
-            RootPanels.Add(panel);
-            if (Form != null) { Form.Controls.Add(panel); panel.BringToFront(); }
-            return panel;
         }
 
         public void BeginInit() { }

@@ -12,7 +12,7 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraBars.Ribbon
 {
-    public enum GallerySizeMode { None, Vertical, Both }
+    public enum GallerySizeMode { None, Both }
 
     public class GalleryItem
     {
@@ -208,7 +208,7 @@ namespace DevExpress.XtraBars.Ribbon
             if (GalleryItemClick != null) GalleryItemClick(this, e);
         }
 
-        public new void ShowPopup(Point screenPoint)
+        public void ShowPopup(Point screenPoint)
         {
             if (dropDown != null) dropDown.Close();
             GalleryView view = Gallery.CreateView();

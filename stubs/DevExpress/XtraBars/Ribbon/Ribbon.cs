@@ -50,7 +50,7 @@ namespace DevExpress.XtraBars.Ribbon
     {
         readonly TabControl tabs = new TabControl { Dock = DockStyle.Fill };
         readonly ToolStrip toolbarStrip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Top, Visible = false };
-        bool minimized, initializing, rebuilding;
+        bool minimized, initializing;
         const int ExpandedHeight = 132;
 
         public RibbonControl()
@@ -64,7 +64,6 @@ namespace DevExpress.XtraBars.Ribbon
             Controls.Add(tabs);
             Controls.Add(toolbarStrip);
             toolbarStrip.ItemAdded += delegate { toolbarStrip.Visible = true; };
-            tabs.SelectedIndexChanged += delegate { if (!rebuilding && SelectedPageChanged != null) SelectedPageChanged(this, EventArgs.Empty); };
             tabs.MouseDoubleClick += delegate { Minimized = !Minimized; };
             tabs.MouseUp += (s, e) => ShowMenu(tabs, e, null);
             toolbarStrip.MouseUp += (s, e) => ShowMenu(toolbarStrip, e, Toolbar.ItemLinks);
@@ -106,7 +105,6 @@ namespace DevExpress.XtraBars.Ribbon
             get { return tabs.SelectedTab as RibbonPage; }
             set { if (value != null && tabs.TabPages.Contains(value)) tabs.SelectedTab = value; }
         }
-        public event EventHandler SelectedPageChanged;
 
         /// <summary>Minimized shows only the page tabs.</summary>
         public bool Minimized
@@ -142,11 +140,7 @@ namespace DevExpress.XtraBars.Ribbon
             foreach (RibbonPageCategory category in PageCategories)
                 if (category.Visible) shown.AddRange(category.Pages.Where(p => p.Visible));
             if (shown.SequenceEqual(tabs.TabPages.Cast<RibbonPage>())) return;
-            TabPage selected = tabs.SelectedTab;
-            rebuilding = true;
-            try { TabPages.Set(tabs, shown.Cast<TabPage>().ToList()); }
-            finally { rebuilding = false; }
-            if (tabs.SelectedTab != selected && SelectedPageChanged != null) SelectedPageChanged(this, EventArgs.Empty);
+            TabPages.Set(tabs, shown.Cast<TabPage>().ToList());
         }
     }
 
@@ -225,7 +219,6 @@ namespace DevExpress.XtraBars.Ribbon
         public RibbonPageGroup(string text) : this() { Text = text; }
         public RibbonPageGroupItemLinkCollection ItemLinks { get; private set; }
         public new bool Visible { get { return visible; } set { visible = value; base.Visible = value; } }
-        public bool ShowCaptionButton { get; set; }
     }
 
     /// <summary>A set of pages that show together, after the ribbon's own pages, while Visible.</summary>
