@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
-using ZalvaRa.DatabaseLayer.Gateways;
 using ZalvaRa.DomainLogic.CoreObjects;
 using ZalvaRa.DomainLogic.DomainModel;
 using ZalvaRa.DomainLogic.Interfaces;
@@ -18,10 +15,8 @@ namespace Domain.Tests
     /// The core as the UI runs it: a main window on its own GUI thread, GUIMode, a registered view
     /// that records notifications; MariaDB from .ci/mariadb.sh on 127.0.0.1.
     /// </summary>
-    public class CoreHost : IDisposable
+    public class CoreHost : TestRows, IDisposable
     {
-        public static readonly string Root = FindRoot();
-        public static readonly int Port = int.Parse(Environment.GetEnvironmentVariable("ZALVARA_DB_PORT") ?? "26661");
         public BalanceCore Core;
         public Recorder View = new Recorder();
         private MainWindow window;
@@ -62,8 +57,7 @@ namespace Domain.Tests
 
         public CoreHost()
         {
-            Process.Start(new ProcessStartInfo("bash", Path.Combine(Root, ".ci", "mariadb.sh")) { UseShellExecute = false }).WaitForExit();
-            Gateway.ConfigureConnectionString("127.0.0.1", Port);
+            StartDatabase();
             var ready = new ManualResetEvent(false);
             var gui = new Thread(() =>
             {
@@ -83,57 +77,10 @@ namespace Domain.Tests
             ready.WaitOne();
         }
 
-        private readonly List<KeyValuePair<string, int>> inserted = new List<KeyValuePair<string, int>>();
-
-        /// <summary>Inserts a row through the program's gateway and returns its new ID.</summary>
-        public int Insert(string table, string columns, params object[] values)
-        {
-            var ps = new List<SQLParam>();
-            for (int i = 0; i < values.Length; i++)
-                ps.Add(new SQLParam("p" + i, values[i]));
-            string names = string.Join(",", ps.ConvertAll(p => "?" + p.Name));
-            using (new Connection())
-            {
-                CommonGateway.ExecuteQuery("INSERT INTO " + table + " (" + columns + ") VALUES (" + names + ")", ps).Dispose();
-                int id = CommonGateway.GetLastInsertedID(table);
-                inserted.Add(new KeyValuePair<string, int>(table, id));
-                return id;
-            }
-        }
-
-        /// <summary>Deletes the rows Insert made (table Xs, key XID) and the images of their files.</summary>
-        public void DeleteInserted()
-        {
-            using (new Connection())
-                foreach (var row in inserted)
-                {
-                    var id = new List<SQLParam> { new SQLParam("id", row.Value) };
-                    string key = row.Key.Substring(0, row.Key.Length - 1) + "ID";
-                    if (row.Key == "Files")
-                        CommonGateway.ExecuteQuery("DELETE FROM Images WHERE FileID = ?id", id).Dispose();
-                    CommonGateway.ExecuteQuery("DELETE FROM " + row.Key + " WHERE " + key + " = ?id", id).Dispose();
-                }
-            inserted.Clear();
-        }
-
-        public object Scalar(string sql, int id)
-        {
-            using (new Connection())
-            using (var r = CommonGateway.ExecuteQuery(sql, new List<SQLParam> { new SQLParam("id", id) }))
-                return r.Read() ? r.GetValue(0) : null;
-        }
-
         public void Dispose()
         {
             window.Invoke(new Action(() => { Core.Dispose(); Application.ExitThread(); }));
         }
 
-        private static string FindRoot()
-        {
-            string d = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(d, "ZalvaRa.slnx")))
-                d = Path.GetDirectoryName(d);
-            return d;
-        }
     }
 }

@@ -95,18 +95,18 @@ namespace Domain.Tests
             stub["DocumentID"] = doc;
             Artifact bm = bookmarks.SaveChild(stub);
             Assert.IsType<BookmarkArtifact>(bm);
-            Assert.Equal(folder.ID, h.Scalar("SELECT FolderID FROM Bookmarks WHERE BookmarkID = ?id", bm.ID));
+            Assert.Equal(folder.ID, CoreHost.Scalar("SELECT FolderID FROM Bookmarks WHERE BookmarkID = ?v", bm.ID));
             Assert.Null(((Artifact)bm["folder"])["parent"]);
 
             bm["Name"] = "renamed";
             bm.Save();
             Assert.True(h.View.WaitFor(bm, ArtifactUpdateKind.SAVED));
-            Assert.Equal("renamed", h.Scalar("SELECT Name FROM Bookmarks WHERE BookmarkID = ?id", bm.ID));
+            Assert.Equal("renamed", CoreHost.Scalar("SELECT Name FROM Bookmarks WHERE BookmarkID = ?v", bm.ID));
 
             bookmarks.DeleteChild(bm);
             h.Core.WaitQueueToComplete();
             Assert.DoesNotContain(bm, bookmarks.Artifacts);
-            Assert.Null(h.Scalar("SELECT Name FROM Bookmarks WHERE BookmarkID = ?id", bm.ID));
+            Assert.Null(CoreHost.Scalar("SELECT Name FROM Bookmarks WHERE BookmarkID = ?v", bm.ID));
         }
 
         [Fact]
@@ -147,7 +147,7 @@ namespace Domain.Tests
         public void CachedArtifactIsReadAgainAfterTheCacheIsUpdated()
         {
             Create(typeof(EditionArtifact), edition);
-            h.Scalar("UPDATE Editions SET NameRus = 'changed' WHERE EditionID = ?id", edition);
+            CoreHost.Scalar("UPDATE Editions SET NameRus = 'changed' WHERE EditionID = ?v", edition);
             h.Core.UpdateCache();
             Assert.Equal("changed", ArtifactCreator.Create(typeof(EditionArtifact), edition).GetName("ru"));
         }

@@ -13,6 +13,7 @@ using ZalvaRa.DomainLogic.DomainModel;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.DomainLogic.Interfaces;
 using ZalvaRa.DomainLogic.Update;
+using Domain.Tests;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -22,55 +23,22 @@ namespace Update.Tests
     /// The core as the "up" command line runs it (Update mode, no window) on the MariaDB of
     /// .ci/mariadb.sh; one subscriber for all tests.
     /// </summary>
-    public class Host : IDisposable
+    public class Host : TestRows, IDisposable
     {
         public readonly int Subscriber;
-        private static readonly List<KeyValuePair<string, int>> inserted = new List<KeyValuePair<string, int>>();
 
         public Host()
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "ZalvaRa.slnx")))
-                root = Path.GetDirectoryName(root);
-            Process.Start(new ProcessStartInfo("bash", Path.Combine(root, ".ci", "mariadb.sh")) { UseShellExecute = false }).WaitForExit();
-            Gateway.ConfigureConnectionString("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("ZALVARA_DB_PORT") ?? "26661"));
+            StartDatabase();
             new BalanceCore().InitInstance(null, CoreExecutionMode.Update);
             // rows only the gateway tests write (no file, no control data) are no update history
             Scalar("DELETE FROM UpdateHistory WHERE Control IS NULL AND ?v", 1);
             Subscriber = Insert("Subscribers", "FIO,Company", "Подписчик", "");
         }
 
-        public static int Insert(string table, string columns, params object[] values)
-        {
-            var ps = new List<SQLParam>();
-            for (int i = 0; i < values.Length; i++)
-                ps.Add(new SQLParam("p" + i, values[i]));
-            using (new Connection())
-            {
-                CommonGateway.ExecuteQuery("INSERT INTO " + table + " (" + columns + ") VALUES (" + string.Join(",", ps.ConvertAll(p => "?" + p.Name)) + ")", ps).Dispose();
-                int id = CommonGateway.GetLastInsertedID(table);
-                inserted.Add(new KeyValuePair<string, int>(table, id));
-                return id;
-            }
-        }
-
-        /// <summary>Deletes the rows Insert made (table Xs, key XID), their topic links and update history.</summary>
         public void Dispose()
         {
-            foreach (var row in inserted)
-            {
-                if (row.Key == "Documents") Scalar("DELETE FROM DocumentsTopics WHERE DocumentID = ?v", row.Value);
-                if (row.Key == "Subscribers") Scalar("DELETE FROM UpdateHistory WHERE SubscriberID = ?v", row.Value);
-                if (row.Key != "DocumentsTopics") Scalar("DELETE FROM " + row.Key + " WHERE " + row.Key.Substring(0, row.Key.Length - 1) + "ID = ?v", row.Value);
-            }
-            inserted.Clear();
-        }
-
-        public static object Scalar(string sql, object value)
-        {
-            using (new Connection())
-            using (var r = CommonGateway.ExecuteQuery(sql, new List<SQLParam> { new SQLParam("v", value) }))
-                return r.Read() ? r.GetValue(0) : null;
+            DeleteInserted();
         }
     }
 
@@ -86,14 +54,14 @@ namespace Update.Tests
             h = host;
             Directory.CreateDirectory(folder);
             new Random().NextBytes(body);
-            int edition = Host.Insert("Editions", "NameRus,NameUkr", "Издание", "Видання");
-            int issue = Host.Insert("Issues", "EditionID,Year,Number,dDate", edition, 2026, 3, new DateTime(2026, 3, 7));
-            int type = Host.Insert("Types", "NameRus", "Тип");
-            int topic = Host.Insert("Topics", "SuperTopicID,NameRus", Host.Insert("SuperTopics", "EditionID,NameRus", edition, "Раздел"), "Тема");
-            file = Host.Insert("Files", "FileRus,TextRus", body, "слово");
-            Host.Insert("Images", "FileID,Culture,Name,Image", file, "ru", "a.png", new byte[] { 1, 2, 3 });
-            doc = Host.Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, type, file, "Документ", "Документ");
-            Host.Insert("DocumentsTopics", "DocumentID,TopicID", doc, topic);
+            int edition = h.Insert("Editions", "NameRus,NameUkr", "Издание", "Видання");
+            int issue = h.Insert("Issues", "EditionID,Year,Number,dDate", edition, 2026, 3, new DateTime(2026, 3, 7));
+            int type = h.Insert("Types", "NameRus", "Тип");
+            int topic = h.Insert("Topics", "SuperTopicID,NameRus", h.Insert("SuperTopics", "EditionID,NameRus", edition, "Раздел"), "Тема");
+            file = h.Insert("Files", "FileRus,TextRus", body, "слово");
+            h.Insert("Images", "FileID,Culture,Name,Image", file, "ru", "a.png", new byte[] { 1, 2, 3 });
+            doc = h.Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, type, file, "Документ", "Документ");
+            h.Insert("DocumentsTopics", "DocumentID,TopicID", doc, topic);
         }
 
         public void Dispose()
@@ -196,10 +164,10 @@ namespace Update.Tests
             Assert.Equal(simple, UpdateFormatter.CorrectBalanceDBUpdateFileNameString(simple.ToUpper()));
 
             // a trial subscriber gets the issue pack of the documents' issue
-            int trial = Host.Insert("Subscribers", "FIO,Company", "Пробный", "TRIAL_SUBSCRIPTION_BALANCE");
+            int trial = h.Insert("Subscribers", "FIO,Company", "Пробный", "TRIAL_SUBSCRIPTION_BALANCE");
             Host.Scalar("INSERT IGNORE INTO Editions (EditionID, NameRus) VALUES (1, ?v)", "Баланс");
-            int issue1 = Host.Insert("Issues", "EditionID,Year,Number,dDate", 1, 2026, 3, new DateTime(2026, 3, 7));
-            int doc1 = Host.Insert("Documents", "IssueID,TitleRus", issue1, "Документ");
+            int issue1 = h.Insert("Issues", "EditionID,Year,Number,dDate", 1, 2026, 3, new DateTime(2026, 3, 7));
+            int doc1 = h.Insert("Documents", "IssueID,TitleRus", issue1, "Документ");
             UpdateInfo issue = new UpdateInfo(UpdateFormatter.GenerateSimpleUpdateName(Subscriber(trial), ref number,
                 new List<Artifact> { ArtifactCreator.Create(typeof(DocumentArtifact), doc1) }));
             Assert.True(issue.IsIssueBasedUpdate());
