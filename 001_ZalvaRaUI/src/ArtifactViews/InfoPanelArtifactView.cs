@@ -9,7 +9,6 @@ using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.CommonUI.Localization;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Popup;
 using ZalvaRa.UI.Localization;
 using System.ComponentModel;
 using System.IO;

@@ -11,7 +11,6 @@ using DevExpress.XtraEditors;
 
 using ZalvaRa.CommonUI.Localization;
 using ZalvaRa.DomainLogic.DomainModel;
-using ZalvaRa.DomainLogic.DomainModel.Actions;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.UI.ArtifactViews;
 using ZalvaRa.UI.Utils;

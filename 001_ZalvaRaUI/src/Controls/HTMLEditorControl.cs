@@ -15,6 +15,8 @@ namespace ZalvaRa.UI.Controls
     /// </summary>
     public delegate void InvokeDelegate();
 
+    public enum ExternalEditorState { Opened, DidUpdate, Closed, FailedToLaunch, DataWasChanged = DidUpdate }
+
     public delegate void StatusStringChangedEventHandler(object sender, string status);
 
     private System.Windows.Forms.WebBrowser webBrowser1;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
-using ZalvaRa.CommonUI.UIControls;
 using ZalvaRa.UI.Properties;
 using ZalvaRa.UI.Forms;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;

@@ -18,7 +18,7 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using Evderen.PExplorer.Collections;
-using UpdateDS;
+using static ZalvaRa.UI.UpdateDSTableAdapters.UpdateDS;
 
 namespace ZalvaRa.UI.Controls
 {

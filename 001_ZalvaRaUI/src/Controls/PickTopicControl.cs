@@ -17,7 +17,7 @@ namespace ZalvaRa.UI.Controls
 	/// gcSelectedTopics. _initialSelectedList mirrors _selectedTopics, and add and remove update
 	/// both so they stay in step.
 	/// </summary>
-	public class PickTopicControl : DevExpress.XtraEditors.XtraUserControl
+	public partial class PickTopicControl : DevExpress.XtraEditors.XtraUserControl
 	{
     private const string OrderNameSeparator = " - ";
 		/// <summary>

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraLayout.Utils;
 using ZalvaRa.DomainLogic.DomainModel;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using DevExpress.XtraGrid;

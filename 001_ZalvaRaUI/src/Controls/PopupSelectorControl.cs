@@ -1,16 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ZalvaRa.Options.Database;
 using ZalvaRa.UI.Utils;
-using DevExpress.XtraGrid.Views.Layout.Events;
 using DevExpress.XtraGrid.Columns;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using ZalvaRa.CommonUI.Localization;
 using ZalvaRa.UI.Forms;
 using ZalvaRa.UI.Properties;
-using ZalvaRa.BalanceLog;
 
 namespace ZalvaRa.UI.Controls
 {

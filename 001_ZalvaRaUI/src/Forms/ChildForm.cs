@@ -1530,6 +1530,8 @@ namespace ZalvaRa.UI.Forms
             }
         }
 
+        public bool Calculating { get { return false; } }
+
         public void PrintPreview()
         {
             if ((((Artifact)GetDocument()["artfield"])["document"] as Artifact).ID == 12)

@@ -10,7 +10,6 @@ using Microsoft.Win32;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Menu;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.Utils;
@@ -65,6 +64,8 @@ namespace ZalvaRa.UI.Forms {
 		/// <summary>
 		/// Предварительный просмотр печати содержимого.
 		/// </summary>
+		public bool Calculating { get { return false; } }
+
 		public void PrintPreview() {
 
 			string html_content = generate_content_html();

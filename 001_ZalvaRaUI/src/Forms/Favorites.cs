@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using ZalvaRa.DomainLogic;
-using ZalvaRa.DomainLogic.Artifacts;
 using ZalvaRa.DomainLogic.DomainModel;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.UI.ArtifactViews;

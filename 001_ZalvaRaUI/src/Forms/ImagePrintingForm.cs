@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
 using System.Windows.Forms;
-using ZalvaRa.CommonUI.Controls;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.DomainLogic.FileUtility;
 using ZalvaRa.DomainLogic.Logging;

@@ -17,14 +17,10 @@ using DevExpress.XtraEditors.Repository;
 using ZalvaRa.PelrinorKeys;
 using ZalvaRa.CommonUI.Localization;
 
-using ZalvaRa.Collections;
 
-using ZalvaRa.DataMigration;
 
 using ZalvaRa.UI.Utils;
-using ZalvaRa.UI.Utils.UIElements;
 using ZalvaRa.UI.Forms.SearchForms;
-using ZalvaRa.UI.Export;
 using ZalvaRa.UI.Controls;
 using ZalvaRa.UI.Activation;
 
@@ -900,12 +896,5 @@ namespace ZalvaRa.UI.Forms
 			}
 		}
 
-		private bool IsSubscriptionValid()
-		{
-			// Valid means registered with authorization data and, for a trial, not expired.
-			if(SecurityKey.SubscriberId == 0 || SecurityKey.MustRegisterSubscriber || SecurityKey.SubscriberAuthorizationData == null) return false;
-			if(SecurityKey.TrialSubscription && SecurityKey.IsExpired()) return false;
-			return true;
-		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using ZalvaRa.Core;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 
 using System.Windows.Forms;

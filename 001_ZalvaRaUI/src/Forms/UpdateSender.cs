@@ -20,11 +20,8 @@ using ZalvaRa.PelrinorKeys;
 
 using ZalvaRa.DomainLogic;
 using ZalvaRa.DomainLogic.Logging;
-using ZalvaRa.DomainLogic.Localization;
 using ZalvaRa.DomainLogic.Interfaces;
-using ZalvaRa.DomainLogic.Db;
 
-using ZalvaRa.DomainLogic.Zip;
 
 using ZalvaRa.DomainLogic.FileUtility;
 
@@ -32,7 +29,6 @@ using ZalvaRa.DomainLogic.Mailing;
 using ZalvaRa.DomainLogic.Update;
 using ZalvaRa.DomainLogic.UpdateService;
 
-using ZalvaRa.Collections;
 using ZalvaRa.Options;
 
 using ZalvaRa.DomainLogic.DomainModel;
@@ -43,7 +39,7 @@ using ZalvaRa.CommonUI.Localization;
 
 namespace ZalvaRa.UI.Forms
 {
-    using UpdateDS;
+    using static ZalvaRa.UI.UpdateDSTableAdapters.UpdateDS;
     public class UpdateSender : XtraForm, IArtifactView
     {
         #region Fields

@@ -6,7 +6,6 @@ using DevExpress.XtraBars.Localization;
 using DevExpress.XtraBars;
 using ZalvaRa.UI.Forms;
 using DevExpress.XtraBars.Ribbon;
-using ZalvaRa.CommonUI.Dialogs;
 using ZalvaRa.CommonUI.Localization;
 using ZalvaRa.UI.Controls;
 using DevExpress.XtraBars.Docking;

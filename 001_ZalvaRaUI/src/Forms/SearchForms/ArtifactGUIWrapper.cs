@@ -1,4 +1,3 @@
-using ZalvaRa.Core;
 using ZalvaRa.Options;
 using ZalvaRa.UI.Localization;
 using ZalvaRa.DomainLogic.DomainModel;

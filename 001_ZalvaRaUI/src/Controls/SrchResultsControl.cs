@@ -1,0 +1,4 @@
+namespace ZalvaRa.UI.Controls
+{
+    public class SrchResultsControl : DevExpress.XtraEditors.XtraUserControl { }
+}

@@ -1,0 +1,4 @@
+namespace ZalvaRa.UI.Forms
+{
+    public class AsyncExecutionForm : DevExpress.XtraEditors.XtraForm { }
+}

@@ -1,0 +1,4 @@
+namespace ZalvaRa.UI.Forms.SearchForms
+{
+    public class TopicSelector : DevExpress.XtraEditors.XtraForm { }
+}
