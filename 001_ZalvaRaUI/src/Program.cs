@@ -23,6 +23,10 @@ namespace ZalvaRa.UI
     {
         private static SplashScreen.SplashScreen splashScreen;
         /// <summary>
+        /// Version shown on the splash before the build number.
+        /// </summary>
+        internal const string VERSION_STRING = "2.3";
+        /// <summary>
         /// This single instance is created when the type initializes and is shared through
         /// GetBalanceCore. LaunchUpdate disposes it.
         /// </summary>
@@ -73,12 +77,12 @@ namespace ZalvaRa.UI
 
                 // Setting current language
 
-                string lang = CommonOptions.CurrentLanguage == "Русский" ? "ru-RU" : "uk-UA";
+                string lang = CommonOptions.CurrentLanguage == "ru" ? "ru-RU" : "uk-UA";
 
                 // Setting current UI language
 
                 Thread.CurrentThread.CurrentCulture = new CultureInfo(lang);
-                // Only the exact value "Русский" selects ru-RU; any other value gives uk-UA.
+                // Only "ru" selects ru-RU; any other value gives uk-UA.
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo(lang);
 
                 try
@@ -142,9 +146,9 @@ namespace ZalvaRa.UI
         private static void BalanceSplashScreenShow()
         {
             // Parse Localization on Form Startup
-            StringLocalizer.Instance.ParseLocalizationFile(Path.Combine(Application.StartupPath, Properties.Settings.Default.LocalizationFilePath));
+            StringLocalizer.Instance.ParseLocalizationFile(Path.Combine(Application.StartupPath, Properties.Settings.Default.LocalizationFilePath.Replace('\\', Path.DirectorySeparatorChar)));
 
-            if (Environment.OSVersion.Platform == PlatformID.Win32NT) // Shows Splash Screen in Windows
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT || Environment.OSVersion.Platform == PlatformID.Unix) // Shows Splash Screen in Windows (Mono on Linux stands in for it)
             {
                 splashScreen = new SplashScreen.SplashScreen();
                 if (!splashScreen.Show())
@@ -219,7 +223,7 @@ namespace ZalvaRa.UI
             GetBalanceCore().InitInstance(null, CoreExecutionMode.Update);
             UpdateFormatter.InitPreInstalledUpdates(Args[1]);
 
-            GetBalanceCore().Dispose();
+            ((IDisposable)GetBalanceCore()).Dispose();
         }
 
         /// <summary>
@@ -338,6 +342,13 @@ namespace ZalvaRa.UI
 
         private static void BalanceStop()
         {
+            Logger.Info("\tbc.Stop()");
+            // The core is disposed while it still runs (LaunchUpdate disposes its own); the
+            // single-instance mutex exists once the splash has checked for another copy.
+            if (BalanceCore.IsRunning)
+                ((IDisposable)bc).Dispose();
+            if (splashScreen != null)
+                Runner.Close();
         }
     }
 }

@@ -11,14 +11,16 @@ USE balancebase;
 
 CREATE TABLE IF NOT EXISTS Editions (EditionID INT AUTO_INCREMENT PRIMARY KEY, NameRus VARCHAR(255), NameUkr VARCHAR(255),
   TitleDocID INT NULL);
+-- Type (1 = ferrochrome) and Visible (1 = visible, 2 = hidden): PickIssueControl
 CREATE TABLE IF NOT EXISTS Issues (IssueID INT AUTO_INCREMENT PRIMARY KEY, EditionID INT NOT NULL, Year INT, Number INT,
-  dDate DATETIME NULL, NameRus VARCHAR(255), NameUkr VARCHAR(255), KEY (EditionID));
+  dDate DATETIME NULL, NameRus VARCHAR(255), NameUkr VARCHAR(255), Type INT, Visible INT, KEY (EditionID));
 CREATE TABLE IF NOT EXISTS Rubrics (RubricID INT AUTO_INCREMENT PRIMARY KEY, EditionID INT NOT NULL, Number INT,
   NameRus VARCHAR(255), NameUkr VARCHAR(255), KEY (EditionID));
+-- DisplayOrder: the order PickTopicControl shows and edits
 CREATE TABLE IF NOT EXISTS SuperTopics (SuperTopicID INT AUTO_INCREMENT PRIMARY KEY, EditionID INT NOT NULL,
-  NameRus VARCHAR(255), NameUkr VARCHAR(255), KEY (EditionID));
+  NameRus VARCHAR(255), NameUkr VARCHAR(255), DisplayOrder INT, KEY (EditionID));
 CREATE TABLE IF NOT EXISTS Topics (TopicID INT AUTO_INCREMENT PRIMARY KEY, SuperTopicID INT NOT NULL,
-  NameRus VARCHAR(255), NameUkr VARCHAR(255), KEY (SuperTopicID));
+  NameRus VARCHAR(255), NameUkr VARCHAR(255), DisplayOrder INT, KEY (SuperTopicID));
 CREATE TABLE IF NOT EXISTS Types (TypeID INT AUTO_INCREMENT PRIMARY KEY, NameRus VARCHAR(255), NameUkr VARCHAR(255));
 CREATE TABLE IF NOT EXISTS Publishers (PublisherID INT AUTO_INCREMENT PRIMARY KEY, NameRus VARCHAR(255), NameUkr VARCHAR(255));
 
@@ -57,9 +59,11 @@ CREATE TABLE IF NOT EXISTS Subscribers (SubscriberID INT AUTO_INCREMENT PRIMARY 
   SecKey VARCHAR(64) NULL, NetLic INT, IsEnabled INT, LastKeyUpdate DATETIME NULL);
 CREATE TABLE IF NOT EXISTS `Groups` (GroupID INT AUTO_INCREMENT PRIMARY KEY, Name VARCHAR(255));
 CREATE TABLE IF NOT EXISTS SubscribersGroups (SubscriberID INT NOT NULL, GroupID INT NOT NULL, PRIMARY KEY (SubscriberID, GroupID));
--- Year and issue_num: UpdatesGateway.ActiveSubscriptionsCount
+-- Year and issue_num: UpdatesGateway.ActiveSubscriptionsCount; Subscribes/Subscribtos: the subscription's
+-- start and end (SubscribersManagementForm)
 CREATE TABLE IF NOT EXISTS Subscriptions (SubscriptionID INT AUTO_INCREMENT PRIMARY KEY, SubscriberID INT NOT NULL,
-  EditionID INT NOT NULL, Year INT, issue_num INT, LastUpdate DATETIME NULL, KEY (SubscriberID), KEY (EditionID));
+  EditionID INT NOT NULL, Year INT, issue_num INT, LastUpdate DATETIME NULL, Subscribes DATETIME NULL, Subscribtos DATETIME NULL,
+  KEY (SubscriberID), KEY (EditionID));
 CREATE TABLE IF NOT EXISTS Updates (UpdateID INT AUTO_INCREMENT PRIMARY KEY, SubscriberID INT NOT NULL, UpdateNumber INT NOT NULL,
   UpdateDate DATETIME NULL, KEY (SubscriberID));
 CREATE TABLE IF NOT EXISTS UpdateDocuments (UpdateID INT NOT NULL, DocumentID INT NOT NULL, PRIMARY KEY (UpdateID, DocumentID));

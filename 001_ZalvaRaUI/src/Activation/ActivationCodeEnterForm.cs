@@ -207,9 +207,9 @@ namespace ZalvaRa.UI.Activation
 
         private void repositoryItemTextEditPart_InvalidValue(object sender, InvalidValueExceptionEventArgs e)
         {
-            // Any language other than "RU" gets the English message.
-            string sLanguage = Program.MainForm().ActiveLanguage;
-            e.ErrorText = (sLanguage == "RU")? 
+            // Any language other than "ru" gets the English message.
+            string sLanguage = Program.GetBalanceCore().ActiveLanguage;
+            e.ErrorText = (sLanguage == "ru")? 
                 "Неправильное число" : 
                 "Wrong number";
         }

@@ -145,7 +145,7 @@ namespace ZalvaRa.UI.Activation
 
         private void textEditEnterId_InvalidValue(object sender, DevExpress.XtraEditors.Controls.InvalidValueExceptionEventArgs e)
         {
-            string lang = Program.Instance.ActiveLanguage;
+            string lang = Program.GetBalanceCore().ActiveLanguage;
 
             long int_value = 0;
             string value = ((TextEdit)sender).Text;
@@ -160,11 +160,11 @@ namespace ZalvaRa.UI.Activation
             // the pattern, gets the positive-integer message.
             if (int_value > 2000000000)
             {
-                e.ErrorText = (lang == "Русский") ? "Введите число не больше 2000000000." : "Id nu poate fi mai mare de 2000000000.";
+                e.ErrorText = (lang == "ru") ? "Введите число не больше 2000000000." : "Id nu poate fi mai mare de 2000000000.";
             }
             else
             {
-                e.ErrorText = (lang == "Русский") ? "Введите положительное целое число." : "Introduceti un numar intreg pozitiv.";
+                e.ErrorText = (lang == "ru") ? "Введите положительное целое число." : "Introduceti un numar intreg pozitiv.";
             }
             
         }

@@ -47,7 +47,7 @@ namespace ZalvaRa.UI.ArtifactViews
             _name = name;
 
             Tree = treeView;
-            Program.Instance.RegisterView(this);
+            Program.GetBalanceCore().RegisterView(this);
 
             _loadingNode.Text = _loadingNodeText;
             Tree.Nodes.Add(_loadingNode);
@@ -175,7 +175,7 @@ namespace ZalvaRa.UI.ArtifactViews
             List<Artifact> checkOrder = new List<Artifact>();
             
             checkOrder.AddRange(artifacts);
-            // Sorted by name in Program.Instance.ActiveLanguage, while node text uses Language, so
+            // Sorted by name in Program.GetBalanceCore().ActiveLanguage, while node text uses Language, so
             // the order may follow another language than the labels.
             checkOrder.Sort(new ArtifComparer());
 
@@ -235,7 +235,7 @@ namespace ZalvaRa.UI.ArtifactViews
         void Tree_AfterSelect(object sender, TreeViewEventArgs e)
         {
             if (e.Node.Tag != null && e.Node.Tag is Artifact)
-                Program.Instance.ActiveArtifact_Set(e.Node.Tag as Artifact, this);
+                Program.GetBalanceCore().ActiveArtifact_Set(e.Node.Tag as Artifact, this);
         }
 
         protected TreeNode RecursiveSearch(Artifact art, int maxDepth)
@@ -375,7 +375,7 @@ namespace ZalvaRa.UI.ArtifactViews
                     if (((Artifact)node.Tag) is FolderArtifact)
                     {
                         if (Convert.ToInt32(((Artifact)node.Tag)["MyLibrary"]) == 1)
-                            node.Text = Language == "Русский" ? "Моя библиотека" : "Biblioteca mea";
+                            node.Text = Language == "ru" ? "Моя библиотека" : "Biblioteca mea";
                     }
                     else
                         node.Text = GetName(node);
@@ -414,7 +414,7 @@ namespace ZalvaRa.UI.ArtifactViews
 
         public int Compare(Artifact x, Artifact y)
         {
-            return String.Compare(x.GetName(Program.Instance.ActiveLanguage), y.GetName(Program.Instance.ActiveLanguage));
+            return String.Compare(x.GetName(Program.GetBalanceCore().ActiveLanguage), y.GetName(Program.GetBalanceCore().ActiveLanguage));
 
             
         }

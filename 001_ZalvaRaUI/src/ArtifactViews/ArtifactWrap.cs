@@ -27,7 +27,7 @@ namespace ZalvaRa.UI.ArtifactViews
         public override string ToString()
         {
             
-            string name = Artif.GetName(Program.Instance.ActiveLanguage);
+            string name = Artif.GetName(Program.GetBalanceCore().ActiveLanguage);
 
            // Names longer than 120 characters are cut to their first 120 and given "..." before
            // Format is applied, so a 130-character name shows as 123 characters.

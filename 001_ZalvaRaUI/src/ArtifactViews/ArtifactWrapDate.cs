@@ -35,7 +35,7 @@ namespace ZalvaRa.UI.ArtifactViews
           
             
             string result = string.Format(Format,StringLocalizer.Instance.GetString("ArtifactStatus.ReceiptDate",
-                        Program.Instance.ActiveLanguage),
+                        Program.GetBalanceCore().ActiveLanguage),
                         (DateReceived == DateTime.MinValue) ? string.Empty : DateReceived.ToShortDateString());
             // A selected entry is shown with a leading "<".
             return Selected ? "<" + result : result;

@@ -21,7 +21,7 @@ namespace ZalvaRa.UI.ArtifactViews
             _form = form;
             _name = "Content";
 
-            Program.Instance.RegisterView(this);
+            Program.GetBalanceCore().RegisterView(this);
         }
 
 
@@ -40,11 +40,11 @@ namespace ZalvaRa.UI.ArtifactViews
 
         public void DisplayDocument(Artifact artif)
         {
-            _form.ContentView.CreateChildForm(artif);
+            _form.MainWindow.CreateChildForm(artif);
         }
         public void DisplayDocumentNewTab(Artifact artif)
         {
-            _form.ContentView.CreateChildForm(artif,true);
+            _form.MainWindow.CreateChildForm(artif,true);
           
         }
       
@@ -59,8 +59,8 @@ namespace ZalvaRa.UI.ArtifactViews
             {
                 if (flag)
                 {
-                    if (_form.art is EditionArtifact)
-                        _form.SetContentForDocuments((ArtifactCollection)_form.art["Issues"], _form.DateTime);
+                    if (_form._mainArtifact is EditionArtifact)
+                        _form.SetContentForDocuments((ArtifactCollection)_form._mainArtifact["Issues"], _form.DateTime);
                 }
                 else 
                 {
@@ -143,9 +143,9 @@ namespace ZalvaRa.UI.ArtifactViews
 
         public void OnCurentCultureChanged(string oldLang, string newLang)
         {
-            // The title only switches between two texts; any language other than "Română" gets
+            // The title only switches between two texts; any language other than "ru" gets
             // "Content".
-            _form.Text = Program.Instance.ActiveLanguage == "Română" ? "Document" : "Content";
+            _form.Text = Program.GetBalanceCore().ActiveLanguage == "ru" ? "Document" : "Content";
             _form.OnCultureChanged();
         }
 
@@ -171,13 +171,12 @@ namespace ZalvaRa.UI.ArtifactViews
         public void OnActiveArtifactChanged(ZalvaRa.DomainLogic.DomainModel.Artifact art, 
             ZalvaRa.DomainLogic.DomainModel.Artifact prevArt, ZalvaRa.DomainLogic.Interfaces.IArtifactView callerView)
         {
-            // A topic is only shown when it is the same object as LastArt, so selecting a topic
-            // never replaces LastArt.
+            // A topic becomes LastArt too, so its documents-loaded notice is not dropped.
             if (art is EditionArtifact || art is IssueArtifact)
                 LastArt = art;
             else if (art is TopicArtifact)
             {
-                if(art == LastArt)
+                LastArt = art;
                 DisplayLoading(art);
 
             }
@@ -199,7 +198,7 @@ namespace ZalvaRa.UI.ArtifactViews
 
         public void UnregisterView()
         {
-            Program.Instance.UnregisterView(this);
+            Program.GetBalanceCore().UnregisterView(this);
         }
 
 

@@ -19,14 +19,14 @@ namespace ZalvaRa.UI.ArtifactViews
         {
             mForm = form;
             _name = "FrameArtifactView" + mViewsCount++;
-            Program.Instance.RegisterView(this);
+            Program.GetBalanceCore().RegisterView(this);
             NavigateLink("balance://search/result.aspx", false);
         }
         public FrameArtifactView(ChildForm form,string uri)
         {
             mForm = form;
             _name = "FrameArtifactView" + mViewsCount++;
-            Program.Instance.RegisterView(this);
+            Program.GetBalanceCore().RegisterView(this);
             NavigateLink(uri, false);
         }
 
@@ -68,14 +68,14 @@ namespace ZalvaRa.UI.ArtifactViews
 
         public void DisplayArtifact(Artifact artifact)
         {
-            ZalvaRa.UI.Forms.MainRibbonForm mainWin = (ZalvaRa.UI.Forms.MainRibbonForm)Program.Instance.MainWindow;
-            Artifact concreteRef = (Artifact)artifact["concreteRef"];
-            Artifact concrete = (Artifact)concreteRef["concrete"];
+            ZalvaRa.UI.Forms.MainRibbonForm mainWin = (ZalvaRa.UI.Forms.MainRibbonForm)Program.GetBalanceCore().MainWindow;
+            Artifact concreteRef = (Artifact)artifact["issue"];
+            Artifact concrete = (Artifact)concreteRef["edition"];
             // убрали выбор языка
             mainWin.docLangGroup.Visible = concrete.ID != 11 && concrete.ID != 12;
-            if (mainWin.Settings._Balance_Edition_Name != BalanceEditions.Blanki && mainWin.Settings._Balance_Edition_Name!= BalanceEditions.Docs_for_Consult)
+            if (mainWin.GetCurrentEditionKeeper().EdName != BalanceEditions.Blanki && mainWin.GetCurrentEditionKeeper().EdName!= BalanceEditions.Docs_for_Consult)
             {
-                mainWin.MDISetImageByChild(mForm, mForm.mySearchLanguage == "En" ? 1 : 2);
+                mainWin.MDISetImageByChild(mForm, mForm.GetOverriddenLanguage() == "en" ? 1 : 2);
             }
             else
             {
@@ -89,15 +89,15 @@ namespace ZalvaRa.UI.ArtifactViews
             string path = System.IO.Path.Combine(ZalvaRa.DomainLogic.FileUtility.FileUtility.BalanceTemporaryFolder, System.IO.Path.GetRandomFileName());
             if (!System.IO.Directory.Exists(path))
                 System.IO.Directory.CreateDirectory(path);
-            path = video.SaveToDisk(path, mForm.mySearchLanguage, true);
+            path = video.SaveToDisk(path, mForm.GetOverriddenLanguage(), true);
             mForm.SetContentByLocalUri(path);
            
             if (SA != null && i_comm != -1 && SA.Result.IsLoaded && SA.Result.Artifacts.Count > 0 && SA.Result.Artifacts[0] == artifact)
             {
-                mForm.ScrollPageTo(i_comm);
+                mForm.ScrollToPosition(i_comm);
                 i_comm = -1;
             }
-            string text = (string)artifact[mForm.mySearchLanguage == "En" ? "enTitle" : "title"];
+            string text = (string)artifact[mForm.GetOverriddenLanguage() == "en" ? "titleukr" : "titlerus"];
             if (text.Length > 43)
                 ((System.Windows.Forms.Form)mForm).Text = text.Substring(0, 40) + "...";
             else
@@ -113,7 +113,7 @@ namespace ZalvaRa.UI.ArtifactViews
 
         public void DisplayLoading(Artifact a)
         {
-            string text = StringLocalizer.Instance.GetString("WelcomePageText", Program.Instance.ActiveLanguage);
+            string text = StringLocalizer.Instance.GetString("WelcomePageText", Program.GetBalanceCore().ActiveLanguage);
             ((System.Windows.Forms.Form)mForm).Text = text;
             mForm.SetContent(text);
             mForm.EnableErrorReporting(false);
@@ -121,7 +121,7 @@ namespace ZalvaRa.UI.ArtifactViews
 
         public void DisplayLoadingFailed(Artifact a)
         {
-            string text = StringLocalizer.Instance.GetString("LoadingFailedText", Program.Instance.ActiveLanguage);
+            string text = StringLocalizer.Instance.GetString("LoadingFailedText", Program.GetBalanceCore().ActiveLanguage);
             ((System.Windows.Forms.Form)mForm).Text = text;
             mForm.SetContent(text);
         }
@@ -155,6 +155,11 @@ namespace ZalvaRa.UI.ArtifactViews
         }
 
         SearchArtifact SA_ERR = null;
+        /// <summary>
+        /// BUri документа, показываемого при ошибке; в базе такого документа нет (id 0 не находится),
+        /// поэтому GetArtifForErr возвращает null.
+        /// </summary>
+        static readonly string ERROR_ARTIF = DocumentArtifact.CreateBUri(0);
         public void OnArtifactUpdated(Artifact artifact, ArtifactUpdateKind kind)
         {
             if (artifact == SA && kind == ArtifactUpdateKind.ResultReady)
@@ -164,14 +169,14 @@ namespace ZalvaRa.UI.ArtifactViews
                     // От нового окна требуется открыть именно найденый документ 
                     if (flag_new_window)
                     {
-                        (Program.Instance.MainWindow as MainRibbonForm).CreateChildForm(SA.Result.Artifacts[0], fn_new_window, true);
+                        (Program.GetBalanceCore().MainWindow as MainRibbonForm).CreateChildForm(SA.Result.Artifacts[0], fn_new_window, true);
                         return;
                     }
-                    Program.Instance.ActiveArtifact_Set(SA.Result.Artifacts[0], this);
+                    Program.GetBalanceCore().ActiveArtifact_Set(SA.Result.Artifacts[0], this);
                 }
                 else
                     if (GetArtifForErr() != null)
-                        Program.Instance.ActiveArtifact_Set(GetArtifForErr(), this);
+                        Program.GetBalanceCore().ActiveArtifact_Set(GetArtifForErr(), this);
                 _SetState(eStates.Unloaded);
             }
             else if (this.artif == artifact)
@@ -250,7 +255,7 @@ namespace ZalvaRa.UI.ArtifactViews
 
         public void UnregisterView()
         {
-            Program.Instance.UnregisterView(this);
+            Program.GetBalanceCore().UnregisterView(this);
         }
 
         #region Private constants

@@ -24,7 +24,7 @@ namespace ZalvaRa.UI.ArtifactViews
         public InfoPanelArtifactView(InfoPanelControl owner)
         {
             Owner = owner;
-            Program.Instance.RegisterView(this);
+            Program.GetBalanceCore().RegisterView(this);
         }
 
         private InfoPanelControl Owner
@@ -51,7 +51,7 @@ namespace ZalvaRa.UI.ArtifactViews
         }
         public void UnregisterView()
         {
-            Program.Instance.UnregisterView(this);
+            Program.GetBalanceCore().UnregisterView(this);
         }
 
 
@@ -65,18 +65,19 @@ namespace ZalvaRa.UI.ArtifactViews
         /// </summary>
         public void LoadInfoText()
         {
-            Owner.popupContainer.Text = StringLocalizer.Instance.GetString("WelcomePageText", Program.Instance.ActiveLanguage);
+            Owner.popupContainer.Text = StringLocalizer.Instance.GetString("WelcomePageText", Program.GetBalanceCore().ActiveLanguage);
 
-            Owner.tTypes.Text = ((Artifact)_CurDoc["kind"]).GetName(Program.Instance.ActiveLanguage);
+            Owner.tTypes.Text = ((Artifact)_CurDoc["type"]).GetName(Program.GetBalanceCore().ActiveLanguage);
 
-            Owner.tPages.Text = string.IsNullOrEmpty(_CurDoc["PageCount"].ToString()) ? "<?>" :
+            // Документы без числа страниц (NULL) показывают "<?>"; Convert.ToString даёт "" для null.
+            Owner.tPages.Text = string.IsNullOrEmpty(Convert.ToString(_CurDoc["PageCount"])) ? "<?>" :
                 _CurDoc["PageCount"].ToString();
 
             // Get ref to Concrete Artifact
-            Artifact refColl = (Artifact)_CurDoc["concreteRef"];
-            EditionArtifact edition = refColl["concrete"] as EditionArtifact;
-            Owner.tEdition.Text = ((Artifact)edition).GetName(Program.Instance.ActiveLanguage);
-            Owner.tIssue.Text = refColl.GetName(Program.Instance.ActiveLanguage);
+            Artifact refColl = (Artifact)_CurDoc["issue"];
+            EditionArtifact edition = refColl["edition"] as EditionArtifact;
+            Owner.tEdition.Text = ((Artifact)edition).GetName(Program.GetBalanceCore().ActiveLanguage);
+            Owner.tIssue.Text = refColl.GetName(Program.GetBalanceCore().ActiveLanguage);
 
             int editionID = ((Artifact)edition).ID;
             bool ia = editionID == 1 ||
@@ -94,11 +95,11 @@ namespace ZalvaRa.UI.ArtifactViews
             Owner.editionPanel.Visible = ia;
             Owner.issuePanel.Visible = nia;
 
-            Owner.tDate.Text = _CurDoc["pubDate"] == null ? ((DateTime)_CurDoc["createDate"]).ToShortDateString() : ((DateTime)_CurDoc["pubDate"]).ToShortDateString();
+            Owner.tDate.Text = _CurDoc["dDateAccept"] == null ? ((DateTime)refColl["dDate"]).ToShortDateString() : ((DateTime)_CurDoc["dDateAccept"]).ToShortDateString();
 
-            Owner.tNumber.Text = _CurDoc["number"] == null ? "<?>" : _CurDoc["number"].ToString();
+            Owner.tNumber.Text = _CurDoc["IdentityNumber"] == null ? "<?>" : _CurDoc["IdentityNumber"].ToString();
             Owner.tTopic.Text = "...";
-            ArtifactCollection IssueTypeColl = (ArtifactCollection)_CurDoc["issueTypes"];
+            ArtifactCollection IssueTypeColl = (ArtifactCollection)_CurDoc["topics"];
             if (!IssueTypeColl.IsLoaded)
                 IssueTypeColl.StartLoading();
             else
@@ -113,12 +114,12 @@ namespace ZalvaRa.UI.ArtifactViews
             
             bool IALaw = CommonOptions.ActiveEdition == 11;
 
-            ArtifactCollection issueTypeCollection = (ArtifactCollection)_CurDoc["issueTypes"];
+            ArtifactCollection issueTypeCollection = (ArtifactCollection)_CurDoc["topics"];
             int beginWrite = 1;
             Owner.tTopic.Text = string.Empty;
             foreach (Artifact issueType in issueTypeCollection.Artifacts)
             {
-                Owner.tTopic.Text += issueType.GetName(Program.Instance.ActiveLanguage) + ',';
+                Owner.tTopic.Text += issueType.GetName(Program.GetBalanceCore().ActiveLanguage) + ',';
                 if (beginWrite == 1)
                 {
                     Owner.tTopic.Text += "\r\n";
@@ -136,7 +137,7 @@ namespace ZalvaRa.UI.ArtifactViews
 
             Owner.PublisherPanel.Visible = IALaw;
             if (IALaw)
-                Owner.tPublisher.Text = issueTypeCollection.Artifacts.Count == 0 ? "<?>" : ((Artifact)issueTypeCollection.Artifacts[0]["publisherRef"]).GetName(Program.Instance.ActiveLanguage);
+                Owner.tPublisher.Text = issueTypeCollection.Artifacts.Count == 0 ? "<?>" : ((Artifact)issueTypeCollection.Artifacts[0]["publisherRef"]).GetName(Program.GetBalanceCore().ActiveLanguage);
             else
                 Owner.tPublisher.Text = "<?>";
         }
@@ -148,8 +149,8 @@ namespace ZalvaRa.UI.ArtifactViews
         {
             Owner.groupLinks.Enabled = true;
 
-            ProcessLinkCombo(Owner.cbOutbound, "outRefs");
-            ProcessLinkCombo(Owner.cbInbound, "inRefs");
+            ProcessLinkCombo(Owner.cbOutbound, "outbound");
+            ProcessLinkCombo(Owner.cbInbound, "inbound");
 
             Owner.groupLinks.Enabled = Owner.cbInbound.Enabled || Owner.cbOutbound.Enabled;
         }
@@ -167,7 +168,8 @@ namespace ZalvaRa.UI.ArtifactViews
                     c.Properties.Items.Add(new ArtifactWrap(art));
                 }
                 c.Enabled = outRefs.Artifacts.Count != 0;
-                c.Text = "RelaitedItems" + c.Properties.Items.Count.ToString();
+                c.Text = StringLocalizer.Instance.GetString("RelaitedItems",
+                    Program.GetBalanceCore().ActiveLanguage) + ' ' + c.Properties.Items.Count.ToString();
             }
         }
 
@@ -180,7 +182,7 @@ namespace ZalvaRa.UI.ArtifactViews
             Owner.cbVersion.Text = "...";
             Owner.cbVersion.Enabled = false;
 
-            ArtifactCollection assocDocs = (ArtifactCollection)_CurDoc["associatedDocs"];
+            ArtifactCollection assocDocs = (ArtifactCollection)_CurDoc["oldversions"];
             if (!assocDocs.IsLoaded)
                 assocDocs.StartLoading();
             else
@@ -194,7 +196,7 @@ namespace ZalvaRa.UI.ArtifactViews
                 foreach (Artifact artif in allArtifs)
                     Owner.cbVersion.Properties.Items.Add(new ArtifactWrapDate(artif, artif.Equals(_CurDoc)));
                 Owner.cbVersion.Text = StringLocalizer.Instance.GetString("Versions",
-                    Program.Instance.ActiveLanguage) + ' ' + allArtifs.Count.ToString();
+                    Program.GetBalanceCore().ActiveLanguage) + ' ' + allArtifs.Count.ToString();
                 Owner.cbVersion.Enabled = allArtifs.Count != 1;
             }
         }
@@ -211,7 +213,7 @@ namespace ZalvaRa.UI.ArtifactViews
                 if (!allArtifs.Contains(ch))
                 {
                     allArtifs.Add(ch);
-                    ArtifactCollection assDocs = (ArtifactCollection)ch["associatedDocs"];
+                    ArtifactCollection assDocs = (ArtifactCollection)ch["oldversions"];
                     if (!assDocs.IsLoaded)
                         assDocs.StartLoadingSync();
                     ProcessAssDocsRecursive(assDocs, allArtifs);
@@ -221,7 +223,7 @@ namespace ZalvaRa.UI.ArtifactViews
 
         private void ProcessRelationsRecursive(Artifact art, List<Artifact> allArtifs)
         {
-            ArtifactCollection coll = (ArtifactCollection)art["rReps"];
+            ArtifactCollection coll = (ArtifactCollection)art["newversions"];
             if (!coll.IsLoaded)
                 coll.StartLoadingSync();
             foreach (Artifact ch in coll.Artifacts)
@@ -252,11 +254,11 @@ namespace ZalvaRa.UI.ArtifactViews
 
         private bool AllGraphLoaded()
         {
-            return !(!((ArtifactCollection)_CurDoc["issueTypes"]).IsLoaded &&
-                !((ArtifactCollection)_CurDoc["outRefs"]).IsLoaded &&
-                !((ArtifactCollection)_CurDoc["inRefs"]).IsLoaded &&
-                !((ArtifactCollection)_CurDoc["associatedDocs"]).IsLoaded) ||
-                ((ArtifactCollection)_CurDoc["outRefs"]).IsLoaded;
+            return !(!((ArtifactCollection)_CurDoc["topics"]).IsLoaded &&
+                !((ArtifactCollection)_CurDoc["outbound"]).IsLoaded &&
+                !((ArtifactCollection)_CurDoc["inbound"]).IsLoaded &&
+                !((ArtifactCollection)_CurDoc["oldversions"]).IsLoaded) ||
+                ((ArtifactCollection)_CurDoc["outbound"]).IsLoaded;
         }
 
         private void EnableDisableComponents()
@@ -264,7 +266,7 @@ namespace ZalvaRa.UI.ArtifactViews
             if (!AllGraphLoaded())
                 return;
             string infoToPrint = StringLocalizer.Instance.GetString("NoDocText",
-                Program.Instance.ActiveLanguage);
+                Program.GetBalanceCore().ActiveLanguage);
             infoToPrint = infoToPrint.Replace("{0}", (Owner.cbInbound.Properties.Items.Count +
                 Owner.cbOutbound.Properties.Items.Count).ToString());
             infoToPrint = infoToPrint.Replace("{1}", Owner.lbAttachments.Items.Count.ToString());
@@ -306,11 +308,11 @@ namespace ZalvaRa.UI.ArtifactViews
         {
             if (artifact.Equals(_CurDoc))
             {
-                if (((ArtifactCollection)artifact["issueTypes"]).IsLoaded)
+                if (((ArtifactCollection)artifact["topics"]).IsLoaded)
                     Artif_IssueTypeLoaded();
-                if (((ArtifactCollection)artifact["outRefs"]).IsLoaded || ((ArtifactCollection)artifact["inRefs"]).IsLoaded)
+                if (((ArtifactCollection)artifact["outbound"]).IsLoaded || ((ArtifactCollection)artifact["inbound"]).IsLoaded)
                     LoadLinksInfo();
-                if (((ArtifactCollection)artifact["associatedDocs"]).IsLoaded)
+                if (((ArtifactCollection)artifact["oldversions"]).IsLoaded)
                     FillVersions();
                 if (((ArtifactCollection)artifact["attachments"]).IsLoaded)
                     LoadAttachmentsInfo();
@@ -332,7 +334,7 @@ namespace ZalvaRa.UI.ArtifactViews
         {
             Owner.popupContainer.ClosePopup();
             Artifact a = ((ArtifactWrap)Owner.lbAttachments.SelectedItem).Artif;
-            Owner.saveFileDialog.FileName = a.GetName(Program.Instance.ActiveLanguage);
+            Owner.saveFileDialog.FileName = a.GetName(Program.GetBalanceCore().ActiveLanguage);
             if (Owner.saveFileDialog.ShowDialog(Owner) == DialogResult.OK)
                 SaveAttachmentToFile(a, Owner.saveFileDialog.FileName);
         }
@@ -344,14 +346,14 @@ namespace ZalvaRa.UI.ArtifactViews
                 FileArtifact attach = (FileArtifact)a["file"];
                 if (!attach.Initialized)
                     attach.LoadSync(/* async = */ true);
-                attach.SaveToDisk(path, Program.Instance.ActiveLanguage);
+                attach.SaveToDisk(path, Program.GetBalanceCore().ActiveLanguage);
                 return path;
             }
             else
                 if (a is ImageArtifact)
                 {
                     ((ImageArtifact)a).SaveToDisk(Path.GetDirectoryName(path));
-                    return Path.GetDirectoryName(path) + "\\" + (string)a["fileName"];
+                    return Path.Combine(Path.GetDirectoryName(path), (string)a["name"]);
                 }
             return null;
         }
@@ -360,7 +362,7 @@ namespace ZalvaRa.UI.ArtifactViews
         {
             Owner.popupContainer.ClosePopup();
             Artifact a = ((ArtifactWrap)Owner.lbAttachments.SelectedItem).Artif;
-            string attachPath = SaveAttachmentToFile(a, Path.Combine(ZalvaRa.DomainLogic.FileUtility.FileUtility.BalanceTemporaryFolder, a.GetName(Program.Instance.ActiveLanguage)));
+            string attachPath = SaveAttachmentToFile(a, Path.Combine(ZalvaRa.DomainLogic.FileUtility.FileUtility.BalanceTemporaryFolder, a.GetName(Program.GetBalanceCore().ActiveLanguage)));
             if (attachPath != null)
             {
                 System.Diagnostics.Process proc = new System.Diagnostics.Process();
@@ -386,7 +388,7 @@ namespace ZalvaRa.UI.ArtifactViews
                 ArtifactWrap ? (DocumentArtifact)((ArtifactWrap)c.SelectedItem).Artif : (DocumentArtifact)((ArtifactWrapDate)c.SelectedItem).Artif;
             Owner.popupContainer.ClosePopup();
             // order found document activation
-            Program.Instance.ActiveArtifact_Set(art, this);
+            Program.GetBalanceCore().ActiveArtifact_Set(art, this);
         }
 
         private void bPrint_Click(object sender, EventArgs e)

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 using ZalvaRa.CommonUI.Localization;
 using ZalvaRa.DomainLogic.DomainModel;
+using ZalvaRa.UI.Utils;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.DomainLogic.Interfaces;
 
@@ -22,7 +23,7 @@ namespace ZalvaRa.UI.ArtifactViews
 			_control = control;
 
 			_name = @"SearchResultsArtifactView";
-			Program.MainForm.RegisterView(this);
+			Program.GetBalanceCore().RegisterView(this);
 		}
 
 		/// <summary>
@@ -110,7 +111,7 @@ namespace ZalvaRa.UI.ArtifactViews
 			if (searchResults.Count == 0)
 			{
 				_control.SetContentForNullResults();
-				var msg = Program.MainForm.ActiveLanguage == @"ar-sa"
+				var msg = Program.GetBalanceCore().ActiveLanguage == @"ar-sa"
 					? @"لم يتم العثور على نتائج."
 					: @"No results were found";
 
@@ -210,10 +211,10 @@ namespace ZalvaRa.UI.ArtifactViews
 		{
 			// The "~0~" marker in both captions is left in the text for the search helper to
 			// replace.
-			var contentText = Program.MainForm.ActiveLanguage == @"ar-sa"
+			var contentText = Program.GetBalanceCore().ActiveLanguage == @"ar-sa"
 				? @"نتائج البحث في المحتوى (~0~)"
 				: @"Search results in content (~0~)";
-			var guideText = Program.MainForm.ActiveLanguage == @"ar-sa"
+			var guideText = Program.GetBalanceCore().ActiveLanguage == @"ar-sa"
 				? @"نتائج البحث في الدليل (~0~)"
 				: @"Search results in guide (~0~)";
 

@@ -51,13 +51,13 @@ namespace ZalvaRa.UI.Controls
             // missing date shows the name alone.
             if (x is DocumentArtifact){
                 var a = (Artifact)x;
-                var d = a["DATE_DOCUMENT"] == null ? DateTime.MinValue : (DateTime)a["DATE_DOCUMENT"];
+                var d = a["dDateAccept"] == null ? DateTime.MinValue : (DateTime)a["dDateAccept"];
                 if (d == DateTime.MinValue)
-                    return a.GetName(Program.Instance.ActiveLanguage);
-                return a.GetName(Program.Instance.ActiveLanguage) + ": " + d.ToShortDateString() + " "; 
+                    return a.GetName(Program.GetBalanceCore().ActiveLanguage);
+                return a.GetName(Program.GetBalanceCore().ActiveLanguage) + ": " + d.ToShortDateString() + " "; 
             }
             if (x is Artifact)
-                return ((Artifact)x).GetName(Program.Instance.ActiveLanguage);
+                return ((Artifact)x).GetName(Program.GetBalanceCore().ActiveLanguage);
             // An int tag is a month number and goes to the month-name overload.
             if (x is int)
                 return ToStringView((int)x);
@@ -204,7 +204,7 @@ namespace ZalvaRa.UI.Controls
 
         private string ToStringView(int index)
         {
-            return StringLocalizer.Instance.GetString("MonthNames." + index, Program.Instance.ActiveLanguage);
+            return StringLocalizer.Instance.GetString("MonthNames." + index, Program.GetBalanceCore().ActiveLanguage);
         }
 
         private TreeNode[] FillYears(ArtifactCollection x)
@@ -212,7 +212,7 @@ namespace ZalvaRa.UI.Controls
             var list = new List<int>();
             foreach (var t in x.Artifacts)
             {
-                var date = (DateTime)t["DATE_DOCUMENT"];
+                var date = (DateTime)t["dDate"];
                 if (!list.Contains(date.Year))
                     list.Add(date.Year);
             }
@@ -229,7 +229,7 @@ namespace ZalvaRa.UI.Controls
             var list = new List<int>();
             foreach (var t in x.Artifacts)
             {
-                var date = (DateTime)t["DATE_DOCUMENT"];
+                var date = (DateTime)t["dDate"];
                 if (date.Year == year && !list.Contains(date.Month))
                     list.Add(date.Month);
             }
@@ -246,7 +246,7 @@ namespace ZalvaRa.UI.Controls
             var list = new List<Artifact>();
             foreach (var t in x.Artifacts)
             {
-                var date = (DateTime)t["DATE_DOCUMENT"];
+                var date = (DateTime)t["dDate"];
                 if (date.Month == month && date.Year == year)
                     list.Add(t);
             }
@@ -262,7 +262,7 @@ namespace ZalvaRa.UI.Controls
         /// <summary>
         /// The Tag type marks the level of a node. For non-manual editions the levels are edition,
         /// year stored as a string, month stored as an int, then the documents of that day. Other
-        /// editions go through topics down to issues or topics, whose CHILD_DOCUMENTS end the tree.
+        /// editions go through topics down to issues or topics, whose documents end the tree.
         /// </summary>
         private TreeNode[] GetNodeCildrens(TreeNode node)
         {
@@ -270,18 +270,18 @@ namespace ZalvaRa.UI.Controls
             bool isSort = true;
             bool template = true;
 
-            // Non-manual editions are grouped by date, using the DATE_DOCUMENT of all RELATED_ALL
-            // artifacts.
+            // Non-manual editions are grouped by date, using the dDate of all their
+            // issues.
             if (node.Tag is EditionArtifact){
                 var edition = ((Artifact)node.Tag);
 
                 if (EditionKeeper.IsManual((BalanceEditions)edition.ID))
                 {
-                    childs = (ArtifactCollection)edition["CHILD_ARTIFACTS"];
+                    childs = (ArtifactCollection)edition["supertopics"];
                 }
                 else
                 {
-                    childs = (ArtifactCollection)edition["RELATED_ALL"];
+                    childs = (ArtifactCollection)edition["issues"];
                     if (!childs.IsLoaded)
                         childs.StartLoadingSync();
                     return FillYears(childs);
@@ -289,12 +289,12 @@ namespace ZalvaRa.UI.Controls
 
             }else if (node.Tag is SuperTopicArtifact)
             {
-                childs = (ArtifactCollection)((Artifact)node.Tag)["CHILD_ARTIFACTS"];
+                childs = (ArtifactCollection)((Artifact)node.Tag)["topics"];
             }
             else if(node.Tag is string)
             {       
                 var edition = ((Artifact)node.Parent.Tag);
-                childs = (ArtifactCollection)edition["RELATED_ALL"];
+                childs = (ArtifactCollection)edition["issues"];
                 if (!childs.IsLoaded)
                     childs.StartLoadingSync();
                 return FillMonth(childs, int.Parse(node.Tag.ToString()));
@@ -302,14 +302,14 @@ namespace ZalvaRa.UI.Controls
             else if (node.Tag is int)
             {
                 var edition = ((Artifact)node.Parent.Parent.Tag);
-                childs = (ArtifactCollection)edition["RELATED_ALL"];
+                childs = (ArtifactCollection)edition["issues"];
                 if (!childs.IsLoaded)
                     childs.StartLoadingSync();
                 return FillDay(childs, (int)node.Tag, int.Parse(node.Parent.Tag.ToString()));
             }
             else if (node.Tag is IssueArtifact || node.Tag is TopicArtifact)
             {
-                childs = (ArtifactCollection)((Artifact)node.Tag)["CHILD_DOCUMENTS"];
+                childs = (ArtifactCollection)((Artifact)node.Tag)["documents"];
                 // Children here are documents, so they get no expand placeholder.
                 template = false;
             }
@@ -369,15 +369,15 @@ namespace ZalvaRa.UI.Controls
         /// <summary>
         /// Rebuilds the path of the document in the right tree. A non-manual edition uses edition
         /// &gt; dated parent &gt; document. A manual edition uses a separate edition &gt; parent
-        /// &gt; child path for each CHILD_ARTIFACTS entry, with the document under each of them.
+        /// &gt; child path for each topic of the document, with the document under each of them.
         /// </summary>
         private void FillOutOut(Artifact x)
         {
             if (!SelectedDocuments.Contains(x))
                 SelectedDocuments.Add(x);
-            var parent = (Artifact)x["PARENT_ARTIFACT"];
-            var date = (DateTime)parent["DATE_DOCUMENT"];
-            var rootEdition = (Artifact)parent["PARENT_ARTIFACT"];
+            var parent = (Artifact)x["issue"];
+            var date = (DateTime)parent["dDate"];
+            var rootEdition = (Artifact)parent["edition"];
 
             if (!EditionKeeper.IsManual((BalanceEditions)rootEdition.ID))
             {
@@ -387,13 +387,13 @@ namespace ZalvaRa.UI.Controls
             }
             else
             {
-                var parent2 = (ArtifactCollection)x["CHILD_ARTIFACTS"];
+                var parent2 = (ArtifactCollection)x["topics"];
                 if (!parent2.IsLoaded)
                     parent2.StartLoadingSync();
                 foreach (var q in parent2.Artifacts)
                 {
-                    var _parent = (Artifact)q["PARENT_ARTIFACT"];
-                    var _rootEdition = (Artifact)_parent["PARENT_ARTIFACT"];
+                    var _parent = (Artifact)q["supertopic"];
+                    var _rootEdition = (Artifact)_parent["edition"];
                     DispathToView(treeView2, null,_rootEdition, false);
                     DispathToView(treeView2,_rootEdition, _parent, false);
                     DispathToView(treeView2, _parent,q, false);

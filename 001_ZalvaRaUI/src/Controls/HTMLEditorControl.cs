@@ -21,6 +21,18 @@ namespace ZalvaRa.UI.Controls
 
     private System.Windows.Forms.WebBrowser webBrowser1;
     private bool isHtmlPage = false;
+    // The HTML last given to the control (text, file or page). Without a renderer (Mono's
+    // WebBrowser has no Document) this is the page the control hands back.
+    private string bodyHtml = string.Empty;
+
+    // Set by DocumentEditor when it loads the texts; nothing reads it.
+    public bool isChanged { get; set; }
+
+    // The folder the document's file and images are written to: the control's temporary folder.
+    public string HtmlFolder {
+      get { return GetTemporaryFolder(); }
+      set { temporaryFolder = value; }
+    }
 
     public HTMLEditorControl() {
       InitializeComponent();
@@ -64,14 +76,20 @@ namespace ZalvaRa.UI.Controls
     }
 
     public string GetBodyHtml() {
-      return webBrowser1.DocumentText;
+      return GetDoc() != null ? webBrowser1.DocumentText : bodyHtml;
     }
 
     public void SetBodyHtml(string html) {
       webBrowser1.DocumentText = html;
+      bodyHtml = html;
     }
 
     public string GetBodyText() {
+      if (GetDoc() == null) {
+        // No DOM: the text of the body element, tags dropped and entities decoded.
+        System.Text.RegularExpressions.Match body = System.Text.RegularExpressions.Regex.Match(bodyHtml, "<body[^>]*>(.*)</body>", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
+        return System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(body.Success ? body.Groups[1].Value : bodyHtml, "<[^>]*>", string.Empty));
+      }
       return GetDoc().Body.InnerText;
     }
 
@@ -104,6 +122,8 @@ namespace ZalvaRa.UI.Controls
     }
 
     public void SetDesignMode(bool on) {
+      if ((object) GetSel() == null)
+        return;
       if (on)
         GetSel().designMode = "On";
       else
@@ -121,6 +141,7 @@ namespace ZalvaRa.UI.Controls
       // current page stays shown.
       if (editingFile != null && System.IO.File.Exists(editingFile)) {
         System.Uri fileEditingUri = new System.Uri(editingFile);
+        bodyHtml = System.IO.File.ReadAllText(editingFile);
         webBrowser1.Navigate(fileEditingUri);
       }
     }
@@ -181,17 +202,19 @@ namespace ZalvaRa.UI.Controls
       // Any link already on the selection is removed first, so the new href replaces it and is not
       // nested inside it.
       RemoveHyperLink();
-      if (!string.IsNullOrEmpty(GetSelRange().text)) {
+      if ((object) GetSel() != null && !string.IsNullOrEmpty(GetSelRange().text)) {
         GetSelRange().execCommand("CreateLink", false, linkURL);
         return true;
       }
       else {
-        DevExpress.XtraEditors.XtraMessageBox.Show(ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("CreateLinkError", ZalvaRa.UI.Program.GetAppContext().ActiveLanguage), ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("Error", ZalvaRa.UI.Program.GetAppContext().ActiveLanguage), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
+        DevExpress.XtraEditors.XtraMessageBox.Show(ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("CreateLinkError", ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage), ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("Error", ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
         return false;
       }
     }
 
     public void RemoveHyperLink() {
+      if ((object) GetSel() == null)
+        return;
       webBrowser1.Document.Focus();
       GetSelRange().execCommand("UnLink", false, null);
     }
@@ -227,7 +250,7 @@ namespace ZalvaRa.UI.Controls
             sa.Result.StartLoadingSync();
           if (sa.Result.Artifacts.Count == 0)
             return string.Empty;
-          return sa.Result.Artifacts[0].GetName(ZalvaRa.UI.Program.GetAppContext().ActiveLanguage);
+          return sa.Result.Artifacts[0].GetName(ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage);
         }
       }
       else {
@@ -357,6 +380,7 @@ namespace ZalvaRa.UI.Controls
       // file is loaded.
       SetDesignMode(false);
       webBrowser1.Stop();
+      bodyHtml = System.IO.File.ReadAllText(GetEditingFile());
       webBrowser1.Navigate(GetEditingFile());
     }
 
@@ -381,13 +405,13 @@ namespace ZalvaRa.UI.Controls
         downloadCompleteTime = System.DateTime.Now;
       }
       catch {
-        DevExpress.XtraEditors.XtraMessageBox.Show(ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("NoEditor", ZalvaRa.UI.Program.GetAppContext().ActiveLanguage), ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("AttentionStr", ZalvaRa.UI.Program.GetAppContext().ActiveLanguage), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+        DevExpress.XtraEditors.XtraMessageBox.Show(ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("NoEditor", ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage), ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("AttentionStr", ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
         SetDesignMode(true);
       }
     }
 
     public void UpdateWithExternalEditor() {
-      if (DevExpress.XtraEditors.XtraMessageBox.Show(ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("FileEditDoUpdate", ZalvaRa.UI.Program.GetAppContext().ActiveLanguage), ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("Error", ZalvaRa.UI.Program.GetAppContext().ActiveLanguage), System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
+      if (DevExpress.XtraEditors.XtraMessageBox.Show(ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("FileEditDoUpdate", ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage), ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("Error", ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage), System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
         ReloadEditingFile();
     }
 
@@ -403,6 +427,7 @@ namespace ZalvaRa.UI.Controls
     public void OpenHTMLPage(string fileName) {
       if (System.IO.File.Exists(fileName)) {
         System.Uri pageUri = new System.Uri(fileName);
+        bodyHtml = System.IO.File.ReadAllText(fileName);
         webBrowser1.Stop();
         webBrowser1.Navigate(pageUri);
       }
@@ -417,6 +442,27 @@ namespace ZalvaRa.UI.Controls
 
     public System.Collections.Generic.List<string> GetImages() {
       System.Collections.Generic.List<string> images = new System.Collections.Generic.List<string>();
+      if (GetDoc() == null) {
+        // No DOM: the img tags of the kept HTML, src resolved against the editing file, copied
+        // and rewritten to the bare file name as below.
+        System.Uri baseUri = new System.Uri(GetEditingFile() ?? System.IO.Path.Combine(GetTemporaryFolder(), "page.htm"));
+        bodyHtml = System.Text.RegularExpressions.Regex.Replace(bodyHtml, "(<img\\b[^>]*?\\bsrc\\s*=\\s*[\"']?)([^\"'\\s>]+)", delegate(System.Text.RegularExpressions.Match m) {
+          System.Uri imageUri = new System.Uri(baseUri, m.Groups[2].Value);
+          if (!imageUri.IsFile || !System.IO.File.Exists(imageUri.LocalPath))
+            return m.Value;
+          string fileName = System.IO.Path.GetFileName(imageUri.LocalPath);
+          string destination = System.IO.Path.Combine(GetTemporaryFolder(), fileName);
+          try {
+            System.IO.File.Copy(imageUri.LocalPath, destination, false);
+          }
+          catch (System.Exception ex) {
+            ZalvaRa.DomainLogic.Logging.Logger.Error(ex, "Error saving artifact image");
+          }
+          images.Add(destination);
+          return m.Groups[1].Value + fileName;
+        }, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        return images;
+      }
       foreach (System.Windows.Forms.HtmlElement image in GetDoc().Images) {
         System.Uri imageUri = new System.Uri(image.GetAttribute("src"));
         // Non-file images keep their src and are not returned.

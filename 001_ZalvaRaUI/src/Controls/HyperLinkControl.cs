@@ -35,14 +35,14 @@ namespace ZalvaRa.UI.Controls
         public HyperLinkControl()
         {
             InitializeComponent();
-            lb1.Text = (Program.GetAppContext().ActiveLanguage == "Eng")? "Drag and drop" : "Перетащите сюда" ;
-            lb2.Text = (Program.GetAppContext().ActiveLanguage == "Eng") ? "any document" : "любой документ";
+            lb1.Text = (Program.GetBalanceCore().ActiveLanguage == "en")? "Drag and drop" : "Перетащите сюда" ;
+            lb2.Text = (Program.GetBalanceCore().ActiveLanguage == "en") ? "any document" : "любой документ";
             LabelsControl();
         }
 
         private MainRibbonForm GetMainWinForm()
         {
-            return (MainRibbonForm)Program.GetAppContext().MainWindow; 
+            return (MainRibbonForm)Program.GetBalanceCore().MainWindow; 
         }
 
         private void MyDragDropEnter(object sender, DragEventArgs e)
@@ -78,7 +78,7 @@ namespace ZalvaRa.UI.Controls
 
         private void CreateLinkDoc(string text, DocumentArtifact docArt)
         {
-            CreateLink(Resources.DocLink, text);
+            CreateLink(ZalvaRa.UI.Properties.Resources.DocLink, text);
             ArtToInsert = docArt;
             lb1.Visible = false; 
             lb2.Visible = false;
@@ -86,7 +86,7 @@ namespace ZalvaRa.UI.Controls
 
         private void CreateLinkAnchor(string text, DocumentArtifact document, int position)
         {
-            CreateLink(Resources.AnchorLink, text);
+            CreateLink(ZalvaRa.UI.Properties.Resources.AnchorLink, text);
             LinkToAnchor linkToAnchor;
             linkToAnchor.document = document;
             linkToAnchor.position = position;
@@ -116,7 +116,7 @@ namespace ZalvaRa.UI.Controls
                 if (a is DocumentArtifact)
                 {
                     DocumentArtifact docArt = a as DocumentArtifact;
-                    string text = docArt.GetName(Program.GetAppContext().ActiveLanguage);
+                    string text = docArt.GetName(Program.GetBalanceCore().ActiveLanguage);
                     // Names longer than 40 characters are cut to 40 and "..." is added, so a
                     // 50-character name shows as 43 characters.
                     if (text.Length > 40)
@@ -136,20 +136,20 @@ namespace ZalvaRa.UI.Controls
                 {
                     BookmarkArtifact bookArtifact = _node.Tag as BookmarkArtifact;
                     DocumentArtifact docArt = bookArtifact[BookmarkArtifact.DocPropName] as DocumentArtifact;
-                    string text = docArt.GetName(Program.GetAppContext().ActiveLanguage);
+                    string text = docArt.GetName(Program.GetBalanceCore().ActiveLanguage);
                     if (text.Length > 40)
                         text = text.Remove(40) + "...";
                     CreateLinkDoc(text, docArt);
                 }
             }
-            else if ((GetMainWinForm().ActiveMdiChild is ChildForm) && (GetMainWinForm().ActiveMdiChild as ChildForm).IsDocument())
+            else if ((GetMainWinForm().ActiveMdiChild is ChildForm) && (GetMainWinForm().ActiveMdiChild as ChildForm).GetDocument() is DocumentArtifact)
             {
-                DocumentArtifact docArt = (GetMainWinForm().ActiveMdiChild as ChildForm).GetArtifact() as DocumentArtifact;
+                DocumentArtifact docArt = (GetMainWinForm().ActiveMdiChild as ChildForm).GetDocument() as DocumentArtifact;
                 int position = (GetMainWinForm().ActiveMdiChild as ChildForm).GetSelectPosition();
-                string text = docArt.GetName(Program.GetAppContext().ActiveLanguage);
+                string text = docArt.GetName(Program.GetBalanceCore().ActiveLanguage);
                 if (text.Length > 40)
                     text = text.Remove(40) + "...";
-                string pos = (GetMainWinForm().ActiveMdiChild as ChildForm).GetTextEdit().text;
+                string pos = (GetMainWinForm().ActiveMdiChild as ChildForm).CurrentSelection().text;
                 // Up to 35 characters of the selected text follow the name after three spaces, and
                 // "..." is added in every case.
                 if (pos.Length > 35)
@@ -166,7 +166,7 @@ namespace ZalvaRa.UI.Controls
             {
                 // Left click inserts the link only while an HTML document is open. Right click
                 // removes the button.
-                if (GetMainWinForm().IsAnyHTMLDocumentIsOpened())
+                if (GetMainWinForm().IsDocumentEditor())
                 {
                     bool ok = GetMainWinForm().InsertHyper(ArtToInsert);
                 }
@@ -207,24 +207,24 @@ namespace ZalvaRa.UI.Controls
 
         public void SetRussian()
         {
-                lb1.Text = "Drag and drop";
-                lb2.Text = "any document";
+                lb1.Text = "Перетащите сюда";
+                lb2.Text = "любой документ";
         }
         public void SetUkrainian()
         {
-            lb1.Text = "Перетащите сюда";
-            lb2.Text = "любой документ";
+            lb1.Text = "Drag and drop";
+            lb2.Text = "any document";
         }
         #region ILocalizableControl
         void ILocalizableControl.OnCultureChanged(string value)
         {
-            // Only "Eng" and "Ukr" are accepted. Any other value throws.
+            // Only "ru" and "en" (the core's codes) are accepted. Any other value throws.
             switch (value)
             {
-                case "Eng":
+                case "ru":
                     SetRussian();
                     break;
-                case "Ukr":
+                case "en":
                     SetUkrainian(); 
                     break;
                 default:

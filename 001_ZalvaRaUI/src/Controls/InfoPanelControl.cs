@@ -95,7 +95,7 @@ namespace ZalvaRa.UI.Controls
             // every other artifact type, or no selection, disables it. The cast assumes the list
             // holds only ArtifactWrap items, and a different item type would throw here.
             bPrint.Enabled = lbAttachments.SelectedItem != null
-                && ((ArtifactWrap)lbAttachments.SelectedItem).Artifact is
+                && ((ArtifactWrap)lbAttachments.SelectedItem).Artif is
                 ZalvaRa.DomainLogic.DomainModel.Artifacts.ImageArtifact;
         }
 		#endregion

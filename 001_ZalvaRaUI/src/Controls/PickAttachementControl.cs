@@ -88,12 +88,12 @@ namespace ZalvaRa.UI.Controls
                     = listAttachments.SelectedItem is FileWrap
                       ||
                       !ExcludedAttachments.Contains(
-                        (AttachmentArtifact) ((ArtifactWrap) listAttachments.SelectedItem).ArtifactValue);
+                        (AttachmentArtifact) ((ArtifactWrap) listAttachments.SelectedItem).Artif);
 
                 buttonIncludeAttachment.Enabled = listAttachments.SelectedItem is FileWrap
                                                   ||
                                                   ExcludedAttachments.Contains(
-                                                      (AttachmentArtifact)((ArtifactWrap)listAttachments.SelectedItem).ArtifactValue);
+                                                      (AttachmentArtifact)((ArtifactWrap)listAttachments.SelectedItem).Artif);
 
                 // Save as needs a stored artifact; a chosen file exists only as a path on disk.
                 buttonSaveAs.Enabled = !(listAttachments.SelectedItem is FileWrap);
@@ -107,12 +107,13 @@ namespace ZalvaRa.UI.Controls
                 Files.Remove(((FileWrap) listAttachments.SelectedItem).FileName);
             else
                 ExcludedAttachments.Add(
-                    (AttachmentArtifact)((ArtifactWrap) listAttachments.SelectedItem).ArtifactValue);
+                    (AttachmentArtifact)((ArtifactWrap) listAttachments.SelectedItem).Artif);
             // Initialize rebuilds every list item from the three lists, so the row now reads from
             // the updated Files or ExcludedAttachments. The saved index is restored afterwards
-            // because clearing the items drops the selection.
+            // because clearing the items drops the selection; removing a chosen file shortens the
+            // list, so the index is clamped as in Include.
             Initialize();
-            listAttachments.SelectedIndex = index;
+            listAttachments.SelectedIndex = Math.Min(listAttachments.Items.Count - 1, index);
         }
         private void buttonIncludeAttachment_Click(object sender, EventArgs e)
         {
@@ -122,7 +123,7 @@ namespace ZalvaRa.UI.Controls
                 Files.Remove(((FileWrap) listAttachments.SelectedItem).FileName);
             else
                 ExcludedAttachments.Remove(
-                    (AttachmentArtifact)((ArtifactWrap) listAttachments.SelectedItem).ArtifactValue);
+                    (AttachmentArtifact)((ArtifactWrap) listAttachments.SelectedItem).Artif);
             
             Initialize();
             // Removing a chosen file shortens the list by one, so the old index can point past the
@@ -144,16 +145,16 @@ namespace ZalvaRa.UI.Controls
         }
         private void buttonSaveAs_Click(object sender, EventArgs e)
         {
-            AttachmentArtifact att = (AttachmentArtifact)((ArtifactWrap)listAttachments.SelectedItem).ArtifactValue;
-            saveFileDialog.FileName = att.GetName(Program.MainWindow.ActiveLanguage);
+            AttachmentArtifact att = (AttachmentArtifact)((ArtifactWrap)listAttachments.SelectedItem).Artif;
+            saveFileDialog.FileName = att.GetName(Program.GetBalanceCore().ActiveLanguage);
             if (saveFileDialog.ShowDialog(this) == DialogResult.OK)
             {
                 // If the file artifact is not yet loaded, it is loaded synchronously before saving
                 // so that SaveToDisk has content to write.
-                FileArtifact file = (FileArtifact)att["01"];
+                FileArtifact file = (FileArtifact)att["file"];
                 if (!file.Initialized)
                     file.LoadSync(true);
-                file.SaveToDisk(saveFileDialog.FileName, Program.MainWindow.ActiveLanguage);
+                file.SaveToDisk(saveFileDialog.FileName, Program.GetBalanceCore().ActiveLanguage);
             }
         }
     }

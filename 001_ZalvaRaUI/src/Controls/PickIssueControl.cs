@@ -99,11 +99,11 @@ namespace ZalvaRa.UI.Controls
             UpdateRow row = dt.NewUpdateRow();
 
             row.Issue = i;
-            row.IssueName = i.GetName(Program.Context.ActiveLanguage);
+            row.IssueName = i.GetName(Program.GetBalanceCore().ActiveLanguage);
             row.IssueID = i.ID;
             row.Edition = i["Edition"];
-            row.EditionName = ((EditionArtifact)i["Edition"]).GetName(Program.Context.ActiveLanguage);
-            row.Date = DateTimeParser.Parse(i["Date"].ToString());
+            row.EditionName = ((EditionArtifact)i["Edition"]).GetName(Program.GetBalanceCore().ActiveLanguage);
+            row.Date = DateTimeParser.Parse(i["dDate"].ToString());
 
             return row;
         }
@@ -117,11 +117,11 @@ namespace ZalvaRa.UI.Controls
             IssueArtifact i = row.Issue as IssueArtifact;
             if (i == null)
                 return;
-            row.IssueName = i.GetName(Program.Context.ActiveLanguage);
+            row.IssueName = i.GetName(Program.GetBalanceCore().ActiveLanguage);
             row.IssueID = i.ID;
             row.Edition = i["Edition"];
-            row.EditionName = ((EditionArtifact)i["Edition"]).GetName(Program.Context.ActiveLanguage);
-            row.Date = DateTimeParser.Parse(i["Date"].ToString());
+            row.EditionName = ((EditionArtifact)i["Edition"]).GetName(Program.GetBalanceCore().ActiveLanguage);
+            row.Date = DateTimeParser.Parse(i["dDate"].ToString());
         }
 
         /// <summary>
@@ -374,7 +374,7 @@ namespace ZalvaRa.UI.Controls
 
         private bool EditionMatches(object item)
         {
-            return ((ArtifactViews.ArtifactWrap)item).ActualArtifact.Equals(artifact["Edition"]);
+            return ((ArtifactViews.ArtifactWrap)item).Artif.Equals(artifact["Edition"]);
         }
 
         private Artifact SelectedArtifact
@@ -402,10 +402,10 @@ namespace ZalvaRa.UI.Controls
                 // The edition is matched against the wrapped combo box items. When none matches,
                 // the selection becomes null.
                 editionComboBox.SelectedItem = PLinq.FirstOrDefault(editionComboBox.Properties.Items, new Predicate<object>(EditionMatches));
-                titleEdit.Text = artifact.GetName("Title");
-                shortNameEdit.Text = artifact.GetName("ShortName");
-                isFerrochromEdit.Checked = (artifact["Type"]).ToString() == "InternationalStandards";
-                dateEdit.DateTime = (DateTime)artifact["Date"];
+                titleEdit.Text = artifact["NameRus"].ToString();
+                shortNameEdit.Text = artifact["NameUkr"].ToString();
+                isFerrochromEdit.Checked = Convert.ToInt32(artifact["Type"]) == 1;
+                dateEdit.DateTime = (DateTime)artifact["dDate"];
             }
         }
 
@@ -432,7 +432,7 @@ namespace ZalvaRa.UI.Controls
             {
                 if (showWarning)
                 {
-                    XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("MissingRequiredFields", Program.Context.ActiveLanguage), StringLocalizer.Instance.GetString("Warning", Program.Context.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("MissingRequiredFields", Program.GetBalanceCore().ActiveLanguage), StringLocalizer.Instance.GetString("Warning", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
                 return false;
             }
@@ -449,22 +449,22 @@ namespace ZalvaRa.UI.Controls
             if (!AreRequiredFieldsPresent(true))
                 return;
 
-            Artifact selectedEdition = ((ArtifactViews.ArtifactWrap)editionComboBox.SelectedItem).ActualArtifact;
+            Artifact selectedEdition = ((ArtifactViews.ArtifactWrap)editionComboBox.SelectedItem).Artif;
             ArtifactCollection children = (ArtifactCollection)selectedEdition["Issues"];
             if (!children.IsLoaded)
                 children.StartLoadingSync();
             Artifact existing = PLinq.FirstOrDefault(children.Artifacts, new Predicate<Artifact>(ExistsTest));
             if (existing != null)
             {
-                XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("ObjectExist", Program.Context.ActiveLanguage), StringLocalizer.Instance.GetString("Warning", Program.Context.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("ObjectExist", Program.GetBalanceCore().ActiveLanguage), StringLocalizer.Instance.GetString("Warning", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return;
             }
 
             ArtifactStub child = children.AddNewChild();
-            child["Title"] = titleEdit.Text;
-            child["ShortName"] = shortNameEdit.Text;
+            child["NameRus"] = titleEdit.Text;
+            child["NameUkr"] = shortNameEdit.Text;
             child["Type"] = isFerrochromEdit.Checked ? 1 : 2;
-            child["Date"] = dateEdit.DateTime;
+            child["dDate"] = dateEdit.DateTime;
             child["Visible"] = isVisibleEdit.Checked ? 1 : 2;
             // SaveChild returns the stored artifact, which is cast to IssueArtifact to build its
             // row.
@@ -483,18 +483,18 @@ namespace ZalvaRa.UI.Controls
             if (!AskUser("ShouldUpdateObject") || !AreRequiredFieldsPresent(true))
                 return;
 
-            SelectedArtifact["Title"] = titleEdit.Text;
-            SelectedArtifact["ShortName"] = shortNameEdit.Text;
-            // The check box maps to Type 1 when checked and 2 when not. Reading it back, "checked"
-            // means the stored Type prints as "InternationalStandards".
-            bool isFerrochrome = SelectedArtifact["Type"].ToString() == "InternationalStandards";
+            SelectedArtifact["NameRus"] = titleEdit.Text;
+            SelectedArtifact["NameUkr"] = shortNameEdit.Text;
+            // The check box maps to Type 1 when checked and 2 when not; reading it back, Type 1
+            // means checked.
+            bool isFerrochrome = Convert.ToInt32(SelectedArtifact["Type"]) == 1;
             SelectedArtifact["Type"] = isFerrochromEdit.Checked ? 1 : 2;
 
             // Only a switch from unchecked to checked touches the related articles. Their Date is
             // set to now and each one is saved.
             if (!isFerrochrome && isFerrochromEdit.Checked)
             {
-                ArtifactCollection relatedArticles = (ArtifactCollection)SelectedArtifact["RelatedArticles"];
+                ArtifactCollection relatedArticles = (ArtifactCollection)SelectedArtifact["documents"];
                 if (!relatedArticles.IsLoaded)
                     relatedArticles.StartLoadingSync();
                 foreach (Artifact a in relatedArticles.Artifacts)
@@ -509,15 +509,15 @@ namespace ZalvaRa.UI.Controls
             // differ in type.
             bool visibilityChanged = SelectedArtifact["Visible"].ToString() != visible.ToString();
             SelectedArtifact["Visible"] = visible;
-            SelectedArtifact["Date"] = dateEdit.DateTime;
+            SelectedArtifact["dDate"] = dateEdit.DateTime;
             // The issue is saved first, and only then moved to another edition if the combo box
             // names a different one.
             SelectedArtifact.Save();
 
-            if (!SelectedArtifact["Edition"].Equals(((ArtifactViews.ArtifactWrap)editionComboBox.SelectedItem).ActualArtifact))
+            if (!SelectedArtifact["Edition"].Equals(((ArtifactViews.ArtifactWrap)editionComboBox.SelectedItem).Artif))
             {
                 ArtifactCollection from = (ArtifactCollection)((Artifact)SelectedArtifact["Edition"])["Issues"];
-                ArtifactCollection to = (ArtifactCollection)((ArtifactViews.ArtifactWrap)editionComboBox.SelectedItem).ActualArtifact["Issues"];
+                ArtifactCollection to = (ArtifactCollection)((ArtifactViews.ArtifactWrap)editionComboBox.SelectedItem).Artif["Issues"];
                 // Both collections are loaded before the move, so that the disconnect and the add
                 // each act on a loaded child list.
                 if (!from.IsLoaded)
@@ -540,7 +540,7 @@ namespace ZalvaRa.UI.Controls
             // and is saved.
             if (visibilityChanged)
             {
-                ArtifactCollection relatedArticles = (ArtifactCollection)SelectedArtifact["RelatedArticles"];
+                ArtifactCollection relatedArticles = (ArtifactCollection)SelectedArtifact["documents"];
                 if (!relatedArticles.IsLoaded)
                     relatedArticles.StartLoadingSync();
                 foreach (Artifact a in relatedArticles.Artifacts)
@@ -606,7 +606,7 @@ namespace ZalvaRa.UI.Controls
 
         private bool AskUser(string text)
         {
-            return XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(text, Program.Context.ActiveLanguage), StringLocalizer.Instance.GetString("Question", Program.Context.ActiveLanguage), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+            return XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(text, Program.GetBalanceCore().ActiveLanguage), StringLocalizer.Instance.GetString("Question", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
         }
 
         /// <summary>
@@ -621,7 +621,7 @@ namespace ZalvaRa.UI.Controls
                 createButton.Enabled = false;
                 return;
             }
-            Artifact editionWrap = ((ArtifactViews.ArtifactWrap)editionComboBox.SelectedItem).ActualArtifact;
+            Artifact editionWrap = ((ArtifactViews.ArtifactWrap)editionComboBox.SelectedItem).Artif;
             ArtifactCollection children = (ArtifactCollection)editionWrap["Issues"];
             if (!children.IsLoaded)
                 children.StartLoadingSync();
@@ -641,7 +641,7 @@ namespace ZalvaRa.UI.Controls
         /// </summary>
         private bool ExistsTest(Artifact x)
         {
-            return x["Title"].ToString() == titleEdit.Text || x["ShortName"].ToString() == shortNameEdit.Text;
+            return x["NameRus"].ToString() == titleEdit.Text || x["NameUkr"].ToString() == shortNameEdit.Text;
         }
 
         protected override void Dispose(bool disposing)

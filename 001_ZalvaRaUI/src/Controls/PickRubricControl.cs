@@ -81,11 +81,11 @@ namespace ZalvaRa.UI.Controls
     private RubricEntry SelectRubricArtifact(RubricArtifact art)
     {
       RubricEntry entry = new RubricEntry();
-      entry.ID = int.Parse(art[Resources.RubricArtifactRubric].ToString());
-      entry.Artifact = art;
-      entry.Edition = art[Resources.ArtifactParent];
-      entry.Name = art.GetName(Program.Instance.ActiveLanguage);
-      entry.EditionName = ((EditionArtifact)art[Resources.ArtifactParent]).GetName(Program.Instance.ActiveLanguage);
+      entry.RubricCount = int.Parse(art[Resources.RubricArtifactRubric].ToString());
+      entry.Rubric = art;
+      entry.RubricId = art[Resources.ArtifactParent];
+      entry.CaptionId = art.GetName(Program.GetBalanceCore().ActiveLanguage);
+      entry.RubricTransliterationName = ((EditionArtifact)art[Resources.ArtifactParent]).GetName(Program.GetBalanceCore().ActiveLanguage);
       return entry;
     }
 
@@ -95,11 +95,11 @@ namespace ZalvaRa.UI.Controls
     /// </summary>
     private void CreateRubricEntry(RubricEntry entry, RubricArtifact art)
     {
-      entry.ID = int.Parse(art[Resources.RubricArtifactRubric].ToString());
-      entry.Artifact = art;
-      entry.Edition = art[Resources.ArtifactParent];
-      entry.Name = art.GetName(Program.Instance.ActiveLanguage);
-      entry.EditionName = ((EditionArtifact)art[Resources.ArtifactParent]).GetName(Program.Instance.ActiveLanguage);
+      entry.RubricCount = int.Parse(art[Resources.RubricArtifactRubric].ToString());
+      entry.Rubric = art;
+      entry.RubricId = art[Resources.ArtifactParent];
+      entry.CaptionId = art.GetName(Program.GetBalanceCore().ActiveLanguage);
+      entry.RubricTransliterationName = ((EditionArtifact)art[Resources.ArtifactParent]).GetName(Program.GetBalanceCore().ActiveLanguage);
     }
 
     private List<RubricArtifact> GetSelected(GridView view, BindingList<RubricEntry> list)
@@ -140,7 +140,7 @@ namespace ZalvaRa.UI.Controls
           // in the bound list before indexing it.
           int rowIndex = view.GetDataSourceRowIndex(rows[index]);
 
-          selected.Add((RubricArtifact)list[rowIndex].Artifact);
+          selected.Add((RubricArtifact)list[rowIndex].Rubric);
           index++;
         }
         else
@@ -159,7 +159,7 @@ namespace ZalvaRa.UI.Controls
     {
       for (int index = 0; index < list.Count; index++)
       {
-        if (list[index].Artifact.Equals(artifact))
+        if (list[index].Rubric.Equals(artifact))
         {
           list.RemoveAt(index);
           break;
@@ -358,7 +358,7 @@ namespace ZalvaRa.UI.Controls
       // Group rows and negative handles, such as the auto-filter row, have no data row, so
       // focusing them clears the current artifact.
       if (e.FocusedRowHandle >= 0 && !grdAvailable.IsGroupRow(e.FocusedRowHandle))
-        SetCurrentArtifact((RubricArtifact)Available[grdAvailable.GetDataSourceRowIndex(e.FocusedRowHandle)].Artifact);
+        SetCurrentArtifact((RubricArtifact)Available[grdAvailable.GetDataSourceRowIndex(e.FocusedRowHandle)].Rubric);
       else
         SetCurrentArtifact(null);
     }
@@ -370,8 +370,8 @@ namespace ZalvaRa.UI.Controls
       {
         if (notify)
         {
-          XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("RubricChübabei", Program.Instance.ActiveLanguage),
-            StringLocalizer.Instance.GetString("Nobskääuiöuop", Program.Instance.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
+          XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("RubricChübabei", Program.GetBalanceCore().ActiveLanguage),
+            StringLocalizer.Instance.GetString("Nobskääuiöuop", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
 
         }
 
@@ -386,7 +386,7 @@ namespace ZalvaRa.UI.Controls
       if (!ValidateControl(true))
         return;
 
-      Artifact editartifact = ((ArtifactWrap)ctrEdition.SelectedItem).Artifact;
+      Artifact editartifact = ((ArtifactWrap)ctrEdition.SelectedItem).Artif;
 
       ArtifactCollection range = (ArtifactCollection)editartifact[Resources.ArtifactChildren];
 
@@ -401,8 +401,8 @@ namespace ZalvaRa.UI.Controls
 
       if (childartifact != null)
       {
-        XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("RubricUkuulbei", Program.Instance.ActiveLanguage),
-          StringLocalizer.Instance.GetString("Nobskääuiöuop", Program.Instance.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
+        XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("RubricUkuulbei", Program.GetBalanceCore().ActiveLanguage),
+          StringLocalizer.Instance.GetString("Nobskääuiöuop", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
         return;
       }
 
@@ -440,13 +440,13 @@ namespace ZalvaRa.UI.Controls
 
       // When the chosen edition differs from the current parent, the rubric is detached from the
       // old edition's collection and attached to the new one. Both collections are loaded first.
-      if (!((Artifact)GetCurrentArtifact()[Resources.RubricArtifactParentEdition]).Equals(((ArtifactWrap)ctrEdition.SelectedItem).Artifact))
+      if (!((Artifact)GetCurrentArtifact()[Resources.RubricArtifactParentEdition]).Equals(((ArtifactWrap)ctrEdition.SelectedItem).Artif))
       {
         ArtifactCollection originRange =
           (ArtifactCollection)((Artifact)GetCurrentArtifact()[Resources.RubricArtifactParentEdition])[Resources.EditionArtifactRubrics];
 
         ArtifactCollection destRange =
-          (ArtifactCollection)((ArtifactWrap)ctrEdition.SelectedItem).Artifact[Resources.EditionArtifactRubrics];
+          (ArtifactCollection)((ArtifactWrap)ctrEdition.SelectedItem).Artif[Resources.EditionArtifactRubrics];
 
         if (!originRange.IsLoaded)
           originRange.StartLoadingSync();
@@ -463,12 +463,12 @@ namespace ZalvaRa.UI.Controls
         // Entries are matched by ID rather than by reference, and are refreshed in place in both
         // lists.
         IEnumerable<RubricEntry> matches =
-          PLinq.Where(Available, test => (test.Artifact as Artifact).ID == GetCurrentArtifact().ID);
+          PLinq.Where(Available, test => (test.Rubric as Artifact).ID == GetCurrentArtifact().ID);
 
         PLinq.ForEach(matches, rubric => CreateRubricEntry(rubric, (RubricArtifact)GetCurrentArtifact()));
 
         matches =
-          PLinq.Where(Selected, test => (test.Artifact as Artifact).ID == GetCurrentArtifact().ID);
+          PLinq.Where(Selected, test => (test.Rubric as Artifact).ID == GetCurrentArtifact().ID);
 
         PLinq.ForEach(matches, rubric => CreateRubricEntry(rubric, (RubricArtifact)GetCurrentArtifact()));
 
@@ -494,10 +494,10 @@ namespace ZalvaRa.UI.Controls
       //
       // remove the entries from the lists
       //
-      RubricEntry entity = PLinq.FirstOrDefault(Available, test => test.Artifact.Equals(GetCurrentArtifact()));
+      RubricEntry entity = PLinq.FirstOrDefault(Available, test => test.Rubric.Equals(GetCurrentArtifact()));
       Available.Remove(entity);
 
-      entity = PLinq.FirstOrDefault(Selected, test => (test.Artifact as Artifact).ID == GetCurrentArtifact().ID);
+      entity = PLinq.FirstOrDefault(Selected, test => (test.Rubric as Artifact).ID == GetCurrentArtifact().ID);
       Selected.Remove(entity);
 
       if (GetCurrentArtifact() is RubricArtifact)
@@ -515,8 +515,8 @@ namespace ZalvaRa.UI.Controls
 
     private bool ConfirmDialog(string text)
     {
-      return XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(text, Program.Instance.ActiveLanguage),
-        StringLocalizer.Instance.GetString("Russdäudayr", Program.Instance.ActiveLanguage),
+      return XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(text, Program.GetBalanceCore().ActiveLanguage),
+        StringLocalizer.Instance.GetString("Russdäudayr", Program.GetBalanceCore().ActiveLanguage),
         MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
     }
 
@@ -532,7 +532,7 @@ namespace ZalvaRa.UI.Controls
         return;
       }
 
-      Artifact range = ((ArtifactWrap)ctrEdition.SelectedItem).Artifact;
+      Artifact range = ((ArtifactWrap)ctrEdition.SelectedItem).Artif;
 
 
       ArtifactCollection coll = (ArtifactCollection)range[Resources.ArtifactChildren];
@@ -550,7 +550,7 @@ namespace ZalvaRa.UI.Controls
     /// </summary>
     private bool ArtifactMatches(object test)
     {
-      return ((ArtifactWrap)test).Artifact.Equals(artifact[Resources.RubricArtifactParentEdition]);
+      return ((ArtifactWrap)test).Artif.Equals(artifact[Resources.RubricArtifactParentEdition]);
     }
 
     /// <summary>
@@ -678,7 +678,7 @@ namespace ZalvaRa.UI.Controls
             // colName
             // 
             this.colName.Caption = "Диалекты";
-            this.colName.FieldName = "Name";
+            this.colName.FieldName = "CaptionId";
             this.colName.Name = "colName";
             this.colName.Visible = true;
             this.colName.VisibleIndex = 1;
@@ -687,7 +687,7 @@ namespace ZalvaRa.UI.Controls
             // colIndex
             // 
             this.colIndex.Caption = "Рубрика";
-            this.colIndex.FieldName = "ID";
+            this.colIndex.FieldName = "RubricCount";
             this.colIndex.Name = "colIndex";
             this.colIndex.Visible = true;
             this.colIndex.VisibleIndex = 0;
@@ -730,7 +730,7 @@ namespace ZalvaRa.UI.Controls
             // colSelectedName
             // 
             this.colSelectedName.Caption = "Диалекты";
-            this.colSelectedName.FieldName = "Name";
+            this.colSelectedName.FieldName = "CaptionId";
             this.colSelectedName.Name = "colSelectedName";
             this.colSelectedName.Visible = true;
             this.colSelectedName.VisibleIndex = 1;
@@ -739,7 +739,7 @@ namespace ZalvaRa.UI.Controls
             // colSelectedIndex
             // 
             this.colSelectedIndex.Caption = "Рубрика";
-            this.colSelectedIndex.FieldName = "ID";
+            this.colSelectedIndex.FieldName = "RubricCount";
             this.colSelectedIndex.Name = "colSelectedIndex";
             this.colSelectedIndex.Visible = true;
             this.colSelectedIndex.VisibleIndex = 0;

@@ -93,13 +93,13 @@ namespace ZalvaRa.UI.Controls
       // colStreamNameSelectedTopics
       // 
       this.colStreamNameSelectedTopics.Caption = "Stream";
-      this.colStreamNameSelectedTopics.FieldName = "ParentTopicName";
+      this.colStreamNameSelectedTopics.FieldName = "ModifiedBy";
       this.colStreamNameSelectedTopics.Name = "colStreamNameSelectedTopics";
       // 
       // colSelectedTopicName
       // 
       this.colSelectedTopicName.Caption = "Title";
-      this.colSelectedTopicName.FieldName = "TopicName";
+      this.colSelectedTopicName.FieldName = "Description";
       this.colSelectedTopicName.Name = "colSelectedTopicName";
       this.colSelectedTopicName.Visible = true;
       this.colSelectedTopicName.VisibleIndex = 1;
@@ -108,7 +108,7 @@ namespace ZalvaRa.UI.Controls
       // colStreamSelectedTopics
       // 
       this.colStreamSelectedTopics.Caption = "Order";
-      this.colStreamSelectedTopics.FieldName = "DisplayOrder";
+      this.colStreamSelectedTopics.FieldName = "Idx";
       this.colStreamSelectedTopics.Name = "colStreamSelectedTopics";
       this.colStreamSelectedTopics.Visible = true;
       this.colStreamSelectedTopics.VisibleIndex = 0;
@@ -203,13 +203,13 @@ namespace ZalvaRa.UI.Controls
       // colTopicName
       // 
       this.colTopicName.Caption = "Stream";
-      this.colTopicName.FieldName = "ParentTopicName";
+      this.colTopicName.FieldName = "ModifiedBy";
       this.colTopicName.Name = "colTopicName";
       // 
       // colParentTopicName
       // 
       this.colParentTopicName.Caption = "Title";
-      this.colParentTopicName.FieldName = "TopicName";
+      this.colParentTopicName.FieldName = "Description";
       this.colParentTopicName.Name = "colParentTopicName";
       this.colParentTopicName.Visible = true;
       this.colParentTopicName.VisibleIndex = 1;
@@ -218,7 +218,7 @@ namespace ZalvaRa.UI.Controls
       // colTopicIsTitle
       // 
       this.colTopicIsTitle.Caption = "Order";
-      this.colTopicIsTitle.FieldName = "ParentDisplayOrder";
+      this.colTopicIsTitle.FieldName = "ID";
       this.colTopicIsTitle.Name = "colTopicIsTitle";
       this.colTopicIsTitle.Visible = true;
       this.colTopicIsTitle.VisibleIndex = 0;

@@ -68,16 +68,16 @@ namespace ZalvaRa.UI.Controls
       Artifact stream = x[CommonParam.Stream] as Artifact;
       Artifact edition = stream[CommonParam.Edition] as Artifact;
       TopicEntry entry = new TopicEntry();
-      entry.DisplayOrder = int.Parse(x[CommonParam.DisplayOrder].ToString());
+      entry.Idx = int.Parse(x[CommonParam.DisplayOrder].ToString());
       entry.Topic = x;
-      entry.TopicName = x.GetName(Program.ProgramState.ActiveLanguage);
-      entry.ParentTopic = stream;
-      entry.ParentDisplayOrder = int.Parse(stream[CommonParam.DisplayOrder].ToString());
+      entry.Description = x.GetName(Program.GetBalanceCore().ActiveLanguage);
+      entry.TopicType = stream;
+      entry.ID = int.Parse(stream[CommonParam.DisplayOrder].ToString());
       // The group caption puts the order before the name, e.g. order 4 and name "Sport" give "4 -
       // Sport". Both grids group on this text.
-      entry.ParentTopicName = stream[CommonParam.DisplayOrder].ToString() + OrderNameSeparator + stream.GetName(Program.ProgramState.ActiveLanguage);
-      entry.Stream = edition;
-      entry.StreamName = edition.GetName(Program.ProgramState.ActiveLanguage);
+      entry.ModifiedBy = stream[CommonParam.DisplayOrder].ToString() + OrderNameSeparator + stream.GetName(Program.GetBalanceCore().ActiveLanguage);
+      entry.Subscriber = edition;
+      entry.SaleTasks = edition.GetName(Program.GetBalanceCore().ActiveLanguage);
 
       return entry;
     }
@@ -314,8 +314,8 @@ namespace ZalvaRa.UI.Controls
         cbxTopic.SelectedItem = PLinq.FirstOrDefault(cbxTopic.Properties.Items, this.rbSupertopic.SelectedIndex == 0 ? 
           new Predicate<object>(ArtifactPredicateForSuperTopics) :
           new Predicate<object>(ArtifactPredicateForTopics));
-        this.tbDescription.Text = this._activeTopic.GetName(CommonParam.RemarkEnglish);
-        this.tbTitle.Text = this._activeTopic.GetName(CommonParam.Data);
+        this.tbDescription.Text = this._activeTopic[CommonParam.RemarkEnglish].ToString();
+        this.tbTitle.Text = this._activeTopic[CommonParam.Data].ToString();
         this.spinner.Value = int.Parse(_activeTopic[CommonParam.DisplayOrder].ToString());
       }
     }
@@ -330,7 +330,7 @@ namespace ZalvaRa.UI.Controls
         // is read.
         _focusedTopicIndex = gvTopics.GetDataSourceRowIndex(gvTopics.FocusedRowHandle);
         SetActiveTopic(rbSupertopic.SelectedIndex == 0 ?
-          (Artifact)_topics[_focusedTopicIndex].ParentTopic : 
+          (Artifact)_topics[_focusedTopicIndex].TopicType : 
           (Artifact)_topics[_focusedTopicIndex].Topic);
       }
       else
@@ -357,10 +357,10 @@ namespace ZalvaRa.UI.Controls
       {
         // remove from old parent, check if he disconnected from itself
         // and attach it to the new parent
-        if (!_activeTopic[CommonParam.TZ_IMatches].Equals(((ArtifactWrap)cbxTopic.SelectedItem).Artifact))
+        if (!_activeTopic[CommonParam.TZ_IMatches].Equals(((ArtifactWrap)cbxTopic.SelectedItem).Artif))
         {
           ArtifactCollection topicsToBeRemoved = (ArtifactCollection)((Artifact)_activeTopic[CommonParam.TZ_IMatches])[CommonParam.TT_ISubtopics_Subtopic];
-          ArtifactCollection topicsToBeAttached = (ArtifactCollection)(((ArtifactWrap)cbxTopic.SelectedItem).Artifact)[CommonParam.TT_ISubtopics_Subtopic];
+          ArtifactCollection topicsToBeAttached = (ArtifactCollection)(((ArtifactWrap)cbxTopic.SelectedItem).Artif)[CommonParam.TT_ISubtopics_Subtopic];
           // Both child collections are loaded synchronously before the move, so the disconnect and
           // add act on loaded data. They are invalidated afterwards so the next read reloads them.
           if (!topicsToBeRemoved.IsLoaded) topicsToBeRemoved.StartLoadingSync();
@@ -374,9 +374,9 @@ namespace ZalvaRa.UI.Controls
       else
       {
         // if the new parent is different from the current
-        if (!_activeTopic[CommonParam.TT_ISubtopics_Artifact].Equals(((ArtifactWrap)cbxTopic.SelectedItem).Artifact))
+        if (!_activeTopic[CommonParam.TT_ISubtopics_Artifact].Equals(((ArtifactWrap)cbxTopic.SelectedItem).Artif))
         {
-          Artifact newStream = ((ArtifactWrap)cbxTopic.SelectedItem).Artifact;
+          Artifact newStream = ((ArtifactWrap)cbxTopic.SelectedItem).Artif;
           // remove from old parent, check if he disconnected from itself
           // and attach it to the new parent
           ArtifactCollection topicsToBeRemoved = (ArtifactCollection)((Artifact)_activeTopic[CommonParam.TT_ISubtopics_Artifact])[CommonParam.TZ_IMatches_Topic];
@@ -390,10 +390,10 @@ namespace ZalvaRa.UI.Controls
 
           // also update the gridtable
           TopicEntry topicEntry = PLinq.FirstOrDefault(_topics, new Predicate<TopicEntry>(TopicPredicate));
-          topicEntry.ParentTopic = newStream;
-          topicEntry.ParentTopicName = newStream[CommonParam.DisplayOrder].ToString() + OrderNameSeparator +
-            newStream.GetName(Program.ProgramState.ActiveLanguage);
-          topicEntry.ParentDisplayOrder = Int32.Parse(newStream[CommonParam.DisplayOrder].ToString());
+          topicEntry.TopicType = newStream;
+          topicEntry.ModifiedBy = newStream[CommonParam.DisplayOrder].ToString() + OrderNameSeparator +
+            newStream.GetName(Program.GetBalanceCore().ActiveLanguage);
+          topicEntry.ID = Int32.Parse(newStream[CommonParam.DisplayOrder].ToString());
           gvTopics.RefreshData();
         }
       }
@@ -412,7 +412,7 @@ namespace ZalvaRa.UI.Controls
         return;
       }
 
-      Artifact selectedParent = ((ArtifactWrap)cbxTopic.SelectedItem).Artifact;
+      Artifact selectedParent = ((ArtifactWrap)cbxTopic.SelectedItem).Artif;
       ArtifactCollection children = (ArtifactCollection)(rbSupertopic.SelectedIndex == 0 ?
         selectedParent[CommonParam.TT_ISubtopics_Subtopic] : selectedParent[CommonParam.TZ_IMatches_Topic]);
       if (!children.IsLoaded)
@@ -429,8 +429,8 @@ namespace ZalvaRa.UI.Controls
       if (cbxTopic.SelectedItem == null || String.IsNullOrEmpty(this.tbTitle.Text) || String.IsNullOrEmpty(this.tbDescription.Text))
       {
         if (showBox)
-          XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("NotAllFields", Program.ProgramState.ActiveLanguage),
-            StringLocalizer.Instance.GetString("DataRecord", Program.ProgramState.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
+          XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("NotAllFields", Program.GetBalanceCore().ActiveLanguage),
+            StringLocalizer.Instance.GetString("DataRecord", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
         return false;
       }
       return true;
@@ -441,7 +441,7 @@ namespace ZalvaRa.UI.Controls
       if (!this.CheckForEmptyFields(true))
         return;
 
-      Artifact selectedsupertopic = ((ArtifactWrap)cbxTopic.SelectedItem).Artifact;
+      Artifact selectedsupertopic = ((ArtifactWrap)cbxTopic.SelectedItem).Artif;
       ArtifactCollection subtopicsOfSupertopic = (ArtifactCollection)(this.rbSupertopic.SelectedIndex == 0 ? 
         selectedsupertopic[CommonParam.TT_ISubtopics_Subtopic] : selectedsupertopic[CommonParam.TZ_IMatches_Topic]);
       if (!subtopicsOfSupertopic.IsLoaded)
@@ -450,8 +450,8 @@ namespace ZalvaRa.UI.Controls
       Artifact presentTopic = PLinq.FirstOrDefault(subtopicsOfSupertopic.Artifacts, new Predicate<Artifact>(ArtifactPredicateForExistence));
       if (presentTopic != null)
       {
-        XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("TopicAlreadyExists", Program.ProgramState.ActiveLanguage), 
-          StringLocalizer.Instance.GetString("DataRecord", Program.ProgramState.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
+        XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("TopicAlreadyExists", Program.GetBalanceCore().ActiveLanguage), 
+          StringLocalizer.Instance.GetString("DataRecord", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
         return;
       }
 
@@ -480,8 +480,8 @@ namespace ZalvaRa.UI.Controls
     #region Properties for Deleting a Topic
     private bool AskYesNo(string content)
     {
-      return XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(content, Program.ProgramState.ActiveLanguage),
-               StringLocalizer.Instance.GetString("areyousure", Program.ProgramState.ActiveLanguage), MessageBoxButtons.YesNo, MessageBoxIcon.Question)
+      return XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(content, Program.GetBalanceCore().ActiveLanguage),
+               StringLocalizer.Instance.GetString("areyousure", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.YesNo, MessageBoxIcon.Question)
              == DialogResult.Yes;
     }
 
@@ -526,7 +526,7 @@ namespace ZalvaRa.UI.Controls
     #region Search Filter
     /// <summary>
     /// Accepts "year/number" text such as "1999/4" and focuses the first row whose StreamOrder is
-    /// 1999 and ParentDisplayOrder is 4. Any non-digit counts as the separator, and anything after
+    /// 1999 and ID (the parent order) is 4. Any non-digit counts as the separator, and anything after
     /// the second number is ignored.
     /// </summary>
     private void tbSearchBar_TextChanged(object sender, EventArgs e)
@@ -579,7 +579,7 @@ namespace ZalvaRa.UI.Controls
         // The loop uses data row indexes in their current visible order, so the first match
         // follows the grid's sort.
         int rowYear = (int)gvTopics.GetRowCellValue(gvTopics.GetRowHandle(i), "StreamOrder");
-        int rowStream = (int)gvTopics.GetRowCellValue(gvTopics.GetRowHandle(i), "ParentDisplayOrder");
+        int rowStream = (int)gvTopics.GetRowCellValue(gvTopics.GetRowHandle(i), "ID");
         
         if (rowStream == stream && rowYear == year)
         {
@@ -646,12 +646,12 @@ namespace ZalvaRa.UI.Controls
     #region Predicates
     private bool ArtifactPredicateForSuperTopics(object x)
     {
-      return ((ArtifactWrap)x).Artifact.Equals(_activeTopic[CommonParam.TZ_IMatches]);
+      return ((ArtifactWrap)x).Artif.Equals(_activeTopic[CommonParam.TZ_IMatches]);
     }
 
     private bool ArtifactPredicateForTopics(object x)
     {
-      return ((ArtifactWrap)x).Artifact.Equals(_activeTopic[CommonParam.TT_ISubtopics_Artifact]);
+      return ((ArtifactWrap)x).Artif.Equals(_activeTopic[CommonParam.TT_ISubtopics_Artifact]);
     }
 
     private bool ArtifactPredicateForExistence(Artifact x)
@@ -666,7 +666,7 @@ namespace ZalvaRa.UI.Controls
 
     private bool TopicEntryPredicate(TopicEntry x)
     {
-      return x.ParentTopic.Equals(ActiveTopic);
+      return x.TopicType.Equals(ActiveTopic);
     }
     #endregion
   }

@@ -59,8 +59,8 @@ namespace ZalvaRa.UI.Controls {
 
         private TypeEntry CreateTypeEntry(TypeArtifact t) {
             TypeEntry x = new TypeEntry();
-            x.Tag = t;
-            x.Text = t.GetName(Program.ApplicationSession.ActiveLanguage);
+            x.ID = t;
+            x.Name = t.GetName(Program.GetBalanceCore().ActiveLanguage);
             return x;
         }
 
@@ -89,7 +89,7 @@ namespace ZalvaRa.UI.Controls {
                     // Row handles follow the grid's sorting and grouping, so they are mapped back
                     // to positions in the bound list before indexing it.
                     int index = grid.GetDataSourceRowIndex(handles[i]);
-                    selectedItems.Add(((TypeEntry)list[index]).Tag as TypeArtifact);
+                    selectedItems.Add(((TypeEntry)list[index]).ID as TypeArtifact);
                     i++;
                 } else {
                     i++;
@@ -101,7 +101,7 @@ namespace ZalvaRa.UI.Controls {
         private void removeFromList(BindingList<TypeEntry> list, TypeArtifact ba) {
             for (int i = 0; i < list.Count; i++) {
                 // Only the first matching entry is removed, compared by the artifact's Equals.
-                if (((TypeEntry)list[i]).Tag.Equals(ba)) {
+                if (((TypeEntry)list[i]).ID.Equals(ba)) {
                     list.RemoveAt(i);
                     return;
                 }
@@ -325,7 +325,7 @@ namespace ZalvaRa.UI.Controls {
             // gridColumnTypeList
             // 
             this.gridColumnTypeList.Caption = "Name";
-            this.gridColumnTypeList.FieldName = "Text";
+            this.gridColumnTypeList.FieldName = "Name";
             this.gridColumnTypeList.Name = "gridColumnTypeList";
             this.gridColumnTypeList.Visible = true;
             this.gridColumnTypeList.VisibleIndex = 0;
@@ -366,7 +366,7 @@ namespace ZalvaRa.UI.Controls {
             // gridColumnSelectedTypes
             // 
             this.gridColumnSelectedTypes.Caption = "Name";
-            this.gridColumnSelectedTypes.FieldName = "Text";
+            this.gridColumnSelectedTypes.FieldName = "Name";
             this.gridColumnSelectedTypes.Name = "gridColumnSelectedTypes";
             this.gridColumnSelectedTypes.Visible = true;
             this.gridColumnSelectedTypes.VisibleIndex = 0;

@@ -21,7 +21,7 @@ namespace ZalvaRa.UI.Controls
         /// </summary>
         private List<EditionKeeper> getEditions()
         {
-            return getMainForm().cou();
+            return getMainForm().GetEditionKeepers();
         }
 
         #region собития 
@@ -94,7 +94,7 @@ namespace ZalvaRa.UI.Controls
         /// </summary>
         public void continueInit()
         {
-            if (Program.bym().ActiveLanguage == "ua")
+            if (Program.GetBalanceCore().ActiveLanguage == "en")
             {
                 createLayout();
             }
@@ -112,7 +112,7 @@ namespace ZalvaRa.UI.Controls
             // A fresh data set is built on every call, so the previous cards are replaced rather
             // than added to.
             Editions ds = new Editions();
-            Editions.EditionsDataTable tableEditions = ds.Editions;
+            Editions.EditionsDataTable tableEditions = ds._Editions;
             Editions.EditionsRow newRow;
             // Rows are added in the order of the edition list, so a row handle in the view equals
             // that edition's index in the list.
@@ -121,7 +121,7 @@ namespace ZalvaRa.UI.Controls
                 newRow = tableEditions.NewEditionsRow();
                 // The row gets its own Bitmap copy, so the card does not share the image object
                 // held by the edition.
-                newRow._Image = new Bitmap(curEdition.cud());
+                newRow._Image = new Bitmap(curEdition.Image);
                 tableEditions.AddEditionsRow(newRow);
             }
             // Binding the table directly replaces the designer's binding source as the grid's data
@@ -191,17 +191,18 @@ namespace ZalvaRa.UI.Controls
         void ILocalizableControl.OnCultureChanged(string cultureCode)
         {
             // Cards are rebuilt before the language switch, so they are refreshed even when the
-            // code is neither "ru" nor "ua" and the method then throws.
+            // code is neither "ru" nor "en" and the method then throws.
             createLayout();
             switch (cultureCode)
             {
                 case "ru":
                     SetRussian();
                     break;
-                case "ua":
+                case "en":
                     SetUkrainian();
                     break;
-                // Only "ru" and "ua" are accepted. Any other culture code raises an exception.
+                // Only "ru" and "en" (BalanceCore's codes) are accepted. Any other culture code
+                // raises an exception.
                 default:
                     throw new Exception();
             }
@@ -228,7 +229,7 @@ namespace ZalvaRa.UI.Controls
         /// </summary>
         public void RegisterForLocalization()
         {
-            ((MainRibbonForm)Program.bym().MainWindow).RegisterLocalizableControl(this);
+            ((MainRibbonForm)Program.GetBalanceCore().MainWindow).RegisterLocalizableControl(this);
         }
 
         #endregion

@@ -59,7 +59,7 @@ namespace ZalvaRa.UI.Controls
         /// </summary>
         public void RegisterForLocalozation()
         {
-            var mainForm = (MainRibbonForm)Program.Instance.MainWindow;
+            var mainForm = (MainRibbonForm)Program.GetBalanceCore().MainWindow;
             mainForm.RegisterLocalizableControl(this);
         }
 

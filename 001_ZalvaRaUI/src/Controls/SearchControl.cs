@@ -67,9 +67,9 @@ namespace ZalvaRa.UI.Controls {
                     break;
                 }
                 else {
-                    // The query gets the operator word exactly as shown, in upper case, in
-                    // whichever language is active.
-                    searchString += " " + comboBoxes[index].Text.ToUpper();
+                    // The query gets the operator word SearchHelper knows: item 1 (ИЛИ/АБО) is
+                    // "ИЛИ", item 0 (ТАКЖЕ/ТАКОЖ) is "И", whichever language is active.
+                    searchString += " " + (comboBoxes[index].SelectedIndex == 1 ? "ИЛИ" : "И");
                     // организуем группировку в отдельной label-е для отображения
                     switch (comboBoxes[index].Text) {
                         case "ТАКОЖ": {
@@ -98,7 +98,7 @@ namespace ZalvaRa.UI.Controls {
         }
         // регестрируем элемент управления как локализуемый
         public void RegisterForLokalization() {
-            ((MainRibbonForm)Program.bym().MainWindow).RegisterLocalizableControl(this);
+            ((MainRibbonForm)Program.GetBalanceCore().MainWindow).RegisterLocalizableControl(this);
         }
         // возвращает последний видимый TextBox
         private TextEdit GetLastVisibleTextEdit() {
@@ -339,11 +339,11 @@ namespace ZalvaRa.UI.Controls {
         void ILocalizableControl.OnCultureChanged(string culture) {
 
             switch (culture) {
-                case "ru-RU": {
+                case "ru": {
                     SetRussian();
                     break;
                 }
-                case "uk-UA": {
+                case "en": {
                     SetUkrainian();
                     break;
                 }

@@ -108,7 +108,7 @@ namespace ZalvaRa.UI.Controls
       // throws.
       foreach (GroupArtifactWrapper gaw in this.lbGroupTarget.Items)
       {
-        selected.Add((GroupArtifact)gaw.TheObject);
+        selected.Add((GroupArtifact)gaw.GetGroup());
       }
       
       // An empty target box yields the receiver alone, so the result always holds at least one

@@ -47,6 +47,12 @@ namespace ZalvaRa.UI.Controls
     private string f_saleTasks = string.Empty;
     public string SaleTasks { get { return this.f_saleTasks; } set { this.f_saleTasks = value; } }
 
+    private int f_streamOrder = 0;
+    /// <summary>
+    /// Read by the picker's "year/number" search; nothing sets it, so it stays 0.
+    /// </summary>
+    public int StreamOrder { get { return this.f_streamOrder; } set { this.f_streamOrder = value; } }
+
 
 
     /// <summary>

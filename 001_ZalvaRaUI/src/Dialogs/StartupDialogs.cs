@@ -17,9 +17,8 @@ namespace ZalvaRa.UI.Dialogs
       // Starts as None; only the OK button makes the method return true.
       DialogResult dr = DialogResult.None;
 
-      // Only the exact lowercase value "russian" picks the Russian text; any other value,
-      // including null, shows English.
-      if (Program.Do().ActiveLanguage != "russian")
+      // Only "ru" (the core's Russian code) picks the Russian text; any other value shows English.
+      if (Program.GetBalanceCore().ActiveLanguage != "ru")
       {
         dr = XtraMessageBox.Show("Database structure optimization is recommended. Would you like to proceed?",
           "Database Structure Optimization", MessageBoxButtons.OKCancel, MessageBoxIcon.Question);

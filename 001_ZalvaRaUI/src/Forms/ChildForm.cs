@@ -66,7 +66,7 @@ namespace ZalvaRa.UI.Forms
         private string _currentEmbeddedDocumentId = String.Empty;
         private string[] _searchStrings;
         private bool _isSearching = false;
-        public string _OverriddenLanguage = Program.GetWindowManager().ActiveLanguage;
+        public string _OverriddenLanguage = Program.GetBalanceCore().ActiveLanguage;
 
         private string _requestedNavigate = null;
 
@@ -179,6 +179,29 @@ namespace ZalvaRa.UI.Forms
         {
             return _childInstanceId;
         }
+        /// <summary>
+        /// Save / save as of the shown document: its HTML goes to the file chosen in
+        /// saveFileDialog. The argument is the caller's opaque id of the button.
+        /// </summary>
+        public void ACB_clicked(string button)
+        {
+            if (saveFileDialog.ShowDialog(this) == DialogResult.OK)
+                System.IO.File.WriteAllText(saveFileDialog.FileName, GetContent());
+        }
+
+        /// <summary>
+        /// The list of normative documents beside the text (the info panel).
+        /// </summary>
+        public bool IsNormativeListVisible()
+        {
+            return MDIinfoPanel.Visible;
+        }
+
+        public void ShowNormativeList(bool x)
+        {
+            MDIinfoPanel.Visible = x;
+        }
+
         public bool IsCommentable()
         {
             return MDIinfoPanel.popupContainer.Enabled;
@@ -186,6 +209,13 @@ namespace ZalvaRa.UI.Forms
         public void SetEnablednessOfCommenting(bool x)
         {
             MDIinfoPanel.popupContainer.Enabled = x;
+        }
+        /// <summary>
+        /// Script error dialogs of the page are shown only while a document is displayed (FrameArtifactView).
+        /// </summary>
+        public void EnableErrorReporting(bool x)
+        {
+            aWebBrowser.ScriptErrorsSuppressed = !x;
         }
         public string GetOverriddenLanguage()
         {
@@ -200,16 +230,16 @@ namespace ZalvaRa.UI.Forms
         {
             _OverriddenLanguage = x;
 
-            if (_articleViewAdapter.ActiveArtifact != null)
+            if (_articleViewAdapter.artif != null)
             {
                 int scrollState = GetCurrentScrollState();
-                _articleViewAdapter.OnActiveArtifactChanged(_articleViewAdapter.ActiveArtifact, _articleViewAdapter.ActiveArtifact, _articleViewAdapter);
+                _articleViewAdapter.OnActiveArtifactChanged(_articleViewAdapter.artif, _articleViewAdapter.artif, _articleViewAdapter);
                 SetScrollState(scrollState);
             }
         }
         public Artifact GetDocument()
         {
-            return _articleViewAdapter.ActiveArtifact;
+            return _articleViewAdapter.artif;
         }
         public Artifact GetBuri()
         {
@@ -307,7 +337,7 @@ namespace ZalvaRa.UI.Forms
 
         void DocContent_Navigating(object sender, WebBrowserNavigatingEventArgs e)
         {
-            if (e.Url.ToString() == _articleViewAdapter.ActiveArtifact.BUri) return;
+            if (e.Url.ToString() == _articleViewAdapter.artif.BUri) return;
             if (e.Url.ToString().StartsWith(@"file:///"))
             {
                 e.Cancel = true;
@@ -363,7 +393,7 @@ namespace ZalvaRa.UI.Forms
                 else
                 {
                     inBookMarsMode = true;
-                    ((MainRibbonForm)Program.GetWindowManager().MainWindow).GetAdapterAMB().AddBookmark(_articleViewAdapter.ActiveArtifact);
+                    ((MainRibbonForm)Program.GetBalanceCore().MainWindow).GetFavorites().AddBookmark(_articleViewAdapter.artif);
                 }
         }
 
@@ -433,7 +463,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         public void OnDocumentDisplayed(DocumentArtifact document)
         {
-            var mainWindow = ((MainRibbonForm)Program.GetWindowManager().MainWindow);
+            var mainWindow = ((MainRibbonForm)Program.GetBalanceCore().MainWindow);
             mainWindow.ExecuteCheckUpdatesOnProgramStart();
 
             SecurityKey.ReadUserData();
@@ -520,7 +550,7 @@ namespace ZalvaRa.UI.Forms
             foreach (Artifact a in markersCollection.Artifacts)
             {
                 if (Convert.ToString(a["f_liste_lang"]) == _OverriddenLanguage 
-                    && Convert.ToInt32(a["f_datasource"]) == Convert.ToInt32(((MainRibbonForm)Program.GetWindowManager().MainWindow).fa_Buri["f_datasource"]))
+                    && Convert.ToInt32(a["f_datasource"]) == Convert.ToInt32(((MainRibbonForm)Program.GetBalanceCore().MainWindow).fa_Buri["f_datasource"]))
                     _htmlMarkerInProcess.Add(new HTMLMarker(a));
             }
             LoadMarkers();
@@ -563,7 +593,7 @@ namespace ZalvaRa.UI.Forms
             }
             else
             {
-                _isMarking = ((MainRibbonForm)Program.GetWindowManager().MainWindow).ChangeMarkerButtonImage();
+                _isMarking = ((MainRibbonForm)Program.GetBalanceCore().MainWindow).ChangeMarkerButtonImage();
             }
             return _isMarking;
         }
@@ -859,7 +889,7 @@ namespace ZalvaRa.UI.Forms
             foreach (Artifact a in ar.Artifacts)
             {
                 if (Convert.ToString(a["f_liste_lang"]) == _OverriddenLanguage
-                    && (Convert.ToInt32(a["f_datasource"]) == Convert.ToInt32(((MainRibbonForm)Program.GetWindowManager().MainWindow).fa_Buri["f_datasource"])
+                    && (Convert.ToInt32(a["f_datasource"]) == Convert.ToInt32(((MainRibbonForm)Program.GetBalanceCore().MainWindow).fa_Buri["f_datasource"])
                         || Convert.ToInt32(a["f_datasource"]) == 1))
                     _commentInProcess.Add(new Comment(a));
             }
@@ -926,7 +956,7 @@ namespace ZalvaRa.UI.Forms
                 // Подсветка поисковых результатов
                 if (_isSearching)
                 {
-                    SetSearchStrings(((MainRibbonForm)Program.GetWindowManager().MainWindow).GetSearchString());
+                    SetSearchStrings(((MainRibbonForm)Program.GetBalanceCore().MainWindow).GetSearchString());
                     this.BeginInvoke(new VoidDelegate(MarkSearchResults));
                 }
 
@@ -937,7 +967,7 @@ namespace ZalvaRa.UI.Forms
                 }
             }
 
-            _pageZoom = Program.GetWindowManager().MainWindow.Zoom;
+            _pageZoom = ((MainRibbonForm)Program.GetBalanceCore().MainWindow).Zoom;
             SetWebBrowserZoom(_pageZoom);
             // Posted so the saved scroll is applied after layout and zoom have taken effect.
             this.BeginInvoke(new VoidDelegate(CheckScroll));
@@ -1039,7 +1069,7 @@ namespace ZalvaRa.UI.Forms
                 if (!int.TryParse(type, out index))
                     return;
 
-                if ((index != _ws.GetIndex() || _ws.Visible == false) && Convert.ToString(_commentInProcess[index].getComment()["f_doc_fram_sas_meta_lock"]) != string.Empty)
+                if ((index != _ws.CommentIndex || _ws.Visible == false) && Convert.ToString(_commentInProcess[index].getComment()["f_doc_fram_sas_meta_lock"]) != string.Empty)
                 {
                     int x_offset = 0;
                     int y_offset = -1;
@@ -1056,9 +1086,9 @@ namespace ZalvaRa.UI.Forms
 
                     Point screenDimensions = this.PointToScreen(e.MousePosition);
 
-                    _ws.SetMessage(this);
-                    _ws.SetMessage(index);
-                    _ws.SetMessage(Convert.ToString(_commentInProcess[index].getComment()["f_doc_fram_sas_meta_lock"]));
+                    _ws.Form = this;
+                    _ws.CommentIndex = index;
+                    _ws.SetCommentForShowing(Convert.ToString(_commentInProcess[index].getComment()["f_doc_fram_sas_meta_lock"]));
                     _ws.Owner = this.ParentForm;
                     _ws.Visible = true;
 
@@ -1077,13 +1107,13 @@ namespace ZalvaRa.UI.Forms
         private void _ChildFormWeb_MouseLeave(object sender, HtmlElementEventArgs e)
         {
             _commentLink = null;
-            _ws.SetMessage(string.Empty);
+            _ws.SetCommentForShowing(string.Empty);
             _ws.PrepareToHide();
         }
 
         private void ResetMainWindowStateSoftly()
         {
-            ((MainRibbonForm)Program.GetWindowManager().MainWindow).ResetStateSoftly();
+            ((MainRibbonForm)Program.GetBalanceCore().MainWindow).ResetStateSoftly();
         }
 
         /// <summary>
@@ -1098,7 +1128,7 @@ namespace ZalvaRa.UI.Forms
             // если пользователь еще в Режиме Выделения И выделил какой-либо текст
             if (_isMarking && _selContent.text != null)
             {
-                _marker = ((MainRibbonForm)Program.GetWindowManager().MainWindow).GetDesignatedMarkerName();
+                _marker = ((MainRibbonForm)Program.GetBalanceCore().MainWindow).GetDesignatedMarkerName();
                 addMarker();
             }
         }
@@ -1113,23 +1143,23 @@ namespace ZalvaRa.UI.Forms
             _ws.Visible = false;
 
             CommentWindowEdit cwe = new CommentWindowEdit();
-            cwe.setMessage(Convert.ToString(_commentInProcess[index].getComment()["f_doc_fram_sas_meta_lock"]));
+            cwe.SetCommentForEditting(Convert.ToString(_commentInProcess[index].getComment()["f_doc_fram_sas_meta_lock"]));
             cwe.StartPosition = FormStartPosition.Manual;
             cwe.Left = _ws.Left;
             cwe.Top = _ws.Top;
 
             if (cwe.ShowDialog() == DialogResult.OK)
             {
-                if (cwe.GetMessage() == string.Empty)
+                if (cwe.GetCommentForEditting() == string.Empty)
                 {
                     CutMarkerReal(index);
                 }
                 else
                 {
-                    if (Convert.ToString(_commentInProcess[index].getComment()["f_doc_fram_sas_meta_lock"]) != cwe.GetMessage())
+                    if (Convert.ToString(_commentInProcess[index].getComment()["f_doc_fram_sas_meta_lock"]) != cwe.GetCommentForEditting())
                     {
                         Artifact comment = _commentInProcess[index].getComment();
-                        comment["f_doc_fram_sas_meta_lock"] = cwe.GetMessage();
+                        comment["f_doc_fram_sas_meta_lock"] = cwe.GetCommentForEditting();
                         comment.Save();
                     }
                 }
@@ -1268,10 +1298,10 @@ namespace ZalvaRa.UI.Forms
 
                 if (cwe.ShowDialog() == DialogResult.OK)
                 {
-                    if (cwe.GetMessage() != string.Empty)
+                    if (cwe.GetCommentForEditting() != string.Empty)
                     {
                         cutMarkerAndComments(selectionBegin, selectionEnd);
-                        SaveComment(selectionBegin, selectionEnd, cwe.GetMessage(), index);
+                        SaveComment(selectionBegin, selectionEnd, cwe.GetCommentForEditting(), index);
                         GetDocument().ReloadConnections();
                         LoadComments(GetDocument());
                         HighlightComments(); 
@@ -1472,7 +1502,7 @@ namespace ZalvaRa.UI.Forms
             {
                 if (!href.StartsWith("file:///"))
                 {
-                    ((MainRibbonForm)Program.GetWindowManager().MainWindow).SetStatusStringSoftly(href);
+                    ((MainRibbonForm)Program.GetBalanceCore().MainWindow).SetStatusStringSoftly(href);
                 }
                 else
                 {
@@ -1486,12 +1516,12 @@ namespace ZalvaRa.UI.Forms
                     if (mySA.Result.Artifacts.Count == 0)
                         return;
 
-                    string closeTitle = mySA.Result.Artifacts[0].GetName(Program.GetWindowManager().ActiveLanguage);
-                    int maxCharShow = ((MainRibbonForm)Program.GetWindowManager().MainWindow).Height / 6;
+                    string closeTitle = mySA.Result.Artifacts[0].GetName(Program.GetBalanceCore().ActiveLanguage);
+                    int maxCharShow = ((MainRibbonForm)Program.GetBalanceCore().MainWindow).Height / 6;
                     if (closeTitle.Length > maxCharShow)
-                        ((MainRibbonForm)Program.GetWindowManager().MainWindow).SetStatusStringSoftly(closeTitle.Substring(0, maxCharShow) + "...");
+                        ((MainRibbonForm)Program.GetBalanceCore().MainWindow).SetStatusStringSoftly(closeTitle.Substring(0, maxCharShow) + "...");
                     else
-                        ((MainRibbonForm)Program.GetWindowManager().MainWindow).SetStatusStringSoftly(closeTitle);
+                        ((MainRibbonForm)Program.GetBalanceCore().MainWindow).SetStatusStringSoftly(closeTitle);
                 }
             }
         }
@@ -1525,7 +1555,7 @@ namespace ZalvaRa.UI.Forms
             }
             else
             {
-                SetCurrentDir(((Artifact)((Artifact)GetDocument()["artfield"])["document"]).GetName(Program.GetWindowManager().ActiveLanguage) + ' ' + ((Artifact)GetDocument()["artfield"]).GetName(Program.GetWindowManager().ActiveLanguage) + " []");
+                SetCurrentDir(((Artifact)((Artifact)GetDocument()["artfield"])["document"]).GetName(Program.GetBalanceCore().ActiveLanguage) + ' ' + ((Artifact)GetDocument()["artfield"]).GetName(Program.GetBalanceCore().ActiveLanguage) + " []");
                 aWebBrowser.ShowPrintDialog();
             }
         }
@@ -1543,7 +1573,7 @@ namespace ZalvaRa.UI.Forms
             }
             else
             {
-                SetCurrentDir(((Artifact)((Artifact)GetDocument()["artfield"])["document"]).GetName(Program.GetWindowManager().ActiveLanguage) + ' ' + ((Artifact)GetDocument()["artfield"]).GetName(Program.GetWindowManager().ActiveLanguage) + " []");
+                SetCurrentDir(((Artifact)((Artifact)GetDocument()["artfield"])["document"]).GetName(Program.GetBalanceCore().ActiveLanguage) + ' ' + ((Artifact)GetDocument()["artfield"]).GetName(Program.GetBalanceCore().ActiveLanguage) + " []");
                 aWebBrowser.ShowPrintPreviewDialog();
             }
         }
@@ -1624,9 +1654,10 @@ namespace ZalvaRa.UI.Forms
 
             bool enabled = !string.IsNullOrEmpty(_commentLink);
             
-            printToolStripMenuItem.Text = StringLocalizer.Instance.GetString("LabelOpenInNewTab", Program.GetWindowManager().ActiveLanguage);
-            localizedToNewTabToolStripMenuItem.Text = StringLocalizer.Instance.GetString("LabelOpenFrame", Program.GetWindowManager().ActiveLanguage);
-            localizedToolStripMenuItem1.Text = StringLocalizer.Instance.GetString("LabelOpenNativeBrowser", Program.GetWindowManager().ActiveLanguage);
+            // Each item gets its own label: print, open in this frame (NavigateLink false), open in a new tab (true).
+            printToolStripMenuItem.Text = StringLocalizer.Instance.GetString("LabelPrint", Program.GetBalanceCore().ActiveLanguage);
+            localizedToNewTabToolStripMenuItem.Text = StringLocalizer.Instance.GetString("LabelOpenFrame", Program.GetBalanceCore().ActiveLanguage);
+            localizedToolStripMenuItem1.Text = StringLocalizer.Instance.GetString("LabelOpenInNewTab", Program.GetBalanceCore().ActiveLanguage);
             
             localizedToNewTabToolStripMenuItem.Visible = enabled;
             localizedToolStripMenuItem1.Visible = enabled;
@@ -1640,7 +1671,7 @@ namespace ZalvaRa.UI.Forms
         {
             if (SecurityKey.TrialSubscription)
             {
-                ((MainRibbonForm)Program.GetWindowManager().MainWindow).TrialSubscriptionLimitationShowDialog();
+                ((MainRibbonForm)Program.GetBalanceCore().MainWindow).TrialSubscriptionLimitationShowDialog();
             }
             else
                 Print();

@@ -41,18 +41,19 @@ namespace ZalvaRa.UI.Forms {
 
 		private void AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e) 
 		{
-			// A dictionary tag is expected to hold an "Issues" entry; a missing key throws
-			// KeyNotFoundException.
+			// A month node's dictionary tag holds the issue that opened the month under "Month",
+			// the key ContentTreeView stores it under.
 			if( e.Node.Tag is Dictionary<string, Artifact> ) 
 			{
-				if( ((Artifact) ((Dictionary<string, Artifact>) e.Node.Tag)["Issues"]) is ZalvaRa.DomainLogic.DomainModel.Artifacts.IssueArtifact ) 
+				if( ((Artifact) ((Dictionary<string, Artifact>) e.Node.Tag)["Month"]) is ZalvaRa.DomainLogic.DomainModel.Artifacts.IssueArtifact ) 
 				{
-					Artifact x = ((Dictionary<string, Artifact>) e.Node.Tag)["Issues"] ;
-					((MainRibbonForm) ZalvaRa.UI.Program.GetWorkspaceManager().MainWindow).ContentUpdateManager().PreviewManager().UpdatePreview(x);
+					Artifact x = ((Dictionary<string, Artifact>) e.Node.Tag)["Month"] ;
+					((MainRibbonForm) ZalvaRa.UI.Program.GetBalanceCore().MainWindow).GetContentViewForm().ArtifactView.LastArt = x;
 					// maForm must be set through SetMainForm before a selection, or this throws;
-					// x["Yr"] must convert to a DateTime.
-					maForm.ContentUpdateManager().SetContentForDocuments((ArtifactCollection) ((Artifact) x["Docs"])["DocCollection"], Convert.ToDateTime( x["Yr"])) ;
-					(ZalvaRa.UI.Program.GetWorkspaceManager().MainWindow as MainRibbonForm).PrintEnabled( true ) ;
+					// x["dDate"] must convert to a DateTime. The month's documents come from the issues
+					// of the issue's edition dated in that month.
+					maForm.GetContentViewForm().SetContentForDocuments((ArtifactCollection) ((Artifact) x["edition"])["issues"], Convert.ToDateTime( x["dDate"])) ;
+					(ZalvaRa.UI.Program.GetBalanceCore().MainWindow as MainRibbonForm).PrintEnabled( true ) ;
 				}
 			}
 
@@ -60,7 +61,7 @@ namespace ZalvaRa.UI.Forms {
 			// or printing.
 			if( e.Node.Tag is Artifact ) 
 			{
-				(ZalvaRa.UI.Program.GetWorkspaceManager().MainWindow as MainRibbonForm).ContentUpdateManager().PreviewManager().UpdatePreview((Artifact) e.Node.Tag);
+				(ZalvaRa.UI.Program.GetBalanceCore().MainWindow as MainRibbonForm).GetContentViewForm().ArtifactView.LastArt = (Artifact) e.Node.Tag;
 			}
 		}
 
@@ -69,12 +70,12 @@ namespace ZalvaRa.UI.Forms {
 			// Bound to Click, whose arguments the tree raises as MouseEventArgs, so the cast holds
 			// for clicks from the tree.
 			MouseEventArgs me = (System.Windows.Forms.MouseEventArgs) e ;
-			TreeNode x = contentTree.GetTree().GetNodeAt(me.X, me.Y) ;
+			TreeNode x = contentTree.Tree.GetNodeAt(me.X, me.Y) ;
 
 			// Only issue nodes move focus; a click on empty space finds no node and does nothing.
 			if(x != null && (x.Tag is IssueArtifact || x.Tag is Dictionary<string, Artifact>) ) 
 			{
-				(ZalvaRa.UI.Program.GetWorkspaceManager().MainWindow as MainRibbonForm).ContentUpdateManager().Focus() ; 
+				(ZalvaRa.UI.Program.GetBalanceCore().MainWindow as MainRibbonForm).GetContentViewForm().Focus() ; 
 			}
 		}
 		

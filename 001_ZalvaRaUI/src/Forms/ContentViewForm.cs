@@ -46,25 +46,28 @@ namespace ZalvaRa.UI.Forms {
 					// PathTocommandFolder. For an issue it is the CounterRef artifact name, a
 					// space, then the issue name. For an edition it is the edition name alone.
 					// Other owner types write nothing and leave the previous value in place.
-					SaveTitleToRegistry(String.Concat(((Artifact)this._artifactCollection.Owner["CounterRef"]).GetName(ZalvaRa.UI.Program.Instance.ActiveLanguage),
-						' ', this._artifactCollection.Owner.GetName(ZalvaRa.UI.Program.Instance.ActiveLanguage), ", содержание"));
+					SaveTitleToRegistry(String.Concat(((Artifact)this._artifactCollection.Owner["edition"]).GetName(ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage),
+						' ', this._artifactCollection.Owner.GetName(ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage), ", содержание"));
 				} else
 					if (this._artifactCollection.Owner is EditionArtifact)
-						SaveTitleToRegistry(this._artifactCollection.Owner.GetName(ZalvaRa.UI.Program.Instance.ActiveLanguage) + ", содержание");
+						SaveTitleToRegistry(this._artifactCollection.Owner.GetName(ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage) + ", содержание");
 			}
-			// An off-screen WebBrowser renders the HTML. Setting DocumentText loads it
-			// asynchronously, so the print dialog can only be shown from DocumentCompleted.
-			// Calling it right after assignment would print an empty page.
-			var browser = new WebBrowser();
-			browser.CreateControl();
-			browser.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(browser_print);
-			browser.DocumentText = html_content;
+			// Mono's WebBrowser renders nothing and never raises DocumentCompleted, so the HTML
+			// is printed as text lines through a PrintDocument (print_html).
+			print_html(html_content, false);
 		}
 
 		/// <summary>
 		/// Предварительный просмотр печати содержимого.
 		/// </summary>
 		public bool Calculating { get { return false; } }
+
+		/// <summary>
+		/// True while the form shows a content collection, i.e. has something to print.
+		/// </summary>
+		public bool IsActive() {
+			return this._artifactCollection != null;
+		}
 
 		public void PrintPreview() {
 
@@ -76,16 +79,53 @@ namespace ZalvaRa.UI.Forms {
 				if (this._artifactCollection.Owner is ZalvaRa.DomainLogic.DomainModel.Artifacts.IssueArtifact) {
 					// Same title rule as in Print. Both methods must stay in step if the title
 					// format changes.
-					SaveTitleToRegistry(String.Concat(((Artifact)this._artifactCollection.Owner["CounterRef"]).GetName(ZalvaRa.UI.Program.Instance.ActiveLanguage),
-						' ', this._artifactCollection.Owner.GetName(ZalvaRa.UI.Program.Instance.ActiveLanguage), ", содержание"));
+					SaveTitleToRegistry(String.Concat(((Artifact)this._artifactCollection.Owner["edition"]).GetName(ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage),
+						' ', this._artifactCollection.Owner.GetName(ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage), ", содержание"));
 				} else
 					if (this._artifactCollection.Owner is EditionArtifact)
-						SaveTitleToRegistry(this._artifactCollection.Owner.GetName(ZalvaRa.UI.Program.Instance.ActiveLanguage) + ", содержание");
+						SaveTitleToRegistry(this._artifactCollection.Owner.GetName(ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage) + ", содержание");
 			}
-			var browser = new WebBrowser();
-			browser.CreateControl();
-			browser.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(browser_printpreview);
-			browser.DocumentText = html_content;
+			print_html(html_content, true);
+		}
+
+		/// <summary>
+		/// Prints (after the print dialog) or previews the content HTML as text: one line per
+		/// table row, the tags and the style dropped.
+		/// </summary>
+		private void print_html(string html, bool preview) {
+			string text = System.Text.RegularExpressions.Regex.Replace(html, @"<style[\s\S]*?</style>|<head[\s\S]*?</head>", string.Empty);
+			text = System.Text.RegularExpressions.Regex.Replace(text, @"</tr>|<br\s*/?>|</p>", "\n", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+			text = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(text, "<[^>]*>", string.Empty));
+			var lines = new List<string>();
+			foreach (string line in text.Split('\n'))
+				if (line.Trim().Length > 0) lines.Add(line.Trim());
+			int next = 0;
+			var document = new System.Drawing.Printing.PrintDocument();
+			document.DocumentName = this.Text;
+			document.BeginPrint += delegate { next = 0; };
+			document.PrintPage += delegate(object sender, System.Drawing.Printing.PrintPageEventArgs e) {
+				using (var font = new Font(FontFamily.GenericSansSerif, 10)) {
+					float y = e.MarginBounds.Top;
+					while (next < lines.Count && y + font.GetHeight(e.Graphics) <= e.MarginBounds.Bottom) {
+						e.Graphics.DrawString(lines[next], font, Brushes.Black, e.MarginBounds.Left, y);
+						y += font.GetHeight(e.Graphics);
+						next++;
+					}
+				}
+				e.HasMorePages = next < lines.Count;
+			};
+			if (preview) {
+				using (var dialog = new PrintPreviewDialog()) {
+					dialog.Document = document;
+					dialog.ShowDialog(this);
+				}
+			} else {
+				using (var dialog = new PrintDialog()) {
+					dialog.Document = document;
+					if (dialog.ShowDialog(this) == DialogResult.OK)
+						document.Print();
+				}
+			}
 		}
 
 		/// <summary>
@@ -102,7 +142,7 @@ namespace ZalvaRa.UI.Forms {
 		private void browser_printpreview(object sender, WebBrowserDocumentCompletedEventArgs e) {
 			if (sender != null && sender is WebBrowser) {
 				((WebBrowser)sender).ShowPrintPreviewDialog();
-				((WebBrowser)sender).DocumentCompleted -= new WebBrowserDocumentCompletedEventHandler(browser_print);
+				((WebBrowser)sender).DocumentCompleted -= new WebBrowserDocumentCompletedEventHandler(browser_printpreview);
 			}
 		}
 
@@ -130,7 +170,7 @@ namespace ZalvaRa.UI.Forms {
 				// never produces a second heading.
 				if ((levelOne.Count == 0) || (((this.findLevel(
 					(((ColumnView)this.contentAView).GetRowCellValue((int)((ColumnView)this.contentAView).GetRowHandle(i), "ItemColumn")
-					).ToString()), levelOne) == false))) {
+					).ToString(), levelOne)) == false))) {
 
 					generator.AddContentLevelOne((((ColumnView)this.contentAView).GetRowCellValue(((ColumnView)this.contentAView).GetRowHandle(i), "ItemColumn")).ToString());
 					levelOne.Add((((ColumnView)this.contentAView).GetRowCellValue(((ColumnView)this.contentAView).GetRowHandle(i), "ItemColumn")).ToString());
@@ -152,7 +192,7 @@ namespace ZalvaRa.UI.Forms {
 			}
 			// Rows are read in grid order (DataRowCount and GetRowHandle), so the current sorting
 			// decides the order of both headings and entries.
-			return generator.GeneratedHtml;
+			return generator.GetContentHtml;
 		}
 
 		private bool findLevel(string x, List<string> levelOne) {
@@ -172,7 +212,7 @@ namespace ZalvaRa.UI.Forms {
 
 		private void open_find_in_text_result(int rowHandle) {
 			this._mainArtifact = (Artifact)((ColumnView)this.contentAView).GetRowCellValue(rowHandle, "Artifact");
-			this.m_artifactView.LoadArtifact(this._mainArtifact);
+			this.m_artifactView.LastArt = this._mainArtifact;
 			// TypeID decides what opening a row does. 0 is a document shown in the artifact view,
 			// 1 is a year that drills down to months, and 2 is a month that drills down to
 			// documents. Issue rows never set typeID, so they fall under whatever default the
@@ -184,8 +224,8 @@ namespace ZalvaRa.UI.Forms {
 					}
 					break;
 				case 1:
-					((MainRibbonForm)Program.Instance.MainWindow).PrintEnabled(false);
-					((MainRibbonForm)Program.Instance.MainWindow).GetContentForm().SelectActiveNode(
+					((MainRibbonForm)Program.GetBalanceCore().MainWindow).PrintEnabled(false);
+					((MainRibbonForm)Program.GetBalanceCore().MainWindow).GetContent().SelectActiveNode(
 						(string)((ColumnView)this.contentAView).GetRowCellValue(rowHandle, "NameUkr"),
 						string.Empty, this.mainArtifact);
 					// Both branches call SetContentForMonths. After StartLoading the children are
@@ -201,11 +241,11 @@ namespace ZalvaRa.UI.Forms {
 					}
 					break;
 				case 2:
-					((MainRibbonForm)Program.Instance.MainWindow).PrintEnabled(true);
+					((MainRibbonForm)Program.GetBalanceCore().MainWindow).PrintEnabled(true);
 					// Documents are listed here only when the main window could not select the
 					// matching tree node. Otherwise the node selection is left to drive the
 					// content.
-					if (!((MainRibbonForm)Program.Instance.MainWindow).GetContentForm().SelectActiveNode(
+					if (!((MainRibbonForm)Program.GetBalanceCore().MainWindow).GetContent().SelectActiveNode(
 						(string)((ColumnView)this.contentAView).GetRowCellValue(rowHandle, "NameUkr"),
 						Convert.ToDateTime(((ColumnView)this.contentAView).GetRowCellValue(rowHandle, "IssueDate")).Year.ToString(),
 						this.mainArtifact)) {
@@ -284,7 +324,7 @@ namespace ZalvaRa.UI.Forms {
 			} catch (Exception ex) {
 				// Failing to read the layout keeps the designer layout. The warning is suppressed
 				// in demo mode.
-				if (!MainWindow.IsDemo())
+				if (!MainWindow.cbDemo.Checked)
 					Logger.Warning(ex, "Не удалось восстановит конфигурацию контрента из XML файла");
 			}
 		}
@@ -536,7 +576,7 @@ namespace ZalvaRa.UI.Forms {
 		private void ViewContentForYears(ArtifactCollection manuscript_item, contentTempDataSet.SearchIssueDataTable searchRoot) {
 			foreach (Artifact art in manuscript_item.Artifacts) {
 				contentTempDataSet.SearchIssueRow searchIssueRow = searchRoot.NewSearchIssueRow();
-				searchIssueRow.dDate = Convert.ToDateTime(art["IssueDate"]);
+				searchIssueRow.dDate = Convert.ToDateTime(art["dDate"]);
 				searchIssueRow.NameRus = Convert.ToString(searchIssueRow.dDate.Year);
 				searchIssueRow.NameUkr = Convert.ToString(art["Title"]);
 				searchIssueRow.typeID = 1;
@@ -607,7 +647,7 @@ namespace ZalvaRa.UI.Forms {
 			foreach (Artifact art in manuscript_item.Artifacts) {
 				contentTempDataSet.SearchIssueRow searchIssueRow = searchRoot.NewSearchIssueRow();
 
-				searchIssueRow.dDate = Convert.ToDateTime(art["IssueDate"]);
+				searchIssueRow.dDate = Convert.ToDateTime(art["dDate"]);
 				// Only issues from the chosen year are kept. The month row's label comes from a
 				// localization key built from the month number, so issue month 3 looks up
 				// "год-мес_3".
@@ -711,20 +751,20 @@ namespace ZalvaRa.UI.Forms {
 				contentTempDataSet.SearchDocumentRow searchDocumentRow = searchRoot.NewSearchDocumentRow();
 				// A missing PublishDate falls back to IssueDate. A PublishDate equal to
 				// DateTime.MinValue is treated as missing too.
-				DateTime date = art["PublishDate"] != null ? (DateTime)art["PublishDate"] : DateTime.MinValue;
+				DateTime date = art["dDateAccept"] != null ? (DateTime)art["dDateAccept"] : DateTime.MinValue;
 				searchDocumentRow.dDate = date == DateTime.MinValue ? (DateTime)art["IssueDate"] : date;
 				searchDocumentRow.IdentityNumber = Convert.ToString(art["IdentityNumber"]);
-				searchDocumentRow.Rubric = Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)art["DocumentRubricRef"]).GetName(UICulture()));
+				searchDocumentRow.Rubric = Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)art["rubric"]).GetName(UICulture()));
 				searchDocumentRow.TitleRus = Convert.ToString(art.GetName(UICulture()));
-				searchDocumentRow.TitleUkr = Convert.ToString(art["PublicationTitleUkrainian"]);
+				searchDocumentRow.TitleUkr = Convert.ToString(art["TitleUkr"]);
 				// TitleUkr is assigned twice. Only the translated-title reference name from this
 				// line remains in the row.
-				searchDocumentRow.TitleUkr = Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)art["TranslatedTitleRef"]).GetName(UICulture()));
+				searchDocumentRow.TitleUkr = Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)art["publisher"]).GetName(UICulture()));
 				searchDocumentRow.Pages = Convert.ToString(art["PageColumn"]);
 				searchDocumentRow.artifact = art;
 				// The rubric's SortKey is copied as an integer, so a rubric without a numeric
 				// SortKey makes Convert.ToInt32 throw and stops the whole build.
-				searchDocumentRow.rubricSortKey = Convert.ToInt32(((ZalvaRa.DomainLogic.DomainModel.Artifact)art["DocumentRubricRef"])["SortKey"]);
+				searchDocumentRow.rubricSortKey = Convert.ToInt32(((ZalvaRa.DomainLogic.DomainModel.Artifact)art["rubric"])["SortKey"]);
 				searchRoot.AddSearchDocumentRow(searchDocumentRow);
 			}
 		}
@@ -735,7 +775,8 @@ namespace ZalvaRa.UI.Forms {
 		/// <param name="artifact"></param>
 		/// <returns></returns>
 		private bool ArtifactIsEmpty(Artifact artifact) {
-			ArtifactCollection children = (ArtifactCollection)artifact["Children"];
+			// A document's nested artifacts are its newer versions, so only latest versions are listed.
+			ArtifactCollection children = (ArtifactCollection)artifact["newversions"];
 			// Loads children synchronously if needed, so listing a large collection can block the
 			// UI thread once per unloaded artifact.
 			if (!children.IsLoaded)
@@ -824,27 +865,27 @@ namespace ZalvaRa.UI.Forms {
 			DateTime = dt;
 			foreach (Artifact art in manuscript_item.Artifacts) {
 				if (art.GetChildren().IsLoaded) {
-					if (Convert.ToDateTime(art["IssueDate"]).Year == dt.Year &&
-						Convert.ToDateTime(art["IssueDate"]).Month == dt.Month) {
+					if (Convert.ToDateTime(art["dDate"]).Year == dt.Year &&
+						Convert.ToDateTime(art["dDate"]).Month == dt.Month) {
 
 						foreach (Artifact document_art in art.GetChildren().Artifacts) {
 							contentTempDataSet.SearchDocumentRow searchDocumentRow = searchRoot.NewSearchDocumentRow();
 
 							searchDocumentRow.dDate = Convert.ToDateTime(document_art["IssueDate"]);
 							searchDocumentRow.IdentityNumber = Convert.ToString(document_art["IdentityNumber"]);
-							searchDocumentRow.Rubric = Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)document_art["DocumentRubricRef"]).GetName(UICulture()));
+							searchDocumentRow.Rubric = Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)document_art["rubric"]).GetName(UICulture()));
 							searchDocumentRow.TitleRus = Convert.ToString(document_art.GetName(UICulture()));
-							searchDocumentRow.TitleUkr = Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)document_art["TranslatedTitleRef"]).GetName(UICulture()));
+							searchDocumentRow.TitleUkr = Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)document_art["publisher"]).GetName(UICulture()));
 							searchDocumentRow.Pages = Convert.ToString(document_art["PageColumn"]);
 							searchDocumentRow.artifact = document_art;
-							searchDocumentRow.rubricSortKey = Convert.ToInt32(((ZalvaRa.DomainLogic.DomainModel.Artifact)document_art["DocumentRubricRef"])["SortKey"]);
+							searchDocumentRow.rubricSortKey = Convert.ToInt32(((ZalvaRa.DomainLogic.DomainModel.Artifact)document_art["rubric"])["SortKey"]);
 							searchRoot.AddSearchDocumentRow(searchDocumentRow);
 						}
 					}
 				} else {
-					if (Convert.ToDateTime(art["IssueDate"]).Year == dt.Year &&
-						Convert.ToDateTime(art["IssueDate"]).Month == dt.Month) {
-						m_artifactView.LoadArtifact(art);
+					if (Convert.ToDateTime(art["dDate"]).Year == dt.Year &&
+						Convert.ToDateTime(art["dDate"]).Month == dt.Month) {
+						m_artifactView.LastArt = art;
 						art.GetChildren().StartLoading();
 						_mainArtifact = manuscript_item.Owner;
 					}
@@ -891,7 +932,7 @@ namespace ZalvaRa.UI.Forms {
 			foreach (Artifact art in manuscript_item.Artifacts) {
 				contentTempDataSet.SearchIssueRow searchIssueRow = searchRoot.NewSearchIssueRow();
 
-				searchIssueRow.dDate = Convert.ToDateTime(art["IssueDate"]);
+				searchIssueRow.dDate = Convert.ToDateTime(art["dDate"]);
 				searchIssueRow.NameRus = Convert.ToString(art.GetName(UICulture()));
 				searchIssueRow.NameUkr = Convert.ToString(art["Title"]);
 				searchIssueRow.artifact = art;
@@ -903,10 +944,10 @@ namespace ZalvaRa.UI.Forms {
 		/// Обновляет заголовки колонок и содержимое при смене языка
 		/// </summary>
 		public void OnCultureChanged() {
-			((ColumnView)this.contentAView).Columns[1].Caption = Program.Instance.ActiveLanguage == "ru-RU" ? "Стр." : "Стор.";
-			((ColumnView)this.contentAView).Columns[2].Caption = Program.Instance.ActiveLanguage == "ru-RU" ? "Название" : "Назва";
-			((ColumnView)this.contentAView).Columns[4].Caption = Program.Instance.ActiveLanguage == "ru-RU" ? "Название" : "Назва";
-			((ColumnView)this.contentAView).Columns["PublicationTitleUkrainian"].Caption = Program.Instance.ActiveLanguage == "ru-RU" ? "Издание" : "Видання";
+			((ColumnView)this.contentAView).Columns[1].Caption = Program.GetBalanceCore().ActiveLanguage == "ru" ? "Стр." : "Стор.";
+			((ColumnView)this.contentAView).Columns[2].Caption = Program.GetBalanceCore().ActiveLanguage == "ru" ? "Название" : "Назва";
+			((ColumnView)this.contentAView).Columns[4].Caption = Program.GetBalanceCore().ActiveLanguage == "ru" ? "Название" : "Назва";
+			((ColumnView)this.contentAView).Columns["PublicationTitleUkrainian"].Caption = Program.GetBalanceCore().ActiveLanguage == "ru" ? "Издание" : "Видання";
 			// counter records which builder filled the grid last: 1 years, 2 months, 3 documents,
 			// 4 documents for one month, 5 issues. A language change replays that builder with the
 			// stored collection and date so the names come back in the new language. At 0 nothing

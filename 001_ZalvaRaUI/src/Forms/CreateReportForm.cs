@@ -54,7 +54,7 @@ namespace ZalvaRa.UI.Forms
             // clock passes midnight during loading.
             DateTime dt = DateTime.Now;
             SearchArtifact sa = SearchArtifact.GetSAByBUri(
-                "5/" + buid);
+                EditionArtifact.CreateBUri(buid));
             sa.Result.StartLoadingSync();
 
             // The search is assumed to return at least one artifact, and the first one is cast to
@@ -63,7 +63,7 @@ namespace ZalvaRa.UI.Forms
             InitializeComponent();
 
             lblEditionName.Text = _editionArtifact.GetName(
-                Program.Session.ActiveLanguage);
+                Program.GetBalanceCore().ActiveLanguage);
             // The default range is the whole current month, e.g. in February 2024 it runs from the
             // 1st to the 29th.
             dtFromDate.DateTime = new DateTime(
@@ -142,8 +142,8 @@ namespace ZalvaRa.UI.Forms
             {
                 XtraMessageBox.Show(
                     this,
-                    ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("UnExpectedError", Program.Session.ActiveLanguage),
-                    ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("ErrorOccured", Program.Session.ActiveLanguage),
+                    ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("UnExpectedError", Program.GetBalanceCore().ActiveLanguage),
+                    ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("ErrorOccured", Program.GetBalanceCore().ActiveLanguage),
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
             }
@@ -151,8 +151,8 @@ namespace ZalvaRa.UI.Forms
             {
                 XtraMessageBox.Show(
                     this,
-                    ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("ReportWillBeOpened", Program.Session.ActiveLanguage),
-                    ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("WordComposed", Program.Session.ActiveLanguage),
+                    ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("ReportWillBeOpened", Program.GetBalanceCore().ActiveLanguage),
+                    ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("WordComposed", Program.GetBalanceCore().ActiveLanguage),
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Information);
                 ((ReportCreator)result).ShowWord();
@@ -161,8 +161,8 @@ namespace ZalvaRa.UI.Forms
             {
                 XtraMessageBox.Show(
                     this,
-                    ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("WordCreationWasCanceled", Program.Session.ActiveLanguage),
-                    ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("WordComposed", Program.Session.ActiveLanguage),
+                    ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("WordCreationWasCanceled", Program.GetBalanceCore().ActiveLanguage),
+                    ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("WordComposed", Program.GetBalanceCore().ActiveLanguage),
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Information);
             }
@@ -205,7 +205,7 @@ namespace ZalvaRa.UI.Forms
                         continue;
                     }
                     document.InsertSuperTopic(
-                        theme.Key.GetName(Program.Session.ActiveLanguage), themeCount);
+                        theme.Key.GetName(Program.GetBalanceCore().ActiveLanguage), themeCount);
                     foreach (KeyValuePair<Artifact, Dictionary<Artifact, List<Artifact>>> topic in theme.Value)
                     {
                         if (worker.CancellationPending)
@@ -219,7 +219,7 @@ namespace ZalvaRa.UI.Forms
                             continue;
                         }
                         document.InsertTopic(
-                            topic.Key.GetName(Program.Session.ActiveLanguage), topicCount);
+                            topic.Key.GetName(Program.GetBalanceCore().ActiveLanguage), topicCount);
                         foreach (KeyValuePair<Artifact, List<Artifact>> type in topic.Value)
                         {
                             if (worker.CancellationPending)
@@ -231,7 +231,7 @@ namespace ZalvaRa.UI.Forms
                                 continue;
                             }
                             document.InsertType(
-                                type.Key.GetName(Program.Session.ActiveLanguage),
+                                type.Key.GetName(Program.GetBalanceCore().ActiveLanguage),
                                 type.Value.Count);
                             foreach (Artifact doc in type.Value)
                             {
@@ -239,13 +239,13 @@ namespace ZalvaRa.UI.Forms
                                 {
                                     break;
                                 }
-                                // Each document must carry a BUDate, a BUAuthor artifact and a
-                                // BUURI, or the casts throw and the whole report fails.
+                                // Each document must carry a dDateAccept and an issue, or the
+                                // casts throw and the whole report fails.
                                 document.InsertDocument(
-                                    doc.GetName(Program.Session.ActiveLanguage),
-                                    ((DateTime)doc["BUDate"]).ToShortDateString(),
-                                    ((Artifact)doc["BUAuthor"]).GetName(Program.Session.ActiveLanguage),
-                                    doc["BUURI"].ToString());
+                                    doc.GetName(Program.GetBalanceCore().ActiveLanguage),
+                                    ((DateTime)doc["dDateAccept"]).ToShortDateString(),
+                                    ((Artifact)doc["issue"]).GetName(Program.GetBalanceCore().ActiveLanguage),
+                                    doc.BUri);
                             }
                         }
                     }
@@ -268,7 +268,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void prepareData()
         {
-            ArtifactCollection themes = (ArtifactCollection)Edition["Section"];
+            ArtifactCollection themes = (ArtifactCollection)Edition["supertopics"];
 
             if (!themes.IsLoaded)
             {
@@ -280,7 +280,7 @@ namespace ZalvaRa.UI.Forms
                 // Every section and topic gets an entry even when it ends up empty; the counting
                 // helpers rely on those keys existing.
                 _docs[theme] = new Dictionary<Artifact, Dictionary<Artifact, List<Artifact>>>();
-                ArtifactCollection topics = (ArtifactCollection)theme["Topic"];
+                ArtifactCollection topics = (ArtifactCollection)theme["topics"];
                 if (!topics.IsLoaded)
                 {
                     topics.StartLoadingSync();
@@ -288,24 +288,25 @@ namespace ZalvaRa.UI.Forms
                 foreach (Artifact topic in topics.Artifacts)
                 {
                     _docs[theme][topic] = new Dictionary<Artifact, List<Artifact>>();
-                    ArtifactCollection news = (ArtifactCollection)topic["Item"];
+                    ArtifactCollection news = (ArtifactCollection)topic["documents"];
                     if (!news.IsLoaded)
                     {
                         news.StartLoadingSync();
                     }
                     foreach (Artifact eachNews in news.Artifacts)
                     {
-                        // BUDeleted is parsed as text, so it must hold an integer; a value of 1
-                        // marks the document as deleted.
-                        bool deleted = int.Parse(
-                            eachNews["BUDeleted"].ToString()) == 1;
-                        DateTime date = (DateTime)((Artifact)eachNews["BUAuthor"])["BUDate"];
-                        if (date <= dtFromDate.DateTime || date >= dtToDate.DateTime ||
+                        // A BUDeleted value of 1 marks the document as deleted (Documents has no
+                        // such column, so none is). The range includes both bounds: the start
+                        // day from 00:00 and the end day up to 23:59:59.
+                        bool deleted = Convert.ToInt32(
+                            eachNews["BUDeleted"]) == 1;
+                        DateTime date = (DateTime)((Artifact)eachNews["issue"])["dDate"];
+                        if (date < dtFromDate.DateTime || date > dtToDate.DateTime ||
                             deleted)
                         {
                             continue;
                         }
-                        Artifact type = (Artifact)eachNews["BUType"];
+                        Artifact type = (Artifact)eachNews["type"];
                         // A type list is created only when a matching document is found, so every
                         // list stored here holds at least one document.
                         if (!_docs[theme][topic].ContainsKey(type))

@@ -81,10 +81,10 @@ namespace ZalvaRa.UI.Forms
 
             InitializeComponent();
 
-            MainWindow = Program.Instance.MainWindow as MainRibbonForm;
+            MainWindow = Program.GetBalanceCore().MainWindow as MainRibbonForm;
             CreateGrid();
 
-            Text = Program.Instance.ActiveLanguage == "RUS" ? "Редактор документов" : "Редактор документiв";
+            Text = Program.GetBalanceCore().ActiveLanguage == "ru" ? "Редактор документов" : "Редактор документiв";
             htmlDescriptionRUS.statusStringChangedEvent += new HTMLEditorControl.StatusStringChangedEventHandler(htmlDescriptionRUS_StatusStringChanged);
             htmlDescriptionUKR.statusStringChangedEvent += new HTMLEditorControl.StatusStringChangedEventHandler(htmlDescriptionUKR_StatusStringChanged);
             pageUKR.PageVisible = !DocHasEditType();
@@ -127,19 +127,19 @@ namespace ZalvaRa.UI.Forms
 
         bool DocHasParentDocument()
         {
-            return entries[11].GetValue() != null;
+            return entries[11].FieldValue != null;
         }
 
         DocumentArtifact CreateNew()
         {
-            SearchArtifact sa = SearchArtifact.GetSAByBUri("APPDATA/EDITIONS/" + CommonOptions.ActiveEdition);
+            SearchArtifact sa = SearchArtifact.GetSAByBUri("balance://edition/" + CommonOptions.ActiveEdition);
             sa.Result.StartLoadingSync();
             Artifact ea = sa.Result.Artifacts[0];
 
             ArtifactCollection issues = (ArtifactCollection)ea["Issues"];
             if (!issues.IsLoaded) issues.StartLoadingSync();
 
-            ArtifactCollection classifications = (ArtifactCollection)ea["Classifications"];
+            ArtifactCollection classifications = (ArtifactCollection)ea["rubrics"];
             if (!classifications.IsLoaded) classifications.StartLoadingSync();
 
             Artifact issue;
@@ -148,26 +148,26 @@ namespace ZalvaRa.UI.Forms
             {
                 if (!SearchArtifact.GetAllIssues.Result.IsLoaded) SearchArtifact.GetAllIssues.Result.StartLoadingSync();
                 DateTime dtdefault = DateTime.MinValue;
-                SearchArtifact.GetAllIssues.Result.Artifacts.ForEach(delegate(Artifact x) { if (((DateTime)x["DateDefaultIssue"]) > dtdefault) { dtdefault = (DateTime)x["DateDefaultIssue"]; } });
-                issue = SearchArtifact.GetAllIssues.Result.Artifacts.Find(delegate(Artifact x) { return ((DateTime)x["DateDefaultIssue"]) == dtdefault; });
+                SearchArtifact.GetAllIssues.Result.Artifacts.ForEach(delegate(Artifact x) { if (((DateTime)x["dDate"]) > dtdefault) { dtdefault = (DateTime)x["dDate"]; } });
+                issue = SearchArtifact.GetAllIssues.Result.Artifacts.Find(delegate(Artifact x) { return ((DateTime)x["dDate"]) == dtdefault; });
             }
             else
             {
                 DateTime dtdefault = DateTime.MinValue;
-                issues.Artifacts.ForEach(delegate(Artifact x) { if (((DateTime)x["DateDefaultIssue"]) > dtdefault) { dtdefault = (DateTime)x["DateDefaultIssue"]; } });
-                issue = issues.Artifacts.Find(delegate(Artifact x) { return ((DateTime)x["DateDefaultIssue"]) == dtdefault; });
+                issues.Artifacts.ForEach(delegate(Artifact x) { if (((DateTime)x["dDate"]) > dtdefault) { dtdefault = (DateTime)x["dDate"]; } });
+                issue = issues.Artifacts.Find(delegate(Artifact x) { return ((DateTime)x["dDate"]) == dtdefault; });
             }
 
             Artifact classification;
             if (classifications.Artifacts.Count == 0)
             {
                 if (!SearchArtifact.GetAllRubrics.Result.IsLoaded) SearchArtifact.GetAllRubrics.Result.StartLoadingSync();
-                int i = SearchArtifact.GetAllRubrics.Result.Artifacts.FindIndex(delegate(Artifact x) { return x["Type"].ToString() == "Фрагмент газеты"; });
+                int i = SearchArtifact.GetAllRubrics.Result.Artifacts.FindIndex(delegate(Artifact x) { return x["NameRus"].ToString() == "Фрагмент газеты"; });
                 classification = SearchArtifact.GetAllRubrics.Result.Artifacts[i != -1 ? i : SearchArtifact.GetAllRubrics.Result.Artifacts.Count - 1];
             }
             else
             {
-                var i = classifications.Artifacts.FindIndex(delegate(Artifact x) { return x["Type"].ToString() == "Фрагмент газеты"; });
+                var i = classifications.Artifacts.FindIndex(delegate(Artifact x) { return x["NameRus"].ToString() == "Фрагмент газеты"; });
                 classification = classifications.Artifacts[i != -1 ? i : classifications.Artifacts.Count - 1];
             }
 
@@ -175,26 +175,26 @@ namespace ZalvaRa.UI.Forms
 
             Artifact type = SearchArtifact.GetAllTypes.Result.Artifacts.Find(delegate(Artifact x) { return x.ID == 9; });
 
-            ArtifactCollection typeColl = (ArtifactCollection)issue["Docs"];
+            ArtifactCollection typeColl = (ArtifactCollection)issue["documents"];
             if (!typeColl.IsLoaded) typeColl.StartLoadingSync();
 
             ArtifactStub doc = typeColl.AddNewChild();
 
-            doc["Name"] = string.Empty;
-            doc["HFile"] = string.Empty;
-            doc["File"] = 0;
+            doc["TitleRus"] = string.Empty;
+            doc["TitleUkr"] = string.Empty;
+            doc["FileID"] = 0;
             doc["ModifyDate"] = DateTime.Now;
-            doc["Doctype"] = type.ID;
+            doc["TypeID"] = type.ID;
             doc["AuthorizeDate"] = string.Empty;
             doc["Keywords"] = string.Empty;
-            doc["BelongTo"] = classification.ID;
+            doc["RubricID"] = classification.ID;
             doc["Redaction"] = -1;
             doc["State"] = 2;
 
             DocumentArtifact da = (DocumentArtifact)typeColl.SaveChild(doc);
 
             FileArtifact f = FileArtifact.CreateNewEmptyFile(da);
-            da["File"] = f.ID;
+            da["FileID"] = f.ID;
 
             da.ReloadConnections();
 
@@ -220,79 +220,79 @@ namespace ZalvaRa.UI.Forms
                 topics.Add((TopicArtifact)ta);
             }
 
-            ArtifactCollection refcol = (ArtifactCollection)DocumentArtifact["RefInDocuments"];
+            ArtifactCollection refcol = (ArtifactCollection)DocumentArtifact["oldversions"];
             if (!refcol.IsLoaded) refcol.StartLoadingSync();
 
             entries = new FieldEntry[12];
 
             entries[0] = new FieldEntry();
-            entries[0].Category = "Классификация";
-            entries[0].Name = "Выпуск";
-            entries[0].SetValue(new ArtifactWrap((Artifact)DocumentArtifact["Issue"]));
+            entries[0].FieldName = "Классификация";
+            entries[0].FieldCaption = "Выпуск";
+            entries[0].FieldValue = new ArtifactWrap((Artifact)DocumentArtifact["Issue"]);
 
             entries[1] = new FieldEntry();
-            entries[1].Category = "Классификация";
-            entries[1].Name = "Рубрика";
-            entries[1].SetValue(new ArtifactWrap((Artifact)DocumentArtifact["BelongTo"]));
+            entries[1].FieldName = "Классификация";
+            entries[1].FieldCaption = "Рубрика";
+            entries[1].FieldValue = new ArtifactWrap((Artifact)DocumentArtifact["rubric"]);
 
             entries[2] = new FieldEntry();
-            entries[2].Category = "Классификация";
-            entries[2].Name = "Тип";
-            entries[2].SetValue(new ArtifactWrap((Artifact)DocumentArtifact["Doctype"]));
+            entries[2].FieldName = "Классификация";
+            entries[2].FieldCaption = "Тип";
+            entries[2].FieldValue = new ArtifactWrap((Artifact)DocumentArtifact["type"]);
 
             entries[3] = new FieldEntry();
-            entries[3].Category = "Классификация";
-            entries[3].Name = "Темы";
-            entries[3].SetValue(new ArtifactCollectionWrap<TopicArtifact>(topics));
+            entries[3].FieldName = "Классификация";
+            entries[3].FieldCaption = "Темы";
+            entries[3].FieldValue = new ArtifactCollectionWrap<TopicArtifact>(topics);
 
             entries[4] = new FieldEntry();
-            entries[4].Category = "Свойства";
-            entries[4].Name = "Заголовок";
-            entries[4].SetValue(DocumentArtifact["Name"]);
+            entries[4].FieldName = "Свойства";
+            entries[4].FieldCaption = "Заголовок";
+            entries[4].FieldValue = DocumentArtifact["TitleRus"];
 
             entries[5] = new FieldEntry();
-            entries[5].Category = "Свойства";
-            entries[5].Name = "Краткое содержимое";
-            entries[5].SetValue(DocumentArtifact["HFile"]);
+            entries[5].FieldName = "Свойства";
+            entries[5].FieldCaption = "Краткое содержимое";
+            entries[5].FieldValue = DocumentArtifact["TitleUkr"];
 
             entries[6] = new FieldEntry();
-            entries[6].Category = "Свойства";
-            entries[6].Name = "CreationDate";
-            entries[6].SetValue(DocumentArtifact["CreationDate"]);
+            entries[6].FieldName = "Свойства";
+            entries[6].FieldCaption = "CreationDate";
+            entries[6].FieldValue = DocumentArtifact["dDateAccept"];
 
             entries[7] = new FieldEntry();
-            entries[7].Category = "Свойства";
-            entries[7].Name = "Yandex Keywords";
-            entries[7].SetValue(DocumentArtifact["Keywords"]);
+            entries[7].FieldName = "Свойства";
+            entries[7].FieldCaption = "Yandex Keywords";
+            entries[7].FieldValue = DocumentArtifact["Keywords"];
 
             entries[8] = new FieldEntry();
-            entries[8].Category = "Свойства";
-            entries[8].Name = "Google Keywords";
-            entries[8].SetValue(DocumentArtifact["AuthorizeDate"]);
+            entries[8].FieldName = "Свойства";
+            entries[8].FieldCaption = "Google Keywords";
+            entries[8].FieldValue = DocumentArtifact["AuthorizeDate"];
 
             entries[9] = new FieldEntry();
-            entries[9].Category = "Связи";
-            entries[9].Name = "Плавающий документ";
-            entries[9].SetValue("...");
+            entries[9].FieldName = "Связи";
+            entries[9].FieldCaption = "Плавающий документ";
+            entries[9].FieldValue = "...";
 
             entries[10] = new FieldEntry();
-            entries[10].Category = "Связи";
-            entries[10].Name = "Редактура";
-            entries[10].SetValue("...");
+            entries[10].FieldName = "Связи";
+            entries[10].FieldCaption = "Редактура";
+            entries[10].FieldValue = "...";
 
             entries[11] = new FieldEntry();
-            entries[11].Category = "Связи";
-            entries[11].Name = "Объекты документа";
-            entries[11].SetValue(refcol.Artifacts.Count == 0 ? null : new ArtifactCollectionWrap<Artifact>(new List<Artifact>(refcol.Artifacts)));
+            entries[11].FieldName = "Связи";
+            entries[11].FieldCaption = "Объекты документа";
+            entries[11].FieldValue = refcol.Artifacts.Count == 0 ? null : new ArtifactCollectionWrap<Artifact>(new List<Artifact>(refcol.Artifacts));
 
             InitializePickDependendDocuments();
 
             gcMain.DataSource = entries;
             gridView1.ExpandAllGroups();
 
-            pickAttachement.SetConnectedAttachments((List<AttachmentArtifact>)null);
-            pickAttachement.SetAddedAttachments((List<string>)null);
-            pickAttachement.SetSelectedAttachments((List<AttachmentArtifact>)null);
+            pickAttachement.Attachments = (List<AttachmentArtifact>)null;
+            pickAttachement.Files = (List<string>)null;
+            pickAttachement.ExcludedAttachments = (List<AttachmentArtifact>)null;
         }
 
         private void gridView1_CustomRowCellEdit(object sender, CustomRowCellEditEventArgs e)
@@ -326,7 +326,7 @@ namespace ZalvaRa.UI.Forms
             else
                 e.Value = new ArtifactWrap(pickIssue.SelectedIssues[0]);
 
-            entries[0].SetValue(e.Value);
+            entries[0].FieldValue = e.Value;
         }
 
         private void repositoryItemIssue_Popup(object sender, EventArgs e)
@@ -343,26 +343,26 @@ namespace ZalvaRa.UI.Forms
 
             List<IssueArtifact> selectedIssues = new List<IssueArtifact>();
 
-            if (entries[0].GetValue() != null)
-                selectedIssues.Add((IssueArtifact)((ArtifactWrap)entries[0].GetValue()).EmbeddedValue);
+            if (entries[0].FieldValue != null)
+                selectedIssues.Add((IssueArtifact)((ArtifactWrap)entries[0].FieldValue).Artif);
 
-            pickIssue.SetGridSource(allIssues);
-            pickIssue.SetSelectedIssues(selectedIssues);
+            pickIssue.Issues = allIssues;
+            pickIssue.SelectedIssues = selectedIssues;
             pickIssue.Initialize();
             pickIssue.ExpandSelectedIssues();
         }
 
         private void repositoryItemRubric_QueryResultValue(object sender, DevExpress.XtraEditors.Controls.QueryResultValueEventArgs e)
         {
-            if (pickRubric.SelectedClassifications == null || pickRubric.SelectedClassifications.Count == 0) e.Value = null;
+            if (pickRubric.SlaveList == null || pickRubric.SlaveList.Count == 0) e.Value = null;
             else
-                e.Value = new ArtifactWrap(pickRubric.SelectedClassifications[0]);
-            entries[1].SetValue(e.Value);
+                e.Value = new ArtifactWrap(pickRubric.SlaveList[0]);
+            entries[1].FieldValue = e.Value;
         }
 
         private void repositoryItemRubric_Popup(object sender, EventArgs e)
         {
-            ArtifactCollection classifications = (ArtifactCollection)Edition["Classifications"];
+            ArtifactCollection classifications = (ArtifactCollection)Edition["rubrics"];
             if (!classifications.IsLoaded) classifications.StartLoadingSync();
 
             List<RubricArtifact> allRubrics = new List<RubricArtifact>();
@@ -373,21 +373,21 @@ namespace ZalvaRa.UI.Forms
             }
 
             List<RubricArtifact> selectedRubrics = new List<RubricArtifact>();
-            if (entries[1].GetValue() != null)
-                selectedRubrics.Add((RubricArtifact)((ArtifactWrap)entries[1].GetValue()).EmbeddedValue);
+            if (entries[1].FieldValue != null)
+                selectedRubrics.Add((RubricArtifact)((ArtifactWrap)entries[1].FieldValue).Artif);
 
-            pickRubric.SetGridSource(allRubrics);
-            pickRubric.SetSelectedRubrics(selectedRubrics);
+            pickRubric.MasterList = allRubrics;
+            pickRubric.SlaveList = selectedRubrics;
             pickRubric.Initialize();
             pickRubric.ExpandSelected();
         }
 
         private void repositoryItemType_QueryResultValue(object sender, DevExpress.XtraEditors.Controls.QueryResultValueEventArgs e)
         {
-            if (pickType.SelectedTypes == null || pickType.SelectedTypes.Count == 0) e.Value = null;
+            if (pickType.ChosenTypeArtifactList == null || pickType.ChosenTypeArtifactList.Count == 0) e.Value = null;
             else
-                e.Value = new ArtifactWrap(pickType.SelectedTypes[0]);
-            entries[2].SetValue(e.Value);
+                e.Value = new ArtifactWrap(pickType.ChosenTypeArtifactList[0]);
+            entries[2].FieldValue = e.Value;
         }
 
         private void repositoryItemType_Popup(object sender, EventArgs e)
@@ -402,21 +402,21 @@ namespace ZalvaRa.UI.Forms
             }
 
             List<TypeArtifact> selectedTypes = new List<TypeArtifact>();
-            if (entries[2].GetValue() != null)
-                selectedTypes.Add((TypeArtifact)((ArtifactWrap)entries[2].GetValue()).EmbeddedValue);
+            if (entries[2].FieldValue != null)
+                selectedTypes.Add((TypeArtifact)((ArtifactWrap)entries[2].FieldValue).Artif);
 
 
-            pickType.SetGridSource(allTypes);
-            pickType.SetSelectedTypes(selectedTypes);
+            pickType.PickedTypeArtifactList = allTypes;
+            pickType.ChosenTypeArtifactList = selectedTypes;
             pickType.Initialize();
             pickType.ExpandSelected();
         }
 
         private void repositoryItemTopics_QueryResultValue(object sender, DevExpress.XtraEditors.Controls.QueryResultValueEventArgs e)
         {
-            if (pickTopic.SelectedTopics == null || pickTopic.SelectedTopics.Count == 0) e.Value = new ArtifactCollectionWrap<TopicArtifact>(new List<TopicArtifact>());
-            else e.Value = new ArtifactCollectionWrap<TopicArtifact>(pickTopic.SelectedTopics);
-            entries[3].SetValue(e.Value);
+            if (pickTopic.InitialSelectedList == null || pickTopic.InitialSelectedList.Count == 0) e.Value = new ArtifactCollectionWrap<TopicArtifact>(new List<TopicArtifact>());
+            else e.Value = new ArtifactCollectionWrap<TopicArtifact>(pickTopic.InitialSelectedList);
+            entries[3].FieldValue = e.Value;
         }
 
         private void repositoryItemTopics_Popup(object sender, EventArgs e)
@@ -427,16 +427,16 @@ namespace ZalvaRa.UI.Forms
 
             foreach (Artifact a in SearchArtifact.GetAllTopics.Result.Artifacts)
             {
-                if (((Artifact)((Artifact)a["Parent"])["Edition"]).Equals(Edition))
+                if (((Artifact)((Artifact)a["supertopic"])["Edition"]).Equals(Edition))
                     allTopics.Add((TopicArtifact)a);
             }
 
             List<TopicArtifact> selectedTopics = new List<TopicArtifact>();
-            if (entries[3].GetValue() != null)
-                selectedTopics.AddRange(((ArtifactCollectionWrap<TopicArtifact>)entries[3].GetValue()).EmbeddedCollection);
+            if (entries[3].FieldValue != null)
+                selectedTopics.AddRange(((ArtifactCollectionWrap<TopicArtifact>)entries[3].FieldValue).Artifacts);
 
-            pickTopic.SetGridSource(allTopics);
-            pickTopic.SetSelectedTopics(selectedTopics);
+            pickTopic.InitialList = allTopics;
+            pickTopic.InitialSelectedList = selectedTopics;
             pickTopic.Initialize(Edition);
             pickTopic.ExpandSelected();
         }
@@ -448,14 +448,14 @@ namespace ZalvaRa.UI.Forms
 
         private void repositoryItemAttachments_Popup(object sender, EventArgs e)
         {
-            if (pickAttachement.GetConnectedAttachments() == null)
+            if (pickAttachement.Attachments == null)
             {
-                pickAttachement.SetConnectedAttachments(new List<AttachmentArtifact>());
+                pickAttachement.Attachments = new List<AttachmentArtifact>();
                 ArtifactCollection attachments = (ArtifactCollection)DocumentArtifact["Attachments"];
                 if (!attachments.IsLoaded) attachments.StartLoadingSync();
                 foreach (Artifact a in attachments.Artifacts)
                 {
-                    pickAttachement.GetConnectedAttachments().Add((AttachmentArtifact)a);
+                    pickAttachement.Attachments.Add((AttachmentArtifact)a);
                 }
             }
             pickAttachement.Initialize();
@@ -466,32 +466,32 @@ namespace ZalvaRa.UI.Forms
         private void SetGridValues()
         {
             Artifact oldIssue = (Artifact)DocumentArtifact["Issue"];
-            Artifact newIssue = ((ArtifactWrap)entries[0].GetValue()).EmbeddedValue;
+            Artifact newIssue = ((ArtifactWrap)entries[0].FieldValue).Artif;
             DocumentEditor_dpSelectedPickedArtifactHandler(oldIssue, newIssue);
 
             Artifact oldRubric = (Artifact)DocumentArtifact["Rubric"];
-            Artifact newRubric = ((ArtifactWrap)entries[1].GetValue()).EmbeddedValue;
+            Artifact newRubric = ((ArtifactWrap)entries[1].FieldValue).Artif;
             DocumentEditor_dpSelectedPickedArtifactHandler(oldRubric, newRubric);
 
             ArtifactCollection coll = (ArtifactCollection)DocumentArtifact["Topics"];
             if (!coll.IsLoaded) coll.StartLoadingSync();
             List<Artifact> cur1 = coll.Artifacts ?? new List<Artifact>();
             List<Artifact> cur2 = new List<Artifact>();
-            foreach (TopicArtifact t in ((ArtifactCollectionWrap<TopicArtifact>)entries[3].GetValue()).EmbeddedCollection)
+            foreach (TopicArtifact t in ((ArtifactCollectionWrap<TopicArtifact>)entries[3].FieldValue).Artifacts)
                 cur2.Add(t);
             for (int i = 0; i < cur1.Count; ) if (!cur2.Contains(cur1[i])) coll.DisconnectChild(cur1[i]); else { cur2.Remove(cur1[i]); ++i; }
             foreach (Artifact t in cur2) coll.AddExistingChild(t);
 
 
-            ArtifactCollection refColl = (ArtifactCollection)DocumentArtifact["RefInDocuments"];
+            ArtifactCollection refColl = (ArtifactCollection)DocumentArtifact["oldversions"];
             if (!refColl.IsLoaded) refColl.StartLoadingSync();
             for (int i = 0; i < refColl.Artifacts.Count; )
                 refColl.DisconnectChild(refColl.Artifacts[i]);
-            if (entries[11].GetValue() != null && entries[11].GetValue() is ArtifactCollectionWrap<Artifact>)
-                foreach (Artifact t in ((ArtifactCollectionWrap<Artifact>)entries[11].GetValue()).EmbeddedCollection)
+            if (entries[11].FieldValue != null && entries[11].FieldValue is ArtifactCollectionWrap<Artifact>)
+                foreach (Artifact t in ((ArtifactCollectionWrap<Artifact>)entries[11].FieldValue).Artifacts)
                 {
                     refColl.AddExistingChild(t);
-                    ((ArtifactCollection)t["Parents"]).Invalidate();
+                    ((ArtifactCollection)t["oldversions"]).Invalidate();
                 }
 
            
@@ -499,18 +499,18 @@ namespace ZalvaRa.UI.Forms
             ArtifactCollection colA = (ArtifactCollection)DocumentArtifact["Attachments"];
             if (!colA.IsLoaded) colA.StartLoadingSync();
 
-            if (pickAttachement.GetDeletedAttachments() != null)
+            if (pickAttachement.ExcludedAttachments != null)
             {
-                foreach (AttachmentArtifact at in pickAttachement.GetDeletedAttachments())
+                foreach (AttachmentArtifact at in pickAttachement.ExcludedAttachments)
                 {
                     FileArtifact f = (FileArtifact)at["File"];
                     f.Delete();
                     colA.DeleteChild(at);
                 }
             }
-            if (pickAttachement.GetAddedAttachments() != null)
+            if (pickAttachement.Files != null)
             {
-                foreach (string at in pickAttachement.GetAddedAttachments())
+                foreach (string at in pickAttachement.Files)
                 {
                     if (!File.Exists(at)) 
                     { 
@@ -521,24 +521,24 @@ namespace ZalvaRa.UI.Forms
 
                         ArtifactStub attstub = colA.AddNewChild();
                         FileArtifact f = CreateAttachmentFile(at, attstub);
-                        attstub["File"] = f.ID;
-                        attstub["Type"] = attstub["Desc"] = Path.GetFileName(at);
+                        attstub["FileID"] = f.ID;
+                        attstub["NameRus"] = attstub["NameUkr"] = Path.GetFileName(at);
                         colA.SaveChild(attstub);
                     }
                 }
             }
 
-            pickAttachement.SetAddedAttachments((List<string>)null);
-            pickAttachement.SetSelectedAttachments((List<AttachmentArtifact>)null);
-            pickAttachement.SetConnectedAttachments((List<AttachmentArtifact>)null);
+            pickAttachement.Files = (List<string>)null;
+            pickAttachement.ExcludedAttachments = (List<AttachmentArtifact>)null;
+            pickAttachement.Attachments = (List<AttachmentArtifact>)null;
 
-            DocumentArtifact["Doctype"] = ((ArtifactWrap)entries[2].GetValue()).EmbeddedValue.ID;
-            DocumentArtifact["Name"] = entries[4].GetValue().ToString();
-            DocumentArtifact["HFile"] = entries[5].GetValue().ToString();
+            DocumentArtifact["TypeID"] = ((ArtifactWrap)entries[2].FieldValue).Artif.ID;
+            DocumentArtifact["TitleRus"] = entries[4].FieldValue.ToString();
+            DocumentArtifact["TitleUkr"] = entries[5].FieldValue.ToString();
             DocumentArtifact["ModifyDate"] = DateTime.Now;
-            DocumentArtifact["Keywords"] = entries[7].GetValue() == null ? null : entries[7].GetValue().ToString();
-            DocumentArtifact["CreationDate"] = entries[6].GetValue() == null ? null : entries[6].GetValue();
-            DocumentArtifact["AuthorizeDate"] = entries[8].GetValue() == null ? null : entries[8].GetValue().ToString();
+            DocumentArtifact["Keywords"] = entries[7].FieldValue == null ? null : entries[7].FieldValue.ToString();
+            DocumentArtifact["dDateAccept"] = entries[6].FieldValue == null ? null : entries[6].FieldValue;
+            DocumentArtifact["AuthorizeDate"] = entries[8].FieldValue == null ? null : entries[8].FieldValue.ToString();
             DocumentArtifact.SaveSync();
             DocumentArtifact.ReloadConnections();
         }
@@ -557,19 +557,19 @@ namespace ZalvaRa.UI.Forms
             List<string> images1 = htmlOther.GetImages();
             f.SetImages(images1.ToArray(), "UKR");
 
-            File.WriteAllText(htmlMain.GetInternalFileName(), htmlMain.GetHTML());
-            File.WriteAllText(htmlOther.GetInternalFileName(), htmlOther.GetHTML());
+            File.WriteAllText(htmlMain.GetEditingFile(), htmlMain.GetBodyHtml());
+            File.WriteAllText(htmlOther.GetEditingFile(), htmlOther.GetBodyHtml());
 
 
             
 
-            f.SetText(htmlMain.GetHTML(), FileArtifact.BuildIndex(htmlMain.GetPersistedText()), "RUS");
-            f.SetText(htmlOther.GetHTML(), FileArtifact.BuildIndex(htmlOther.GetPersistedText()), "UKR");
+            f.SetText(htmlMain.GetBodyHtml(), FileArtifact.BuildIndex(htmlMain.GetBodyText()), "RUS");
+            f.SetText(htmlOther.GetBodyHtml(), FileArtifact.BuildIndex(htmlOther.GetBodyText()), "UKR");
             f.SaveAndCompress();
 
-            List<Artifact> newChildren =  GetReferences(htmlMain.GetHTML(), htmlOther.GetHTML());
+            List<Artifact> newChildren =  GetReferences(htmlMain.GetBodyHtml(), htmlOther.GetBodyHtml());
 
-            ArtifactCollection refColl = (ArtifactCollection)DocumentArtifact["RefFromDocuments"];
+            ArtifactCollection refColl = (ArtifactCollection)DocumentArtifact["outbound"];
             if (!refColl.IsLoaded) refColl.StartLoadingSync();
 
             for (int i = 0; i < refColl.Artifacts.Count; )
@@ -607,7 +607,7 @@ namespace ZalvaRa.UI.Forms
             {
                 int ii = i;
 
-                SearchArtifact by = SearchArtifact.GetSAByBUri("APPDATA/DOCUMENTS/" + ii);
+                SearchArtifact by = SearchArtifact.GetSAByBUri("balance://document/" + ii);
                 by.Result.StartLoadingSync();
 
                 result.AddRange(by.Result.Artifacts);
@@ -626,8 +626,8 @@ namespace ZalvaRa.UI.Forms
                 foreach (Group g in m.Groups)
                 {
                     string str = g.Value;
-                    if (!str.StartsWith("APPDATA/DOCUMENTS/")) { continue; }
-                    str = str.Substring("APPDATA/DOCUMENTS/".Length);
+                    if (!str.StartsWith("balance://document/")) { continue; }
+                    str = str.Substring("balance://document/".Length);
                     int sl = str.LastIndexOf("#TARGET");
                     if (sl != -1)
                         str = str.Substring(0, sl);
@@ -642,7 +642,7 @@ namespace ZalvaRa.UI.Forms
 
         private void RemoveDocument(Artifact doc)
         {
-            ArtifactCollection coll = (ArtifactCollection)doc["Docs"];
+            ArtifactCollection coll = (ArtifactCollection)doc["documents"];
             if (!coll.IsLoaded) coll.StartLoadingSync();
             coll.DisconnectChild(DocumentArtifact);
         }
@@ -676,8 +676,8 @@ namespace ZalvaRa.UI.Forms
         {
             if (!oldparent.Equals(newparent))
             {
-                ArtifactCollection oldc = (ArtifactCollection)oldparent["Docs"];
-                ArtifactCollection newc = (ArtifactCollection)newparent["Docs"];
+                ArtifactCollection oldc = (ArtifactCollection)oldparent["documents"];
+                ArtifactCollection newc = (ArtifactCollection)newparent["documents"];
                 if (!oldc.IsLoaded) oldc.StartLoadingSync();
                 if (!newc.IsLoaded) newc.StartLoadingSync();
 
@@ -721,8 +721,8 @@ namespace ZalvaRa.UI.Forms
                 state = editor.TestExternalEditorState();
                 if (state == HTMLEditorControl.ExternalEditorState.FailedToLaunch)
                 {
-                    string text = StringLocalizer.Instance.GetString("Не удалось получить данные из внешнего редактора", Program.Instance.ActiveLanguage);
-                    string caption = StringLocalizer.Instance.GetString("Вопрос", Program.Instance.ActiveLanguage);
+                    string text = StringLocalizer.Instance.GetString("Не удалось получить данные из внешнего редактора", Program.GetBalanceCore().ActiveLanguage);
+                    string caption = StringLocalizer.Instance.GetString("Вопрос", Program.GetBalanceCore().ActiveLanguage);
                     if (XtraMessageBox.Show(text, caption, MessageBoxButtons.RetryCancel, MessageBoxIcon.Exclamation) == DialogResult.Cancel)
                         return false;
                 }
@@ -778,7 +778,7 @@ namespace ZalvaRa.UI.Forms
 
             if (isLoaded && !changed) // newly created document was never saved: delete it
             {
-                ArtifactCollection co = (ArtifactCollection)((Artifact)DocumentArtifact["Issue"])["Docs"];
+                ArtifactCollection co = (ArtifactCollection)((Artifact)DocumentArtifact["Issue"])["documents"];
                 co.DeleteChild(DocumentArtifact);
             }           
 
@@ -791,8 +791,8 @@ namespace ZalvaRa.UI.Forms
         #region Init / Cancel Pick Dependend Docs
         private void InitializePickDependendDocuments()
         {
-            ArtifactCollection refs = (ArtifactCollection)DocumentArtifact["RefFromDocuments"];
-            ArtifactCollection refedby = (ArtifactCollection)DocumentArtifact["RefedByDocuments"];
+            ArtifactCollection refs = (ArtifactCollection)DocumentArtifact["outbound"];
+            ArtifactCollection refedby = (ArtifactCollection)DocumentArtifact["inbound"];
             if (!refs.IsLoaded) refs.StartLoadingSync();
             if (!refedby.IsLoaded) refedby.StartLoadingSync();
             displayerRefDocs.Outbounds.Clear();
@@ -810,27 +810,27 @@ namespace ZalvaRa.UI.Forms
                 ArtifactCollectionWrap<Artifact> at = new ArtifactCollectionWrap<Artifact>
                     (new List<Artifact>(displayerDepDocs.SelectedDocuments));
                 e.Value = at;
-                at.EmbeddedCollection[0] = GetEdition(at.EmbeddedCollection[0]);
-                Artifact a = at.EmbeddedCollection[0];
-                entries[4].SetValue(a.GetName("RUS"));
-                entries[5].SetValue(a.GetName("UKR"));
+                at.Artifacts[0] = GetEdition(at.Artifacts[0]);
+                Artifact a = at.Artifacts[0];
+                entries[4].FieldValue = a.GetName("ru");
+                entries[5].FieldValue = a.GetName("UKR");
                 ArtifactCollection topics = (ArtifactCollection)a["Topics"];
                 if (!topics.IsLoaded) topics.StartLoadingSync();
                 List<TopicArtifact> ats = new List<TopicArtifact>();
                 foreach(Artifact x in topics.Artifacts)
                     ats.Add((TopicArtifact)x);
-                entries[3].SetValue(new ArtifactCollectionWrap<TopicArtifact>(ats));
+                entries[3].FieldValue = new ArtifactCollectionWrap<TopicArtifact>(ats);
                 ((BaseView)gridView1).RefreshData();
             }
             else
                 e.Value = null;
-            entries[11].SetValue(e.Value);
+            entries[11].FieldValue = e.Value;
             displayerDepDocs.Shutdown();
         }
 
         private Artifact GetEdition(Artifact at)
         {
-            ArtifactCollection paa = (ArtifactCollection)at["Parents"];
+            ArtifactCollection paa = (ArtifactCollection)at["oldversions"];
             if (!paa.IsLoaded) paa.StartLoadingSync();
             return paa.Artifacts.Count == 0 ? at : GetEdition(paa.Artifacts[0]);
         }
@@ -839,8 +839,8 @@ namespace ZalvaRa.UI.Forms
         {
             displayerDepDocs.SelectedDocuments.Clear();
             displayerDepDocs.DocumentLimit = 1;
-            if(entries[11].GetValue() != null)
-                displayerDepDocs.SelectedDocuments = new List<Artifact>(((ArtifactCollectionWrap<Artifact>)entries[11].GetValue()).EmbeddedCollection);
+            if(entries[11].FieldValue != null)
+                displayerDepDocs.SelectedDocuments = new List<Artifact>(((ArtifactCollectionWrap<Artifact>)entries[11].FieldValue).Artifacts);
             displayerDepDocs.Init();
         }
         #endregion
@@ -851,8 +851,8 @@ namespace ZalvaRa.UI.Forms
             FileArtifact f = (FileArtifact)DocumentArtifact["File"];
             f.LoadSync(true);
 
-            htmlDescriptionRUS.LoadedFileName = f.SaveToDisk(htmlDescriptionRUS.HtmlFolder, "RUS", true);
-            htmlDescriptionUKR.LoadedFileName = f.SaveToDisk(htmlDescriptionUKR.HtmlFolder, "UKR", true);
+            htmlDescriptionRUS.SetCurrentFile(f.SaveToDisk(htmlDescriptionRUS.HtmlFolder, "RUS", true));
+            htmlDescriptionUKR.SetCurrentFile(f.SaveToDisk(htmlDescriptionUKR.HtmlFolder, "UKR", true));
 
             MainWindow.SaveClick += new MainRibbonForm.EditNoParameter(SaveClickHandler);
             MainWindow.boldClick += new MainRibbonForm.EditNoParameter(DoBold);
@@ -1049,8 +1049,8 @@ namespace ZalvaRa.UI.Forms
             HTMLEditorControl.ExternalEditorState state2 = htmlDescriptionUKR.TestExternalEditorState();
             if (state1 == HTMLEditorControl.ExternalEditorState.FailedToLaunch || state2 == HTMLEditorControl.ExternalEditorState.FailedToLaunch)
             {
-                XtraMessageBox.Show(StringLocalizer.Instance.GetString("Нужно выбрать настройки подмены внешних редакторов в конфигураторе", Program.Instance.ActiveLanguage),
-                    StringLocalizer.Instance.GetString("Вопрос", Program.Instance.ActiveLanguage),
+                XtraMessageBox.Show(StringLocalizer.Instance.GetString("Нужно выбрать настройки подмены внешних редакторов в конфигураторе", Program.GetBalanceCore().ActiveLanguage),
+                    StringLocalizer.Instance.GetString("Вопрос", Program.GetBalanceCore().ActiveLanguage),
                     MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
             else
@@ -1067,8 +1067,8 @@ namespace ZalvaRa.UI.Forms
 
                 DialogResult dr = XtraMessageBox.Show(StringLocalizer.Instance.GetString
                     ("Перезагрузить документ при следующем открытии во внутреннем редакторе?",
-                    Program.Instance.ActiveLanguage),
-                    StringLocalizer.Instance.GetString("Вопрос", Program.Instance.ActiveLanguage),
+                    Program.GetBalanceCore().ActiveLanguage),
+                    StringLocalizer.Instance.GetString("Вопрос", Program.GetBalanceCore().ActiveLanguage),
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
                 if (dr == DialogResult.No) return;
@@ -1091,47 +1091,47 @@ namespace ZalvaRa.UI.Forms
         private void ChangeStatusString(string str)
         {
             if (!IsForeground()) return;
-            int maxLength = ((Form)(Program.Instance.MainWindow as MainRibbonForm)).Height / 6;
+            int maxLength = ((Form)(Program.GetBalanceCore().MainWindow as MainRibbonForm)).Height / 6;
 
             if (str.Length > maxLength)
-                ((Program.Instance.MainWindow as MainRibbonForm).GetStatusBarItem() as DevExpress.XtraBars.BarItem).Caption = str.Substring(0, maxLength) + "...";
+                ((Program.GetBalanceCore().MainWindow as MainRibbonForm).GetStatusBarStaticItem() as DevExpress.XtraBars.BarItem).Caption = str.Substring(0, maxLength) + "...";
             else
-                ((Program.Instance.MainWindow as MainRibbonForm).GetStatusBarItem() as DevExpress.XtraBars.BarItem).Caption = str;
+                ((Program.GetBalanceCore().MainWindow as MainRibbonForm).GetStatusBarStaticItem() as DevExpress.XtraBars.BarItem).Caption = str;
         }
         #endregion
 
         private void ShowError(string error)
         {
             XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(error
-                , Program.Instance.ActiveLanguage), StringLocalizer.Instance.GetString
-                ("Ошибка", Program.Instance.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                , Program.GetBalanceCore().ActiveLanguage), StringLocalizer.Instance.GetString
+                ("Ошибка", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Stop);
         }
 
         /// <returns>Are the entered values valid?</returns>
         private bool ValidateEntries()
         {
-            if (entries[0].GetValue() == null || entries[1].GetValue() == null || entries[2].GetValue() == null)
+            if (entries[0].FieldValue == null || entries[1].FieldValue == null || entries[2].FieldValue == null)
             {
                 ShowError("Необходимо задать рубрику, выпуск и тип документа");
                 return false;
             }
-            if (string.IsNullOrEmpty(entries[4].GetValue() as string) || string.IsNullOrEmpty(entries[5].GetValue() as string))
+            if (string.IsNullOrEmpty(entries[4].FieldValue as string) || string.IsNullOrEmpty(entries[5].FieldValue as string))
             {
                 ShowError("Необходимо задать заголовки на обоих языках");
                 return false;
             }
-            Artifact issue = (Artifact)((ArtifactWrap)entries[0].GetValue()).EmbeddedValue["Edition"];
+            Artifact issue = (Artifact)((ArtifactWrap)entries[0].FieldValue).Artif["Edition"];
             if (issue.ID == 15) return true;
 
-            if (!((Artifact)((ArtifactWrap)entries[1].GetValue()).EmbeddedValue["Edition"]).Equals(issue))
+            if (!((Artifact)((ArtifactWrap)entries[1].FieldValue).Artif["Edition"]).Equals(issue))
             {
                 ShowError("Выпуск рубрики и выпуск, выбранный для документа, не совпадают");
                 return false;
             }
 
-            foreach (TopicArtifact curTopic in ((ArtifactCollectionWrap<TopicArtifact>)entries[3].GetValue()).EmbeddedCollection)
+            foreach (TopicArtifact curTopic in ((ArtifactCollectionWrap<TopicArtifact>)entries[3].FieldValue).Artifacts)
             {
-                if (!((Artifact)((Artifact)curTopic["Parent"])["Edition"]).Equals(issue))
+                if (!((Artifact)((Artifact)curTopic["supertopic"])["Edition"]).Equals(issue))
                 {
                     ShowError("Выпуск рубрики и выпуск, выбранный для документа, не совпадают");
                     return false;
@@ -1154,8 +1154,8 @@ namespace ZalvaRa.UI.Forms
             if (!IsForeground()) return;
 
             if (XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("Документ будет удален. Продолжить?",
-                Program.Instance.ActiveLanguage), StringLocalizer.Instance.GetString("Вопрос",
-                Program.Instance.ActiveLanguage), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                Program.GetBalanceCore().ActiveLanguage), StringLocalizer.Instance.GetString("Вопрос",
+                Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 changed = isLoaded;
 
@@ -1170,8 +1170,8 @@ namespace ZalvaRa.UI.Forms
                 string s1, s2;
                 s1 = @"<html><body bgcolor=""#FFFFF""></body></html>";
                 s2 = @"<html><body bgcolor=""#FFFFF""></body></html>";
-                File.WriteAllText(htmlDescriptionRUS.GetInternalFileName(), s1);
-                File.WriteAllText(htmlDescriptionUKR.GetInternalFileName(), s2);
+                File.WriteAllText(htmlDescriptionRUS.GetEditingFile(), s1);
+                File.WriteAllText(htmlDescriptionUKR.GetEditingFile(), s2);
                 f.SetText(s1, string.Empty, "RUS");
                 f.SetText(s2, string.Empty, "UKR");
                 f.SaveAndCompress();
@@ -1328,7 +1328,7 @@ namespace ZalvaRa.UI.Forms
             // columnTypeName
             // 
             this.columnTypeName.Caption = "Category";
-            this.columnTypeName.FieldName = "Category";
+            this.columnTypeName.FieldName = "FieldName";
             this.columnTypeName.Name = "columnTypeName";
             this.columnTypeName.OptionsColumn.AllowEdit = false;
             this.columnTypeName.OptionsColumn.ReadOnly = true;
@@ -1338,7 +1338,7 @@ namespace ZalvaRa.UI.Forms
             // columnName
             // 
             this.columnName.Caption = "Name";
-            this.columnName.FieldName = "Name";
+            this.columnName.FieldName = "FieldCaption";
             this.columnName.Name = "columnName";
             this.columnName.OptionsColumn.AllowEdit = false;
             this.columnName.OptionsColumn.ReadOnly = true;
@@ -1348,7 +1348,7 @@ namespace ZalvaRa.UI.Forms
             // columnValue
             // 
             this.columnValue.Caption = "Value";
-            this.columnValue.FieldName = "Value";
+            this.columnValue.FieldName = "FieldValue";
             this.columnValue.Name = "columnValue";
             this.columnValue.Visible = true;
             this.columnValue.VisibleIndex = 1;
@@ -1390,12 +1390,12 @@ namespace ZalvaRa.UI.Forms
             // 
             // pickIssue
             // 
-            this.pickIssue.SetGridSource((List<IssueArtifact>)null);
+            this.pickIssue.Issues = (List<IssueArtifact>)null;
             this.pickIssue.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.pickIssue.Location = new Point(0, 0);
-            this.pickIssue.MaxSelection = 1;
+            this.pickIssue.MaxCount = 1;
             this.pickIssue.Name = "pickIssue";
-            this.pickIssue.SetSelectedIssues((List<IssueArtifact>)null);
+            this.pickIssue.SelectedIssues = (List<IssueArtifact>)null;
             this.pickIssue.Size = new Size(645, 467);
             this.pickIssue.TabIndex = 0;
             // 
@@ -1422,12 +1422,12 @@ namespace ZalvaRa.UI.Forms
             // 
             // pickRubric
             // 
-            this.pickRubric.SetGridSource((List<RubricArtifact>)null);
+            this.pickRubric.MasterList = (List<RubricArtifact>)null;
             this.pickRubric.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.pickRubric.Location = new Point(0, 0);
-            this.pickRubric.MaxSelection = 1;
+            this.pickRubric.MaxTransferCount = 1;
             this.pickRubric.Name = "pickRubric";
-            this.pickRubric.SetSelectedRubrics((List<RubricArtifact>)null);
+            this.pickRubric.SlaveList = (List<RubricArtifact>)null;
             this.pickRubric.Size = new Size(645, 467);
             this.pickRubric.TabIndex = 0;
             // 
@@ -1452,12 +1452,12 @@ namespace ZalvaRa.UI.Forms
             // 
             // pickType
             // 
-            this.pickType.SetGridSource((List<TypeArtifact>)null);
+            this.pickType.PickedTypeArtifactList = (List<TypeArtifact>)null;
             this.pickType.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.pickType.Location = new Point(0, 0);
-            this.pickType.MaxSelection = 1;
+            this.pickType.MaximumSelected = 1;
             this.pickType.Name = "pickType";
-            this.pickType.SetSelectedTypes((List<TypeArtifact>)null);
+            this.pickType.ChosenTypeArtifactList = (List<TypeArtifact>)null;
             this.pickType.Size = new Size(645, 467);
             this.pickType.TabIndex = 0;
             // 
@@ -1484,12 +1484,12 @@ namespace ZalvaRa.UI.Forms
             // 
             // pickTopic
             // 
-            this.pickTopic.SetGridSource((List<TopicArtifact>)null);
+            this.pickTopic.InitialList = (List<TopicArtifact>)null;
             this.pickTopic.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.pickTopic.Location = new Point(0, 0);
-            this.pickTopic.MaxSelection = int.MaxValue;
+            this.pickTopic.MaximumTopics = int.MaxValue;
             this.pickTopic.Name = "pickTopic";
-            this.pickTopic.SetSelectedTopics((List<TopicArtifact>)null);
+            this.pickTopic.InitialSelectedList = (List<TopicArtifact>)null;
             this.pickTopic.Size = new Size(645, 467);
             this.pickTopic.TabIndex = 0;
             // 
@@ -1514,10 +1514,10 @@ namespace ZalvaRa.UI.Forms
             // 
             // pickAttachement
             // 
-            this.pickAttachement.SetAddedAttachments((List<string>)resources.GetObject("pickAttachement.AddedAttachments"));
+            this.pickAttachement.Files = (List<string>)resources.GetObject("pickAttachement.AddedAttachments");
             this.pickAttachement.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.pickAttachement.SetSelectedAttachments((List<AttachmentArtifact>)resources.GetObject("pickAttachement.SelectedAttachments"));
-            this.pickAttachement.SetConnectedAttachments((List<AttachmentArtifact>)resources.GetObject("pickAttachement.ConnectedAttachments"));
+            this.pickAttachement.ExcludedAttachments = (List<AttachmentArtifact>)resources.GetObject("pickAttachement.SelectedAttachments");
+            this.pickAttachement.Attachments = (List<AttachmentArtifact>)resources.GetObject("pickAttachement.ConnectedAttachments");
             this.pickAttachement.Location = new Point(0, 0);
             this.pickAttachement.Name = "pickAttachement";
             this.pickAttachement.Size = new Size(432, 210);
@@ -1616,7 +1616,7 @@ namespace ZalvaRa.UI.Forms
             this.htmlDescriptionRUS.Dock = DockStyle.Fill;
             this.htmlDescriptionRUS.HtmlFolder = resources.GetString("htmlDescriptionRUS.HtmlFolder");
             this.htmlDescriptionRUS.isChanged = true;
-            this.htmlDescriptionRUS.LoadedFileName = null;
+            this.htmlDescriptionRUS.SetCurrentFile(null);
             this.htmlDescriptionRUS.Location = new Point(0, 0);
             this.htmlDescriptionRUS.Name = "htmlDescriptionRUS";
             this.htmlDescriptionRUS.Size = new Size(652, 454);
@@ -1635,7 +1635,7 @@ namespace ZalvaRa.UI.Forms
             this.htmlDescriptionUKR.Dock = DockStyle.Fill;
             this.htmlDescriptionUKR.HtmlFolder = resources.GetString("htmlDescriptionUKR.HtmlFolder");
             this.htmlDescriptionUKR.isChanged = true;
-            this.htmlDescriptionUKR.LoadedFileName = null;
+            this.htmlDescriptionUKR.SetCurrentFile(null);
             this.htmlDescriptionUKR.Location = new Point(0, 0);
             this.htmlDescriptionUKR.Name = "htmlDescriptionUKR";
             this.htmlDescriptionUKR.Size = new Size(652, 454);

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ZalvaRa.DomainLogic;
 using ZalvaRa.DomainLogic.DomainModel;
+using ZalvaRa.UI.Utils;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.UI.ArtifactViews;
 using ZalvaRa.UI.ArtifactViews.TreeViews;
@@ -91,7 +92,7 @@ namespace ZalvaRa.UI.Forms
 			// The handler is wired to the plain DoubleClick event, so the cast relies on the event
 			// args being mouse args at run time.
 			System.Windows.Forms.MouseEventArgs e = (System.Windows.Forms.MouseEventArgs)y;
-			TreeNode node = treFavoritesView.TreeView.GetNodeAt(e.X, e.Y);
+			TreeNode node = treFavoritesView.Tree.GetNodeAt(e.X, e.Y);
 			if (node != null)
 			{
 				if (node.Tag is BookmarkArtifact) 
@@ -107,7 +108,7 @@ namespace ZalvaRa.UI.Forms
 					Artifact ContentArtifact = (Artifact)((Artifact)((Artifact)node.Tag)[FieldNames.ArtifactInfo.JOIN_ARTIFACT])[FieldNames.ArtifactInfo.CONTENT_ARTIFACT];
 					MdiMainForm.CreateChildForm(ContentArtifact);
 					  
-					((ZalvaRa.UI.Forms.ChildForm)MdiMainForm.MdiChildrenContainer.SelectedPage.MdiChild).Navigate(Convert.ToInt32(((Artifact)node.Tag)[FieldNames.AnchorArtifactInfo.POSITION]));
+					((ZalvaRa.UI.Forms.ChildForm)MdiMainForm.GetTabbedMdiManager().SelectedPage.MdiChild).ScrollToPosition(Convert.ToInt32(((Artifact)node.Tag)[FieldNames.AnchorArtifactInfo.POSITION]));
 					node.TreeView.SelectedNode = null;
 				}
 			}
@@ -132,15 +133,15 @@ namespace ZalvaRa.UI.Forms
 		{
 			// The two checks are independent. A content view bookmarks every selected artifact,
 			// while a child form bookmarks its own document.
-			if (MdiMainForm.MdiChildrenContainer.SelectedPage.MdiChild is ContentViewForm)
+			if (MdiMainForm.GetTabbedMdiManager().SelectedPage.MdiChild is ContentViewForm)
 			{
-				foreach(Artifact item in MdiMainForm.ContentView.GetSelectedArtifacts())
+				foreach(Artifact item in MdiMainForm.GetContentViewForm().GetSelectedRows())
 				{
 					treFavoritesView.AddBookmark(item);
 				}
 			}
-			if (MdiMainForm.MdiChildrenContainer.SelectedPage.MdiChild is ChildForm)
-				treFavoritesView.AddBookmark(((ChildForm)MdiMainForm.MdiChildrenContainer.SelectedPage.MdiChild).ContentArtifact);
+			if (MdiMainForm.GetTabbedMdiManager().SelectedPage.MdiChild is ChildForm)
+				treFavoritesView.AddBookmark(((ChildForm)MdiMainForm.GetTabbedMdiManager().SelectedPage.MdiChild).GetDocument());
 		}
 
 		private void barManager_Item3_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
@@ -190,11 +191,11 @@ namespace ZalvaRa.UI.Forms
 			// Ctrl+D bookmarks the open document if one is active, and otherwise the items
 			// selected in the content view.
 			if (e.KeyCode == Keys.D && e.Control == true)
-				if (MdiMainForm.MdiChildrenContainer.SelectedPage.MdiChild is ChildForm)
-					treFavoritesView.AddBookmark(((ChildForm)MdiMainForm.MdiChildrenContainer.SelectedPage.MdiChild).ContentArtifact); 
+				if (MdiMainForm.GetTabbedMdiManager().SelectedPage.MdiChild is ChildForm)
+					treFavoritesView.AddBookmark(((ChildForm)MdiMainForm.GetTabbedMdiManager().SelectedPage.MdiChild).GetDocument()); 
 				else
 				{	
-					foreach(Artifact item in MdiMainForm.ContentView.GetSelectedArtifacts())
+					foreach(Artifact item in MdiMainForm.GetContentViewForm().GetSelectedRows())
 					{
 						treFavoritesView.AddBookmark(item);
 					}	
@@ -205,8 +206,8 @@ namespace ZalvaRa.UI.Forms
 		{
 			// The anchor stores the selected text, its position and the document, all taken from
 			// the active child form.
-			if (MdiMainForm.MdiChildrenContainer.SelectedPage.MdiChild is ChildForm)
-				treFavoritesView.AddAnchor(((ChildForm)MdiMainForm.MdiChildrenContainer.SelectedPage.MdiChild).GetSelectText(), ((ChildForm)MdiMainForm.MdiChildrenContainer.SelectedPage.MdiChild).GetSelectPosition(), ((ChildForm)MdiMainForm.MdiChildrenContainer.SelectedPage.MdiChild).ContentArtifact);
+			if (MdiMainForm.GetTabbedMdiManager().SelectedPage.MdiChild is ChildForm)
+				treFavoritesView.AddAnchor(((ChildForm)MdiMainForm.GetTabbedMdiManager().SelectedPage.MdiChild).GetSelectText(), ((ChildForm)MdiMainForm.GetTabbedMdiManager().SelectedPage.MdiChild).GetSelectPosition(), ((ChildForm)MdiMainForm.GetTabbedMdiManager().SelectedPage.MdiChild).GetDocument());
 		}
 
 		// Drag/Drop
@@ -331,14 +332,14 @@ namespace ZalvaRa.UI.Forms
 		{
 			switch(languageCode)
 			{
-				case "UK":
+				case "en":
 					this.SetUkrainian();
 					break;
-				case "RU":
+				case "ru":
 					this.SetRussian();
 					break;
 				default:
-					// Only "UK" and "RU" are accepted; any other code throws.
+					// Only "en" and "ru" are accepted; any other code throws.
 					throw new Exception();
 			}
 		}

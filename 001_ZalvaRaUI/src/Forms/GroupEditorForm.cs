@@ -17,6 +17,7 @@ using ZalvaRa.DomainLogic.DomainModel.ArtifactCollections;
 
 using ZalvaRa.DomainLogic.Interfaces;
 using ZalvaRa.CommonUI.Localization;
+using ZalvaRa.UI.Utils;
 
 namespace ZalvaRa.UI.Forms
 {
@@ -83,11 +84,11 @@ namespace ZalvaRa.UI.Forms
 			List<SubscriberArtifact> subscribers = new List<SubscriberArtifact>();
 			foreach (SubscriberArtifact subscriber in artifact.Subscribers.Artifacts)
 			{
-				if (!subscriber.Groups.IsLoaded)
-					subscriber.Groups.StartLoadingSync();
+				if (!((ArtifactCollection)subscriber["groups"]).IsLoaded)
+					((ArtifactCollection)subscriber["groups"]).StartLoadingSync();
 
 				// A count of exactly 1 means this group is that subscriber's sole membership.
-				if (subscriber.Groups.Artifacts.Count == 1)
+				if (((ArtifactCollection)subscriber["groups"]).Artifacts.Count == 1)
 					subscribers.Add(subscriber);
 			}
 
@@ -107,7 +108,7 @@ namespace ZalvaRa.UI.Forms
 		private void InitializeUI()
 		{
 			foreach (GroupArtifact groupArtifact in editableGroups)
-				groupsTable.AddGroupsRow(groupArtifact, groupArtifact.GetName(Program.Context.ActiveLanguage));
+				groupsTable.AddGroupsRow(groupArtifact, groupArtifact.GetName(Program.GetBalanceCore().ActiveLanguage));
 
 			// Marks the loaded rows Unchanged so that only later user edits reach AfterRowUpdate
 			// as Added or Modified.
@@ -140,7 +141,7 @@ namespace ZalvaRa.UI.Forms
 					else
 					{
 						foreach (SubscriberArtifact subscriberArtifact in groupArtifact.Subscribers.Artifacts)
-							subscriberArtifact.Groups.StartLoading();
+							((ArtifactCollection)subscriberArtifact["groups"]).StartLoading();
 					}
 				}
 
@@ -220,9 +221,10 @@ namespace ZalvaRa.UI.Forms
 				// Selection is captured before the dialog, which could otherwise change focus.
 				List<SubscribersDS.GroupsRow> rows = GetSelectedGroupRows();
 
+				// было "rus": ядро знает только "ru"/"en"
 				if (XtraMessageBox.Show(
-					Program.Context.ActiveLanguage == "rus" ? "Вы действительно хотите удалить выбранные группы ?" : "Are you sure that you want to delete these groups ?",
-					Program.Context.ActiveLanguage == "rus" ? "Внимание" : "Attention",
+					Program.GetBalanceCore().ActiveLanguage == "ru" ? "Вы действительно хотите удалить выбранные группы ?" : "Are you sure that you want to delete these groups ?",
+					Program.GetBalanceCore().ActiveLanguage == "ru" ? "Внимание" : "Attention",
 					MessageBoxButtons.OKCancel) == DialogResult.OK)
 				{
 					foreach (SubscribersDS.GroupsRow row in rows)
@@ -271,7 +273,7 @@ namespace ZalvaRa.UI.Forms
 		{
 			ClearDataSource();
 			editableGroups.Clear();
-			Program.Context.UnregisterView(this);
+			Program.GetBalanceCore().UnregisterView(this);
 		}
 
 		/// <summary>
@@ -280,7 +282,7 @@ namespace ZalvaRa.UI.Forms
 		/// </summary>
 		private void FormLoad(object sender, EventArgs e)
 		{
-			Program.Context.RegisterView(this);
+			Program.GetBalanceCore().RegisterView(this);
 			ReloadData();
 		}
 

@@ -40,11 +40,11 @@ namespace ZalvaRa.UI.Forms
 		{
 			if (e.Node.Tag is TopicArtifact)
 			{
-				(Program.Context.MainWindow as MainRibbonForm).CleanContentBrowser.ClearContent.AddArtifact((ZalvaRa.DomainLogic.DomainModel.Artifact)e.Node.Tag);
-				(Program.Context.MainWindow as MainRibbonForm).CleanContentBrowser.Activate();
+				(Program.GetBalanceCore().MainWindow as MainRibbonForm).GetContentViewForm().ArtifactView.DisplayLoading((ZalvaRa.DomainLogic.DomainModel.Artifact)e.Node.Tag);
+				(Program.GetBalanceCore().MainWindow as MainRibbonForm).GetContentViewForm().Activate();
 			}
 
-			this.guideTreeView.ReportMessage((ZalvaRa.DomainLogic.DomainModel.Artifact)e.Node.Tag);
+			this.guideTreeView.gc((ZalvaRa.DomainLogic.DomainModel.Artifact)e.Node.Tag);
 		}
 
 		protected override void Dispose(bool disposing)

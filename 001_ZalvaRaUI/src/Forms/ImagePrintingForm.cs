@@ -9,6 +9,7 @@ using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.DomainLogic.FileUtility;
 using ZalvaRa.DomainLogic.Logging;
 using DevExpress.XtraEditors;
+using ZalvaRa.UI.Utils;
 
 namespace ZalvaRa.UI.Forms
 {
@@ -149,7 +150,7 @@ namespace ZalvaRa.UI.Forms
 
         void DisplayImageCounter(int _currentImageNumber)
         {
-            if (ZalvaRa.UI.Program.Instance.ActiveLanguage == Language.RuLangName)
+            if (ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage == Language.RuLangName)
                 _imageCounterLabelControl.Text = "Елемент " + (_currentImageNumber + 1).ToString() + " из " + _images.Count;
             else
                 _imageCounterLabelControl.Text = "Item " + (_currentImageNumber + 1).ToString() + " of " + _images.Count;
@@ -207,8 +208,12 @@ namespace ZalvaRa.UI.Forms
                     point = new PointF(e.PageSettings.HardMarginX, e.PageSettings.HardMarginY);
                 }
             }
-            // Each image is stretched to fill the whole printable area, whatever its aspect ratio.
-            RectangleF bounds = new RectangleF(point, e.PageSettings.PrintableArea.Size);
+            // Each image is stretched to fill the printable area less the margins (cm, page units
+            // are 1/100 inch), whatever its aspect ratio.
+            float left = CmToInchAndCalcPixels(_marginLeft, 100), top = CmToInchAndCalcPixels(_marginTop, 100);
+            RectangleF bounds = new RectangleF(point.X + left, point.Y + top,
+                e.PageSettings.PrintableArea.Width - left - CmToInchAndCalcPixels(_marginRight, 100),
+                e.PageSettings.PrintableArea.Height - top - CmToInchAndCalcPixels(_marginBottom, 100));
             // Pages follow list order. BeginPrint resets _imagePageNumber to 0, so each print or
             // preview run starts again from the first image, and HasMorePages turns false after
             // the last one.
@@ -265,7 +270,7 @@ namespace ZalvaRa.UI.Forms
             {
                 // Only images whose language matches the active UI language are written to the
                 // temporary folder and listed.
-                if (image[ImageArtifactProperties.IMAGE_LANGUAGE].ToString() == ZalvaRa.UI.Program.Instance.ActiveLanguage) _imagePaths.Add(GetPathToSaveImageData(image, _temporaryFolderPath));
+                if (image[ImageArtifactProperties.IMAGE_LANGUAGE].ToString() == ZalvaRa.UI.Program.GetBalanceCore().ActiveLanguage) _imagePaths.Add(GetPathToSaveImageData(image, _temporaryFolderPath));
             }
         }
 
@@ -279,16 +284,16 @@ namespace ZalvaRa.UI.Forms
 
         void SetupMargins()
         {
-            using (ImagePrintingBorderSetupForm form = new ImagePrintingBorderSetupForm(_marginTop, _marginBottom, _marginLeft, _marginRight))
+            using (ImagePrintingBorderSetupForm form = new ImagePrintingBorderSetupForm(_marginLeft, _marginTop, _marginRight, _marginBottom))
             {
                 // Margins change only when the dialog is confirmed. Cancelling keeps the previous
                 // values.
                 if (form.ShowDialog() == DialogResult.OK)
                 {
-                    _marginRight = (float)form.MarginRight;
-                    _marginBottom = (float)form.MarginBottom;
-                    _marginLeft = (float)form.MarginLeft;
-                    _marginTop = (float)form.MarginTop;
+                    _marginRight = (float)form.Right();
+                    _marginBottom = (float)form.Bottom();
+                    _marginLeft = (float)form.Left();
+                    _marginTop = (float)form.Top();
                 }
             }
         }

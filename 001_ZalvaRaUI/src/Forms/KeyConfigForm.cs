@@ -160,8 +160,8 @@ namespace ZalvaRa.UI.Forms
         private void DisplayError( string message )
         {
             DialogResult key = XtraMessageBox.Show( this,
-                                                    StringLocalizer.Instance.GetString( message, Program.Application.ActiveLanguage ),
-                                                    StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.FormErrorCaption", Program.Application.ActiveLanguage ),
+                                                    StringLocalizer.Instance.GetString( message, Program.GetBalanceCore().ActiveLanguage ),
+                                                    StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.FormErrorCaption", Program.GetBalanceCore().ActiveLanguage ),
                                                     MessageBoxButtons.OK,
                                                     MessageBoxIcon.Hand );
         }
@@ -174,8 +174,8 @@ namespace ZalvaRa.UI.Forms
         private void DisplayError( string message, string args )
         {
             DialogResult key = XtraMessageBox.Show( this,
-                                                    StringLocalizer.Instance.GetString( message, Program.Application.ActiveLanguage ) + Environment.NewLine + args + Environment.NewLine,
-                                                    StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.FormErrorCaption", Program.Application.ActiveLanguage ),
+                                                    StringLocalizer.Instance.GetString( message, Program.GetBalanceCore().ActiveLanguage ) + Environment.NewLine + args + Environment.NewLine,
+                                                    StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.FormErrorCaption", Program.GetBalanceCore().ActiveLanguage ),
                                                     MessageBoxButtons.OK,
                                                     MessageBoxIcon.Hand );
         }
@@ -187,8 +187,8 @@ namespace ZalvaRa.UI.Forms
         private void DisplayWarning( string message )
         {
             DialogResult key = XtraMessageBox.Show( this,
-                                                    StringLocalizer.Instance.GetString( message, Program.Application.ActiveLanguage ),
-                                                    StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.FormWarningCaption", Program.Application.ActiveLanguage ),
+                                                    StringLocalizer.Instance.GetString( message, Program.GetBalanceCore().ActiveLanguage ),
+                                                    StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.FormWarningCaption", Program.GetBalanceCore().ActiveLanguage ),
                                                     MessageBoxButtons.OK,
                                                     MessageBoxIcon.Exclamation );
         }
@@ -200,8 +200,8 @@ namespace ZalvaRa.UI.Forms
         private void DisplayInformation( string message )
         {
             DialogResult key = XtraMessageBox.Show( this,
-                                                    StringLocalizer.Instance.GetString( message, Program.Application.ActiveLanguage ),
-                                                    StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.FormInfoCaption", Program.Application.ActiveLanguage ),
+                                                    StringLocalizer.Instance.GetString( message, Program.GetBalanceCore().ActiveLanguage ),
+                                                    StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.FormInfoCaption", Program.GetBalanceCore().ActiveLanguage ),
                                                     MessageBoxButtons.OK,
                                                     MessageBoxIcon.Asterisk );
         }
@@ -229,8 +229,8 @@ namespace ZalvaRa.UI.Forms
                 // see it, so this return is what blocks OK for an empty password.
                 if( string.IsNullOrEmpty( m_config.password ) )
                 {
-                    this.errorProvider.SetError( this.password, StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Error.InvalidPassword", Program.Application.ActiveLanguage ) );
-                    this.barStaticItem1.Caption = StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Error.InvalidPassword", Program.Application.ActiveLanguage );
+                    this.errorProvider.SetError( this.password, StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Error.InvalidPassword", Program.GetBalanceCore().ActiveLanguage ) );
+                    this.barStaticItem1.Caption = StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Error.InvalidPassword", Program.GetBalanceCore().ActiveLanguage );
                     return false;
                 }
                 // ushort fields accept 0 to 65535 and Increment accepts 0 to 255. Empty text or a
@@ -258,8 +258,8 @@ namespace ZalvaRa.UI.Forms
             {
                 // Any parse failure above lands here. The error is set on ok, so IsError keeps
                 // reporting it until one of the field TextChanged handlers clears it.
-                this.errorProvider.SetError( this.ok, StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Error.InvalidFields", Program.Application.ActiveLanguage ) );
-                this.barStaticItem1.Caption = StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Error.InvalidFields", Program.Application.ActiveLanguage );
+                this.errorProvider.SetError( this.ok, StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Error.InvalidFields", Program.GetBalanceCore().ActiveLanguage ) );
+                this.barStaticItem1.Caption = StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Error.InvalidFields", Program.GetBalanceCore().ActiveLanguage );
                 return false;
             }           
         }
@@ -300,8 +300,8 @@ namespace ZalvaRa.UI.Forms
                 if( !string.IsNullOrEmpty( this.m_subscriber[BalanceDatabaseCache.SubscriberConfigKey.Serial].ToString() ) )
                 {
                     DialogResult result = XtraMessageBox.Show( this,
-                                                               StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.OverwriteKeys", Program.Application.ActiveLanguage ),
-                                                               StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.FormWarningCaption", Program.Application.ActiveLanguage ),
+                                                               StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.OverwriteKeys", Program.GetBalanceCore().ActiveLanguage ),
+                                                               StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.FormWarningCaption", Program.GetBalanceCore().ActiveLanguage ),
                                                                MessageBoxButtons.YesNo,
                                                                MessageBoxIcon.Exclamation );
                     if( result == DialogResult.No ) return;
@@ -340,8 +340,8 @@ namespace ZalvaRa.UI.Forms
                 if( !this.VerifyLicPath() )
                 {
                     XtraMessageBox.Show( this,
-                                         StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.InvalidLicName", Program.Application.ActiveLanguage ) + " " + IDProg.Text + ".lic" + " " + StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.LicCheckPath", Program.Application.ActiveLanguage ),
-                                        StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.FormErrorCaption", Program.Application.ActiveLanguage ),
+                                         StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.InvalidLicName", Program.GetBalanceCore().ActiveLanguage ) + " " + IDProg.Text + ".lic" + " " + StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.LicCheckPath", Program.GetBalanceCore().ActiveLanguage ),
+                                        StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.FormErrorCaption", Program.GetBalanceCore().ActiveLanguage ),
                                         MessageBoxButtons.OK,
                                         MessageBoxIcon.Error );
                     return;
@@ -393,9 +393,9 @@ namespace ZalvaRa.UI.Forms
                                 //
                                 if( enableLic.Checked )
                                 {
-                                    // updNum is kept between 1 and 255 by updateNum_TextChanged,
+                                    // updNum is kept between 2 and 255 by updateNum_TextChanged,
                                     // so byte.Parse succeeds unless the field was left empty.
-                                    masterKey.CreateNetLicenseUpdate( m_config.keyFile, m_config.password, lCommId, byte.Parse( this.updNum.Text ), ref bIdMessage );
+                                    masterKey.CreateNetLicenseUpdate( m_config.keyFile, m_config.password, lCommId, byte.Parse( this.updNum.Text ), out bIdMessage );
                                 }
                                 break;
                             }
@@ -552,8 +552,8 @@ namespace ZalvaRa.UI.Forms
         {
             // Shown as an error on ok, so OK stays blocked until the search result below replaces
             // it.
-            this.errorProvider.SetError( this.ok, StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.SearchMasterHarpStatus", Program.Application.ActiveLanguage ) );
-            this.barStaticItem1.Caption = StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.SearchMasterHarpStatus", Program.Application.ActiveLanguage );
+            this.errorProvider.SetError( this.ok, StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.SearchMasterHarpStatus", Program.GetBalanceCore().ActiveLanguage ) );
+            this.barStaticItem1.Caption = StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.SearchMasterHarpStatus", Program.GetBalanceCore().ActiveLanguage );
             try
             {
                 int id;
@@ -565,20 +565,20 @@ namespace ZalvaRa.UI.Forms
                 // keeps polling. The user has to press Search to record one.
                 if( this.m_idMaster == -1 )
                 {
-                    this.errorProvider.SetError( this.search, StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.NoMasterHarpKeyFound", Program.Application.ActiveLanguage ) );
-                    this.barStaticItem1.Caption = StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.NoMasterHarpKeyFound", Program.Application.ActiveLanguage );
+                    this.errorProvider.SetError( this.search, StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.NoMasterHarpKeyFound", Program.GetBalanceCore().ActiveLanguage ) );
+                    this.barStaticItem1.Caption = StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.NoMasterHarpKeyFound", Program.GetBalanceCore().ActiveLanguage );
                 }
                 else if( this.m_idMaster != id )
                 {
                     // A master key is connected but its serial is not the recorded one. Polling
                     // continues.
-                    this.errorProvider.SetError( this.ok, StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.WrongMasterHarpKey", Program.Application.ActiveLanguage ) );
-                    this.barStaticItem1.Caption = StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.WrongMasterHarpKey", Program.Application.ActiveLanguage );
+                    this.errorProvider.SetError( this.ok, StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.WrongMasterHarpKey", Program.GetBalanceCore().ActiveLanguage ) );
+                    this.barStaticItem1.Caption = StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.WrongMasterHarpKey", Program.GetBalanceCore().ActiveLanguage );
                 }
                 else
                 {
-                    this.errorProvider.SetError( this.ok, StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.ReadyToLogon", Program.Application.ActiveLanguage ) );
-                    this.barStaticItem1.Caption = StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.ReadyToLogon", Program.Application.ActiveLanguage );
+                    this.errorProvider.SetError( this.ok, StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.ReadyToLogon", Program.GetBalanceCore().ActiveLanguage ) );
+                    this.barStaticItem1.Caption = StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Message.ReadyToLogon", Program.GetBalanceCore().ActiveLanguage );
                     //Success, verified a master key.  No need to keep polling so stop this polling loop
                     this.CommVerifyTimer.Enabled = true;
                     this.HarpVerifyTimer.Enabled = false;
@@ -677,8 +677,8 @@ namespace ZalvaRa.UI.Forms
             }
             catch
             {
-                this.errorProvider.SetError( this.search, StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Error.SearchMasterHarpKey", Program.Application.ActiveLanguage ) );
-                this.barStaticItem1.Caption = StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Error.SearchMasterHarpKey", Program.Application.ActiveLanguage );
+                this.errorProvider.SetError( this.search, StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Error.SearchMasterHarpKey", Program.GetBalanceCore().ActiveLanguage ) );
+                this.barStaticItem1.Caption = StringLocalizer.Instance.GetString( "Forms.KeyConfigDlg.Error.SearchMasterHarpKey", Program.GetBalanceCore().ActiveLanguage );
             }
         }
         private void UpdateEnable_CheckedChanged(object sender, System.EventArgs e)
@@ -691,15 +691,15 @@ namespace ZalvaRa.UI.Forms
         {
             try
             {
-                // Clamps to 1..255 so byte.Parse in btnOK_Click succeeds and stays above the value
-                // 1 that means updates are off.
+                // Clamps to 2..255 so byte.Parse in btnOK_Click succeeds and stays above the value
+                // 1 that means updates are off (1 was let through and read back as off).
                 if( int.Parse( this.updNum.Text ) > 255 )
                 {
                     this.updNum.Text = "255";
                 }
-                else if( int.Parse( this.updNum.Text ) <= 0 )
+                else if( int.Parse( this.updNum.Text ) <= 1 )
                 {
-                    this.updNum.Text = "1";
+                    this.updNum.Text = "2";
                 }
             }
             catch

@@ -42,33 +42,38 @@ namespace ZalvaRa.UI.Forms
 
 		public MainRibbonForm()
 		{
+			InitializeComponent();
+			// The core takes this window as its main window and GUI thread before anything asks it
+			// for data (RegisterView, TestDatabaseStructure, the Shown handler's Start).
+			InitializeApplication();
+
 			// Ten equal steps of 1000 are defined before any of them is advanced; each
 			// NextProgressStep call below must name one of these ids, "Initial_01" to
 			// "Initial_10".
-			Program.ProgressIndicatorForm.DefineProgressSteps();
-			Program.ProgressIndicatorForm.DefineProgressStep(1000, "Initial_01", "Initializing");
-			Program.ProgressIndicatorForm.DefineProgressStep(1000, "Initial_02", "Initializing");
-			Program.ProgressIndicatorForm.DefineProgressStep(1000, "Initial_03", "Initializing");
-			Program.ProgressIndicatorForm.DefineProgressStep(1000, "Initial_04", "Initializing");
-			Program.ProgressIndicatorForm.DefineProgressStep(1000, "Initial_05", "Initializing");
-			Program.ProgressIndicatorForm.DefineProgressStep(1000, "Initial_06", "Initializing");
-			Program.ProgressIndicatorForm.DefineProgressStep(1000, "Initial_07", "Initializing");
-			Program.ProgressIndicatorForm.DefineProgressStep(1000, "Initial_08", "Initializing");
-			Program.ProgressIndicatorForm.DefineProgressStep(1000, "Initial_09", "Initializing");
-			Program.ProgressIndicatorForm.DefineProgressStep(1000, "Initial_10", "Initializing");
-			Program.ProgressIndicatorForm.InsertProgressSteps();
+			Program.CurrentSplashScreen.DefineProgressSteps();
+			Program.CurrentSplashScreen.DefineProgressStep(1000, "Initial_01", "Initializing");
+			Program.CurrentSplashScreen.DefineProgressStep(1000, "Initial_02", "Initializing");
+			Program.CurrentSplashScreen.DefineProgressStep(1000, "Initial_03", "Initializing");
+			Program.CurrentSplashScreen.DefineProgressStep(1000, "Initial_04", "Initializing");
+			Program.CurrentSplashScreen.DefineProgressStep(1000, "Initial_05", "Initializing");
+			Program.CurrentSplashScreen.DefineProgressStep(1000, "Initial_06", "Initializing");
+			Program.CurrentSplashScreen.DefineProgressStep(1000, "Initial_07", "Initializing");
+			Program.CurrentSplashScreen.DefineProgressStep(1000, "Initial_08", "Initializing");
+			Program.CurrentSplashScreen.DefineProgressStep(1000, "Initial_09", "Initializing");
+			Program.CurrentSplashScreen.DefineProgressStep(1000, "Initial_10", "Initializing");
+			Program.CurrentSplashScreen.InsertProgressSteps();
 
-			Logging.Logger.Info("Program Startup");
-			Program.ProgressIndicatorForm.NextProgressStep("Initial_01");
+			ZalvaRa.DomainLogic.Logging.Logger.Info("Program Startup");
+			Program.CurrentSplashScreen.NextProgressStep("Initial_01");
 
 			this.InitializeCurrentTheme();
 
-			Program.ProgressIndicatorForm.NextProgressStep("Initial_02");
+			Program.CurrentSplashScreen.NextProgressStep("Initial_02");
 			ZalvaRa.Options.CommonOptions.UserLogin = "api_user";
 			ZalvaRa.Options.CommonOptions.UserPassword = string.Empty;
 			ZalvaRa.Options.CommonOptions.DatabaseServerAddress = "db.server.example";
 
-			Program.ProgressIndicatorForm.NextProgressStep("Initial_03");
+			Program.CurrentSplashScreen.NextProgressStep("Initial_03");
 			// Network mode is switched off before SecurityKey.Initialize and TestKey run, so the
 			// key check below runs with useNetwork already false.
 			SecurityKey.useNetwork = false;
@@ -79,13 +84,13 @@ namespace ZalvaRa.UI.Forms
 			// construction.
 			SecurityKey.TestKey(new SecurityKey.SomeDeleg(CritialSystemErrorShowDialog));
 
-			Logging.Logger.Info("Haspey Security Cheked");
+			ZalvaRa.DomainLogic.Logging.Logger.Info("Haspey Security Cheked");
 
 			// Key.current is set before the USB handler is attached and before InitUpdater
 			// receives it at the "Sockeye initializing" step.
 			Key.current = new UserKey(true);
 			Key.USBEvent += new Key.USBEventHandler(Program.Key_USBEvent);
-			if(!Key.InitWatch()) Logging.Logger.Error("Error. Could not initialize USB event notification system.");
+			if(!Key.InitWatch()) ZalvaRa.DomainLogic.Logging.Logger.Error("Error. Could not initialize USB event notification system.");
 
 			#region  Removing elements
 
@@ -104,13 +109,13 @@ namespace ZalvaRa.UI.Forms
 
 			#endregion
 
-			Program.ProgressIndicatorForm.NextProgressStep("Initial_04");
+			Program.CurrentSplashScreen.NextProgressStep("Initial_04");
 			// Calling the USB handler by hand with null sender and args runs the same logic a real
 			// key insert or removal would, so the initial key state is applied once even with no
 			// USB event.
 			Program.Key_USBEvent(null, null);
 
-			Logging.Logger.Info("Sockeye initializing");
+			ZalvaRa.DomainLogic.Logging.Logger.Info("Sockeye initializing");
 			ZalvaRa.OnlineUpdater.OnlineUpdater.Instance.InitUpdater(Key.current);
 
 			this.InitializeRibbonPages();
@@ -127,23 +132,27 @@ namespace ZalvaRa.UI.Forms
 			this.InitializeParamsForArtifactsSearch();
 			this.InitializeParamsForTopicsSearch();
 
-			aww.SrchStringGenerated += new SearchControl.SearchStrGeneratedDeleg(OnArtifactsSearchStringGenerated);
-			aww.SearchCanceled += new SearchControl.SearchCanceledDeleg(OnArtifactsSearchCanceled);
-			awx.SrchStringGenerated += new SearchControl.SearchStrGeneratedDeleg(OnTopicsSearchStringGenerated);
-			awx.SearchCanceled += new SearchControl.SearchCanceledDeleg(OnTopicsSearchCanceled);
-			axa.TopicStringGenerated += new TopicSelector.TopicStrGeneratedDeleg(OnTopicSelectorStringGenerated);
-			bda.OnEditionChanged += new PopupSelectorControl.EditionChanged(EditionSelector_EditionChanged);
+			searchControl1.SrchStringGenerated += new SearchControl.SearchStrGeneratedDeleg(OnArtifactsSearchStringGenerated);
+			searchControl1.SearchCanceled += new SearchControl.SearchCanceledDeleg(OnArtifactsSearchCanceled);
+			searchControl2.SrchStringGenerated += new SearchControl.SearchStrGeneratedDeleg(OnTopicsSearchStringGenerated);
+			searchControl2.SearchCanceled += new SearchControl.SearchCanceledDeleg(OnTopicsSearchCanceled);
+			searchTopicsForm.TopicStringGenerated += new TopicSelector.TopicStrGeneratedDeleg(OnTopicSelectorStringGenerated);
+			popupSelectorControl1.OnEditionChanged += new PopupSelectorControl.EditionChanged(EditionSelector_EditionChanged);
 
-			Program.ProgressIndicatorForm.NextProgressStep("Initial_05");
-			ath.InitializeFavorites(this);
-			ati.InitializeContent(this);
+			Program.CurrentSplashScreen.NextProgressStep("Initial_05");
+			favorites.MdiMainForm = this;
+			content.SetMainForm(this);
 
 			updaterWrapper = new UpdaterWrapper(this);
 
-			Logging.Logger.Info("Adding to MainWindow");
-			Program.MainWindow.RegisterView(this);
+			ZalvaRa.DomainLogic.Logging.Logger.Info("Adding to MainWindow");
+			Program.GetBalanceCore().RegisterView(this);
 
-			Logging.Logger.Info("Initting Updates");
+			// The database answers and is compatible before the window is shown (the process ends
+			// here otherwise).
+			TestDatabaseStructure();
+
+			ZalvaRa.DomainLogic.Logging.Logger.Info("Initting Updates");
 			ZalvaRa.DomainLogic.Update.UpdateHistory.Init();
 
 			// On a first run with no subscriber id, the edition is forced to Basic, auto-update is
@@ -170,7 +179,7 @@ namespace ZalvaRa.UI.Forms
 					if(SecurityKey.IsExpired())
 					{
 						ZalvaRa.Options.CommonOptions.IsAutoUpdateEnabled = false;
-						bdb.Enabled = false;
+						chkAutoUpdate.Enabled = false;
 					}
 				}
 			}
@@ -178,7 +187,7 @@ namespace ZalvaRa.UI.Forms
 			// keeps the answer for the rest of this session.
 			ZalvaRa.Options.Options.IsFirstRun = false;
 
-			Program.ProgressIndicatorForm.NextProgressStep("Initial_06");
+			Program.CurrentSplashScreen.NextProgressStep("Initial_06");
 		}
 
 		#region  Defining
@@ -190,8 +199,8 @@ namespace ZalvaRa.UI.Forms
 		#region  Local Variables
 
 		#region  Themes and Skins
-		public EditionKeeper GetCurrentEditionKeeper() { return aqg; }
-		private void SetCurrentEditionKeeper(EditionKeeper x) { aqg = x; }
+		public EditionKeeper GetCurrentEditionKeeper() { return _edition; }
+		private void SetCurrentEditionKeeper(EditionKeeper x) { _edition = x; }
 
 		#endregion
 
@@ -223,7 +232,7 @@ namespace ZalvaRa.UI.Forms
 		ZalvaRa.DomainLogic.DomainModel.Artifact GetSelectedArtifact() { return bfe; }
 		void SetSelectedArtifact(ZalvaRa.DomainLogic.DomainModel.Artifact x) { bfe = x; }
 
-		public ZalvaRa.UI.Utils.EditionKeeper GetCurrentEditionKeeperRef() { return aqg; }
+		public ZalvaRa.UI.Utils.EditionKeeper GetCurrentEditionKeeperRef() { return _edition; }
 
 		#region  Current Edition
 
@@ -333,10 +342,10 @@ namespace ZalvaRa.UI.Forms
 		public void OpenDownloaderInfoForm()
 		{
 			// The status dialog opens at most once through this path: mustOpenDownloadStatus is
-			// cleared whether or not the dialog was shown. The unboxing cast expects bdb.EditValue
+			// cleared whether or not the dialog was shown. The unboxing cast expects chkAutoUpdate.EditValue
 			// to hold a bool.
 			if(!(SecurityKey.TrialSubscriptionInitialized())
-				&& mustOpenDownloadStatus && (bool)bdb.EditValue)
+				&& mustOpenDownloadStatus && (bool)chkAutoUpdate.EditValue)
 			{
 				this.DownloaderInfoFormShowDialog();
 			}
@@ -383,9 +392,10 @@ namespace ZalvaRa.UI.Forms
 
 		public void TrialSubscriptionEndedShowDialog()
 		{
-			// Any language other than "ua" falls back to the Russian text, including a null or
-			// unknown value.
-			bool isRussian = Program.MainWindow.ActiveLanguage != "ua";
+			// The core's codes are "ru" and "en" (the second language's texts here are Ukrainian);
+			// "ua" never came, so every language got the Russian text. Any other value still
+			// falls back to Russian.
+			bool isRussian = Program.GetBalanceCore().ActiveLanguage != "en";
 			string s;
 			if(isRussian)
 			{
@@ -396,12 +406,12 @@ namespace ZalvaRa.UI.Forms
 				s = "Право доступу до інформації по поточному коду доступу до інформації закінчилося." + Environment.NewLine + "Пробний період використання програми \"Баланс-II\" закінчено." + Environment.NewLine + "Ви можете ввести один з кодів доступу до інформації або продовжити роботу з раніше завантаженою інформацією.";
 			}
 
-			XtraMessageBox.Show(this, s, ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("MessageBox_InfoCaption", Program.MainWindow.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+			XtraMessageBox.Show(this, s, ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("MessageBox_InfoCaption", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 		}
 
 		public void TrialSubscriptionLimitationShowDialog()
 		{
-			bool isRussian = Program.MainWindow.ActiveLanguage != "ua";
+			bool isRussian = Program.GetBalanceCore().ActiveLanguage != "en";
 			string s;
 			if(isRussian)
 			{
@@ -412,12 +422,12 @@ namespace ZalvaRa.UI.Forms
 				s = "В пробному режимі використання програми \"Баланс-II\" відбувається постiйне оновлення обмеженого об'єму iнформацiї." + Environment.NewLine + "Для розсилки необхiдна тримiсячна пiдписка.";
 			}
 
-			XtraMessageBox.Show(this, s, ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("MessageBox_InfoCaption", Program.MainWindow.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+			XtraMessageBox.Show(this, s, ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("MessageBox_InfoCaption", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 		}
 
 		public void CritialSystemErrorShowDialog()
 		{
-			bool isRussian = Program.MainWindow.ActiveLanguage != "ua";
+			bool isRussian = Program.GetBalanceCore().ActiveLanguage != "en";
 			string s;
 			if(isRussian)
 			{
@@ -428,12 +438,12 @@ namespace ZalvaRa.UI.Forms
 				s = "Сталася критична системна помилка." + Environment.NewLine + "Для вирішення цього ситуації звернiться, будь ласка, у технічну підтримку.";
 			}
 
-			XtraMessageBox.Show(this, s, ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("MessageBox_ErrorCaption", Program.MainWindow.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
+			XtraMessageBox.Show(this, s, ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("MessageBox_ErrorCaption", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		public void DBConnectionErrorShowDialog()
 		{
-			bool isRussian = Program.MainWindow.ActiveLanguage != "ua";
+			bool isRussian = Program.GetBalanceCore().ActiveLanguage != "en";
 			string s;
 			if(isRussian)
 			{
@@ -444,12 +454,12 @@ namespace ZalvaRa.UI.Forms
 				s = "З'єднання з базою даних тимчасово не встановлено." + Environment.NewLine + "Якщо ви використовуєте інтернет через \"Проскi-сервер\", вкажіть його параметри в настройках програми - \"З'єднання с сервером\":" + Environment.NewLine + "Сервiс->Параметри->Настройки->З'єднання с сервером";
 			}
 
-			XtraMessageBox.Show(this, s, ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("MessageBox_ErrorCaption", Program.MainWindow.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
+			XtraMessageBox.Show(this, s, ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("MessageBox_ErrorCaption", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		public void DBCompatibilityErrorShowDialog(int x)
 		{
-			bool isRussian = Program.MainWindow.ActiveLanguage != "ua";
+			bool isRussian = Program.GetBalanceCore().ActiveLanguage != "en";
 			string s;
 			if(isRussian)
 			{
@@ -460,7 +470,7 @@ namespace ZalvaRa.UI.Forms
 				s = "Програма \"Баланс-II\" версiї " + x.ToString() + " вимкнена через несумісність з базою даних." + Environment.NewLine + "Для продовження роботи, будь ласка, оновіть програму.";
 			}
 
-			XtraMessageBox.Show(this, s, ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("MessageBox_ErrorCaption", Program.MainWindow.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
+			XtraMessageBox.Show(this, s, ZalvaRa.CommonUI.Localization.StringLocalizer.Instance.GetString("MessageBox_ErrorCaption", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		public bool mustOpenDownloadStatus = true;
@@ -510,19 +520,19 @@ namespace ZalvaRa.UI.Forms
 			{
 				FirstTimeActivationForm firstTimeForm = new FirstTimeActivationForm(subscriptionType);
 				firstTimeForm.ShowDialog(this);
-				if(!firstTimeForm.IsAccepted()) break;
+				if(!firstTimeForm.ActivationCodeEntered()) break;
 
-				subscriptionType = firstTimeForm.GetSubscriptionType();
+				subscriptionType = firstTimeForm.GetOfferedCode();
 				if(subscriptionType != 256) break;
 
 				SubscriberIdEnterForm idForm = new SubscriberIdEnterForm();
 				idForm.ShowDialog(this);
-				if(idForm.IsConfirmed())
+				if(idForm.Successful())
 				{
-					subscriberId = idForm.GetSubscriberId();
+					subscriberId = idForm.ResultId();
 					ActivationCodeEnterForm codeForm = new ActivationCodeEnterForm(subscriberId);
 					codeForm.ShowDialog(this);
-					if(codeForm.IsConfirmed())
+					if(codeForm.ActivationCodeEntered())
 					{
 						activationCode = new int[5];
 						for(int i = 0; i < activationCode.Length; i++)
@@ -572,15 +582,15 @@ namespace ZalvaRa.UI.Forms
 			{
 				SubscriberIdEnterForm idForm = new SubscriberIdEnterForm(lastSubscriberId);
 				idForm.ShowDialog(this);
-				if(!idForm.IsConfirmed()) return false;
-				id = lastSubscriberId = idForm.GetSubscriberId();
+				if(!idForm.Successful()) return false;
+				id = lastSubscriberId = idForm.ResultId();
 			}
 
 			if(id != 0)
 			{
 				ActivationCodeEnterForm codeForm = new ActivationCodeEnterForm(id);
 				codeForm.ShowDialog(this);
-				if(codeForm.IsConfirmed())
+				if(codeForm.ActivationCodeEntered())
 				{
 					int[] code = new int[5];
 					for(int i = 0; i < 5; i++) code[i] = codeForm.GetActivationCodePart(i);
@@ -597,7 +607,7 @@ namespace ZalvaRa.UI.Forms
 		{
 			ActivationCodeEnterForm codeForm = new ActivationCodeEnterForm(subscriberId);
 			codeForm.ShowDialog(this);
-			if(!codeForm.IsConfirmed()) return false;
+			if(!codeForm.ActivationCodeEntered()) return false;
 
 			int[] code = new int[5];
 			for(int i = 0; i < code.Length; i++) code[i] = codeForm.GetActivationCodePart(i);
@@ -637,7 +647,7 @@ namespace ZalvaRa.UI.Forms
 			// activation data.
 			if(GetUpdatingStatus() > 0)
 			{
-				Logging.Logger.Info("Activation rejected: update is running");
+				ZalvaRa.DomainLogic.Logging.Logger.Info("Activation rejected: update is running");
 				CantActivateWhileUpdateRunningShowDialog();
 				return false;
 			}
@@ -701,15 +711,15 @@ namespace ZalvaRa.UI.Forms
 
 					FirstTimeActivationForm firstTimeForm = new FirstTimeActivationForm(selectedType);
 					firstTimeForm.ShowDialog(this);
-					accepted = firstTimeForm.IsAccepted();
+					accepted = firstTimeForm.ActivationCodeEntered();
 					if(!accepted)
 					{
 						// On cancel, the highlighted type is remembered so the next dialog opens
 						// with it preselected.
-						lastSubscriptionType = firstTimeForm.GetHighlightedSubscriptionType();
+						lastSubscriptionType = firstTimeForm.GetCommandID();
 						return false;
 					}
-					selectedType = firstTimeForm.GetSubscriptionType();
+					selectedType = firstTimeForm.GetOfferedCode();
 				}
 
 				if(selectedType == 256)
@@ -745,15 +755,20 @@ namespace ZalvaRa.UI.Forms
 
 		#region  Controls
 
-		public BarStaticItem GetStatusBarStaticItem() { return awr; }
+		public BarStaticItem GetStatusBarStaticItem() { return statusBar; }
 
-		public Favorites GetFavorites() { return ath; }
+		public Favorites GetFavorites() { return favorites; }
 
-		public Content GetContent() { return ati; }
+		// ChildForm: search text to highlight, marker chosen for marking, artifact whose f_datasource filters markers/comments.
+		public string GetSearchString() { return searchControl1.GetGrouping(); }
+		public string GetDesignatedMarkerName() { return CurrMarkerName; }
+		public Artifact fa_Buri;
 
-		public ContentViewForm GetContentViewForm() { return aqf; }
+		public Content GetContent() { return content; }
 
-		public XtraTabbedMdiManager GetTabbedMdiManager() { return atk; }
+		public ContentViewForm GetContentViewForm() { return _contentViewForm; }
+
+		public XtraTabbedMdiManager GetTabbedMdiManager() { return xtraTabbedMdiManager1; }
 
 		internal bool IsFirstRunSession() { return firstRunSession; }
 
@@ -827,26 +842,26 @@ namespace ZalvaRa.UI.Forms
 
 		private void OnTopicSelectorStringGenerated(string x)
 		{
-			bdr.RemoveAllItems();
-			string language = Program.MainWindow.ActiveLanguage;
+			ribbonGalleryListControl1.RemoveAllItems();
+			string language = Program.GetBalanceCore().ActiveLanguage;
 			bool isEmpty = true;
 
-			foreach(ZalvaRa.DomainLogic.DomainModel.Artifact topic in axa.GetSelectedTopics())
+			foreach(ZalvaRa.DomainLogic.DomainModel.Artifact topic in searchTopicsForm.GetSelectedTopics())
 			{
 				isEmpty = false;
 				// In the Extended edition each entry also shows its parent's name, which assumes
 				// every selected topic has a "Parent" artifact.
 				if(ZalvaRa.Options.CommonOptions.ActiveEdition == SubscriberLevel.Extended)
-					bdr.AddItem(topic.GetName(Program.MainWindow.ActiveLanguage) + " - " + ((ZalvaRa.DomainLogic.DomainModel.Artifact)topic["Parent"]).GetName(Program.MainWindow.ActiveLanguage));
+					ribbonGalleryListControl1.AddItem(topic.GetName(Program.GetBalanceCore().ActiveLanguage) + " - " + ((ZalvaRa.DomainLogic.DomainModel.Artifact)topic["Parent"]).GetName(Program.GetBalanceCore().ActiveLanguage));
 				else
-					bdr.AddItem(topic.GetName(Program.MainWindow.ActiveLanguage));
+					ribbonGalleryListControl1.AddItem(topic.GetName(Program.GetBalanceCore().ActiveLanguage));
 			}
 
 			// The list was already cleared at the top of the method, so this second clear has no
 			// effect when no topics are selected.
 			if(isEmpty)
 			{
-				bdr.RemoveAllItems();
+				ribbonGalleryListControl1.RemoveAllItems();
 			}
 
 			base.Focus();
@@ -894,6 +909,128 @@ namespace ZalvaRa.UI.Forms
 
 				atw.Visible = !bfb.Visible;
 			}
+		}
+
+		/// <summary>
+		/// Trial and subscription levels as CommonOptions.ActiveEdition and the key store them: the
+		/// ids of the editions they open (trial types 1, 2 and 3 map to the edition with the same id).
+		/// </summary>
+		private static class SubscriberLevel
+		{
+			public const int Basic = 1;
+			public const int Standard = 2;
+			public const int Professional = 3;
+			public const int Extended = 4;
+		}
+
+		private void InitializeCurrentTheme()
+		{
+			this.LookAndFeel.SkinName = ZalvaRa.Options.CommonOptions.ActiveSkinName;
+		}
+
+		/// <summary>
+		/// The editor and update-publishing pages show only while their kind of tab is active
+		/// (MDIChildActivate), so they start hidden.
+		/// </summary>
+		private void RemoveUnusedElements()
+		{
+			axe.Visible = false;
+			baw.Visible = false;
+		}
+
+		/// <summary>
+		/// Joins the type and topic lists to their ribbon galleries and the edition selector to this
+		/// window; the editions themselves are filled in by LoadAllEditions.
+		/// </summary>
+		private void InitializeSearchToolBar()
+		{
+			ribbonGalleryCheckListControl1.SetGalleryBarItem(ribbonGalleryBarItem1);
+			ribbonGalleryListControl1.SetGalleryBarItem(topicGalleryItem);
+			popupSelectorControl1.Init(this);
+		}
+
+		private void InitializeParamsForArtifactsSearch()
+		{
+			searchControl1.ClearInputs();
+			ClearSearchQueries();
+		}
+
+		private void InitializeParamsForTopicsSearch()
+		{
+			searchControl2.ClearInputs();
+		}
+
+		/// <summary>
+		/// The selector reports the index of the chosen edition in the edition list.
+		/// </summary>
+		private void EditionSelector_EditionChanged(int edition)
+		{
+			setActiveEdition(edition);
+		}
+
+		/// <summary>
+		/// The string built by the document search panel becomes the text criterion of the search.
+		/// </summary>
+		private void OnArtifactsSearchStringGenerated(string x)
+		{
+			_searchText = x;
+			_docTextEdit.EditValue = x;
+			DoSearch();
+		}
+
+		private void OnArtifactsSearchCanceled()
+		{
+			_searchText = null;
+			_docTextEdit.EditValue = null;
+		}
+
+		/// <summary>
+		/// The string built by the topic search panel becomes the title criterion of the search.
+		/// </summary>
+		private void OnTopicsSearchStringGenerated(string x)
+		{
+			_topic = x;
+			_docNameEdit.EditValue = x;
+			DoSearch();
+		}
+
+		private void OnTopicsSearchCanceled()
+		{
+			_topic = null;
+			_docNameEdit.EditValue = null;
+		}
+
+		/// <summary>
+		/// After the key took new activation data: the activate/trial items follow the key, and the
+		/// subscriber's status is checked with the update server (CheckForOnlineUpdatesPhase1).
+		/// </summary>
+		private void ApplySubscriberActivation(string baseUri, int action, bool check)
+		{
+			InitializeSubscriberState();
+			CheckForOnlineUpdatesPhase1(baseUri, action, check);
+		}
+
+		/// <summary>
+		/// While the activation dialogs run, the activate item is disabled so they are not opened
+		/// twice.
+		/// </summary>
+		private void SetActivationMode(bool value)
+		{
+			activationMode = value;
+			btnActivateSubscriber.Enabled = !value;
+		}
+
+		/// <summary>
+		/// 0 when no update runs, above 0 while the updater, its supervisor or a check is busy.
+		/// </summary>
+		private int GetUpdatingStatus()
+		{
+			return isUpdaterRunningNow();
+		}
+
+		private void UpdateTopicSearchResults()
+		{
+			AdditionalOptionsChanged();
 		}
 
 	}

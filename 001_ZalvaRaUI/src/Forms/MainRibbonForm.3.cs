@@ -66,7 +66,7 @@ namespace ZalvaRa.UI.Forms
                 // Each ping is preceded by NoLogNextExecute so that the retries are not logged as
                 // separate connection executions.
                 TestConnectionCommandOptions.NoLogNextExecute();
-                Program.GetCurrentCore().PingConnection();
+                Program.GetBalanceCore().PingConnection();
                 --nTestCount;
             }
 
@@ -93,7 +93,7 @@ namespace ZalvaRa.UI.Forms
                         // The structure changes here, so the ping after it re-reads the database
                         // state before the results below are logged.
                         TestConnectionCommandOptions.ExecuteDatabaseOptimization();
-                        Program.GetCurrentCore().PingConnection();
+                        Program.GetBalanceCore().PingConnection();
                     }
                     else
                     {
@@ -174,7 +174,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void RegisterHistoryNavigators()
         {
-            HistoryManager.Init(this);
+            UpdateHistoryStateGUI(CurrentHistoryContainer);
         }
 
         /// <summary>
@@ -216,6 +216,40 @@ namespace ZalvaRa.UI.Forms
         {
             this.Gui_SetDocsTabIndex(x);
         }
+
+        /// <summary>
+        /// Brings the x-th tab of the left dock panel to the front.
+        /// </summary>
+        private void Gui_SetDocsTabIndex(int x)
+        {
+            this.dockLeft.ActiveChild = this.dockLeft.ChildPanels[x];
+        }
+
+        /// <summary>
+        /// The user artifact found for the configured login.
+        /// </summary>
+        private void onUserArtifactCacheLoaded(Artifact artifact)
+        {
+            m_userArtifact = artifact;
+        }
+
+        /// <summary>
+        /// Puts the stored login, server and password state into the connection settings once the
+        /// core has started.
+        /// </summary>
+        private void LoadAuth()
+        {
+            LoadUserSettings();
+        }
+
+        /// <summary>
+        /// Brings the start page (the first tab) to the front.
+        /// </summary>
+        private void LoadStartPage()
+        {
+            if (this.xtraTabbedMdiManager1.Pages.Count > 0)
+                this.xtraTabbedMdiManager1.SelectedPage = this.xtraTabbedMdiManager1.Pages[0];
+        }
         #endregion
 		#region Методы интерфейса
         /// <summary>
@@ -237,8 +271,8 @@ namespace ZalvaRa.UI.Forms
                 {
                     docsViewMode = docsViewMode1;
                     // documents are shown
-                    if (this.dckManager.RootPanels.Count != 0)
-                        this.dckManager.RootPanels[0].ActiveChild = this.dckDocsList;
+                    if (this.dockingManager.RootPanels.Count != 0)
+                        this.dockingManager.RootPanels[0].ActiveChild = this.dckDocsList;
                     return;
                 }
                 // Coming from tasks, issues or -1: the docs and tasks panels are shown, the issue
@@ -251,8 +285,8 @@ namespace ZalvaRa.UI.Forms
                 this.btnHistoryShowAll.Enabled = true;
                 // RootPanels can be empty, for example after a layout change; without this check,
                 // indexing [0] would throw.
-                if (this.dckManager.RootPanels.Count != 0)
-                    this.dckManager.RootPanels[0].ActiveChild = this.dckDocsList;
+                if (this.dockingManager.RootPanels.Count != 0)
+                    this.dockingManager.RootPanels[0].ActiveChild = this.dckDocsList;
             }
             else if (docsViewMode1 >= 10 && docsViewMode1 <= 12) // tasks
             {
@@ -262,8 +296,8 @@ namespace ZalvaRa.UI.Forms
                 {
                     docsViewMode = docsViewMode1;
                     // only need to reset controls visibilities
-                    if (this.dckManager.RootPanels.Count != 0)
-                        this.dckManager.RootPanels[0].ActiveChild = this.dckTasksTree;
+                    if (this.dockingManager.RootPanels.Count != 0)
+                        this.dockingManager.RootPanels[0].ActiveChild = this.dckTasksTree;
                     return;
                 }
                 // In task mode the docs list is closed and document search is disabled, but
@@ -275,8 +309,8 @@ namespace ZalvaRa.UI.Forms
                 this.btnDocSearch.Enabled = false;
                 this.btnHistoryShowAll.Enabled = true;
 
-                if (this.dckManager.RootPanels.Count != 0)
-                    this.dckManager.RootPanels[0].ActiveChild = this.dckTasksTree;
+                if (this.dockingManager.RootPanels.Count != 0)
+                    this.dockingManager.RootPanels[0].ActiveChild = this.dckTasksTree;
             }
             else if (docsViewMode1 == 15) // issues
             {
@@ -289,8 +323,8 @@ namespace ZalvaRa.UI.Forms
                 this.dckTasksTree.Close();
                 this.btnDocSearch.Enabled = false;
                 this.btnHistoryShowAll.Enabled = false;
-                if (this.dckManager.RootPanels.Count != 0)
-                    this.dckManager.RootPanels[0].ActiveChild = this.docGroupsWindow;
+                if (this.dockingManager.RootPanels.Count != 0)
+                    this.dockingManager.RootPanels[0].ActiveChild = this.docGroupsWindow;
             }
         }
 
@@ -329,6 +363,23 @@ namespace ZalvaRa.UI.Forms
         }
         #endregion
 		#region Методы, отвечающие на события на панелях
+        public event EditNoParameter OnConnectSettingsInvoke;
+        public event EditNoParameter OnShowComparator;
+        public event EditNoParameter OnShowCardPanel;
+        public event EditNoParameter OnPrintInvoke;
+        public event EditNoParameter OnExportInvoke;
+        public event EditNoParameter OnCopyInvoke;
+        public event EditNoParameter OnFindInvoke;
+
+        /// <summary>
+        /// Shows both side dock panels (the comparator and card panels are among their tabs).
+        /// </summary>
+        private void ActivateSidePanels()
+        {
+            this.dockLeft.Show();
+            this.dockRight.Show();
+        }
+
         /// <summary>
         /// This handler and the numbered copies below each call their event only when a subscriber
         /// exists, so clicking with no subscriber does nothing.
@@ -453,9 +504,9 @@ namespace ZalvaRa.UI.Forms
             if (MustCheckServerAccessible)
             {
                 // A new dialog is created on each connection error and stored in
-                // FrmServerAccessibility.
-                FrmServerAccessibility = new ChoiceServerForm(Program.GetCurrentCore());
-                if (FrmServerAccessibility.ShowDialog() == DialogResult.Cancel)
+                // _server_selector_form.
+                _server_selector_form = new ChoiceServerForm(Program.GetBalanceCore());
+                if (_server_selector_form.ShowDialog() == DialogResult.Cancel)
                 {
                     MustCheckServerAccessible = false;
                     // calling Close to ALL MDI windows - to shut down the app
@@ -485,22 +536,22 @@ namespace ZalvaRa.UI.Forms
         #endregion
 		#region Вспомогательные методы
         /// <summary>
-        /// The language buttons switch to the other language when one is active, so each button
-        /// works as a toggle from its own state.
+        /// Each language button switches to its own language when the other one is active
+        /// (they were swapped: "English" switched to Russian and the Balance button to English).
         /// </summary>
         private void btnBalance_ItemClick(object sender, ItemClickEventArgs e)
         {
-            if (Program.GetCurrentCore().ActiveLanguage == LanguageEnum.RU)
+            if (Program.GetBalanceCore().ActiveLanguage == "en")
             {
-                this.selectEnglishLanguage();
+                this.toolStripMenuItemRussian_Click();
             }
         }
 
         private void btnEnglish_ItemClick(object sender, ItemClickEventArgs e)
         {
-            if (Program.GetCurrentCore().ActiveLanguage == LanguageEnum.EN)
+            if (Program.GetBalanceCore().ActiveLanguage == "ru")
             {
-                this.selectRussianLanguage();
+                this.toolStripMenuItemEnglish_Click();
             }
         }
 
@@ -512,18 +563,18 @@ namespace ZalvaRa.UI.Forms
         {
             // From here on, connection errors reach checkServer, and a server choice dialog can
             // appear while startup is still running.
-            Program.GetCurrentCore().OnConnectError += new BalanceCore.ConnectError(this.checkServer);
+            Program.GetBalanceCore().OnConnectError += new BalanceCore.ConnectError(this.checkServer);
 
             this.Visible = false;
-            if (Program.GetCurrentCore().ActiveLanguage == LanguageEnum.RU)
+            if (Program.GetBalanceCore().ActiveLanguage == "ru")
             {
-                GridLocalizer.Active = this.localizerRUGrid;
-                Localizer.Active = this.localizerRUEditors;
+                GridLocalizer.Active = this.russianGridLocalizer;
+                Localizer.Active = this.russianEditorsLocalizer;
             }
             else
             {
-                GridLocalizer.Active = this.localizerENGrid;
-                Localizer.Active = this.localizerENEditors;
+                GridLocalizer.Active = this.ukrainianGridLocalizer;
+                Localizer.Active = this.ukrainianEditorsLocalizer;
             }
 
             DisplayUpdatesInformation();
@@ -533,17 +584,17 @@ namespace ZalvaRa.UI.Forms
             // can block on the database.
             LoadLocalizedRibbon();
 
-            Program.GetSplashForm().NextProgressStep("STR_MAIN_PROGRESSSTEP_DICTIONARIES");
+            Program.CurrentSplashScreen.NextProgressStep("STR_MAIN_PROGRESSSTEP_DICTIONARIES");
             // The download event may fire on another thread; updatesWereDownloaded marshals it to
             // the UI.
             OnlineUpdater.OnlineUpdater.Instance.UpdatesWereDownloaded += new EventHandler(this.updatesWereDownloaded);
-            if (Program.GetCurrentCore().ActiveLanguage == LanguageEnum.RU)
+            if (Program.GetBalanceCore().ActiveLanguage == "ru")
             {
-                BarLocalizer.Active = BalanceRibbonLocalization.CreateRussian();
+                BarLocalizer.Active = BalanceRibbonLocalization.RussianRibbonLocalizer();
             }
             else
             {
-                BarLocalizer.Active = BalanceRibbonLocalization.CreateEnglish();
+                BarLocalizer.Active = BalanceRibbonLocalization.UkrainianRibbonLocalizer();
             }
 
             // The window stays hidden; handleFormShown makes it visible only after the core has
@@ -553,15 +604,15 @@ namespace ZalvaRa.UI.Forms
 
         private void DisplayUpdatesInformation()
         {
-            string appVersion = BalanceUtils.GetBalanceAppVersion();
+            string appVersion = BalanceUtils.GetAppVersion();
             Gui_SetUpdateStatus(true, StringLocalizer.Instance.GetString("ApplicationVersion",
-                Program.GetCurrentCore().ActiveLanguage) + ": " + appVersion);
+                Program.GetBalanceCore().ActiveLanguage) + ": " + appVersion);
             Gui_SetUpdateProgress(false, string.Empty, 0);
         }
 
         private void updatesWereDownloaded(object sender, EventArgs e)
         {
-            OnUpdateDownloaded onDownload = new OnUpdateDownloaded(this.showDownloadedUpdates);
+            OnUpdateDownloaded onDownload = new OnUpdateDownloaded(this.SelfUpdate);
             // With no window handle, BeginInvoke would throw, so a download notice that comes
             // before the handle exists or after it is destroyed is dropped.
             if (this.IsHandleCreated)
@@ -570,13 +621,13 @@ namespace ZalvaRa.UI.Forms
 
         private void LoadUpdateOptions()
         {
-            this.edtProxyName.EditValue = CommonOptions.ProxyUser;
-            this.edtProxyPassword.EditValue = CommonOptions.ProxyPassword;
-            this.edtProxyServer.EditValue = CommonOptions.ProxyServer;
+            this.settingsUserEdit.EditValue = CommonOptions.ProxyUser;
+            this.settingsPasswordEdit.EditValue = CommonOptions.ProxyPassword;
+            this.settingsServerEdit.EditValue = CommonOptions.ProxyServer;
             // The port is shown as text, so its number is turned into a string here.
-            this.edtProxyPort.EditValue = CommonOptions.ProxyPort.ToString();
-            this.bchkUseProxy.Checked = CommonOptions.IsProxyUsed;
-            setProxyControlsEnabled(CommonOptions.IsProxyUsed);
+            this.settingsPortEdit.EditValue = CommonOptions.ProxyPort.ToString();
+            this.settingsEnabledCheckBoxEdit.Checked = CommonOptions.IsProxyUsed;
+            ProxyControlsSetEnabled(CommonOptions.IsProxyUsed);
         }
 
         private void LoadUserSettings()
@@ -599,14 +650,14 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void LoadLocalizedRibbon()
         {
-            blbListusing.OnCultureChanged(Program.GetCurrentCore().ActiveLanguage);
-            List<object> selectedItems = blbListusing.GetSelectedItems();
+            ribbonGalleryCheckListControl1.OnCultureChanged(Program.GetBalanceCore().ActiveLanguage);
+            List<object> selectedItems = ribbonGalleryCheckListControl1.GetSelectedItems();
             List<Artifact> selectedTypes = new List<Artifact>();
             foreach (object item in selectedItems)
             {
-                selectedTypes.Add(((ArtifactGUIWrapper)item).GetArtifact());
+                selectedTypes.Add(((ArtifactGUIWrapper)item).Artifact);
             }
-            blbListusing.ClearItems();
+            ribbonGalleryCheckListControl1.ClearItems();
             if (!SearchArtifact.GetAllTypes.Result.IsLoaded)
             {
                 SearchArtifact.GetAllTypes.Result.StartLoadingSync();
@@ -616,7 +667,7 @@ namespace ZalvaRa.UI.Forms
             types.AddRange(SearchArtifact.GetAllTypes.Result.Artifacts.GetRange(0, 4));
             foreach (Artifact type in types)
             {
-                blbListusing.AddItem(new ArtifactGUIWrapper(type), selectedTypes.Contains(type));
+                ribbonGalleryCheckListControl1.AddItem(new ArtifactGUIWrapper(type), selectedTypes.Contains(type));
             }
         }
         #endregion
@@ -629,6 +680,10 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void handleFormShown(object sender, EventArgs e)
         {
+            // Mono raises Shown again when this handler makes the window visible below; the
+            // start runs once.
+            if (!isFirstFormShow)
+                return;
             this.Visible = false;
 
             // сохранение исходного положения окон
@@ -641,7 +696,7 @@ namespace ZalvaRa.UI.Forms
                 {
                     // настройки видимости окон
                     String fileName = Path.Combine(FileUtility.GetAppdataPath(), "DocksLayout.xml");
-                    this.dckManager.SaveLayoutToXml(fileName);
+                    this.dockingManager.SaveLayoutToXml(fileName);
 
                     // настройки элементов меню
                     fileName = Path.Combine(FileUtility.GetAppdataPath(), "RibbonLayout.xml");
@@ -655,25 +710,26 @@ namespace ZalvaRa.UI.Forms
             catch
             {
             }
+            isFirstFormShow = false;
             this.chkAutoUpdate.EditValue = CommonOptions.IsAutoUpdateEnabled;
             Logger.Info("Starting application core...");
             // The core must be running before LoadAuth and before anything below asks for data.
-            Program.GetCurrentCore().Start();
-            Program.GetSplashForm().NextProgressStep("STR_MAIN_PROGRESSSTEP_LOADINGMAINWINDOW");
+            Program.GetBalanceCore().Start();
+            Program.CurrentSplashScreen.NextProgressStep("STR_MAIN_PROGRESSSTEP_LOADINGMAINWINDOW");
             LoadAuth();
-            Program.GetSplashForm().NextProgressStep("STR_MAIN_PROGRESSSTEP_LOADINGDATA");
+            Program.CurrentSplashScreen.NextProgressStep("STR_MAIN_PROGRESSSTEP_LOADINGDATA");
 
             // The first MDI page is the start page and cannot be closed.
             this.xtraTabbedMdiManager1.Pages[0].ShowCloseButton = DefaultBoolean.False;
 
-            cCompList.OnContentChange += new ContentViewForm.OnContentChangeDeleg(this.onContentChanged);
+            _contentViewForm.OnContentChange += new ContentViewForm.OnContentChangeDeleg(this.onContentChanged);
 
             // Activating widgetBar first and then dckDocsList leaves the docs list on top.
-            this.dckManager.ActivePanel = widgetBar;
-            this.dckManager.ActivePanel = dckDocsList;
+            this.dockingManager.ActivePanel = widgetBar;
+            this.dockingManager.ActivePanel = dckDocsList;
 
-            Program.GetSplashForm().NextProgressStep("STR_MAIN_PROGRESSSTEP_CLOSINGSPLASH");
-            Program.GetSplashForm().Hide();
+            Program.CurrentSplashScreen.NextProgressStep("STR_MAIN_PROGRESSSTEP_CLOSINGSPLASH");
+            Program.CurrentSplashScreen.Hide();
 
             RegisterHistoryNavigators();
             LoadStartPage();
@@ -705,6 +761,40 @@ namespace ZalvaRa.UI.Forms
 		{
 		    this.BeginInvoke(new MethodInvoker(this.CheckUpdates));
 		}
+
+        delegate void OnUpdateDownloaded(string updateMode);
+
+        /// <summary>
+        /// The first call is the start-up check; later calls (the menu) check again at once.
+        /// </summary>
+        private void CheckUpdates()
+        {
+            if (!_hasUpdates)
+                ExecuteCheckUpdatesOnProgramStart();
+            else
+                CheckForOnlineUpdates();
+        }
+
+        /// <summary>
+        /// True when no other update or update supervisor is running.
+        /// </summary>
+        private bool EnsureUniqueUpdaterInstance()
+        {
+            return !UpdateIsInProgress() && !UpdateProcessSupervisorIsRunning();
+        }
+
+        public bool UpdateIsInProgress()
+        {
+            return OnlineUpdater.OnlineUpdater.Instance.UpdateInProgress();
+        }
+
+        /// <summary>
+        /// Called from the update-check thread; the update runs on the UI thread.
+        /// </summary>
+        public void StartUpdateProcess(string baseUri, int action)
+        {
+            this.BeginInvoke(new MethodInvoker(delegate { CheckForOnlineUpdatesPhase1(baseUri, action); }));
+        }
 
         /// <summary>
         /// Only the first call has an effect, because _hasUpdates is set even when the check was
@@ -766,9 +856,9 @@ namespace ZalvaRa.UI.Forms
             if (!UpgradeDocuments(documents, worker))
             {
                 title = StringLocalizer.Instance.GetString("STR_MAIN_INDEXREBUILD_TITLE",
-                    Program.GetCurrentCore().ActiveLanguage);
+                    Program.GetBalanceCore().ActiveLanguage);
                 message = StringLocalizer.Instance.GetString("STR_MAIN_INDEXREBUILD_FAILED",
-                    Program.GetCurrentCore().ActiveLanguage);
+                    Program.GetBalanceCore().ActiveLanguage);
                 // A message box is shown from the worker thread when any document fails; the
                 // failures themselves are already in the log.
                 XtraMessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -839,7 +929,7 @@ namespace ZalvaRa.UI.Forms
             if (IsSubscriptionValid())
             {
                 if (form.IsHandleCreated)
-                    form.updatesChecker.CheckForUpdate();
+                    form.updaterWrapper.CheckForUpdate();
             }
             if (IsSubscriptionValid())
             {
@@ -876,8 +966,8 @@ namespace ZalvaRa.UI.Forms
         private void exitAppMainInvoker(object sender, ItemClickEventArgs e)
         {
             if (XtraMessageBox.Show(this,
-                StringLocalizer.Instance.GetString("STR_MAIN_QUIT", Program.GetCurrentCore().ActiveLanguage),
-                StringLocalizer.Instance.GetString("TXT_SAVE", Program.GetCurrentCore().ActiveLanguage),
+                StringLocalizer.Instance.GetString("STR_MAIN_QUIT", Program.GetBalanceCore().ActiveLanguage),
+                StringLocalizer.Instance.GetString("TXT_SAVE", Program.GetBalanceCore().ActiveLanguage),
                 MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 // Application.Exit still raises FormClosing, so the unsaved-work prompts in
@@ -891,12 +981,68 @@ namespace ZalvaRa.UI.Forms
             // EditValue is assumed to be non-null; the skin name is saved to the options before
             // both forms are switched to it.
             CommonOptions.ActiveSkinName = edtSkinListerT.EditValue.ToString();
-            ribbonForm1.LookAndFeel.SkinName = CommonOptions.ActiveSkinName;
-            xtraForm1.LookAndFeel.SkinName = CommonOptions.ActiveSkinName;
+            this.LookAndFeel.SkinName = CommonOptions.ActiveSkinName;
+            this.LookAndFeel.SkinName = CommonOptions.ActiveSkinName;
         }
         #endregion
 
         #region Методы для остановки программы
+        private enum ModalOperation { None, UploadingData }
+
+        /// <summary>
+        /// 2 when unsaved changes would be lost, 1 while an update is still running, 0 otherwise.
+        /// An update from a folder (its dialog registered) counts as uploading data.
+        /// </summary>
+        private int checkModalOperations()
+        {
+            formClosingModalOperation = HasExecutingForm() ? ModalOperation.UploadingData : ModalOperation.None;
+            if (HasModifiedArtifacts())
+                return 2;
+            if (isUpdaterRunningNow() > 0)
+                return 1;
+            return 0;
+        }
+
+        private XtraForm GetConnectionSettingsForm()
+        {
+            _server_selector_form = new ChoiceServerForm(Program.GetBalanceCore());
+            return _server_selector_form;
+        }
+
+        /// <summary>
+        /// Keeps the login and server shown in the connection settings for the next start.
+        /// </summary>
+        private void saveAuth()
+        {
+            if (this.txtLoginSettings.EditValue != null)
+                CommonOptions.UserLogin = this.txtLoginSettings.EditValue.ToString();
+            if (this.txtServerNameSettings.EditValue != null)
+                CommonOptions.DatabaseServerAddress = this.txtServerNameSettings.EditValue.ToString();
+        }
+
+        /// <summary>
+        /// Saves the window layout and leaves the core's view list.
+        /// </summary>
+        private void OnMainWindowClosed()
+        {
+            SaveSettings();
+            Program.GetBalanceCore().UnregisterView(this);
+        }
+
+        /// <summary>
+        /// Reads back the layouts handleFormShown saved at the first show.
+        /// </summary>
+        private void RestoreDefaultLayout()
+        {
+            this.dockingManager.RestoreLayoutFromXml(Path.Combine(FileUtility.GetAppdataPath(), "DocksLayout.xml"));
+            this.Ribbon.Manager.RestoreLayoutFromXml(Path.Combine(FileUtility.GetAppdataPath(), "RibbonLayout.xml"));
+            this.Ribbon.Toolbar.RestoreLayoutFromXml(Path.Combine(FileUtility.GetAppdataPath(), "RibbonToolbar.xml"));
+        }
+
+        private bool IsActiveEdition(EditionKeeper edition)
+        {
+            return edition.EAR.ID == CommonOptions.ActiveEdition;
+        }
         /// <summary>
         /// checkModalOperations returns 2 when data would be lost, 1 when something is still
         /// sending, and anything else for no pending work. During an upload, 1 is treated as 2.
@@ -911,16 +1057,16 @@ namespace ZalvaRa.UI.Forms
             if (nCloseModal == 2)
             {
                 if (XtraMessageBox.Show(this,
-                    StringLocalizer.Instance.GetString("MSG_EXIT_LOSINGDATA", Program.GetCurrentCore().ActiveLanguage),
-                    StringLocalizer.Instance.GetString("MSG_REALLYGO_NOT", Program.GetCurrentCore().ActiveLanguage),
+                    StringLocalizer.Instance.GetString("MSG_EXIT_LOSINGDATA", Program.GetBalanceCore().ActiveLanguage),
+                    StringLocalizer.Instance.GetString("MSG_REALLYGO_NOT", Program.GetBalanceCore().ActiveLanguage),
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                     e.Cancel = true;
             }
             else if (nCloseModal == 1)
             {
                 if (XtraMessageBox.Show(this,
-                    StringLocalizer.Instance.GetString("MSG_EXIT_WHILESENDING", Program.GetCurrentCore().ActiveLanguage),
-                    StringLocalizer.Instance.GetString("MSG_REALLYGO_NOT", Program.GetCurrentCore().ActiveLanguage),
+                    StringLocalizer.Instance.GetString("MSG_EXIT_WHILESENDING", Program.GetBalanceCore().ActiveLanguage),
+                    StringLocalizer.Instance.GetString("MSG_REALLYGO_NOT", Program.GetBalanceCore().ActiveLanguage),
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                 {
                     e.Cancel = true;
@@ -942,7 +1088,7 @@ namespace ZalvaRa.UI.Forms
 
         private void btnConnect1_ItemClick_1(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
-            clearAuth();
+            btnClearLogin_ItemClick(sender, e);
         }
 
         private void btnRestoreLayout_ItemClick(object sender, ItemClickEventArgs e)
@@ -950,20 +1096,20 @@ namespace ZalvaRa.UI.Forms
             // The layout is reset first, then the edition and dock mode are applied, and the
             // language is applied again so the ribbon text matches.
             RestoreDefaultLayout();
-            List<EditionKeeper> editions = GetEditions();
+            List<EditionKeeper> editions = GetEditionKeepers();
             // FindIndex returns -1 when no edition matches, and that -1 is passed to
             // setActiveEdition as it is.
             setActiveEdition(editions.FindIndex(IsActiveEdition));
             ChangeDocksVisibility(CommonOptions.ActiveEdition);
             if (this.docGroupsWindow != null)
                 this.docGroupsWindow.Visibility = DockVisibility.Hidden;
-            if (Program.GetCurrentCore().ActiveLanguage == LanguageEnum.RU)
+            if (Program.GetBalanceCore().ActiveLanguage == "ru")
             {
-                selectRussianLanguage();
+                toolStripMenuItemRussian_Click();
             }
             else
             {
-                selectEnglishLanguage();
+                toolStripMenuItemEnglish_Click();
             }
         }
 
@@ -997,9 +1143,9 @@ namespace ZalvaRa.UI.Forms
                 CommonOptions.UserLogin = this.txtLoginSettings.EditValue.ToString();
                 #endregion
                 #region Информирование пользователя о сохранении настроек
-                XtraMessageBox.Show(xtraForm1.LookAndFeel, this,
-                    StringLocalizer.Instance.GetString("MSG_REBOOTNEEDED", Program.GetCurrentCore().ActiveLanguage),
-                    StringLocalizer.Instance.GetString("TXT_SAVE", Program.GetCurrentCore().ActiveLanguage),
+                XtraMessageBox.Show(this.LookAndFeel, this,
+                    StringLocalizer.Instance.GetString("MSG_REBOOTNEEDED", Program.GetBalanceCore().ActiveLanguage),
+                    StringLocalizer.Instance.GetString("TXT_SAVE", Program.GetBalanceCore().ActiveLanguage),
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
                 #endregion
                 #region Перезагрузка программы
@@ -1013,10 +1159,10 @@ namespace ZalvaRa.UI.Forms
             {
                 // user did not fill in required field - we warn him
                 string msg = StringLocalizer.Instance.GetString(
-                    "STR_MAIN_REQUIREDFIELDSREMAIN", cGuiLanguage());
+                    "STR_MAIN_REQUIREDFIELDSREMAIN", Program.GetBalanceCore().ActiveLanguage);
                 string title = StringLocalizer.Instance.GetString(
-                    "MSG_ARTIFACTWASNOTSAVED", cGuiLanguage());
-                XtraMessageBox.Show(xtraForm1.LookAndFeel, this,
+                    "MSG_ARTIFACTWASNOTSAVED", Program.GetBalanceCore().ActiveLanguage);
+                XtraMessageBox.Show(this.LookAndFeel, this,
                     msg, title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }

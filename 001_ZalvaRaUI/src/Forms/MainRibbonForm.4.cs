@@ -85,7 +85,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void dockContainer1_ControlRemoved(Object sender, ControlEventArgs e)
         {
-            docker.TabsPosition = TabsPosition.Top;
+            dockLeft.TabsPosition = TabsPosition.Top;
         }
 
         private void MainRibbonForm_Activated(Object sender, global::System.EventArgs e)
@@ -112,7 +112,7 @@ namespace ZalvaRa.UI.Forms
             Logger.Info(bk(-141158237));
             try
             {
-                Program.GetInstance().InitInstance(this, CoreExecutionMode.GUIMode);
+                Program.GetBalanceCore().InitInstance(this, CoreExecutionMode.GUIMode);
 
             }
             catch (Exception err)
@@ -124,10 +124,19 @@ namespace ZalvaRa.UI.Forms
             Logger.Info(bk(-141157539));
         }
 
+        /// <summary>
+        /// Texts of the hidden string table: its data is not in the tree, so the id comes back as
+        /// text (as StringTable.Get does in 007).
+        /// </summary>
+        private static string bk(int id)
+        {
+            return id.ToString();
+        }
+
         private void UnInitializeApplication()
         {
             Logger.Info(bk(-141157626));
-            Program.GetInstance().Dispose();
+            Program.GetBalanceCore().Dispose();
         }
 
 
@@ -188,7 +197,7 @@ namespace ZalvaRa.UI.Forms
                 if (overrideLast)
                     lastStatusString = statusString;
             }
-            statusStrip1.Refresh();
+            resultRibbonStatusBar.Refresh();
         }
 
         public void ResetState()
@@ -217,7 +226,7 @@ namespace ZalvaRa.UI.Forms
         {
             if (subscriptionType != 0) // выводим информацию про подписку
             {
-                bool isRussian = Program.GetInstance().ActiveLanguage != @"ru";
+                bool isRussian = Program.GetBalanceCore().ActiveLanguage == @"ru"; // was "!=": Russian users got the other text
                 string str = isRussian ? @"Ваш контракт " : @"Please yourself for which of ";
                 if (SecurityKey.IsExpired())
                     str += @" просрочен.";
@@ -238,7 +247,7 @@ namespace ZalvaRa.UI.Forms
             else
 				if (downloadProgressBar.Visible)
             	{
-                	bool isRussian = Program.GetInstance().ActiveLanguage != @"ru";
+                	bool isRussian = Program.GetBalanceCore().ActiveLanguage == @"ru"; // was "!=", as above
                 	string str = isRussian ? @"Закачка поставки " : @"Please according to which of "; 
                 	return str;
             	}
@@ -273,9 +282,9 @@ namespace ZalvaRa.UI.Forms
 		private string ConvertString(string iStr)
 		{
 		    if(iStr.Contains("OL_Processing"))
-		    		iStr = iStr.Replace("OL_Processing", StringLocalizer.Instance.GetString("OL_Loading", Program.GetInstance().ActiveLanguage)); 
+		    		iStr = iStr.Replace("OL_Processing", StringLocalizer.Instance.GetString("OL_Loading", Program.GetBalanceCore().ActiveLanguage)); 
 		    else if(iStr.Contains("Add_OL_Processing"))
-		    		iStr = iStr.Replace("Add_OL_Processing", StringLocalizer.Instance.GetString("Add_OL_Processing", Program.GetInstance().ActiveLanguage));		    		
+		    		iStr = iStr.Replace("Add_OL_Processing", StringLocalizer.Instance.GetString("Add_OL_Processing", Program.GetBalanceCore().ActiveLanguage));		    		
 		    return iStr;	    
 		}
 
@@ -331,7 +340,7 @@ namespace ZalvaRa.UI.Forms
         private void SetupGui()
         {
             // The skins are registered before they are listed, so the gallery sees them all.
-            skinGallery.AutoFillWidth = true;
+            rgbiSkins.AutoFillWidth = true;
             DevExpress.UserSkins.OfficeSkins.Register();			
             DevExpress.UserSkins.BonusSkins.Register();
             foreach (SkinContainer skinContainer in SkinManager.Default.Skins)
@@ -358,7 +367,7 @@ namespace ZalvaRa.UI.Forms
             {
                 #region LocalizationAndApperance
                 string settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"DockLayout.xml");
-                dockSite1.RestoreLayoutFromXml(settingsFilePath);
+                dockingManager.RestoreLayoutFromXml(settingsFilePath);
 
                 settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"BarManager.xml");
                 this.Ribbon.Manager.RestoreLayoutFromXml(settingsFilePath);
@@ -390,7 +399,7 @@ namespace ZalvaRa.UI.Forms
             catch (FileNotFoundException err)
             {
                 Logger.Warning(err);
-                mainRibbon.SelectedPage = ribbonPageEnhancedWord;
+                mainRibbon.SelectedPage = ribbonPage1;
             }
 
             #endregion LocalizationAndApperance
@@ -402,12 +411,12 @@ namespace ZalvaRa.UI.Forms
                     HyperLinkDoc.Visibility = DockVisibility.Hidden;
             dockPanelPrintPreview.LookAndFeel.SkinName = CommonOptions.ActiveSkinName;
             documentTreeTabbedDockPayload.LookAndFeel.SkinName = CommonOptions.ActiveSkinName;
-            skinGallery.EditValue = CommonOptions.ActiveSkinName;
+            rgbiSkins.EditValue = CommonOptions.ActiveSkinName;
 
-            if (notesContainer != null)
-            notesContainer.RestoreLayoutConfiguration(Options.Options.IsFirstRun);
+            if (_contentViewForm != null)
+            _contentViewForm.RestoreLayoutConfiguration();
 			
-            if(Program.GetInstance().ActiveLanguage == @"ru")
+            if(Program.GetBalanceCore().ActiveLanguage == @"ru")
             {
                 toolStripMenuItemRussian_Click();
             }
@@ -425,7 +434,7 @@ namespace ZalvaRa.UI.Forms
             try
             {
                 string settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"DockLayout.xml");
-                dockSite1.SaveLayoutToXml(settingsFilePath);
+                dockingManager.SaveLayoutToXml(settingsFilePath);
 
                 settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"BarManager.xml");
                 this.Ribbon.Manager.SaveLayoutToXml(settingsFilePath);
@@ -440,8 +449,8 @@ namespace ZalvaRa.UI.Forms
                 Logger.Warning(err, @"Не удается сохранить настройки GUI ZalvaRa.");
                 XtraMessageBox.Show(err.Message, @"Сохранение настроек");
             }
-			if (notesContainer != null)
-            	notesContainer.SaveLayoutConfiguration();
+			if (_contentViewForm != null)
+            	_contentViewForm.SaveLayoutConfiguration();
         
 
             // If no page matches, the index ends at Pages.Count, and that value is what gets
@@ -469,7 +478,7 @@ namespace ZalvaRa.UI.Forms
             try
             {
                 settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"DockLayoutWL.xml");
-                dockSite1.RestoreLayoutFromXml(settingsFilePath);
+                dockingManager.RestoreLayoutFromXml(settingsFilePath);
 
                 settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"BarManagerWL.xml");
                 this.Ribbon.Manager.RestoreLayoutFromXml(settingsFilePath);
@@ -482,11 +491,11 @@ namespace ZalvaRa.UI.Forms
             {
                 Logger.Warning(err, @"Отсутствуют настройки ZalvaRa в оффлайн режиме.");
 
-                if (MessageBox.Show(StringLocalizer.Instance.GetString(@"EncounterNoWLLayoutFile", Program.GetInstance().ActiveLanguage),
-                    StringLocalizer.Instance.GetString(@"Attention", Program.GetInstance().ActiveLanguage), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+                if (MessageBox.Show(StringLocalizer.Instance.GetString(@"EncounterNoWLLayoutFile", Program.GetBalanceCore().ActiveLanguage),
+                    StringLocalizer.Instance.GetString(@"Attention", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
                 {
                     settingsFilePath = Path.Combine(FileUtility.GetAppdataPath(), @"DockLayoutWL.xml");
-                    dockSite1.SaveLayoutToXml(settingsFilePath);
+                    dockingManager.SaveLayoutToXml(settingsFilePath);
                 }
             }
         }
@@ -494,25 +503,25 @@ namespace ZalvaRa.UI.Forms
 
         private void CreateReferenceTreeTabbedMdi()
         {
-            documentTree = new ContentViewForm();
+            _contentViewForm = new ContentViewForm();
 
-            documentTree.MdiParent = this;
-            documentTree.FormClosed += new FormClosedEventHandler(this.OnChildForm_Closed);
-            documentTree.OnContentChange += new ContentViewForm.OnContentChangeDeleg(documentTree_OnContentChange);
-            documentTree.TheMainForm = this;
-            documentTree.Show();
+            _contentViewForm.MdiParent = this;
+            _contentViewForm.FormClosed += new FormClosedEventHandler(this.OnChildForm_Closed);
+            _contentViewForm.OnContentChange += new ContentViewForm.OnContentChangeDeleg(documentTree_OnContentChange);
+            _contentViewForm.MainWindow = this;
+            _contentViewForm.Show();
 
             // This relies on Show having appended the new tab as the last page.
-            mdiTab.Pages[mdiTab.Pages.Count - 1].ImageIndex = 0;
+            xtraTabbedMdiManager1.Pages[xtraTabbedMdiManager1.Pages.Count - 1].ImageIndex = 0;
         }
         private void OnChildForm_Closed(object sender, FormClosedEventArgs e)
         {
-            documentTree = null;
+            _contentViewForm = null;
         }
 
         void documentTree_OnContentChange()
         {
-            foreach (XtraMdiTabPage page in GetActiveMDITabs().Pages)
+            foreach (XtraMdiTabPage page in xtraTabbedMdiManager1.Pages)
             {
                 if (page.MdiChild is ContentViewForm)
                 {
@@ -568,6 +577,21 @@ namespace ZalvaRa.UI.Forms
             LoadMainWindowLayout();
         }
 
+        /// <summary>
+        /// Runs when the core starts: skins, the contents tab (the start page) and the editions.
+        /// </summary>
+        private void InitializeMainWindow()
+        {
+            SetupGui();
+            CreateReferenceTreeTabbedMdi();
+            LoadAllEditions();
+        }
+
+        private void LoadMainWindowLayout()
+        {
+            LoadSettings();
+        }
+
 		
         public void Shutdown()
         {
@@ -580,7 +604,7 @@ namespace ZalvaRa.UI.Forms
         {
             if (arts.Equals(SearchArtifact.GetAllUsers) && kind == ArtifactUpdateKind.Create)
             {
-                OnOpenSearchSudAddendum(arts);
+                LoadWhenUserGroupsExist(arts);
             }
         }
 
@@ -595,6 +619,16 @@ namespace ZalvaRa.UI.Forms
                 BuildEditionMenu(artifact);
         }
 
+        delegate void CreateChild(Artifact overview);
+
+        /// <summary>
+        /// The keeper of the edition just made active becomes the current edition keeper.
+        /// </summary>
+        void editorItem_ItemCreated()
+        {
+            _edition = editionKeepers.Find(k => k.EAR == m_currentArtifact);
+        }
+
         void BuildEditionMenu(Artifact art)
         {
             if (art[@"DEFAULT"] != null)
@@ -607,7 +641,7 @@ namespace ZalvaRa.UI.Forms
             editorItem_ItemCreated();
             BalanceEditions editionId = (BalanceEditions)art.ID;
 
-            barSystem.Text = editionId == BalanceEditions.Docs_for_Consult ? StringLocalizer.Instance.GetString(@"ActualityEnginsToolbarCaption", Program.GetInstance().ActiveLanguage) : StringLocalizer.Instance.GetString(@"Available_Services_BarItem", Program.GetInstance().ActiveLanguage);
+            barSystem.Text = editionId == BalanceEditions.Docs_for_Consult ? StringLocalizer.Instance.GetString(@"ActualityEnginsToolbarCaption", Program.GetBalanceCore().ActiveLanguage) : StringLocalizer.Instance.GetString(@"Available_Services_BarItem", Program.GetBalanceCore().ActiveLanguage);
             barButtonItem4.Visibility = editionId == BalanceEditions.Slovar ? BarItemVisibility.Never : BarItemVisibility.Always;
             barButtonItem9.Visibility = editionId == BalanceEditions.Blanki ? BarItemVisibility.Never : BarItemVisibility.Always;
             barSystem.Visible = !(editionId == BalanceEditions.Slovar);
@@ -630,15 +664,15 @@ namespace ZalvaRa.UI.Forms
         {
             if (curName == @"ru")
             {
-                GridLocalizer.Active = gridRussianLocalizer;
-                Localizer.Active = editorsRussianLocalizer;
-                BarLocalizer.Active = BalanceRibbonLocalization.GetRussianLocalization();
+                GridLocalizer.Active = russianGridLocalizer;
+                Localizer.Active = russianEditorsLocalizer;
+                BarLocalizer.Active = BalanceRibbonLocalization.RussianRibbonLocalizer();
             }
             else
             {
-                GridLocalizer.Active = gridEnglishLocalizer;
-                Localizer.Active = editorsEnglishLocalizer;
-                BarLocalizer.Active = BalanceRibbonLocalization.GetEnglishLocalization();
+                GridLocalizer.Active = ukrainianGridLocalizer;
+                Localizer.Active = ukrainianEditorsLocalizer;
+                BarLocalizer.Active = BalanceRibbonLocalization.UkrainianRibbonLocalizer();
             }
 			
             LoadAllLocalizationFromResource(curName);
@@ -672,8 +706,8 @@ namespace ZalvaRa.UI.Forms
 		{
 			MainFormMemento memento = new MainFormMemento();
 			memento.ActiveTab = m_ActivMDITabSource;
-			memento.ActiveArtifact = this.mdiTab.SelectedPage.MdiChild is ChildForm ? ((ChildForm)(this.mdiTab.SelectedPage.MdiChild)).CurrentArtifact : null;
-			memento.TabScrollPosition = this.m_ActivMDITabSource.MdiChild is ChildForm ? ((ChildForm)(this.m_ActivMDITabSource.MdiChild)).CurrentTextScroll : -1;
+			memento.ActiveArtifact = this.xtraTabbedMdiManager1.SelectedPage.MdiChild is ChildForm ? ((ChildForm)(this.xtraTabbedMdiManager1.SelectedPage.MdiChild)).GetDocument() : null;
+			memento.TabScrollPosition = this.m_ActivMDITabSource.MdiChild is ChildForm ? ((ChildForm)(this.m_ActivMDITabSource.MdiChild)).GetCurrentScrollState() : -1;
 			return memento;
 		}
 
@@ -685,27 +719,27 @@ namespace ZalvaRa.UI.Forms
 		{
 			MainFormMemento memento = null;
 			MainFormMemento curState = new MainFormMemento();
-			curState.ActiveTab = this.mdiTab.SelectedPage;
-			curState.ActiveArtifact = this.mdiTab.SelectedPage.MdiChild is ChildForm ? ((ChildForm)(this.mdiTab.SelectedPage.MdiChild)).CurrentArtifact : null;
-			curState.TabScrollPosition = this.mdiTab.SelectedPage.MdiChild is ChildForm ? ((ChildForm)(this.mdiTab.SelectedPage.MdiChild)).CurrentTextScroll : -1;
+			curState.ActiveTab = this.xtraTabbedMdiManager1.SelectedPage;
+			curState.ActiveArtifact = this.xtraTabbedMdiManager1.SelectedPage.MdiChild is ChildForm ? ((ChildForm)(this.xtraTabbedMdiManager1.SelectedPage.MdiChild)).GetDocument() : null;
+			curState.TabScrollPosition = this.xtraTabbedMdiManager1.SelectedPage.MdiChild is ChildForm ? ((ChildForm)(this.xtraTabbedMdiManager1.SelectedPage.MdiChild)).GetCurrentScrollState() : -1;
 			memento = curState;
 						
 			MainFormMemento restoringMem = (MainFormMemento)restoringMemento; 
 			// The artifact is switched only when it differs from the active one, which avoids a
 			// needless change notification.
-			if (restoringMem.ActiveArtifact != null && !Program.GetInstance().ActiveArtifact.Equals(restoringMem.ActiveArtifact))
-				Program.GetInstance().ActiveArtifact_Set(restoringMem.ActiveArtifact, this);
+			if (restoringMem.ActiveArtifact != null && !Program.GetBalanceCore().ActiveArtifact.Equals(restoringMem.ActiveArtifact))
+				Program.GetBalanceCore().ActiveArtifact_Set(restoringMem.ActiveArtifact, this);
 			// The tab is matched by reference among the open pages, so a tab closed since the
 			// state was saved is skipped and the selection stays as it is.
-			object suitablePage = Evderen.PExplorer.Collections.PLinq.FirstOrDefault(this.mdiTab.Pages, delegate(object pageObject)
+			object suitablePage = Evderen.PExplorer.Collections.PLinq.FirstOrDefault(this.xtraTabbedMdiManager1.Pages, delegate(object pageObject)
 																					{
 																						XtraMdiTabPage page = pageObject as XtraMdiTabPage;
 																						return page != null && page == restoringMem.ActiveTab;
 																					});
-			if (suitablePage != null) this.mdiTab.SelectedPage = (XtraMdiTabPage) suitablePage; 
+			if (suitablePage != null) this.xtraTabbedMdiManager1.SelectedPage = (XtraMdiTabPage) suitablePage; 
 			// -1 marks a state saved from a tab that was not a ChildForm, so no scroll is applied
 			// then.
-			if (restoringMem.TabScrollPosition != -1)((ChildForm) this.mdiTab.SelectedPage.MdiChild).ScrollTextTo(restoringMem.TabScrollPosition);
+			if (restoringMem.TabScrollPosition != -1)((ChildForm) this.xtraTabbedMdiManager1.SelectedPage.MdiChild).SetScrollState(restoringMem.TabScrollPosition);
 			return memento;
 		}
 
@@ -727,18 +761,18 @@ namespace ZalvaRa.UI.Forms
 
 		private void toolStripMenuItemEnglish_Click()
 		{
-			Program.GetInstance().ActiveLanguage = @"en";
+			Program.GetBalanceCore().ActiveLanguage = @"en";
 		}
 
 		private void toolStripMenuItemRussian_Click()
 		{
-			Program.GetInstance().ActiveLanguage = @"ru";
+			Program.GetBalanceCore().ActiveLanguage = @"ru";
 		}
 		#endregion Undo, Redo
 		#region ILocalizableControlManager members
 		public void RegisterLocalizableControl(ILocalizableControl control)
         {
-            controls.Add(control);
+            ViewsList.Add(control);
         }
 		#endregion
 		#region Localization loading
@@ -746,25 +780,57 @@ namespace ZalvaRa.UI.Forms
         {
             // Extra components are registered only when no controls have been registered yet, so
             // this runs once rather than on every language switch.
-            if (controls.Count == 0)
+            if (ViewsList.Count == 0)
             {
-                toolTipManager1.RegisterForLokalization();
-                rbFilePageGroupHelpTips.RegisterForLokalization();
-                pageSetupDialog.RegisterForLocalozation();
-                printControl.RegisterForLocalization();
-                rbtnGrpFavorities.RegisterForLocalization();
+                searchControl1.RegisterForLokalization();
+                searchControl2.RegisterForLokalization();
+                ribbonGalleryCheckListControl1.RegisterForLocalozation();
+                popupSelectorControl1.RegisterForLocalization();
+                favorites.RegisterForLocalization();
             }
             // The form-level switch runs before the registered controls are switched and the
             // content view layout is reloaded.
             RTLanguareSwitcher.SwitchLanguageInForm(
-                this, this.mainTabs, this.dockSite1, this.Ribbon,
+                this, this.subscribersForm, this.dockingManager, this.Ribbon,
                 curName,
                 new ComponentResourceManager(typeof(MainRibbonForm)));
             readSetObject();
             translatehyper();
             translatePrintControls();
-            RTLanguareSwitcher.SwitchLangaageInControls(controls, curName);
+            RTLanguareSwitcher.SwitchLangaageInControls(ViewsList, curName);
             LoadLayoutContentView();
+        }
+
+
+        /// <summary>
+        /// The connection and proxy settings are read again into their editors.
+        /// </summary>
+        private void readSetObject()
+        {
+            LoadUserSettings();
+            LoadUpdateOptions();
+        }
+
+        private void translatehyper()
+        {
+            hyperLinkControl.RegistreForLocalization();
+        }
+
+        /// <summary>
+        /// The status bar items (print progress and status) are not on a ribbon page, so the
+        /// switcher does not reach them; their captions are applied here.
+        /// </summary>
+        private void translatePrintControls()
+        {
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(MainRibbonForm));
+            foreach (BarItemLink link in resultRibbonStatusBar.ItemLinks)
+                resources.ApplyResources(link.Item, link.Item.Name);
+        }
+
+        private void LoadLayoutContentView()
+        {
+            if (_contentViewForm != null)
+                _contentViewForm.RestoreLayoutConfiguration();
         }
 
 		#endregion
@@ -861,7 +927,7 @@ namespace ZalvaRa.UI.Forms
 				TrialSubscriptionLimitationShowDialog();
             }
 			else
-                ((IPrintable)this.mdiTab.SelectedPage.MdiChild).Print();
+                ((IPrintable)this.xtraTabbedMdiManager1.SelectedPage.MdiChild).Print();
         }
 
         private void printPreviewEditorItem_ItemClick(object sender, ItemClickEventArgs e)
@@ -871,7 +937,7 @@ namespace ZalvaRa.UI.Forms
 				TrialSubscriptionLimitationShowDialog();
             }
 			else
-                ((IPrintable)this.mdiTab.SelectedPage.MdiChild).PrintPreview();
+                ((IPrintable)this.xtraTabbedMdiManager1.SelectedPage.MdiChild).PrintPreview();
         }
 
         /// <summary>
@@ -884,7 +950,7 @@ namespace ZalvaRa.UI.Forms
 				TrialSubscriptionLimitationShowDialog();
             }
 			else
-                ((IPrintableEx)this.mdiTab.SelectedPage.MdiChild).PageSetup();
+                ((IPrintableEx)this.xtraTabbedMdiManager1.SelectedPage.MdiChild).PageSetup();
         }
     }   
 }

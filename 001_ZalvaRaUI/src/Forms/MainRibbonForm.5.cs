@@ -1,5 +1,8 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -75,7 +78,7 @@ namespace ZalvaRa.UI.Forms
                 {
                     EditionArtifact art = (EditionArtifact) ga;
                     //add edition keeper containing edition
-                    EditionKeeperCollection.Add(
+                    editionKeepers.Add(
                         new EditionKeeper(art, null, true, (BalanceEditions) art.ID));
                 }
 			}
@@ -85,11 +88,11 @@ namespace ZalvaRa.UI.Forms
 			// is filled and before the combo is filled.
 			SetEditionSwitcherImages();
 		    FillEditionSwitcherItems();
-			bda.continueInit();
+			popupSelectorControl1.continueInit();
 
             // This is deferred to the message queue, so the active edition is selected only after
             // the current initialization finishes.
-            BeginInvoke(new v(setCorrectEditionLater));
+            BeginInvoke(new Closer(setCorrectEditionLater));
 		}
 
         private void setCorrectEditionLater()
@@ -98,9 +101,9 @@ namespace ZalvaRa.UI.Forms
             int correctEditionIndex = CommonOptions.ActiveEdition;
             // FindIndex returns -1 when the stored edition is not among the listed ones, and that
             // -1 is passed on unchanged.
-            int correctIndex = EditionKeeperCollection.FindIndex(e => ((EditionArtifact) e.Object).ID == correctEditionIndex);
+            int correctIndex = editionKeepers.FindIndex(e => ((EditionArtifact) e.EAR).ID == correctEditionIndex);
             setActiveEdition(correctIndex);
-            setActiveEditionAndImage(correctIndex);
+            ShowActiveEdition(correctIndex);
         }
 
         /// <summary>
@@ -108,10 +111,10 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void FillEditionSwitcherItems()
         {
-            ((CollectionBase)bdg.Items).Clear();
-            foreach (EditionKeeper key in EditionKeeperCollection)
+            ((CollectionBase)_activeEditionRepositoryItem.Items).Clear();
+            foreach (EditionKeeper key in editionKeepers)
             {
-                bdg.Items.Add(((Artifact)key.Object).GetName(Program.Instance.ActiveLanguage));
+                _activeEditionRepositoryItem.Items.Add(((Artifact)key.EAR).GetName(Program.GetBalanceCore().ActiveLanguage));
             }
         }
         
@@ -120,13 +123,13 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void SetEditionSwitcherImages()
         {
-            ImageCollection editionPictures = Program.Instance.ActiveLanguage == "uytgfgnhgbidgnm" ? bda.EditionPicturesUkr : bda.EditionPicturesRus;
-            for (int i = 0; i < EditionKeeperCollection.Count; i++)
+            ImageCollection editionPictures = Program.GetBalanceCore().ActiveLanguage == "uytgfgnhgbidgnm" ? popupSelectorControl1.EditionPicturesUkr : popupSelectorControl1.EditionPicturesRus;
+            for (int i = 0; i < editionKeepers.Count; i++)
             {
                 // The first four positions use images 0 to 3. From position 4 on, two images are
                 // skipped, so position 4 takes image 6, position 5 takes image 7, and so on.
-                if (i > 3) EditionKeeperCollection[i].Image = editionPictures.Images[i + 2];
-                else EditionKeeperCollection[i].Image = editionPictures.Images[i];
+                if (i > 3) editionKeepers[i].Image = editionPictures.Images[i + 2];
+                else editionKeepers[i].Image = editionPictures.Images[i];
             }
         }
         
@@ -135,7 +138,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void SaveButtonItemClick(object sender, ItemClickEventArgs e)
         {
-            ChildForm cForm = atk.SelectedPage.MdiChild as ChildForm;
+            ChildForm cForm = xtraTabbedMdiManager1.SelectedPage.MdiChild as ChildForm;
             if (cForm != null)
                 cForm.ACB_clicked("uytgfgnhgbidgnm");
         }
@@ -145,12 +148,12 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void CheckForAnyFill()
         {
-            ((CollectionBase)bdg.Items).Clear();
-            foreach (EditionKeeper key in EditionKeeperCollection)
+            ((CollectionBase)_activeEditionRepositoryItem.Items).Clear();
+            foreach (EditionKeeper key in editionKeepers)
             {
-                bdg.Items.Add(((Artifact)key.Object).GetName(Program.Instance.ActiveLanguage));
+                _activeEditionRepositoryItem.Items.Add(((Artifact)key.EAR).GetName(Program.GetBalanceCore().ActiveLanguage));
             }
-            bdf.EditValue = ((EditionArtifact) ActiveEditionKeeper.Object).GetName(Program.Instance.ActiveLanguage);
+            _activeEditionCombo.EditValue = ((EditionArtifact) _edition.EAR).GetName(Program.GetBalanceCore().ActiveLanguage);
         }
 
         /// <summary>
@@ -158,7 +161,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void SaveAsButtonitemClick(object sender, ItemClickEventArgs e)
         {
-            ChildForm cForm = atk.SelectedPage.MdiChild as ChildForm;
+            ChildForm cForm = xtraTabbedMdiManager1.SelectedPage.MdiChild as ChildForm;
             if (cForm != null)
                 cForm.ACB_clicked("oijlohnm");
         }
@@ -169,22 +172,22 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         public void CreateChildForm(Artifact overview)
         {
-            BeginInvoke(new w(_createChildForm),overview, string.Empty, false, false);
+            BeginInvoke(new refreshAllDelegate(_createChildForm),overview, string.Empty, false, false);
         }
 
         public void CreateChildForm(Artifact overview, bool check)
         {
-            BeginInvoke(new w(_createChildForm), overview, string.Empty, check, false);
+            BeginInvoke(new refreshAllDelegate(_createChildForm), overview, string.Empty, check, false);
         }
 
         public void CreateChildForm(Artifact overview, string uri, bool check)
         {
-            BeginInvoke(new w(_createChildForm), overview, uri, check, false);
+            BeginInvoke(new refreshAllDelegate(_createChildForm), overview, uri, check, false);
         }
 
         public void CreateChildForm(Artifact overview, string uri, bool check, bool search)
         {
-            BeginInvoke(new w(_createChildForm), overview, uri, check, search);
+            BeginInvoke(new refreshAllDelegate(_createChildForm), overview, uri, check, search);
         }
 
         /// <summary>
@@ -201,7 +204,7 @@ namespace ZalvaRa.UI.Forms
             {
                 // An explicit uri wins over the overview's own one. A null or empty uri falls back
                 // to it.
-                ShowSpecifiedPage(string.IsNullOrEmpty(uri) ? overview.BUri : uri);
+                CreateChildForm(string.IsNullOrEmpty(uri) ? overview.BUri : uri);
 
                 return;
             }
@@ -209,7 +212,7 @@ namespace ZalvaRa.UI.Forms
             ChildForm childForm = null;
             XtraMdiTabPage page = null;
             //find a tab holding a child form
-            foreach (XtraMdiTabPage p in atk.Pages)
+            foreach (XtraMdiTabPage p in xtraTabbedMdiManager1.Pages)
             {
                 if (p.MdiChild as ChildForm != null)
                 {
@@ -222,32 +225,32 @@ namespace ZalvaRa.UI.Forms
             {
                 // The tab switch and the artifact change are recorded as one compound history
                 // step, so a single undo reverts both.
-                historyMemento.BeginCompoundDo();
-                atk.SelectedPage = page;
-                Program.Instance.ActiveArtifact_Set(overview, this);
-                historyMemento.EndCompound();
+                CurrentHistoryContainer.BeginCompoundDo();
+                xtraTabbedMdiManager1.SelectedPage = page;
+                Program.GetBalanceCore().ActiveArtifact_Set(overview, this);
+                CurrentHistoryContainer.EndCompound();
             }
             else   //create new tab
             {
-                ShowSpecifiedPage(string.IsNullOrEmpty(uri) ? overview.BUri : uri);
+                CreateChildForm(string.IsNullOrEmpty(uri) ? overview.BUri : uri);
             }
 
             // A search is requested only if the tab now selected holds a ChildForm.
-            if (search && atk.SelectedPage.MdiChild is ChildForm)
-                ((ChildForm)atk.SelectedPage.MdiChild).SetSearch();
+            if (search && xtraTabbedMdiManager1.SelectedPage.MdiChild is ChildForm)
+                ((ChildForm)xtraTabbedMdiManager1.SelectedPage.MdiChild).SetSearch();
         }
 
 
 
 		private void MoveToAlreadyCreatedFormWithSpecifiedOverview(Artifact overview)
 		{
-			foreach (XtraMdiTabPage page in atk.Pages)
+			foreach (XtraMdiTabPage page in xtraTabbedMdiManager1.Pages)
 			{
 				if (page.MdiChild is ChildForm)
 				{
-					if (((ChildForm) (page.MdiChild)).GetOverview() == overview)
+					if (((ChildForm) (page.MdiChild)).GetDocument() == overview)
 					{
-						atk.SelectedPage = page;	
+						xtraTabbedMdiManager1.SelectedPage = page;	
 						return;
 					}
 				}
@@ -261,9 +264,17 @@ namespace ZalvaRa.UI.Forms
         {
             // This assumes every page has an MdiChild. If no tab holds the given child, the image
             // is left unchanged.
-            XtraMdiTabPage page = (XtraMdiTabPage)PLinq.FirstOrDefault(atk.Pages, e => ((XtraMdiTabPage)e).MdiChild.Equals(child));
+            XtraMdiTabPage page = (XtraMdiTabPage)PLinq.FirstOrDefault(xtraTabbedMdiManager1.Pages, e => ((XtraMdiTabPage)e).MdiChild.Equals(child));
             if (page != null)
                 page.ImageIndex = imageIndex;
+        }
+
+        /// <summary>
+        /// Makes the document shown in the activated tab the core's active artifact.
+        /// </summary>
+        private void MDIChildActivate(Artifact overview)
+        {
+            Program.GetBalanceCore().ActiveArtifact_Set(overview, this);
         }
 
         /// <summary>
@@ -271,11 +282,11 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private bool isNotContainedInUIAlready(Artifact overview)
         {
-            foreach (XtraMdiTabPage page in atk.Pages)
+            foreach (XtraMdiTabPage page in xtraTabbedMdiManager1.Pages)
             {
                 if (page.MdiChild is ChildForm)
                 {
-                    if (((ChildForm)(page.MdiChild)).GetOverview() == overview)
+                    if (((ChildForm)(page.MdiChild)).GetDocument() == overview)
                         return false;
                 }
             }
@@ -287,47 +298,47 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void MDIChildActivate(object sender, EventArgs e)
         {
-            // The previous tab state is saved before arr is replaced, and never while an undo or
+            // The previous tab state is saved before m_ActivMDITabSource is replaced, and never while an undo or
             // redo is replaying, or the replay would record itself. Nothing is saved on the first
-            // activation because arr is still null.
-            if (!historyMemento.UndoRedoExecuting && arr != null) 
-                historyMemento.Do(SaveState());
-            arr = atk.SelectedPage;
-            if (atk.SelectedPage.MdiChild is IPrintable)
+            // activation because m_ActivMDITabSource is still null.
+            if (!CurrentHistoryContainer.UndoRedoExecuting && m_ActivMDITabSource != null) 
+                CurrentHistoryContainer.Do(SaveState());
+            m_ActivMDITabSource = xtraTabbedMdiManager1.SelectedPage;
+            if (xtraTabbedMdiManager1.SelectedPage.MdiChild is IPrintable)
             {
                 atx.Enabled = true;
-                aty.Enabled = ((IPrintable)atk.SelectedPage.MdiChild).EnablePrintByDefault();
+                aty.Enabled = !((IPrintable)xtraTabbedMdiManager1.SelectedPage.MdiChild).Calculating;
             }
 
-            atz.Enabled = (atk.SelectedPage.MdiChild is IPrintableEx);
+            atz.Enabled = (xtraTabbedMdiManager1.SelectedPage.MdiChild is IPrintableEx);
 
             // For content views, the two print buttons follow aqf instead of the IPrintable
             // defaults set above, since this check runs later.
-            if (atk.SelectedPage.MdiChild is ContentViewForm)
+            if (xtraTabbedMdiManager1.SelectedPage.MdiChild is ContentViewForm)
             {
-                atx.Enabled = aqf.IsActive();
-                aty.Enabled = aqf.IsActive();
+                atx.Enabled = _contentViewForm.IsActive();
+                aty.Enabled = _contentViewForm.IsActive();
             }
 
-            auc.Enabled = aud.Enabled = (atk.SelectedPage.MdiChild is ChildForm);
+            auc.Enabled = aud.Enabled = (xtraTabbedMdiManager1.SelectedPage.MdiChild is ChildForm);
 
-            if (atk.SelectedPage.MdiChild is ChildForm)
+            if (xtraTabbedMdiManager1.SelectedPage.MdiChild is ChildForm)
             {
                 axe.Visible = false;
                 baw.Visible = false;
-                MDIChildActivate(((ChildForm)(atk.SelectedPage.MdiChild)).GetOverview());
-                // The search component is shown only while the format button's image index is
+                MDIChildActivate(((ChildForm)(xtraTabbedMdiManager1.SelectedPage.MdiChild)).GetDocument());
+                // Search marks are shown (SetSearch) only while the format button's image index is
                 // below 52.
-                if(bcm.LargeImageIndex < 52) ((ChildForm)(atk.SelectedPage.MdiChild)).ShowHideSearchComponent(true);
+                if(bcm.LargeImageIndex < 52) ((ChildForm)(xtraTabbedMdiManager1.SelectedPage.MdiChild)).SetSearch();
             }
-            else if (atk.SelectedPage.MdiChild is DocumentEditor)
+            else if (xtraTabbedMdiManager1.SelectedPage.MdiChild is DocumentEditor)
             {
                 axe.Visible = true;
                 baw.Visible = false;
                 mainRibbon.SelectedPage = axf; 
             }
                 
-            else if(atk.SelectedPage.MdiChild is UpdateSender)
+            else if(xtraTabbedMdiManager1.SelectedPage.MdiChild is UpdateSender)
             {
                 axe.Visible = false;
                 baw.Visible = true;
@@ -345,8 +356,8 @@ namespace ZalvaRa.UI.Forms
         {
             // History entries that point at the closed tab are dropped, so undo can never reselect
             // a page that no longer exists.
-            historyMemento.RemoveIf(m => (m is MainRibbonFormState &&
-                                             e.Page == ((MainRibbonFormState) m).MDIPage));
+            CurrentHistoryContainer.RemoveIf(m => (m is ZalvaRa.UI.History.MainFormMemento &&
+                                             e.Page == ((ZalvaRa.UI.History.MainFormMemento) m).ActiveTab));
         }
 
         /// <summary>
@@ -355,18 +366,18 @@ namespace ZalvaRa.UI.Forms
         private void ShowSubscriberManagementFormClick(object sender, ItemClickEventArgs e)
         {
             // This reuses the single open subscribers tab if there is one, and otherwise creates a
-            // new form and keeps it in apv.
-            for (int i = 0; i < atk.Pages.Count; i++)
+            // new form and keeps it in subscribersForm.
+            for (int i = 0; i < xtraTabbedMdiManager1.Pages.Count; i++)
             {
-                if (atk.Pages[i].MdiChild.Equals(apv))
+                if (xtraTabbedMdiManager1.Pages[i].MdiChild.Equals(subscribersForm))
                 {
-                    atk.SelectedPage = atk.Pages[i];
+                    xtraTabbedMdiManager1.SelectedPage = xtraTabbedMdiManager1.Pages[i];
                     return;
                 }
             }
-            apv = new SubscribersManagementForm();
-            apv.MdiParent = this;
-            apv.Show();
+            subscribersForm = new SubscribersManagementForm();
+            subscribersForm.MdiParent = this;
+            subscribersForm.Show();
         }
 
         /// <summary>
@@ -375,17 +386,17 @@ namespace ZalvaRa.UI.Forms
         private void OnShowGroupEditor(object sender, ItemClickEventArgs e)
         {
             // This reuses the single open group editor tab if there is one.
-            for (int i = 0; i < atk.Pages.Count; i++)
+            for (int i = 0; i < xtraTabbedMdiManager1.Pages.Count; i++)
             {
-                if (atk.Pages[i].MdiChild.Equals(apw))
+                if (xtraTabbedMdiManager1.Pages[i].MdiChild.Equals(groupEditorForm))
                 {
-                    atk.SelectedPage = atk.Pages[i];
+                    xtraTabbedMdiManager1.SelectedPage = xtraTabbedMdiManager1.Pages[i];
                     return;
                 }
             }
-            apw = new GroupEditorForm();
-            apw.MdiParent = this;
-            apw.Show();
+            groupEditorForm = new GroupEditorForm();
+            groupEditorForm.MdiParent = this;
+            groupEditorForm.Show();
         }
 
         /// <summary>
@@ -395,23 +406,23 @@ namespace ZalvaRa.UI.Forms
         {
             if (ActiveMdiChild is ChildForm)
             {
-                MDIChildActivate(((ChildForm)(xtraTabbedMdiManager1.SelectedPage.MdiChild)).GetOverview());
+                MDIChildActivate(((ChildForm)(xtraTabbedMdiManager1.SelectedPage.MdiChild)).GetDocument());
                 // An editor already showing the current object is focused instead of opening a
                 // second one.
-                foreach (object mdipage in atk.Pages)
+                foreach (object mdipage in xtraTabbedMdiManager1.Pages)
                 {
                     Form child = ((XtraMdiTabPage)mdipage).MdiChild;
                     if (child is DocumentEditor &&
-                        ((DocumentEditor)child).GetOverview().Equals(CurrentObject))
+                        ((DocumentEditor)child).DocumentArtifact.Equals(m_currentArtifact))
                     {
                         child.Focus();
                         return;
                     }
                 }
 
-                if (CurrentObject != null)
+                if (m_currentArtifact != null)
                 {
-                    CreateAndAttachDocumentEditor(CurrentObject);
+                    createDocument(m_currentArtifact);
                 }
             }
             else
@@ -419,7 +430,7 @@ namespace ZalvaRa.UI.Forms
                 XtraMessageBox.Show(this, "oijmobsn",
                                                      StringLocalizer.Instance.GetString(
                                                          "ApplicationName",
-                                                         Program.Instance.ActiveLanguage),
+                                                         Program.GetBalanceCore().ActiveLanguage),
                                                      MessageBoxButtons.OK,
                                                      MessageBoxIcon.Warning);
             }
@@ -440,11 +451,11 @@ namespace ZalvaRa.UI.Forms
             mainRibbon.SelectedPage = bax;
 
             // Update tabs are matched by form name, so at most one UpdateSender tab exists.
-            for (int i = 0; i < atk.Pages.Count; i++)
+            for (int i = 0; i < xtraTabbedMdiManager1.Pages.Count; i++)
             {
-                if (atk.Pages[i].MdiChild.Name == UpdateSender.GetStaticName())
+                if (xtraTabbedMdiManager1.Pages[i].MdiChild.Name == UpdateSender.ViewName())
                 {
-                    atk.SelectedPage = atk.Pages[i];
+                    xtraTabbedMdiManager1.SelectedPage = xtraTabbedMdiManager1.Pages[i];
                     return;
                 }
             }
@@ -466,9 +477,9 @@ namespace ZalvaRa.UI.Forms
         {
             // Adding and removing handlers is serialized on the form instance.
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { ars += value; }
+            add { _onFontValChanging += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { ars -= value; }
+            remove { _onFontValChanging -= value; }
         }
 
         /// <summary>
@@ -497,7 +508,7 @@ namespace ZalvaRa.UI.Forms
             }
             // Handlers receive the colour name. If the item name matches no case, the previous
             // colour is sent again.
-            if(ars != null)ars(FontColorState);
+            if(_onFontValChanging != null)_onFontValChanging(FontColorState);
         }
 
         /// <summary>
@@ -531,12 +542,43 @@ namespace ZalvaRa.UI.Forms
             }
         }
 
+        /// <summary>
+        /// Formats the text selected in the active document with the command the tag names
+        /// (a null tag, from an unknown item, changes nothing).
+        /// </summary>
+        private void ApplyFontTag(string tag)
+        {
+            ChildForm child = xtraTabbedMdiManager1.SelectedPage.MdiChild as ChildForm;
+            string command = null;
+            switch (tag)
+            {
+                case "!BF!": command = "Bold"; break;
+                case "!I!": command = "Italic"; break;
+                case "!U!": command = "Underline"; break;
+                case "!St!": command = "StrikeThrough"; break;
+                case "!Sub!": command = "Subscript"; break;
+                case "!Sup!": command = "Superscript"; break;
+            }
+            if (child != null && command != null && child.TextSelected())
+                child.CurrentSelection().execCommand(command, false, null);
+        }
+
+        /// <summary>
+        /// Shows or hides the list of normative documents beside the text of the active document.
+        /// </summary>
+        private void MnShowResizer_clicked(object sender, ItemClickEventArgs e)
+        {
+            ChildForm child = xtraTabbedMdiManager1.SelectedPage.MdiChild as ChildForm;
+            if (child != null)
+                child.ShowNormativeList(!child.IsNormativeListVisible());
+        }
+
         private void OnSetFontSubscriptClick(object sender, ItemClickEventArgs e)
         {
             if (xtraTabbedMdiManager1.SelectedPage.MdiChild is ChildForm)
             {
                 ApplyFontTag(SetFontSubscript_TagAndReturnItsDescription(bcm, e));
-                ((ChildForm)(xtraTabbedMdiManager1.SelectedPage.MdiChild)).ShowHideSearchComponent(true);
+                ((ChildForm)(xtraTabbedMdiManager1.SelectedPage.MdiChild)).SetSearch();
                 if (((ChildForm)(xtraTabbedMdiManager1.SelectedPage.MdiChild)).IsNormativeListVisible()) MnShowResizer_clicked(sender,e);
             }
         }
@@ -546,7 +588,7 @@ namespace ZalvaRa.UI.Forms
 		/// </summary>
 		private void SubscriberOnlineStatusCheck(object sender, ItemClickEventArgs e)
 		{
-            SubscriberArtifact art = apv.getSelectedArtifact();
+            SubscriberArtifact art = subscribersForm.GetFocusedSubscriber();
             // Any nonzero trial value blocks key configuration and shows the trial name instead.
             if (art.IsTrial() != 0)
             {
@@ -554,7 +596,7 @@ namespace ZalvaRa.UI.Forms
                                                "oigoddhppdmgdigaghmcn" 
                                                + art.GetTrialName()
                                                + "oiglkgl",
-                                               StringLocalizer.Instance.GetString("oirodfldj", Program.Instance.ActiveLanguage),
+                                               StringLocalizer.Instance.GetString("oirodfldj", Program.GetBalanceCore().ActiveLanguage),
                                                MessageBoxButtons.OK,
                                                MessageBoxIcon.Information);
                 return;
@@ -594,7 +636,7 @@ namespace ZalvaRa.UI.Forms
                 int returnValue = 0;
                 if (OnlineUpdater.OnlineUpdater.Instance.UpdateInProgress()) 
                     returnValue = 1;
-                if (isUpdateProcessSupervisorAlive()) 
+                if (UpdateProcessSupervisorIsRunning()) 
                     returnValue = 1;
                 if (isUpdateCheckInProgress()) 
                     returnValue = 2;
@@ -722,6 +764,32 @@ namespace ZalvaRa.UI.Forms
             }
         }
 
+        /// <summary>
+        /// Keeps a copy of the update files downloaded for the subscriber in the folder updates are
+        /// saved to (CommonOptions.UpdateSaveFolder), when one is set.
+        /// </summary>
+        private void BackupAllFilesOfOneSubscriber()
+        {
+            string folder = OnlineUpdater.OnlineUpdater.Instance.GetUpdatesToInstallDirectory(false);
+            List<string> files = OnlineUpdater.OnlineUpdater.Instance.GetUpdatesToInstallList(false);
+            if (string.IsNullOrEmpty(CommonOptions.UpdateSaveFolder) || folder == null || files == null)
+                return;
+            Directory.CreateDirectory(CommonOptions.UpdateSaveFolder);
+            foreach (string file in files)
+                if (File.Exists(Path.Combine(folder, file)))
+                    File.Copy(Path.Combine(folder, file), Path.Combine(CommonOptions.UpdateSaveFolder, Path.GetFileName(file)), true);
+        }
+
+        /// <summary>
+        /// Shows on the ribbon's update status how many downloaded update files wait to be
+        /// installed.
+        /// </summary>
+        private void onSetendingFilesInRibbonUI()
+        {
+            List<string> files = OnlineUpdater.OnlineUpdater.Instance.GetUpdatesToInstallList(false);
+            Gui_SetUpdateStatus(true, StringLocalizer.Instance.GetString("UpdatesWaitingToInstall", Program.GetBalanceCore().ActiveLanguage) + ": " + (files == null ? 0 : files.Count));
+        }
+
         //command is given here from ui handler...
         internal void CheckForOnlineUpdates()
         {
@@ -789,7 +857,7 @@ namespace ZalvaRa.UI.Forms
        public void CantActivateWhileUpdateRunningShowDialog()
        {
             // Any language other than the one compared here gets the first message.
-            bool ukrainian = Program.Instance.ActiveLanguage != "uytgfgnhgbidgnm";
+            bool ukrainian = Program.GetBalanceCore().ActiveLanguage != "uytgfgnhgbidgnm";
             string message;
             if (ukrainian)
             {
@@ -800,7 +868,7 @@ namespace ZalvaRa.UI.Forms
                 message = "kfdm";
             }
             XtraMessageBox.Show(this, message,
-                                                 StringLocalizer.Instance.GetString("oirodfldj", Program.Instance.ActiveLanguage),
+                                                 StringLocalizer.Instance.GetString("oirodfldj", Program.GetBalanceCore().ActiveLanguage),
                                                  MessageBoxButtons.OK,
                                                  MessageBoxIcon.Information);
         
@@ -816,8 +884,22 @@ namespace ZalvaRa.UI.Forms
             }
             else if (!check && action == 2)
             {
-                onFileActionsMenuReturns();
+                CheckForApplicationUpdate();
             }
+        }
+
+        /// <summary>
+        /// Runs in the wait dialog of onSubscribersMenuReturns: waits until the updater has
+        /// finished checking the subscriber (at most five minutes), moving the progress bar.
+        /// </summary>
+        private void CheckSubscriberStatus(object sender, BackgroundWorker backPorter, out object result)
+        {
+            for (int i = 0; i < 5 * 60 * 2 && OnlineUpdater.OnlineUpdater.Instance.UpdateInProgress(); i++)
+            {
+                Thread.Sleep(500);
+                backPorter.ReportProgress(CalculateProgressValue(i));
+            }
+            result = null;
         }
 
         private int GetCurrentSubscriberMode()
@@ -839,7 +921,7 @@ namespace ZalvaRa.UI.Forms
             // The mode is read before the dialog, so a higher mode afterwards means the status
             // check advanced the subscriber.
             int currentMode = GetCurrentSubscriberMode();
-            string proper = Program.Instance.ActiveLanguage == "oijlohnm" ?
+            string proper = Program.GetBalanceCore().ActiveLanguage == "oijlohnm" ?
                 "oieihglb" 
                 : "oigocgfgm";
             try
@@ -849,11 +931,11 @@ namespace ZalvaRa.UI.Forms
                 using (AsyncExecutionForm frmr = new AsyncExecutionForm(proper, new AsyncExecutionForm.AsyncExecDeleg(CheckSubscriberStatus), false, false))
                 {
                     asf = 1;
-                    SetActiveAsyncExecutionForm(frmr);
+                    SetExecutingForm(frmr);
                     frmr.ShowDialog(this);
                 }
             } finally {
-                SetActiveAsyncExecutionForm(null);
+                SetExecutingForm(null);
             }
             ResetState();
             if (GetCurrentSubscriberMode() > currentMode)
@@ -870,7 +952,7 @@ namespace ZalvaRa.UI.Forms
                         proc = 1;
                     // The edition is switched only if the current one differs, to avoid resetting
                     // the switcher needlessly.
-                    if (proc>0 && ((EditionArtifact)(ActiveEditionKeeper.Object)).ID != proc)
+                    if (proc>0 && ((EditionArtifact)(_edition.EAR)).ID != proc)
                     {
                         CommonOptions.ActiveEdition = proc;
                         setCorrectEditionLater();
@@ -914,17 +996,17 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void onSubscribersMenuReturnsSetUpdateIndicator()
         {
-            bdb.Enabled = true;
+            chkAutoUpdate.Enabled = true;
             // When auto-update is off, the user is asked. The answer is both stored in the options
             // and shown on the toggle.
             if (CommonOptions.IsAutoUpdateEnabled)
             {
-                bdb.EditValue = true;
+                chkAutoUpdate.EditValue = true;
             }
             else
             {
-                bdb.EditValue = false;
-                bool ukrainian = Program.Instance.ActiveLanguage != "uytgfgnhgbidgnm";
+                chkAutoUpdate.EditValue = false;
+                bool ukrainian = Program.GetBalanceCore().ActiveLanguage != "uytgfgnhgbidgnm";
                 string message;
                 if (ukrainian)
                 {
@@ -935,18 +1017,18 @@ namespace ZalvaRa.UI.Forms
                     message = "oigceoifllijgje";
                 }
                 DialogResult result = XtraMessageBox.Show(this, message,
-                                                    StringLocalizer.Instance.GetString("oirodfldj", Program.Instance.ActiveLanguage),
+                                                    StringLocalizer.Instance.GetString("oirodfldj", Program.GetBalanceCore().ActiveLanguage),
                                                     MessageBoxButtons.YesNo,
                                                     MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
                 {
                     CommonOptions.IsAutoUpdateEnabled = true;
-                    bdb.EditValue = true;
+                    chkAutoUpdate.EditValue = true;
                 }
                 else
                 {
                     CommonOptions.IsAutoUpdateEnabled = false;
-                    bdb.EditValue = false;
+                    chkAutoUpdate.EditValue = false;
                 }
             }
         }
@@ -963,7 +1045,7 @@ namespace ZalvaRa.UI.Forms
                 RegisterAndActivateSubscriber();
             else if (currentMode == 1)
 		    {
-                CheckForUpdatesSilently();
+                CheckForOnlineUpdates();
 		    }
         }
 
@@ -972,7 +1054,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void ProceedLoginError(int errorCode)
         {
-            bool ukrainian = Program.Instance.ActiveLanguage != "uytgfgnhgbidgnm";
+            bool ukrainian = Program.GetBalanceCore().ActiveLanguage != "uytgfgnhgbidgnm";
             string message;
             if (ukrainian)
             {
@@ -983,7 +1065,7 @@ namespace ZalvaRa.UI.Forms
                 message = "kilfopkdomgdoddrgldkll";
             }
             XtraMessageBox.Show(this, message,
-                                                 StringLocalizer.Instance.GetString("oihthjdop", Program.Instance.ActiveLanguage),
+                                                 StringLocalizer.Instance.GetString("oihthjdop", Program.GetBalanceCore().ActiveLanguage),
                                                  MessageBoxButtons.OK,
                                                  MessageBoxIcon.Stop);
         }
@@ -993,7 +1075,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void proceedAccountError(int errorCode)
         {
-            bool ukrainian = Program.Instance.ActiveLanguage != "uytgfgnhgbidgnm";
+            bool ukrainian = Program.GetBalanceCore().ActiveLanguage != "uytgfgnhgbidgnm";
             string message;
             if (ukrainian)
             {
@@ -1005,7 +1087,7 @@ namespace ZalvaRa.UI.Forms
             }
 
             XtraMessageBox.Show(this, message,
-                                                 StringLocalizer.Instance.GetString("oihthjdop", Program.Instance.ActiveLanguage),
+                                                 StringLocalizer.Instance.GetString("oihthjdop", Program.GetBalanceCore().ActiveLanguage),
                                                  MessageBoxButtons.OK,
                                                  MessageBoxIcon.Stop);
         }
@@ -1016,7 +1098,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void ProceedPurchaseError(int errorCode)
         {
-            bool ukrainian = Program.Instance.ActiveLanguage != "uytgfgnhgbidgnm";
+            bool ukrainian = Program.GetBalanceCore().ActiveLanguage != "uytgfgnhgbidgnm";
             string message;
 
             if (ukrainian)
@@ -1029,7 +1111,7 @@ namespace ZalvaRa.UI.Forms
             }
 
             XtraMessageBox.Show(this, message,
-                                                 StringLocalizer.Instance.GetString("oihthjdop", Program.Instance.ActiveLanguage),
+                                                 StringLocalizer.Instance.GetString("oihthjdop", Program.GetBalanceCore().ActiveLanguage),
                                                  MessageBoxButtons.OK,
                                                  MessageBoxIcon.Stop);
         }
@@ -1039,7 +1121,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void ProceedCommonSubscrError(int errorCode)
         {
-            bool ukrainian = Program.Instance.ActiveLanguage != "uytgfgnhgbidgnm";
+            bool ukrainian = Program.GetBalanceCore().ActiveLanguage != "uytgfgnhgbidgnm";
             string message;
 
             if (ukrainian)
@@ -1055,7 +1137,7 @@ namespace ZalvaRa.UI.Forms
             }
 
             XtraMessageBox.Show(this, message,
-                                                 StringLocalizer.Instance.GetString("oihthjdop", Program.Instance.ActiveLanguage),
+                                                 StringLocalizer.Instance.GetString("oihthjdop", Program.GetBalanceCore().ActiveLanguage),
                                                  MessageBoxButtons.OK,
                                                  MessageBoxIcon.Stop);
         }
@@ -1066,7 +1148,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private void PromptForFilesDownload()
         {
-            bool ukrainian = Program.Instance.ActiveLanguage != "uytgfgnhgbidgnm";
+            bool ukrainian = Program.GetBalanceCore().ActiveLanguage != "uytgfgnhgbidgnm";
             string message;
             if (ukrainian)
             {
@@ -1077,7 +1159,7 @@ namespace ZalvaRa.UI.Forms
                 message = "oignodoifbljiomlkokoloknoMGMJNMMkmllnljkjlmlmllh";
             }
             DialogResult result = XtraMessageBox.Show(this, message,
-                                                StringLocalizer.Instance.GetString("oirodfldj", Program.Instance.ActiveLanguage),
+                                                StringLocalizer.Instance.GetString("oirodfldj", Program.GetBalanceCore().ActiveLanguage),
                                                 MessageBoxButtons.YesNo,
                                                 MessageBoxIcon.Question);
 

@@ -36,7 +36,7 @@ namespace ZalvaRa.UI.Forms
 		private void CheckForApplicationUpdate()
 		{
 			#region Create strings
-			string downloadUpdatesCaption = Program.GrayConfigurator.ActiveLanguage == CurrentLanguage.Russian ?
+			string downloadUpdatesCaption = Program.GetBalanceCore().ActiveLanguage == "ru" ?
 					Strings._bb_the_need_to_install_updates_should_be_tested : Strings._bb_need_to_install_updates_should_be_checked;
 			#endregion
 			// Holds the updater's disk-update lock for the whole time the dialog is shown, so
@@ -104,7 +104,7 @@ namespace ZalvaRa.UI.Forms
 		private void ShowInformationMessageBox()
 		{
 			#region Create strings
-			bool isRussian = Program.GrayConfigurator.ActiveLanguage != CurrentLanguage.English;
+			bool isRussian = Program.GetBalanceCore().ActiveLanguage != "en";
 			string message;
 			if (isRussian)
 			{
@@ -116,14 +116,14 @@ namespace ZalvaRa.UI.Forms
 			}
 			#endregion
 			DevExpress.XtraEditors.XtraMessageBox.Show(this, message,
-				StringLocalizer.Instance.GetString(Strings.Common, Program.GrayConfigurator.ActiveLanguage),
-				MessageBoxButtons.OK, MessageBoxIcon.Error);
+				StringLocalizer.Instance.GetString(Strings.Common, Program.GetBalanceCore().ActiveLanguage),
+				MessageBoxButtons.OK, MessageBoxIcon.Information);
 		}
 
 		private void ShowUnauthorizedMessage()
 		{
 			#region Create strings
-			bool isRussian = Program.GrayConfigurator.ActiveLanguage != CurrentLanguage.English;
+			bool isRussian = Program.GetBalanceCore().ActiveLanguage != "en";
 			string message;
 			if (isRussian)
 			{
@@ -135,14 +135,14 @@ namespace ZalvaRa.UI.Forms
 			}
 			#endregion
 			DevExpress.XtraEditors.XtraMessageBox.Show(this, message,
-				StringLocalizer.Instance.GetString(Strings.Common, Program.GrayConfigurator.ActiveLanguage),
+				StringLocalizer.Instance.GetString(Strings.Common, Program.GetBalanceCore().ActiveLanguage),
 				MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		private void Show403Message()
 		{
 			#region Create strings
-			bool isRussian = Program.GrayConfigurator.ActiveLanguage != CurrentLanguage.English;
+			bool isRussian = Program.GetBalanceCore().ActiveLanguage != "en";
 			string message;
 			if (isRussian)
 			{
@@ -156,14 +156,14 @@ namespace ZalvaRa.UI.Forms
 			}
 			#endregion
 			DevExpress.XtraEditors.XtraMessageBox.Show(this, message,
-				StringLocalizer.Instance.GetString(Strings.Common, Program.GrayConfigurator.ActiveLanguage),
+				StringLocalizer.Instance.GetString(Strings.Common, Program.GetBalanceCore().ActiveLanguage),
 				MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		private void ShowDifferentErrorMessage(int errorCode)
 		{
 			#region Create strings
-			bool isRussian = Program.GrayConfigurator.ActiveLanguage != CurrentLanguage.English;
+			bool isRussian = Program.GetBalanceCore().ActiveLanguage != "en";
 			string errorText;
 			if (isRussian)
 			{
@@ -176,7 +176,7 @@ namespace ZalvaRa.UI.Forms
 			#endregion
 
 			DevExpress.XtraEditors.XtraMessageBox.Show(this, errorText,
-				StringLocalizer.Instance.GetString(Strings.Common, Program.GrayConfigurator.ActiveLanguage),
+				StringLocalizer.Instance.GetString(Strings.Common, Program.GetBalanceCore().ActiveLanguage),
 				MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
@@ -213,6 +213,41 @@ namespace ZalvaRa.UI.Forms
 			{
 				return _executingForm;
 			}
+		}
+
+		/// <summary>
+		/// 0 when the updater left update files to install and reported no HTTP error; 1 otherwise.
+		/// The list is only read, not taken, so SelfUpdate can still install it.
+		/// </summary>
+		private int GetUpdateResult()
+		{
+			List<string> files = OnlineUpdater.OnlineUpdater.Instance.GetUpdatesToInstallList(false);
+			return (OnlineUpdater.OnlineUpdater.Instance.GetLastHttpErrorCode() == 0 && files != null && files.Count > 0) ? 0 : 1;
+		}
+
+		private void ShowRestartNeededMessage()
+		{
+			XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("MSG_REBOOTNEEDED", Program.GetBalanceCore().ActiveLanguage),
+				StringLocalizer.Instance.GetString(Strings.Common, Program.GetBalanceCore().ActiveLanguage),
+				MessageBoxButtons.OK, MessageBoxIcon.Information);
+		}
+
+		/// <summary>
+		/// Closes every open tab (documents, editors, lists) before an update replaces their data.
+		/// </summary>
+		private void CloseAllForms()
+		{
+			foreach (Form child in MdiChildren)
+				child.Close();
+		}
+
+		/// <summary>
+		/// True while an update is being put into the database: closing the window then warns
+		/// that data would be lost (handleFormClosing); false when it has finished.
+		/// </summary>
+		private void SetAllowForCloseFlag(bool uploading)
+		{
+			formClosingModalOperation = uploading ? ModalOperation.UploadingData : ModalOperation.None;
 		}
 
 		// Do the update in different thread
@@ -283,7 +318,7 @@ namespace ZalvaRa.UI.Forms
 				if (form != null)
 				{
 					int lastHttpError = OnlineUpdater.OnlineUpdater.Instance.GetLastHttpErrorCode();
-					bool isRussian = Program.GrayConfigurator.ActiveLanguage == CurrentLanguage.Russian;
+					bool isRussian = Program.GetBalanceCore().ActiveLanguage == "ru";
 					int timeout = 2000;
 					if (lastHttpError == 0)
 					{
@@ -307,7 +342,7 @@ namespace ZalvaRa.UI.Forms
 				if (form != null)
 				{
 					int lastHttpError = OnlineUpdater.OnlineUpdater.Instance.GetLastHttpErrorCode();
-					bool isRussian = Program.GrayConfigurator.ActiveLanguage == CurrentLanguage.Russian;
+					bool isRussian = Program.GetBalanceCore().ActiveLanguage == "ru";
 					int timeout = 2000;
 					if (lastHttpError == 0)
 					{
@@ -366,7 +401,7 @@ namespace ZalvaRa.UI.Forms
 
 		/// <summary>
 		/// Does nothing for an empty folder or an empty file list. Mode 1 reports success only for
-		/// a nonzero result, while any other mode also reports the zero result.
+		/// a nonzero result, while any other mode also reports the zero result, as an error.
 		/// </summary>
 		private void InstallUpdatesFromFolder(string updatesFolder, List<string> updateFiles, int mode)
 		{
@@ -401,8 +436,8 @@ namespace ZalvaRa.UI.Forms
 			bool hasModified = modifiedCount > 0;
 			if (hasModified && showWarning)
 			{
-				XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(Strings._bb_save_changes_before_updating, Program.GrayConfigurator.ActiveLanguage),
-					StringLocalizer.Instance.GetString(Strings.Warning, Program.GrayConfigurator.ActiveLanguage),
+				XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(Strings._bb_save_changes_before_updating, Program.GetBalanceCore().ActiveLanguage),
+					StringLocalizer.Instance.GetString(Strings.Warning, Program.GetBalanceCore().ActiveLanguage),
 					MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 			return hasModified;
@@ -420,7 +455,7 @@ namespace ZalvaRa.UI.Forms
 			{
 				string path;
 				FolderBrowserDialog folderDlg = new FolderBrowserDialog();
-				folderDlg.Description = Program.GrayConfigurator.ActiveLanguage != CurrentLanguage.Russian ? Strings._bb_select_folder_for_the_update_package : Strings._bb_updates_folder_selection;
+				folderDlg.Description = Program.GetBalanceCore().ActiveLanguage != "ru" ? Strings._bb_select_folder_for_the_update_package : Strings._bb_updates_folder_selection;
 				folderDlg.ShowNewFolderButton = false;
 				folderDlg.SelectedPath = CommonOptions.UpdateSaveFolder;
 				if (folderDlg.ShowDialog(this) == DialogResult.OK)
@@ -435,7 +470,7 @@ namespace ZalvaRa.UI.Forms
 				// Open documents are closed before the update from the chosen folder starts, after
 				// unsaved changes have already blocked the call.
 				CloseAllForms();
-				DownloadUpdateForSelection(path, 2);
+				CheckForOnlineUpdatesPhase1(path, 2, false);
 			}
 		}
 
@@ -475,7 +510,7 @@ namespace ZalvaRa.UI.Forms
 			else
 			{
 				CommonOptions.UpdateSaveFolder = updateParams.GetUpdateFolder();
-				SetProgress(1, StringLocalizer.Instance.GetString(Strings._bb_installing_updates_from_folder, Program.GrayConfigurator.ActiveLanguage));
+				SetProgress(1, StringLocalizer.Instance.GetString(Strings._bb_installing_updates_from_folder, Program.GetBalanceCore().ActiveLanguage));
 				// UpdateFormatter reports progress from the worker thread; ReportUpdateProgress
 				// marshals each report to the UI thread.
 				result = UpdateFormatter.Update(updateParams.GetUpdateFolder(), updateParams.GetUpdateFiles(),
@@ -502,13 +537,14 @@ namespace ZalvaRa.UI.Forms
 			// type would throw here.
 			if ((int)result != 0)
 			{
-				DevExpress.XtraEditors.XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(Strings._bb_update_successfully_downloaded_and_put_to_database, Program.GrayConfigurator.ActiveLanguage),
-				StringLocalizer.Instance.GetString(Strings.Common, Program.GrayConfigurator.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Information);
+				DevExpress.XtraEditors.XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(Strings._bb_update_successfully_downloaded_and_put_to_database, Program.GetBalanceCore().ActiveLanguage),
+				StringLocalizer.Instance.GetString(Strings.Common, Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
 			else
 			{
-				DevExpress.XtraEditors.XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(Strings._bb_update_for_database_from_folder_successfully_uploaded, Program.GrayConfigurator.ActiveLanguage),
-				StringLocalizer.Instance.GetString(Strings.Common, Program.GrayConfigurator.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Information);
+				// 0 means nothing was installed (missing folder or no update applied): an error.
+				DevExpress.XtraEditors.XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("UpdateFromFolderFailed", Program.GetBalanceCore().ActiveLanguage),
+				StringLocalizer.Instance.GetString("MessageBox_ErrorCaption", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 
@@ -518,8 +554,8 @@ namespace ZalvaRa.UI.Forms
 			ResetState(); // идёт загрузка обновлений меняем состояние кнопок в главном меню, стек undo/redo и загрузка обновлений обнуляет
 			if ((int)result != 0)
 			{
-				DevExpress.XtraEditors.XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(Strings._bb_update_successfully_downloaded_and_put_to_database, Program.GrayConfigurator.ActiveLanguage),
-				StringLocalizer.Instance.GetString(Strings.Common, Program.GrayConfigurator.ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Information);
+				DevExpress.XtraEditors.XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(Strings._bb_update_successfully_downloaded_and_put_to_database, Program.GetBalanceCore().ActiveLanguage),
+				StringLocalizer.Instance.GetString(Strings.Common, Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
 		}
 
@@ -534,6 +570,15 @@ namespace ZalvaRa.UI.Forms
 		private void UpdateCompanyClick(object sender, ItemClickEventArgs e)
 		{
 			ShowOptionsForm(_updatesBar);
+		}
+
+		/// <summary>
+		/// Brings the given options panel (update settings, search options) into view.
+		/// </summary>
+		private void ShowOptionsForm(DevExpress.XtraBars.Docking.DockPanel panel)
+		{
+			panel.Show();
+			panel.Focus();
 		}
 
 		private void UpdateHistoryClick(object sender, ItemClickEventArgs e)
@@ -553,14 +598,14 @@ namespace ZalvaRa.UI.Forms
 
 		private void DoSearch()
 		{
-			if (!_searchBar.Focused) _searchBar.Show();
+			if (!searchResultsPanel.Focused) searchResultsPanel.Show();
 
 			SearchHelper.SearchParams searchParams = GetSearchParamsFromUI();
 
 			previousTextSearchQuery = searchParams.TextSearchQuery;
 			previousTitleSearchQuery = searchParams.TitleSearchQuery;
 
-			_articleDataServant.Search(searchParams);
+			searchResultsControl.Search(searchParams);
 		}
 
 		private SearchHelper.SearchParams GetSearchParamsFromUI()
@@ -590,7 +635,7 @@ namespace ZalvaRa.UI.Forms
 					searchParams.DocDateEnd = Convert.ToDateTime(_searchPublishDateEndEdit.EditValue);
 				}
 
-				foreach (Artifact topic in _topicListEdit.GetSelectedTopics())
+				foreach (Artifact topic in searchTopicsForm.GetSelectedTopics())
 				{
 					searchParams.TopicIDs.Add(Convert.ToInt32(topic[Strings._bb_id]));
 				}
@@ -602,15 +647,15 @@ namespace ZalvaRa.UI.Forms
 			}
 
 			List<int> lst = new List<int>();
-			foreach (ArtifactGUIWrapper artGUIWrap in _documentTypeListEdit.GetSelectedItems())
+			foreach (ArtifactGUIWrapper artGUIWrap in ribbonGalleryCheckListControl1.GetSelectedItems())
 			{
-				lst.Add(artGUIWrap.GetWrappedData().ID);
+				lst.Add(artGUIWrap.Artifact.ID);
 			}
 
 			// No types selected or all types selected both mean no type filter, so TypeIDs is left
 			// null.
-			if (_documentTypeListEdit.GetSelectedItems().Count == 0 ||
-				_documentTypeListEdit.GetAllItems().Count == _documentTypeListEdit.GetSelectedItems().Count)
+			if (ribbonGalleryCheckListControl1.GetSelectedItems().Count == 0 ||
+				ribbonGalleryCheckListControl1.GetAllItems().Count == ribbonGalleryCheckListControl1.GetSelectedItems().Count)
 			{
 				searchParams.TypeIDs = null;
 			}
@@ -632,9 +677,9 @@ namespace ZalvaRa.UI.Forms
 				(_docNameEdit.EditValue == null || String.IsNullOrEmpty(_docNameEdit.EditValue.ToString())) &&
 				(_docTextEdit.EditValue == null || String.IsNullOrEmpty(_docTextEdit.EditValue.ToString())) &&
 				(_searchPublishDateStartEdit.EditValue == null && _searchPublishDateEndEdit.EditValue == null &&
-				 _topicListEdit.GetSelectedTopics().Count == 0) &&
-				(_documentTypeListEdit.GetSelectedItems().Count == 0 ||
-				 _documentTypeListEdit.GetAllItems().Count == _documentTypeListEdit.GetSelectedItems().Count) &&
+				 searchTopicsForm.GetSelectedTopics().Count == 0) &&
+				(ribbonGalleryCheckListControl1.GetSelectedItems().Count == 0 ||
+				 ribbonGalleryCheckListControl1.GetAllItems().Count == ribbonGalleryCheckListControl1.GetSelectedItems().Count) &&
 				(_searchIDEdit.EditValue == null || String.IsNullOrEmpty(_searchIDEdit.EditValue.ToString()))
 				)
 				searchButton.Enabled = false;
@@ -650,7 +695,7 @@ namespace ZalvaRa.UI.Forms
 			_docNameEdit.EditValue = null;
 			_docTextEdit.EditValue = null;
 			ClearTopicList(null, null);
-			_documentTypeListEdit.SetAllItemsSelected();
+			ribbonGalleryCheckListControl1.SetAllItemsSelected();
 			_searchPublishDateStartEdit.EditValue = null;
 			_searchPublishDateEndEdit.EditValue = null;
 			_searchIDEdit.EditValue = string.Empty;
@@ -666,8 +711,8 @@ namespace ZalvaRa.UI.Forms
 		//
 		private void ClearTopicList(object sender, ItemClickEventArgs e)
 		{
-			_topicListEdit.ClearSelection();
-			_topicRibbonGallery.RemoveAllItems();
+			searchTopicsForm.ClearSelection();
+			ribbonGalleryListControl1.RemoveAllItems();
 
 			AdditionalOptionsChanged();
 		}
@@ -771,7 +816,7 @@ namespace ZalvaRa.UI.Forms
 				return;
 			}
 
-			_updateService.CheckForUpdate();
+			updaterWrapper.CheckForUpdate();
 
 			if (!SecurityKey.TrialSubscription)
 			{
@@ -786,7 +831,7 @@ namespace ZalvaRa.UI.Forms
 					}
 			}
 			CloseAllForms();
-			DownloadUpdateForSelection(null, 1);
+			CheckForOnlineUpdatesPhase1(null, 1, false);
 		}//DownloadsButtonClick
 
 		private void prolongationSites_ItemClick(object sender, ItemClickEventArgs e)
@@ -809,7 +854,7 @@ namespace ZalvaRa.UI.Forms
 
 		private void UpdateToolbarButtonClick(object sender, ItemClickEventArgs e)
 		{
-			CheckUpdateButtonClick(sender, e);
+			btnCheckUpdates_ItemClick(sender, e);
 		}
 
 		private void ReportsButtonClick(object sender, ItemClickEventArgs e)
@@ -820,9 +865,9 @@ namespace ZalvaRa.UI.Forms
 
 		private void NewCommentOpenPopup(object sender, ItemClickEventArgs e)
 		{
-			if (!(this._xtraTabbedMdiManager.SelectedPage.MdiChild is ChildForm)) return;
+			if (!(this.xtraTabbedMdiManager1.SelectedPage.MdiChild is ChildForm)) return;
 
-			ChildForm activeChildForm = this._xtraTabbedMdiManager.SelectedPage.MdiChild as ChildForm;
+			ChildForm activeChildForm = this.xtraTabbedMdiManager1.SelectedPage.MdiChild as ChildForm;
 
 			activeChildForm.CreateComment(1);
 		}//NewCommentOpenPopup
@@ -830,9 +875,9 @@ namespace ZalvaRa.UI.Forms
 		//
 		private void NewSimpleCommentClick(object sender, ItemClickEventArgs e)
 		{
-			if (!(this._xtraTabbedMdiManager.SelectedPage.MdiChild is ChildForm)) return;
+			if (!(this.xtraTabbedMdiManager1.SelectedPage.MdiChild is ChildForm)) return;
 
-			ChildForm activeChildForm = this._xtraTabbedMdiManager.SelectedPage.MdiChild as ChildForm;
+			ChildForm activeChildForm = this.xtraTabbedMdiManager1.SelectedPage.MdiChild as ChildForm;
 
 			activeChildForm.CreateComment(Convert.ToInt32(GetCommentTypes()[Strings.Simple]));
 		}//NewSimpleCommentClick
@@ -840,7 +885,7 @@ namespace ZalvaRa.UI.Forms
 
 		private void optionsButton_ItemClick(object sender, ItemClickEventArgs e)
 		{
-			ShowOptionsForm(_searchBar);
+			ShowOptionsForm(searchResultsPanel);
 		}//optionsButton_ItemClick
 
 		public int Zoom
@@ -874,10 +919,10 @@ namespace ZalvaRa.UI.Forms
 		//
 		private void RefreshZoom()
 		{
-			foreach (XtraMdiTabPage page in this._xtraTabbedMdiManager.Pages)
+			foreach (XtraMdiTabPage page in this.xtraTabbedMdiManager1.Pages)
 			{
 				if (page.MdiChild is ChildForm)
-					((ChildForm)page.MdiChild).SetZoom(_zoom);
+					((ChildForm)page.MdiChild).SetWebBrowserZoom(_zoom);
 			}
 		}//RefreshZoom
 
@@ -885,7 +930,7 @@ namespace ZalvaRa.UI.Forms
 		private void HelpClick(object sender, ItemClickEventArgs e)
 		{
 			string helpFileName = "Help_";
-			if (Program.GrayConfigurator.ActiveLanguage == CurrentLanguage.Russian)
+			if (Program.GetBalanceCore().ActiveLanguage == "ru")
 			{
 				helpFileName += "RU.chm";
 			}
@@ -923,21 +968,21 @@ namespace ZalvaRa.UI.Forms
 			// The image list has two extra entries after index 3, so editions 4 and above are
 			// shifted by 2: edition 4 uses image 6.
 			if (editionIndex > 3)
-				_activeEditionRepositoryItem.Buttons[0].Image = _editionImages.Images[editionIndex + 2];
+				_activeEditionRepositoryItem.Buttons[0].Image = popupSelectorControl1.EditionPicturesRus.Images[editionIndex + 2];
 			else
-				_activeEditionRepositoryItem.Buttons[0].Image = _editionImages.Images[editionIndex];
-			_activeEditionCombo.EditValue = ((Artifact)GetEditionsList()[editionIndex].GetEdition()).GetName(Program.GrayConfigurator.ActiveLanguage);
+				_activeEditionRepositoryItem.Buttons[0].Image = popupSelectorControl1.EditionPicturesRus.Images[editionIndex];
+			_activeEditionCombo.EditValue = ((Artifact)GetEditionKeepers()[editionIndex].EAR).GetName(Program.GetBalanceCore().ActiveLanguage);
 		}
 
 		private void AutoUpdateCheckChanged(object sender, EventArgs e)
 		{
-			CommonOptions.IsAutoUpdateEnabled = (bool)_autoUpdateCheckEdit.EditValue;
+			CommonOptions.IsAutoUpdateEnabled = (bool)chkAutoUpdate.EditValue;
 		}
 
 		private void TextMarkerClick(object sender, ItemClickEventArgs e)
 		{
-			if (this._xtraTabbedMdiManager.SelectedPage.MdiChild is ChildForm)
-				((ChildForm)this._xtraTabbedMdiManager.SelectedPage.MdiChild).TextMarker(GetSelectedMarker());
+			if (this.xtraTabbedMdiManager1.SelectedPage.MdiChild is ChildForm)
+				((ChildForm)this.xtraTabbedMdiManager1.SelectedPage.MdiChild).TextMarker(GetSelectedMarker());
 		}
 
 		#region DocEditionChange
@@ -963,7 +1008,7 @@ namespace ZalvaRa.UI.Forms
 		{
 			// The edition is found by its displayed name; an unmatched name gives -1, and
 			// setActiveEdition would then throw.
-			int ind = GetEditionsList().FindIndex(x => x.EditionName == _activeEditionCombo.EditValue.ToString());
+			int ind = GetEditionKeepers().FindIndex(x => x.EditionName == _activeEditionCombo.EditValue.ToString());
 			setActiveEdition(ind);
 		}
 
@@ -971,18 +1016,18 @@ namespace ZalvaRa.UI.Forms
 		{
 			// The modification list is cleared before the active artifact is switched.
 			GetModificationList().Clear();
-			Artifact activeArtifact = (Artifact)GetEditionsList()[ind].GetEdition();
+			Artifact activeArtifact = (Artifact)GetEditionKeepers()[ind].EAR;
 			// send one artifact to many views
-			Program.GrayConfigurator.ActiveArtifact_Set(activeArtifact, null);
+			Program.GetBalanceCore().ActiveArtifact_Set(activeArtifact, null);
 
-			SelectEditionItem(GetEditionsList().Find(x => x.GetEdition() == activeArtifact));
+			ShowActiveEdition(ind);
 			CommonOptions.ActiveEdition = activeArtifact.ID;
 			ChangeDocksVisibility(CommonOptions.ActiveEdition);
 			// Uses the same shift by 2 for editions above 3 as in ShowActiveEdition.
 			if (ind > 3)
-				_activeEditionRepositoryItem.Buttons[0].Image = _editionImages.Images[ind + 2];
+				_activeEditionRepositoryItem.Buttons[0].Image = popupSelectorControl1.EditionPicturesRus.Images[ind + 2];
 			else
-				_activeEditionRepositoryItem.Buttons[0].Image = _editionImages.Images[ind];
+				_activeEditionRepositoryItem.Buttons[0].Image = popupSelectorControl1.EditionPicturesRus.Images[ind];
 		}
 		#endregion
 
@@ -1017,15 +1062,66 @@ namespace ZalvaRa.UI.Forms
 		#region Ribbon Menu
 		private void SubscribersEnabledClicked(object sender, ItemClickEventArgs e)
 		{
-			_subscribersList.SetSelectedSubscribersEnabled();
+			subscribersForm.SetSelectedSubscribersEnabled();
 		}
 
 		private void SubscribersDisabledClicked(object sender, ItemClickEventArgs e)
 		{
-			_subscribersList.SetSelectedSubscribersDisabled();
+			subscribersForm.SetSelectedSubscribersDisabled();
 		}
 		
+		/// <summary>
+		/// Comment types by name, as comments store them (f_datasource): a simple comment takes the
+		/// data source of the shown document (fa_Buri), the popup comment is 1.
+		/// </summary>
+		private Dictionary<string, int> GetCommentTypes()
+		{
+			Dictionary<string, int> types = new Dictionary<string, int>();
+			types[Strings.Simple] = Convert.ToInt32(fa_Buri["f_datasource"]);
+			return types;
+		}
+
+		private string GetSelectedMarker()
+		{
+			return selectedMarker;
+		}
+
+		/// <summary>
+		/// Marker file the marking macro runs; InitMarkerMenu chooses it.
+		/// </summary>
+		private string currentMarkerFile;
+
+		private string GetCurrentMarkerFile()
+		{
+			return currentMarkerFile;
+		}
+
+		private void InitMarkerMenu(string markerFile)
+		{
+			currentMarkerFile = markerFile;
+		}
+
+		/// <summary>
+		/// Artifacts changed and not yet saved; an update is refused while any is listed.
+		/// </summary>
+		private readonly List<Artifact> modificationList = new List<Artifact>();
+
+		private List<Artifact> GetModificationList()
+		{
+			return modificationList;
+		}
+
+		private int GetModifiedArtifactsCount()
+		{
+			return modificationList.Count;
+		}
+
 		public event EditorMarkerDeelg OnMarker;
+
+		/// <summary>
+		/// Raised with the marker file when the marking macro is to run.
+		/// </summary>
+		public event EditorMarkerDeelg OnMarkerExecute;
 		
 		// вызов редактора маркеров
 		private void MarkerEditor(object sender, ItemClickEventArgs e)

@@ -18,7 +18,7 @@ namespace ZalvaRa.UI.Forms
             // The clicked item's Name doubles as the marker key, and it is stored before the event
             // fires so handlers can read selectedMarker.
             selectedMarker = e.Item.Name;
-            editMarkerEvent(selectedMarker);
+            _onMarkerChanging(selectedMarker);
         }
         
         private void EditorButton_ItemClick(object sender, EventArgs e)
@@ -29,38 +29,37 @@ namespace ZalvaRa.UI.Forms
         private void addBtn_Click(object sender, ItemClickEventArgs e)
         {
             var dlg = new AddSubscribersToGroupsForm();
-            dlg.AllSubscribers = SMForm.CurrentArtifactsCollection;
+            dlg.AllSubscribers = subscribersForm.GetGroups();
             dlg.SelectedGroups = new List<GroupArtifact>();
             dlg.ShowDialog(this);
-            // Groups change only on OK, using the collection as the dialog leaves it; cancelling
-            // changes nothing.
+            // Groups change only on OK, using the groups ticked in the dialog; cancelling changes
+            // nothing.
             if (dlg.DialogResult == DialogResult.OK)
-                SMForm.AddSelectedSubscribersToGroups(dlg.AllSubscribers);
+                subscribersForm.AddSelectedSubscribersToGroups(dlg.SelectedGroups);
         }
 
         private void removeBtn_Click(object sender, ItemClickEventArgs e)
         {
             var dlg = new RemoveSubscribersFromGroupsForm();
-            dlg.ForRemove = SMForm.CurrentArtifactsCollection;
-            dlg.ForAdd = new List<GroupArtifact>();
+            dlg.SetGroups(subscribersForm.GetGroups());
+            dlg.SetSelectedGroups(new List<GroupArtifact>());
             dlg.ShowDialog(this);
             if (dlg.DialogResult == DialogResult.OK)
-                SMForm.RemoveSelectedSuscribersFromGroups(dlg.ForRemove);
+                subscribersForm.RemoveSelectedSuscribersFromGroups(dlg.GetSelectedGroups());
         }
 
         private void AdminButtonClick()
         {
-            // Visibility follows the inverse of Checked, so the admin groups show while the button
-            // is unchecked and hide once it is checked.
-            bool visible = !adminButton.Checked;
+            // Visibility follows Checked, so the admin groups show while the button is checked.
+            bool visible = adminButton.Checked;
             gearsPageGroup.Visible = visible;
             filterPageGroup.Visible = visible;
-            // The splitter group needs both the unchecked admin button and an active edition equal
+            // The splitter group needs both the checked admin button and an active edition equal
             // to 11; otherwise it stays hidden.
             splitterPageGroup.Visible = visible && CommonOptions.ActiveEdition==11;
             // The glyph reads the same Checked state, so the icon and the group visibility always
             // switch together.
-            adminButton.Glyph=adminButton.Checked ? Resources.FlagCross : Resources.Disc;
+            adminButton.Glyph=adminButton.Checked ? Properties.Resources.FlagCross : Properties.Resources.Disc;
         }
 
         private void adminButton_Click(object sender, ItemClickEventArgs e)
@@ -70,7 +69,7 @@ namespace ZalvaRa.UI.Forms
         
         private void RefreshButton_Click(object sender, ItemClickEventArgs e)
         {
-            Program.configurationManager.UpdateCache();
+            Program.GetBalanceCore().UpdateCache();
         }
 
         private void ActivateSubscriberButton_Click(object sender, ItemClickEventArgs e)
@@ -80,7 +79,7 @@ namespace ZalvaRa.UI.Forms
 
         private void SubscriberPropertiesButton_Click(object sender, ItemClickEventArgs e)
         {
-            openSubscriberProperties();
+            SubscriberOnlineStatusCheck(sender, e);
         }
 
         protected override void Dispose(bool disposing)

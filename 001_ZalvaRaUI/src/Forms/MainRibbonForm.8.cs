@@ -42,7 +42,7 @@ namespace ZalvaRa.UI.Forms
 		/// True only when the kept edition is the Balance edition; every other edition yields
 		/// false.
 		/// </summary>
-		private static bool initiateUpdateHandler(ZalvaRa.UI.Utils.EditionKeeper x) => x.Edition == BalanceEditions.Balance;
+		private static bool initiateUpdateHandler(ZalvaRa.UI.Utils.EditionKeeper x) => x.EdName == BalanceEditions.Balance;
 
 
 		#region IArtifactView Members

@@ -483,6 +483,56 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private static Predicate<EditionKeeper> _editionPredicate;
 
+        /// <summary>
+        /// State the partials keep between calls (the three-letter names are the partials' own).
+        /// </summary>
+        private Artifact bfe;
+        private Artifact aqi;
+        private string aqk;
+        private string aql;
+        private bool _hasUpdates;
+        private bool isFirstFormShow = true;
+        private bool MustCheckServerAccessible = true;
+        private int docsViewMode = -1;
+        private ModalOperation formClosingModalOperation = ModalOperation.None;
+        private bool firstLoad;
+        private string lastStatusString;
+        private string lockedStatus;
+        private XtraMdiTabPage m_ActivMDITabSource;
+        private System.Collections.Generic.Dictionary<int, ChildForm> m_ChildForms = new System.Collections.Generic.Dictionary<int, ChildForm>();
+        private HistoryContainer m_HistoryManager;
+        private int m_NextChildFormId;
+        private Artifact m_currentArtifact;
+        private Artifact m_userArtifact;
+        private int m_progress;
+        private EditNoParameter arm;
+        private int aru;
+        private bool arv;
+        private object arw = new object();
+        private object arx = new object();
+        private object ary = new object();
+        private System.Threading.Thread arz;
+        private bool asa;
+        private bool asb;
+        private int asc;
+        private bool asd;
+        private object ase = new object();
+        private int asf;
+        private string bff;
+        private bool _ProxyControlsSetEnabledFlag;
+        private int _editMode;
+        private AsyncExecutionForm _executingForm;
+        private object _executingFormLocker = new object();
+        private int _preInitialized;
+        private int _zoom = 100;
+        private string previousTextSearchQuery;
+        private string previousTitleSearchQuery;
+        private string CurrMarkerName;
+        private string selectedMarker;
+        private bool activationMode;
+        public event EditNoParameter prolongationSitesClickEvent;
+        public event EditNoParameter sitesClickEvent;
+
         #endregion Fields
     }
 }

@@ -130,7 +130,7 @@ namespace ZalvaRa.UI.Forms {
             // clmName
             // 
             resources.ApplyResources ( this.clmName, "clmName" );
-            this.clmName.FieldName = "Name";
+            this.clmName.FieldName = "FIO"; // поля Name нет ни в одной таблице: колонка таблицы Subscribers
             this.clmName.Name = "clmName";
             this.clmName.OptionsColumn.AllowEdit = false;
             this.clmName.OptionsColumn.ReadOnly = true;
@@ -194,7 +194,7 @@ namespace ZalvaRa.UI.Forms {
             // clmCharterName
             // 
             resources.ApplyResources ( this.clmCharterName, "clmCharterName" );
-            this.clmCharterName.FieldName = "CharterName";
+            this.clmCharterName.FieldName = "email"; // поля CharterName нет ни в одной таблице: колонка таблицы Subscribers
             this.clmCharterName.Name = "clmCharterName";
             this.clmCharterName.OptionsColumn.AllowEdit = false;
             this.clmCharterName.OptionsColumn.ReadOnly = true;
@@ -234,7 +234,7 @@ namespace ZalvaRa.UI.Forms {
             // clmSubscriberName
             // 
             resources.ApplyResources ( this.clmSubscriberName, "clmSubscriberName" );
-            this.clmSubscriberName.FieldName = "SubscriberName";
+            this.clmSubscriberName.FieldName = "company"; // поля SubscriberName нет ни в одной таблице: колонка таблицы Subscribers
             this.clmSubscriberName.Name = "clmSubscriberName";
             this.clmSubscriberName.OptionsColumn.AllowEdit = false;
             this.clmSubscriberName.OptionsColumn.ReadOnly = true;
@@ -291,7 +291,7 @@ namespace ZalvaRa.UI.Forms {
             // clmName2
             // 
             resources.ApplyResources ( this.clmName2, "Name" );
-            this.clmName2.FieldName = "Name";
+            this.clmName2.FieldName = "FIO"; // поля Name нет ни в одной таблице: колонка таблицы Subscribers
             this.clmName2.Name = "Name";
             this.clmName2.OptionsColumn.AllowEdit = false;
             this.clmName2.OptionsColumn.ReadOnly = true;
@@ -355,7 +355,7 @@ namespace ZalvaRa.UI.Forms {
             // clmCharterName2
             // 
             resources.ApplyResources ( this.clmCharterName2, "CharterName" );
-            this.clmCharterName2.FieldName = "CharterName";
+            this.clmCharterName2.FieldName = "email"; // поля CharterName нет ни в одной таблице: колонка таблицы Subscribers
             this.clmCharterName2.Name = "CharterName";
             this.clmCharterName2.OptionsColumn.AllowEdit = false;
             this.clmCharterName2.OptionsColumn.ReadOnly = true;
@@ -395,7 +395,7 @@ namespace ZalvaRa.UI.Forms {
             // clmSubscriberName2
             // 
             resources.ApplyResources ( this.clmSubscriberName2, "SubscriberName" );
-            this.clmSubscriberName2.FieldName = "SubscriberName";
+            this.clmSubscriberName2.FieldName = "company"; // поля SubscriberName нет ни в одной таблице: колонка таблицы Subscribers
             this.clmSubscriberName2.Name = "SubscriberName";
             this.clmSubscriberName2.OptionsColumn.AllowEdit = false;
             this.clmSubscriberName2.OptionsColumn.ReadOnly = true;

@@ -236,6 +236,12 @@ namespace ZalvaRa.UI.Forms {
             }
         }
 
+        private void moveRight ( SubscribersDataTable dt,SubscriberArtifact subscriber ) {
+            // В отличие от moveLeft строка добавляется, только если строки с таким ID ещё нет.
+            if ( FindColumn ( dt,subscriber ).Count == 0 )
+                dt.AddSubscribersRow ( SubscribersManagementForm.CreateSubscribersRow ( dt,subscriber ) );
+        }
+
         private void moveLeft ( SubscribersDataTable dt,List<SubscriberArtifact> subscribers ) {
             foreach ( SubscriberArtifact lSubscriberArtifact in subscribers ) {
                 moveLeft ( dt,lSubscriberArtifact );

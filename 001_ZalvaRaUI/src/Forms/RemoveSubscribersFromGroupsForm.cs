@@ -75,7 +75,7 @@ namespace ZalvaRa.UI.Forms
             List<GroupArtifact> list = new List<GroupArtifact>();
             foreach (UI.Utils.GroupArtifactWrapper wrapper in selectedGroupsListBox.Items)
             {
-                list.Add(wrapper.cho());    
+                list.Add(wrapper.GetGroup());    
             }
             return list;
         }

@@ -86,7 +86,7 @@ namespace ZalvaRa.UI.Forms
 
 			PickSubscriberForm form = new PickSubscriberForm();
 			form.SelectedSubscribers = _subscribersSelected;
-			form.Subscribers = _subscribers;
+			form.SelectableSubscribers = _subscribers;
 			form.ShowDialog();
 
 			UpdateControls();
@@ -96,21 +96,21 @@ namespace ZalvaRa.UI.Forms
 		{
 			this._textEditSubscribers.Text = _subscribersSelected.Count.ToString();
 
-			// OK is enabled only when subscribers are picked and both dates are set. This keeps
-			// the DateTime casts in FillUpdatesToSend from failing on null.
+			// OK is enabled only when subscribers are picked and both dates are set, From not after
+			// To. This keeps the DateTime casts in FillUpdatesToSend from failing on null.
 			this._simpleButtonOk.Enabled =
 				_subscribersSelected.Count > 0 &&
 					_dateEditTo.EditValue != null &&
 					_dateEditFrom.EditValue != null &&
-					(DateTime) _dateEditTo.EditValue < (DateTime) _dateEditFrom.EditValue;
+					(DateTime) _dateEditFrom.EditValue <= (DateTime) _dateEditTo.EditValue;
 		}
 
 		private void FillUpdatesToSend()
 		{
 			bool fp = this._checkEditFullPeriod.Checked;
 
-			DateTime from = (DateTime) _dateEditTo.EditValue;
-			DateTime to = (DateTime) _dateEditFrom.EditValue;
+			DateTime from = (DateTime) _dateEditFrom.EditValue;
+			DateTime to = (DateTime) _dateEditTo.EditValue;
 
 			// Unless full period is checked, the bounds widen to whole days. For example, a 14:30
 			// start becomes 00:00:00 and the end becomes 23:59:59 on its day.
@@ -122,14 +122,16 @@ namespace ZalvaRa.UI.Forms
 
 			foreach (var subs in _subscribersSelected)
 			{
-				var col = subs[PropertyTags.UpdatesSent];
+				// The subscriber's updates (the table has no status: an update with its UpdateDate
+				// set counts as sent on that date).
+				var col = (ArtifactCollection) subs["updates"];
 				// Sent updates must be loaded before filtering.
 				if (!col.IsLoaded) col.StartLoadingSync();
 				var ups =
 					PLinq.Where(col.Artifacts,
 						up =>
-							(up as UpdateArtifact).Status == BalanceUpdateStatus.Sent &&
-								(up as UpdateArtifact).SentDate <= to && (up as UpdateArtifact).SentDate >= from);
+							(up as UpdateArtifact)["updatedate"] != null &&
+								(DateTime) up["updatedate"] <= to && (DateTime) up["updatedate"] >= from);
 
 				foreach (var up in ups)
 				{

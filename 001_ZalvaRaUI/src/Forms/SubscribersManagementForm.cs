@@ -81,7 +81,8 @@ namespace ZalvaRa.UI.Forms
 
             InitGrid();
 
-            Text = (Program.Instance.ActiveLanguage == "RU-ru") ? "Управление абонентами" : "Manage subscriber(s)";
+            // было "RU-ru": ядро знает только "ru"/"en"
+            Text = (Program.GetBalanceCore().ActiveLanguage == "ru") ? "Управление абонентами" : "Manage subscriber(s)";
         }
 
         /// <summary>
@@ -208,6 +209,14 @@ namespace ZalvaRa.UI.Forms
             // Указатель на доменную логическую структуру вставляем в источник данных таблицы
             row.subscriberArtifact = subscriber;
             return row;
+        }
+
+        /// <summary>
+        /// Текст колонки групп абонента: имена его групп через ", "
+        /// </summary>
+        public static string GetGroupColumnTextForSubscriber(SubscriberArtifact subscriber)
+        {
+            return GroupsList.FromSubscriber(subscriber).ToString();
         }
 
         #region Вспомогательные методы - функции поиска выделенных абонентов, получения их списка и загрузки информации
@@ -762,7 +771,7 @@ namespace ZalvaRa.UI.Forms
                     row.editionID = edition.ID;
 
                     // узнаем какой язык используется в системе
-                    row.editionName = (Program.Instance.ActiveLanguage == "RU-ru") ? (string)edition["namer"] : (string)edition["namee"];
+                    row.editionName = (Program.GetBalanceCore().ActiveLanguage == "ru") ? (string)edition["NameRus"] : (string)edition["NameUkr"]; // ключи издания: NameRus/NameUkr
                     // The states are 1 when all selected subscribers share the same date, 2 when
                     // the dates differ, and 3 when at least one subscriber has no subscription to
                     // the edition.
@@ -1038,7 +1047,7 @@ namespace ZalvaRa.UI.Forms
 
                 if (SearchArtifact.GetAllSubscribers.Result.IsLoaded && SearchArtifact.GetAllSubscribers.Result.Artifacts.Count == 0)
                 {
-                    string message = (Program.Instance.ActiveLanguage == "RU-ru") ? "Список абонентов пуст" : "There are no subscribers";
+                    string message = (Program.GetBalanceCore().ActiveLanguage == "ru") ? "Список абонентов пуст" : "There are no subscribers";
                     DevExpress.XtraEditors.XtraMessageBox.Show(message);
                 }
             }
@@ -1286,7 +1295,7 @@ namespace ZalvaRa.UI.Forms
                 (row.IsendNull() && (row.IsendStateNull() || row.endState == 3)))
             {
                 e.Valid = false;
-                e.ErrorText = (Program.Instance.ActiveLanguage == "RU-ru") ? "Изменяемые даты должны содержать значения" : "The edited dates should contain a value";
+                e.ErrorText = (Program.GetBalanceCore().ActiveLanguage == "ru") ? "Изменяемые даты должны содержать значения" : "The edited dates should contain a value";
             }
             else
                 e.Valid = true;
@@ -1348,22 +1357,22 @@ namespace ZalvaRa.UI.Forms
             var dr = (DataRowView)gvSubscribers.GetRow(c);
             // The editor is given the full loaded group list each time it opens, so it shows the
             // current groups.
-            subscriberGroupEditor.SetEditionGroupsList(groups);
+            subscriberGroupEditor.SetGroups(groups);
 
             if (dr != null)
             {
                 SubscribersDS.SubscribersRow trow = (SubscribersDS.SubscribersRow)(dr.Row);
-                subscriberGroupEditor.SetGroupsWithSelf((List<GroupArtifact>)trow.groupList);
+                subscriberGroupEditor.RefreshAvailableGroupItems((List<GroupArtifact>)trow.groupList);
             }
             else
             {
-                subscriberGroupEditor.SetGroupsWithSelf(new GroupsList());
+                subscriberGroupEditor.RefreshAvailableGroupItems(new GroupsList());
             }
         }
 
         private void OnSubscribersRepositoryItemsQueryResultValue(object sender, DevExpress.XtraEditors.Controls.QueryResultValueEventArgs e)
         {
-            List<GroupArtifact> result = subscriberGroupEditor.GetGroupsWithSelf();
+            List<GroupArtifact> result = subscriberGroupEditor.GetSelectedGroups();
             GroupsList outResult = new GroupsList(result);
             // The popup result is wrapped in GroupsList, so the cell shows the names joined with
             // ", ".
@@ -1373,7 +1382,7 @@ namespace ZalvaRa.UI.Forms
         private void OnSubscribersFormLoad(object sender, EventArgs e)
         {
             // This applies the captions for the active language when the form loads.
-            OnCurentCultureChanged(Program.Instance.ActiveLanguage, "RU-ru");
+            OnCurentCultureChanged(Program.GetBalanceCore().ActiveLanguage, "ru");
         }
 
         private void OnSubsribersFormShown(object sender, EventArgs e)
@@ -1406,7 +1415,7 @@ namespace ZalvaRa.UI.Forms
             // The form registers for artifact updates before ReloadData, so the SyncDone events of
             // the loads it starts reach OnArtifactUpdated.
             isActive = true;
-            Program.Instance.RegisterView(this);
+            Program.GetBalanceCore().RegisterView(this);
             ReloadData();
         }
 
@@ -1417,7 +1426,7 @@ namespace ZalvaRa.UI.Forms
             groups.Clear();
             // The view is unregistered before the layouts are saved. Save errors are only logged,
             // and closing goes ahead.
-            Program.Instance.UnregisterView(this);
+            Program.GetBalanceCore().UnregisterView(this);
 
             try
             {
@@ -1447,8 +1456,8 @@ namespace ZalvaRa.UI.Forms
                     List<SubscribersDS.SubscribersRow> grows = GetSelectedSubscribersRows();
                     List<SubscriberArtifact> subs = GetSelectedSubscribers();
 
-                    string message = (Program.Instance.ActiveLanguage == "RU-ru") ? "Вы действительно хотите удалить выделенные строки?" : "Are you sure that you want to delete selected row(s)?";
-					string caption = (Program.Instance.ActiveLanguage == "RU-ru") ? "Удалить выделенные данные?" : "Delete selected rows?";
+                    string message = (Program.GetBalanceCore().ActiveLanguage == "ru") ? "Вы действительно хотите удалить выделенные строки?" : "Are you sure that you want to delete selected row(s)?";
+					string caption = (Program.GetBalanceCore().ActiveLanguage == "ru") ? "Удалить выделенные данные?" : "Delete selected rows?";
                     DialogResult dr = DevExpress.XtraEditors.XtraMessageBox.Show(message, caption, MessageBoxButtons.OKCancel);
 
                     if(dr == DialogResult.OK)
@@ -1484,10 +1493,10 @@ namespace ZalvaRa.UI.Forms
             SubscribersDS.SubscribersRow row = (SubscribersDS.SubscribersRow)drv.Row;
             //Если значение пустое, будем кидать текст.
 
-            if (row.IstelephoneNull() || row.IsemailNull() || row.IstelephoneNull())
+            if (row.IstelephoneNull() || row.IsemailNull() || row.IsFIONull()) // третьим проверялся снова телефон, а не ФИО
             {
                 e.Valid = false;
-                if (Program.Instance.ActiveLanguage == "RU-ru")
+                if (Program.GetBalanceCore().ActiveLanguage == "ru")
                     e.ErrorText = "Обязательные поля должны содержать значение";
                 else
                     e.ErrorText = "There should be the value";
@@ -1517,6 +1526,20 @@ namespace ZalvaRa.UI.Forms
 
             public GroupsList()
             {
+            }
+
+            /// <summary>
+            /// Группы абонента (коллекция "groups", загружается синхронно при необходимости)
+            /// </summary>
+            public static GroupsList FromSubscriber(SubscriberArtifact subscriber)
+            {
+                ArtifactCollection coll = (ArtifactCollection)subscriber["Groups"];
+                if (!coll.IsLoaded)
+                    coll.StartLoadingSync();
+                GroupsList list = new GroupsList();
+                foreach (Artifact a in coll.Artifacts)
+                    list.Add((GroupArtifact)a);
+                return list;
             }
 
             /// <summary>

@@ -150,7 +150,7 @@ namespace ZalvaRa.UI.Forms
             groupControlSummary.Enabled = false;
 
             textEditStatus.EditValue = StringLocalizer.Instance.GetString("UpdaterInitString",
-                UI.Program.GetProgram().ActiveLanguage);
+                UI.Program.GetBalanceCore().ActiveLanguage);
 
             StartStopButtonSetMode(true, true, this);
         }
@@ -168,7 +168,7 @@ namespace ZalvaRa.UI.Forms
             // If the error state carries no exception, the status stays empty after ClearInfo.
             if (sender.UpdaterException != null)
                 textEditStatus.EditValue = StringLocalizer.Instance.GetString("UpdaterErrorString",
-                    UI.Program.GetProgram().ActiveLanguage);
+                    UI.Program.GetBalanceCore().ActiveLanguage);
             
             StartStopButtonSetMode(true, true, this);
         }
@@ -184,7 +184,7 @@ namespace ZalvaRa.UI.Forms
             groupControlSummary.Enabled = false;
 
             textEditStatus.EditValue = StringLocalizer.Instance.GetString("UpdaterDownloadingInfoString",
-                UI.Program.GetProgram().ActiveLanguage);
+                UI.Program.GetBalanceCore().ActiveLanguage);
 
             // The fourth argument forces the mode and enabled state on to the main window when its
             // supervisor is running. The init, error and finished states do not force it.
@@ -203,7 +203,7 @@ namespace ZalvaRa.UI.Forms
             groupControlSummary.Enabled = true;
 
             textEditStatus.EditValue = StringLocalizer.Instance.GetString("UpdaterDownloadingUpdateString",
-                UI.Program.GetProgram().ActiveLanguage) + @": " + sender.CurrentUpdateName;
+                UI.Program.GetBalanceCore().ActiveLanguage) + @": " + sender.CurrentUpdateName;
 
             textEditCurrentFile.EditValue = sender.CurrentUpdateFile;
 
@@ -271,7 +271,7 @@ namespace ZalvaRa.UI.Forms
             groupControlSummary.Enabled = true;
 
             textEditStatus.EditValue = StringLocalizer.Instance.GetString("UpdaterFinishString",
-                UI.Program.GetProgram().ActiveLanguage);
+                UI.Program.GetBalanceCore().ActiveLanguage);
 
             textEditReadyFiles.EditValue = sender.ReadyFiles;
             textEditFilesToDownload.EditValue = sender.FilesToDownload;
@@ -305,12 +305,12 @@ namespace ZalvaRa.UI.Forms
             if (setStopText)
             {
                 // Нажимая - будешь прерывать
-                buttonLabel = (UI.Program.GetProgram().ActiveLanguage == @"ru") ? @"Прервать загрузку" : @"Interrupt downloading";
+                buttonLabel = (UI.Program.GetBalanceCore().ActiveLanguage == @"ru") ? @"Прервать загрузку" : @"Interrupt downloading";
                 resumeOnClick = false;
             }
             else
             {
-                buttonLabel = (UI.Program.GetProgram().ActiveLanguage == @"ru") ? @"Возобновить загрузку" : @"Resume downloading";
+                buttonLabel = (UI.Program.GetBalanceCore().ActiveLanguage == @"ru") ? @"Возобновить загрузку" : @"Resume downloading";
                 resumeOnClick = true;
             }
 
@@ -389,7 +389,7 @@ namespace ZalvaRa.UI.Forms
         private MainRibbonForm GetMainWindow()
         {
             // This cast fails if the program's main window is not a MainRibbonForm.
-            return (MainRibbonForm)UI.Program.GetProgram().MainWindow;
+            return (MainRibbonForm)UI.Program.GetBalanceCore().MainWindow;
         }
 
         /// <summary>

@@ -20,6 +20,7 @@ using ZalvaRa.PelrinorKeys;
 
 using ZalvaRa.DomainLogic;
 using ZalvaRa.DomainLogic.Logging;
+using ZalvaRa.DomainLogic.Localization;
 using ZalvaRa.DomainLogic.Interfaces;
 
 
@@ -98,28 +99,30 @@ namespace ZalvaRa.UI.Forms
 
         public UpdateSender()
         {
-            MainWindow = (MainRibbonForm)Program.Instance.MainWindow;
+            MainWindow = (MainRibbonForm)Program.GetBalanceCore().MainWindow;
+            // MailerSettings.Instance (SMTP, texts, part size) is read from its file, made on first use.
+            SMTPSettings.LoadMailerSettings();
             InitializeComponent();
             RegistrateControlEvents();
             subscriberView.DataSource = _subscriberTable;
             subscriberDocs.DataSource = _updateTable;
-            Program.Instance.RegisterView(this);
+            Program.GetBalanceCore().RegisterView(this);
         }
 
         #region ControlMessageBoxApi
 
         private void DisplayErrorMessage(string message)
         {
-            XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(message, Program.Instance.ActiveLanguage),
-                                   StringLocalizer.Instance.GetString("MessageError", Program.Instance.ActiveLanguage),
+            XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(message, Program.GetBalanceCore().ActiveLanguage),
+                                   StringLocalizer.Instance.GetString("MessageError", Program.GetBalanceCore().ActiveLanguage),
                                                                         MessageBoxButtons.OK,
                                                                         MessageBoxIcon.Error);
         }
 
         private void DisplayInformationMessage(string message)
         {
-            XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(message, Program.Instance.ActiveLanguage),
-                                StringLocalizer.Instance.GetString("MessageInformation", Program.Instance.ActiveLanguage),
+            XtraMessageBox.Show(this, StringLocalizer.Instance.GetString(message, Program.GetBalanceCore().ActiveLanguage),
+                                StringLocalizer.Instance.GetString("MessageInformation", Program.GetBalanceCore().ActiveLanguage),
                                                                     MessageBoxButtons.OK,
                                                                     MessageBoxIcon.Information);
         }
@@ -285,7 +288,7 @@ namespace ZalvaRa.UI.Forms
             row.SubscriberName = (setAll) ? subscriber[Strings.Name].ToString() + "*" : subscriber[Strings.Name].ToString();
             row.Subscriber = subscriber;
             row.GroupID = group.ID;
-            row.GroupName = group.GetName(Program.Instance.ActiveLanguage);
+            row.GroupName = group.GetName(Program.GetBalanceCore().ActiveLanguage);
             row.Group = group;
             _subscriberTable.AddSubscriberRow(row);
         }
@@ -649,8 +652,8 @@ namespace ZalvaRa.UI.Forms
                 if (obj.Value == null) cond = false;
             if (cond) return true;
 
-            return XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("MessageSelectedSubscribers", Program.Instance.ActiveLanguage),
-                StringLocalizer.Instance.GetString("MessageInformation", Program.Instance.ActiveLanguage),
+            return XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("MessageSelectedSubscribers", Program.GetBalanceCore().ActiveLanguage),
+                StringLocalizer.Instance.GetString("MessageInformation", Program.GetBalanceCore().ActiveLanguage),
                 MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
         }
         /// <summary>
@@ -830,15 +833,15 @@ namespace ZalvaRa.UI.Forms
             {
                 UpdateRow row = _updateTable.NewUpdateRow();
                 row.DocumentID = artifact.ID;
-                row.DocumentName = artifact.GetName(Program.Instance.ActiveLanguage);
+                row.DocumentName = artifact.GetName(Program.GetBalanceCore().ActiveLanguage);
                 row.Document = artifact;
                 issue = (Artifact)artifact[Strings.Issue];
                 row.IssueID = issue.ID;
-                row.IssueName = issue.GetName(Program.Instance.ActiveLanguage);
+                row.IssueName = issue.GetName(Program.GetBalanceCore().ActiveLanguage);
                 row.Issue = issue;
                 edition = (Artifact)issue[Strings.Edition];
                 row.EditionID = edition.ID;
-                row.EditionName = edition.GetName(Program.Instance.ActiveLanguage);
+                row.EditionName = edition.GetName(Program.GetBalanceCore().ActiveLanguage);
                 row.Edition = edition;
                 _updateTable.AddUpdateRow(row);
             }
@@ -878,7 +881,7 @@ namespace ZalvaRa.UI.Forms
                     subscriberSelectionBox.Properties.Items.Add("#" + artifact[Strings.Number].ToString());
                 }
                 // The "All" entry is always added last. Selection -1 maps to the last index.
-                subscriberSelectionBox.Properties.Items.Add(Program.Instance.ActiveLanguage == "ru-RU" ? "Всё" : "All");
+                subscriberSelectionBox.Properties.Items.Add(Program.GetBalanceCore().ActiveLanguage == "ru" ? "Всё" : "All");
 
                 int selectedIndex = _updateNumbers[CurrentSelectedArtifact()];
                 if (selectedIndex == -1)
@@ -943,15 +946,17 @@ namespace ZalvaRa.UI.Forms
 
             if (Demo())
             {
-                Program.Instance.MainWindow.SetStatusString(StringLocalizer.Instance.GetString("StatusCreatingDemoUpdate", Program.Instance.ActiveLanguage));
+                Program.GetBalanceCore().MainWindow.SetStatusString(StringLocalizer.Instance.GetString("StatusCreatingDemoUpdate", Program.GetBalanceCore().ActiveLanguage));
                 ArtifactStub demo = new ArtifactStub();
-                demo.GeneratePropertiesStub("0", "SubscriberName", typeof(SubscriberArtifact));
+                // The stub takes the columns of the subscribers table (it was given "0" as the table,
+                // so it had no name property and the demo subscriber could not be added).
+                demo.GeneratePropertiesStub(SubscriberArtifact.SourceTable, SubscriberArtifact.PrimaryKey, typeof(SubscriberArtifact));
                 demo[Strings.Name] = "Демо";
                 // The demo subscriber is attached to the group with ID 1. If that group is
                 // missing, the null group makes AddSubscriber throw.
                 if (SearchArtifact.GetAllGroups.Result.IsLoaded == false) SearchArtifact.GetAllGroups.Result.StartLoadingSync();
                 AddSubscriber(demo, (GroupArtifact)PLinq.FirstOrDefault<Artifact>(SearchArtifact.GetAllGroups.Result.Artifacts, art => art.ID == 1), false, false);
-                Program.Instance.MainWindow.ResetState();
+                Program.GetBalanceCore().MainWindow.ResetState();
             }
         }
 
@@ -978,9 +983,9 @@ namespace ZalvaRa.UI.Forms
             }
 
             PickIssueForm dialog = new PickIssueForm();
-            dialog.SetOldDocuments(tmpList);
+            dialog.setDocumentsAndSelections(tmpList);
             dialog.Owner = this;
-            if (dialog.ShowDialog() == DialogResult.OK) UpdateUpdateTable(dialog.GetSelectedDocs());
+            if (dialog.ShowDialog() == DialogResult.OK) UpdateUpdateTable(dialog.getSelectedDocuments());
         }
 
         private void bRemoveDocument_ItemClick(object sender, ItemClickEventArgs e)
@@ -1014,12 +1019,12 @@ namespace ZalvaRa.UI.Forms
                 fixedList.Add((SubscriberArtifact)ca);
             }
             PickSubscriberForm dialog = new PickSubscriberForm();
-            dialog.FixedSubscribers(fixedList);
-            dialog.ChosenSubscribers(tmpList);
+            dialog.SelectedSubscribers = fixedList;
+            dialog.SelectableSubscribers = tmpList;
             dialog.ShowDialog();
 
             ArtifactCollection subGroups;
-            foreach (SubscriberArtifact subscriber in dialog.ChosenSubscribers())
+            foreach (SubscriberArtifact subscriber in dialog.SelectedSubscribers)
             {
                 if (!_update.ContainsKey((Artifact)subscriber))
                 {
@@ -1037,7 +1042,7 @@ namespace ZalvaRa.UI.Forms
             {
                 // Subscribers removed in the dialog are dropped from the form. Those already
                 // present are never added again, so their current lists are kept.
-                if (!dialog.ChosenSubscribers().Contains((SubscriberArtifact)key)) toDelete.Add(key);
+                if (!dialog.SelectedSubscribers.Contains((SubscriberArtifact)key)) toDelete.Add(key);
             }
             DeleteSubscriber(toDelete);
         }
@@ -1094,10 +1099,8 @@ namespace ZalvaRa.UI.Forms
         {
             if (SelectedArtifacts().Count == 1)
             {
-                // Both the "#" prefix and "Всё" are checked. The "All" entry has no "#", so it
-                // does not match this prefix and goes to int.Parse, which is given the text
-                // without its "#".
-                int row = subscriberSelectionBox.Text.StartsWith("#Всё") ?
+                // Only update numbers start with "#"; the "Всё"/"All" entry has none and means -1.
+                int row = !subscriberSelectionBox.Text.StartsWith("#") ?
                     -1 : int.Parse(subscriberSelectionBox.Text.Replace("#", string.Empty));
                 // If the number did not change, the method returns here. This avoids a reload when
                 // the combo box is refilled programmatically.
@@ -1115,7 +1118,7 @@ namespace ZalvaRa.UI.Forms
         {
             if (SelectedArtifacts().Count == 1)
             {
-                int row = subscriberSelectionBox.Text.StartsWith("#Всё") ?
+                int row = !subscriberSelectionBox.Text.StartsWith("#") ?
                     -1 : int.Parse(subscriberSelectionBox.Text.Replace("#", string.Empty));
                 if (row == -1)
                 {
@@ -1164,8 +1167,8 @@ namespace ZalvaRa.UI.Forms
                 // outlives this form, so it would otherwise keep calling into a closed form.
                 UnregistrateControlEvents();
 
-                Program.Instance.UnregisterView(this);
-                Program.Instance.CancelExecutionQueue();
+                Program.GetBalanceCore().UnregisterView(this);
+                Program.GetBalanceCore().CancelExecutionQueue();
             }
         }
 
@@ -1248,7 +1251,7 @@ namespace ZalvaRa.UI.Forms
         {
             if (!CanCreateUpdates()) return;
 
-            Program.Instance.MainWindow.SetStatusString(StringLocalizer.Instance.GetString("StatusGeneratingUpdate", Program.Instance.ActiveLanguage));
+            Program.GetBalanceCore().MainWindow.SetStatusString(StringLocalizer.Instance.GetString("StatusGeneratingUpdate", Program.GetBalanceCore().ActiveLanguage));
             AsyncExecutionForm executor = new AsyncExecutionForm("StatusGeneratingUpdate", new AsyncExecutionForm.AsyncExecDeleg(UpdateDatabase), null, true);
             executor.ExecutionCompleeted += new AsyncExecutionForm.AsyncExecCompleetedDeleg(OnDiskCompleeted);
             Suspended(true);
@@ -1260,7 +1263,7 @@ namespace ZalvaRa.UI.Forms
             using (new MasterKey(false))
             {
                 // The step is 100 divided by the subscriber count, rounded up, so the total can
-                // pass 100. For example, 3 subscribers give 34 per step and 102 in all. With no
+                // pass 100 (3 subscribers give 34 per step, 102 in all): reports stop at 100. With no
                 // subscribers the division gives infinity, and the cast to int does not yield a
                 // usable step.
                 int progress = (int)Math.Ceiling(100.0 / (double)_update.Keys.Count);
@@ -1321,7 +1324,7 @@ namespace ZalvaRa.UI.Forms
                         }
                         success.Add(cArtifact);
                         iProgress += progress;
-                        worker.ReportProgress(iProgress);
+                        worker.ReportProgress(Math.Min(iProgress, 100));
                     }
                 }
                 cArgument = success;
@@ -1374,7 +1377,7 @@ namespace ZalvaRa.UI.Forms
             string folder = folderBrowserDialog1.SelectedPath;
             CommonOptions.UpdateSaveFolder = folder;
 
-            Program.Instance.MainWindow.SetStatusString(StringLocalizer.Instance.GetString("StatusSendingUpdates", Program.Instance.ActiveLanguage));
+            Program.GetBalanceCore().MainWindow.SetStatusString(StringLocalizer.Instance.GetString("StatusSendingUpdates", Program.GetBalanceCore().ActiveLanguage));
             AsyncExecutionForm executor = (Demo()) ? new AsyncExecutionForm("StatusSendingUpdates", new AsyncExecutionForm.AsyncExecDeleg(OnDiskDemo), folder, true) :
                 new AsyncExecutionForm("StatusSendingUpdates", new AsyncExecutionForm.AsyncExecDeleg(OnDiskSubscribers), folder, true);
             executor.ExecutionCompleeted += new AsyncExecutionForm.AsyncExecCompleetedDeleg(OnDiskCompleeted);
@@ -1429,7 +1432,7 @@ namespace ZalvaRa.UI.Forms
                         success.Add(pair.Key);
                     }
                     iProgress += progress;
-                    worker.ReportProgress(iProgress);
+                    worker.ReportProgress(Math.Min(iProgress, 100));
                 }
                 cArgument = success;
             }
@@ -1488,7 +1491,7 @@ namespace ZalvaRa.UI.Forms
                 DeleteSubscriber(cArtifact);
             }
             Suspended(false);
-            Program.Instance.MainWindow.SetStatusString(StringLocalizer.Instance.GetString("StatusReady", Program.Instance.ActiveLanguage));
+            Program.GetBalanceCore().MainWindow.SetStatusString(StringLocalizer.Instance.GetString("StatusReady", Program.GetBalanceCore().ActiveLanguage));
         }
         #endregion
 
@@ -1546,7 +1549,7 @@ namespace ZalvaRa.UI.Forms
                         success.Add(pair.Key);
                     }
                     iProgress += progress;
-                    worker.ReportProgress(iProgress);
+                    worker.ReportProgress(Math.Min(iProgress, 100));
                 }
                 try
                 {
@@ -1613,7 +1616,7 @@ namespace ZalvaRa.UI.Forms
                 DeleteSubscriber(cArtifact);
             }
             Suspended(false);
-            Program.Instance.MainWindow.SetStatusString(StringLocalizer.Instance.GetString("StatusUpdatesSent", Program.Instance.ActiveLanguage));
+            Program.GetBalanceCore().MainWindow.SetStatusString(StringLocalizer.Instance.GetString("StatusUpdatesSent", Program.GetBalanceCore().ActiveLanguage));
         }
 
         private string GetSubscriberFolder()
@@ -1634,6 +1637,8 @@ namespace ZalvaRa.UI.Forms
         private void CreateSubscriberFolder()
         {
             if (!Directory.Exists(GetSubscriberFolder())) Directory.CreateDirectory(GetSubscriberFolder());
+            // Nothing else makes the schedule: it is created empty on first use.
+            if (!System.IO.File.Exists(GetSubscriberFile())) UpdateSchedule.SaveSchedule(new UpdateSchedule(), GetSubscriberFile());
         }
 
         /// <summary>
@@ -1807,7 +1812,7 @@ namespace ZalvaRa.UI.Forms
             // to a different key, its serial becomes the new reference.
             if (serial != ReadUpdateNumber())
             {
-                if (XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("MessageSubscriberKeyWarn", Program.Instance.ActiveLanguage), StringLocalizer.Instance.GetString("MessageAttention", Program.Instance.ActiveLanguage), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+                if (XtraMessageBox.Show(this, StringLocalizer.Instance.GetString("MessageSubscriberKeyWarn", Program.GetBalanceCore().ActiveLanguage), StringLocalizer.Instance.GetString("MessageAttention", Program.GetBalanceCore().ActiveLanguage), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
                     WriteUpdateNumber(serial);
                 else return false;
             }
@@ -2204,7 +2209,7 @@ namespace ZalvaRa.UI.Forms
                 DisplayErrorMessage("MessageNoSmtp");
                 return;
             }
-            Program.Instance.MainWindow.SetStatusString(StringLocalizer.Instance.GetString("StatusSendindUpdates", Program.Instance.ActiveLanguage));
+            Program.GetBalanceCore().MainWindow.SetStatusString(StringLocalizer.Instance.GetString("StatusSendindUpdates", Program.GetBalanceCore().ActiveLanguage));
             AsyncExecutionForm executor = new AsyncExecutionForm("StatusSendindUpdates", new AsyncExecutionForm.AsyncExecDeleg(SendUpdates), null, false);
             executor.ExecutionCompleeted += new AsyncExecutionForm.AsyncExecCompleetedDeleg(SendUpdatesCompleeted);
             Suspended(true);

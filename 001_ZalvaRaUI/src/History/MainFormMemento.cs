@@ -18,7 +18,7 @@ namespace ZalvaRa.UI.History
         {
             // Casts the application's main window on every access, so this throws
             // InvalidCastException if that window is not a HistoryOriginator.
-            get { return (HistoryOriginator)Program.GetApplication().MainWindow; }
+            get { return (HistoryOriginator)Program.GetBalanceCore().MainWindow; }
         }
 
 

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using ZalvaRa.CommonUI.Localization;
 using ZalvaRa.DomainLogic.FileUtility;
 using ZalvaRa.DomainLogic.Logging;
+using ZalvaRa.DomainLogic.UpdateService;
 using ZalvaRa.DomainLogic.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
@@ -73,9 +74,20 @@ namespace ZalvaRa.UI.Mailing
 
         private void OnlineUpdateSettings_Load(object sender, EventArgs e)
         {
-            // The path is saved but never read by the code shown. On first load every field shows
-            // the unset values held in this instance.
-            _configFilePath = FileUtility.BalanceMailingServiceSettingsFile;
+            // The settings are the OnlineUpdateServer* fields of the mailing service's schedule
+            // (the file UpdateSender queues into, beside its settings file); they were never read.
+            _configFilePath = Path.Combine(Path.GetDirectoryName(FileUtility.BalanceMailingServiceSettingsFile), "EvderenLog");
+            UpdateSchedule schedule = UpdateSchedule.LoadSchedule(_configFilePath);
+            if (schedule != null)
+            {
+                SetValues(schedule.OnlineUpdateServerEnabled);
+                SetSourcePath(schedule.OnlineUpdateServerRoot);
+                SetInstallLocal(schedule.OnlineUpdateServerCopyToNetwork);
+                SetDestinationPath(schedule.OnlineUpdateServerNetworkPath);
+                SetPassword(schedule.OnlineUpdateServerPassword);
+                SetUsername(schedule.OnlineUpdateServerLogin);
+                SetDomain(schedule.OnlineUpdateServerDomain);
+            }
 
             chk_OnlineUpdate.Checked = IsEnabled();
             txt_SourcePath.EditValue = GetSourcePath();
@@ -96,11 +108,11 @@ namespace ZalvaRa.UI.Mailing
         {
             SetValues(chk_OnlineUpdate.Checked);
             var srcText = txt_SourcePath.Text;
-            SetSourcePath(srcText.EndsWith(@"\") ? srcText : srcText + @"\");
+            SetSourcePath(srcText.EndsWith(Path.DirectorySeparatorChar.ToString()) ? srcText : srcText + Path.DirectorySeparatorChar.ToString());
             
             SetInstallLocal(chk_InstallLocal.Checked);
             var dstText = txt_DestinationPath.Text;
-            SetDestinationPath(dstText.EndsWith(@"\") ? dstText : dstText + @"\");
+            SetDestinationPath(dstText.EndsWith(Path.DirectorySeparatorChar.ToString()) ? dstText : dstText + Path.DirectorySeparatorChar.ToString());
             
             SetPassword(txt_Password.Text);
             SetUsername(txt_Username.Text);
@@ -110,6 +122,16 @@ namespace ZalvaRa.UI.Mailing
         private void btn_ok_Click(object sender, EventArgs e)
         {
             SaveChanges();
+            // Written back into the schedule (made on first use), other fields kept.
+            UpdateSchedule schedule = UpdateSchedule.LoadSchedule(_configFilePath) ?? new UpdateSchedule();
+            schedule.OnlineUpdateServerEnabled = IsEnabled();
+            schedule.OnlineUpdateServerRoot = GetSourcePath();
+            schedule.OnlineUpdateServerCopyToNetwork = IsInstallLocal();
+            schedule.OnlineUpdateServerNetworkPath = GetDestinationPath();
+            schedule.OnlineUpdateServerPassword = GetPassword();
+            schedule.OnlineUpdateServerLogin = GetUsername();
+            schedule.OnlineUpdateServerDomain = GetDomain();
+            UpdateSchedule.SaveSchedule(schedule, _configFilePath);
         }
 
         #endregion
@@ -215,10 +237,10 @@ namespace ZalvaRa.UI.Mailing
                     try
                     {
                         // The relative path is expanded against the current directory, and the
-                        // trailing backslash is added again because GetFullPath keeps input as
+                        // trailing separator is added again because GetFullPath keeps input as
                         // given.
                         SetSourcePath(Path.GetFullPath(GetSourcePath()));
-                        SetSourcePath(GetSourcePath().EndsWith(@"\") ? GetSourcePath() : GetSourcePath() + @"\");
+                        SetSourcePath(GetSourcePath().EndsWith(Path.DirectorySeparatorChar.ToString()) ? GetSourcePath() : GetSourcePath() + Path.DirectorySeparatorChar.ToString());
                         // The folder is created only when missing; the probe file below then
                         // checks that writing is allowed.
                         if (!Directory.Exists(GetSourcePath())) Directory.CreateDirectory(GetSourcePath());
@@ -232,8 +254,8 @@ namespace ZalvaRa.UI.Mailing
                     {
                         Logger.Error(ex, "Error creating folder at source");
                         MessageBox.Show(
-                            StringLocalizer.Instance.GetString("SourceFolderFail", Program.GetApplication().ActiveLanguage),
-                            StringLocalizer.Instance.GetString("Error", Program.GetApplication().ActiveLanguage),
+                            StringLocalizer.Instance.GetString("SourceFolderFail", Program.GetBalanceCore().ActiveLanguage),
+                            StringLocalizer.Instance.GetString("Error", Program.GetBalanceCore().ActiveLanguage),
                             MessageBoxButtons.OK, MessageBoxIcon.Error);
                         // If the source fails, the check stops and the destination is never
                         // tested.
@@ -243,8 +265,8 @@ namespace ZalvaRa.UI.Mailing
                     {
                         Logger.Error(ex, "Error creating folder at source temp path not found");
                         MessageBox.Show(
-                            StringLocalizer.Instance.GetString("WrongPathDest", Program.GetApplication().ActiveLanguage),
-                            StringLocalizer.Instance.GetString("Error", Program.GetApplication().ActiveLanguage),
+                            StringLocalizer.Instance.GetString("WrongPathDest", Program.GetBalanceCore().ActiveLanguage),
+                            StringLocalizer.Instance.GetString("Error", Program.GetBalanceCore().ActiveLanguage),
                             MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
@@ -254,30 +276,30 @@ namespace ZalvaRa.UI.Mailing
                         // The destination goes through the same steps as the source. The success
                         // message is shown only when both folders pass.
                         SetDestinationPath(Path.GetFullPath(GetDestinationPath()));
-                        SetDestinationPath(GetDestinationPath().EndsWith(@"\") ? GetDestinationPath() : GetDestinationPath() + @"\");
+                        SetDestinationPath(GetDestinationPath().EndsWith(Path.DirectorySeparatorChar.ToString()) ? GetDestinationPath() : GetDestinationPath() + Path.DirectorySeparatorChar.ToString());
                         if (!Directory.Exists(GetDestinationPath())) Directory.CreateDirectory(GetDestinationPath());
                         var file = Path.Combine(GetDestinationPath(), Path.GetRandomFileName());
                         File.WriteAllText(file, "qwerty");
                         File.Delete(file);
                         MessageBox.Show(
-                            StringLocalizer.Instance.GetString("OnlineUpdateSettingsSuccess", Program.GetApplication().ActiveLanguage),
-                            StringLocalizer.Instance.GetString("Info", Program.GetApplication().ActiveLanguage),
+                            StringLocalizer.Instance.GetString("OnlineUpdateSettingsSuccess", Program.GetBalanceCore().ActiveLanguage),
+                            StringLocalizer.Instance.GetString("Info", Program.GetBalanceCore().ActiveLanguage),
                             MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     catch (UnauthorizedAccessException ex)
                     {
                         Logger.Error(ex, "Error creating folder at source");
                         MessageBox.Show(
-                            StringLocalizer.Instance.GetString("DestFolderFailCredentials", Program.GetApplication().ActiveLanguage),
-                            StringLocalizer.Instance.GetString("Error", Program.GetApplication().ActiveLanguage),
+                            StringLocalizer.Instance.GetString("DestFolderFailCredentials", Program.GetBalanceCore().ActiveLanguage),
+                            StringLocalizer.Instance.GetString("Error", Program.GetBalanceCore().ActiveLanguage),
                             MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                     catch (DirectoryNotFoundException ex)
                     {
                         Logger.Error(ex, "Error creating folder at source temp path not found");
                         MessageBox.Show(
-                            StringLocalizer.Instance.GetString("WrongPathDestUsername", Program.GetApplication().ActiveLanguage),
-                            StringLocalizer.Instance.GetString("Error", Program.GetApplication().ActiveLanguage),
+                            StringLocalizer.Instance.GetString("WrongPathDestUsername", Program.GetBalanceCore().ActiveLanguage),
+                            StringLocalizer.Instance.GetString("Error", Program.GetBalanceCore().ActiveLanguage),
                             MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 }
@@ -286,16 +308,16 @@ namespace ZalvaRa.UI.Mailing
             {
                 Logger.Error(ex, "Connect to network src failed with username");
                 MessageBox.Show(
-                    StringLocalizer.Instance.GetString("WrongPathUsername", Program.GetApplication().ActiveLanguage),
-                    StringLocalizer.Instance.GetString("Error", Program.GetApplication().ActiveLanguage),
+                    StringLocalizer.Instance.GetString("WrongPathUsername", Program.GetBalanceCore().ActiveLanguage),
+                    StringLocalizer.Instance.GetString("Error", Program.GetBalanceCore().ActiveLanguage),
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             catch (Exception ex)
             {
                 Logger.Error(ex, "Checking online update settings failed");
                 MessageBox.Show(
-                    StringLocalizer.Instance.GetString("OnlineUpdateSettingsFail", Program.GetApplication().ActiveLanguage),
-                    StringLocalizer.Instance.GetString("Error", Program.GetApplication().ActiveLanguage),
+                    StringLocalizer.Instance.GetString("OnlineUpdateSettingsFail", Program.GetBalanceCore().ActiveLanguage),
+                    StringLocalizer.Instance.GetString("Error", Program.GetBalanceCore().ActiveLanguage),
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }

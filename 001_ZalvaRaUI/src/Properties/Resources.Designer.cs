@@ -87,6 +87,20 @@ namespace ZalvaRa.UI.Properties {
             }
         }
         
+        internal static System.Drawing.Bitmap DocLink {
+            get {
+                object obj = ResourceManager.GetObject("DocLink", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap AnchorLink {
+            get {
+                object obj = ResourceManager.GetObject("AnchorLink", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         /// <summary>
         ///   Поиск ресурса типа System.Drawing.Bitmap, локализованного для (Значок).
         /// </summary>
@@ -207,6 +221,40 @@ namespace ZalvaRa.UI.Properties {
                 return ((global::System.Drawing.Bitmap)(obj));
             }
         }
-
+        
+        internal static global::System.Drawing.Bitmap a0static {
+            get {
+                object obj = ResourceManager.GetObject("a0static", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap welcomestatic_en {
+            get {
+                object obj = ResourceManager.GetObject("welcomestatic_en", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap img_progressbar_lime {
+            get {
+                object obj = ResourceManager.GetObject("img_progressbar_lime", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap FlagCross {
+            get {
+                object obj = ResourceManager.GetObject("FlagCross", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap Disc {
+            get {
+                object obj = ResourceManager.GetObject("Disc", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

@@ -83,9 +83,9 @@ namespace ZalvaRa.UI.SplashScreen
         {
             Image img;
 
-                // Only "ruRU" gets the Russian picture; every other language falls back to the
+                // Only "ru" gets the Russian picture; every other language falls back to the
                 // English one.
-                img = CommonOptions.CurrentLanguage == "ruRU" ? global::ZalvaRa.UI.Properties.Resources.a0static : global::ZalvaRa.UI.Properties.Resources.welcomestatic_en;
+                img = CommonOptions.CurrentLanguage == "ru" ? global::ZalvaRa.UI.Properties.Resources.a0static : global::ZalvaRa.UI.Properties.Resources.welcomestatic_en;
 
                 m_TextureBrush = new TextureBrush(img);
             m_AnimateMode = animate;
@@ -137,7 +137,7 @@ namespace ZalvaRa.UI.SplashScreen
 
                 // Bar width is the form width times Percent, e.g. 600 * 0.25 = 150 pixels; the
                 // fixed 10, 206 origin assumes the welcome picture layout.
-                graphics.DrawImageUnscaledAndClipped(Resources.img_progressbar_lime, new Rectangle(10, 206, (int)(width * m_Percent), Resources.img_progressbar_lime.Height));
+                graphics.DrawImageUnscaledAndClipped(Properties.Resources.img_progressbar_lime, new Rectangle(10, 206, (int)(width * m_Percent), Properties.Resources.img_progressbar_lime.Height));
                 StringFormat centerString = new StringFormat();
                 centerString.LineAlignment = StringAlignment.Far;
                 centerString.Alignment = StringAlignment.Far;

@@ -33,6 +33,22 @@ namespace ZalvaRa.UI.SplashScreen
                 this.isShowVersion = isShowVersion;
                 this.time = time;
             }
+            public void ProgressStepTime(int x)
+            {
+                currentProgressStepTime = x;
+            }
+            public int ProgressStepTime()
+            {
+                return currentProgressStepTime;
+            }
+            public void UpdateProgress(double x)
+            {
+                currentUpdateProgress = x;
+            }
+            public double UpdateProgress()
+            {
+                return currentUpdateProgress;
+            }
         }
 
         // Declarations
@@ -313,7 +329,7 @@ namespace ZalvaRa.UI.SplashScreen
             // locale appended when that language is active.
             if (phraseForUpdater == Step_Connect_PhraseForUpdate)
             {
-                phraseForUpdater = Program.instance.ActiveLanguage == LOCALIZATION_EN ? StepCommon_PhraseForUpdater + " " + LOCALIZATION_EN : StepCommon_PhraseForUpdater;
+                phraseForUpdater = Program.GetBalanceCore().ActiveLanguage == LOCALIZATION_EN ? StepCommon_PhraseForUpdater + " " + LOCALIZATION_EN : StepCommon_PhraseForUpdater;
 
             }
 
@@ -326,9 +342,8 @@ namespace ZalvaRa.UI.SplashScreen
 
         public void SplashProgressSetInfo(string command, string name, int time, string phraseForUpdater, bool isShowVersion)
         {
-            // Commands are matched after trimming and upper-casing against constants that are
-            // mixed case.
-            command = command.Trim().ToUpper();
+            // Commands are matched after trimming, in the case their senders write them.
+            command = command.Trim();
             if (command == Command_Define)
             {
                 DefineProgressSteps();
@@ -354,7 +369,7 @@ namespace ZalvaRa.UI.SplashScreen
 
 
 
-        const string LOCALIZATION_EN = "en-US";
+        const string LOCALIZATION_EN = "en";
         const string Step_Connect_PhraseForUpdate = "Step_Connect_PhraseForUpdate";
         const string StepCommon_PhraseForUpdater = "Обновление: ";
         const string Command_Define = "Define";

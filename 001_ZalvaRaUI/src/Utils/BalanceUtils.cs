@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using ZalvaRa.CommonUI.Localization;
 
@@ -14,11 +15,36 @@ namespace ZalvaRa.UI.Utils
             return Assembly.GetExecutingAssembly().GetName().Version.ToString();
         }
 
+        public static string GetExecutingAssemblyDirectory()
+        {
+            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+        }
+
+        /// <summary>
+        /// Build number of the running assembly's version.
+        /// </summary>
+        public static string BuildVersion()
+        {
+            return Assembly.GetExecutingAssembly().GetName().Version.Build.ToString();
+        }
+
+        /// <summary>
+        /// Configuration the assembly was built in.
+        /// </summary>
+        public static string BuildVersionKind()
+        {
+#if DEBUG
+            return "Debug";
+#else
+            return "Release";
+#endif
+        }
+
         public static string GetApplicationString()
         {
-            // Needs Program.MainForm to exist already, since the text is taken in its active
+            // Needs Program.GetBalanceCore() to exist already, since the text is taken in its active
             // language.
-            return StringLocalizer.Instance.GetString("ApplicationString1", Program.MainForm.ActiveLanguage);
+            return StringLocalizer.Instance.GetString("ApplicationString1", Program.GetBalanceCore().ActiveLanguage);
         }
     }
 }

@@ -71,6 +71,13 @@ namespace ZalvaRa.UI.Utils {
             levelTwoText = string.Empty;
         }
 
+        /// <summary>
+        /// Puts a title row at the current end of the table.
+        /// </summary>
+        public void AddContentTitle(string title) {
+            mTable += Localization.ContentTemplate.TitleRowTemplate.Replace(Localization.ContentTemplate.LevelOneToken, title);
+        }
+
         public void AddContentLevelTwo(string title) {
             // A level-two entry with no open section first opens an untitled level-one row, so
             // that no entry is lost.

@@ -85,6 +85,14 @@ namespace ZalvaRa.UI.Utils
             get { return editionName; }
             private set { editionName = value; }
         }
+
+        /// <summary>
+        /// The edition's name in the active language, as the edition combo shows it.
+        /// </summary>
+        public string EditionName
+        {
+            get { return EAR.GetName(Program.GetBalanceCore().ActiveLanguage); }
+        }
     }
 
 }

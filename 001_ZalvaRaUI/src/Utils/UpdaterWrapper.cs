@@ -106,7 +106,7 @@ namespace ZalvaRa.UI.Utils
 
         void m_updater_ProgressInvoke(DownloadTaskProgressEventArgs progress)
         {
-            string message = StringLocalizer.Instance.GetString("UpdaterDownloading1", Program.MainForm.ActiveLanguage);
+            string message = StringLocalizer.Instance.GetString("UpdaterDownloading1", Program.GetBalanceCore().ActiveLanguage);
             // Fraction of bytes done: for example 512 of 2048 gives 0.25. If BytesTotal is 0 the
             // double division gives NaN or infinity rather than throwing.
             m_form.Gui_SetUpdateProgress(true, message, 1.00*progress.BytesTransferred/progress.BytesTotal);
@@ -126,13 +126,13 @@ namespace ZalvaRa.UI.Utils
         void m_updater_CompletedInvoke(UpdaterTask task)
         {
             Logger.Info("Update downloaded");
-            string messageStatus = StringLocalizer.Instance.GetString("UpdaterStatus3", Program.MainForm.ActiveLanguage);
+            string messageStatus = StringLocalizer.Instance.GetString("UpdaterStatus3", Program.GetBalanceCore().ActiveLanguage);
             m_form.Gui_SetUpdateStatus(true, string.Format(messageStatus, task.Version));
             m_form.Gui_SetUpdateProgress(false, string.Empty, 100);
             m_isDownloading = false;
             // Remembers the task while the user decides. It is cleared once the install starts.
             m_uploadingTask = task;
-            string message = StringLocalizer.Instance.GetString("UpdaterMessage3", Program.MainForm.ActiveLanguage);
+            string message = StringLocalizer.Instance.GetString("UpdaterMessage3", Program.GetBalanceCore().ActiveLanguage);
             if (XtraMessageBox.Show(message,
                 @"Обновление", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
@@ -166,7 +166,7 @@ namespace ZalvaRa.UI.Utils
         {
             Logger.Error(e.Exception, @"Error caught while downloading");
 
-            string messageError = StringLocalizer.Instance.GetString("UpdaterError2", Program.MainForm.ActiveLanguage);
+            string messageError = StringLocalizer.Instance.GetString("UpdaterError2", Program.GetBalanceCore().ActiveLanguage);
             PerformError(messageError);
             m_isDownloading = false;
         }
@@ -181,7 +181,7 @@ namespace ZalvaRa.UI.Utils
 
         private void CheckForUpdateInternal(bool autoUpdateProgress)
         {
-            string message = StringLocalizer.Instance.GetString("UpdaterStatus1", Program.MainForm.ActiveLanguage);
+            string message = StringLocalizer.Instance.GetString("UpdaterStatus1", Program.GetBalanceCore().ActiveLanguage);
             m_form.Gui_SetUpdateStatus(true, message);
             m_form.Gui_SetUpdateProgress(false, string.Empty, 100);
             ParameterizedThreadStart thr = new ParameterizedThreadStart(CheckForUpdateThreadProcedure);
@@ -228,7 +228,7 @@ namespace ZalvaRa.UI.Utils
                     if (!m_form.IsHandleCreated)
                         return;
                     BeginInvokeCallback2 callback = new BeginInvokeCallback2(PerformError);
-                    string messageStatus = StringLocalizer.Instance.GetString("UpdaterError2", Program.MainForm.ActiveLanguage);
+                    string messageStatus = StringLocalizer.Instance.GetString("UpdaterError2", Program.GetBalanceCore().ActiveLanguage);
                     m_form.BeginInvoke(callback, messageStatus);
                 }
                 catch (ArgumentException)
@@ -238,7 +238,7 @@ namespace ZalvaRa.UI.Utils
                     if (!m_form.IsHandleCreated)
                         return;
                     BeginInvokeCallback2 callback = new BeginInvokeCallback2(PerformError);
-                    string messageStatus = StringLocalizer.Instance.GetString("UpdaterError2", Program.MainForm.ActiveLanguage);
+                    string messageStatus = StringLocalizer.Instance.GetString("UpdaterError2", Program.GetBalanceCore().ActiveLanguage);
                     m_form.BeginInvoke(callback, messageStatus);
                 }
             }
@@ -266,7 +266,7 @@ namespace ZalvaRa.UI.Utils
             // assembly's version.
             if (update == null)
             {
-                string messageActualVersion = StringLocalizer.Instance.GetString("UpdaterStatus2", Program.MainForm.ActiveLanguage);
+                string messageActualVersion = StringLocalizer.Instance.GetString("UpdaterStatus2", Program.GetBalanceCore().ActiveLanguage);
                 m_form.Gui_SetUpdateProgress(false, string.Empty, 100);
                 m_form.Gui_SetUpdateStatus(true, string.Format(messageActualVersion, Assembly.GetExecutingAssembly().GetName().Version.ToString()));
             }
@@ -278,11 +278,11 @@ namespace ZalvaRa.UI.Utils
             }
             else
             {
-                string messageNewVersion = StringLocalizer.Instance.GetString("UpdaterMessage1", Program.MainForm.ActiveLanguage);
+                string messageNewVersion = StringLocalizer.Instance.GetString("UpdaterMessage1", Program.GetBalanceCore().ActiveLanguage);
                 if (XtraMessageBox.Show(m_form, string.Format(messageNewVersion, update.Version), @"Обновление", 
                     MessageBoxButtons.YesNo) != DialogResult.Yes)
                 {
-                    string messageStatus = StringLocalizer.Instance.GetString("UpdaterStatus4", Program.MainForm.ActiveLanguage);
+                    string messageStatus = StringLocalizer.Instance.GetString("UpdaterStatus4", Program.GetBalanceCore().ActiveLanguage);
                     m_form.Gui_SetUpdateProgress(false, string.Empty, 100);
                     m_form.Gui_SetUpdateStatus(true, messageStatus + @" " + update.Version);
                 }
@@ -299,7 +299,7 @@ namespace ZalvaRa.UI.Utils
                     catch (DotUpdater.UpdaterException ue)
                     {
                         Logger.Error(ue, @"Download files exception");
-                        string messageError = StringLocalizer.Instance.GetString("UpdaterError2", Program.MainForm.ActiveLanguage);
+                        string messageError = StringLocalizer.Instance.GetString("UpdaterError2", Program.GetBalanceCore().ActiveLanguage);
                         PerformError(messageError);
                         return;
                     }

@@ -47,9 +47,11 @@ namespace ZalvaRa.DomainLogic.UpdateService
         [XmlElement("OnlineUpdateServerLogin")]
         public String OnlineUpdateServerLogin { get; set; }
 
+        // Key made for this build (the original was removed): encrypts the publishing password
+        // in the schedule file.
         [XmlIgnore()]
         public const string pKey =
-        "RSA_KEY_XML_PLACEHOLDER"; 
+        "<RSAKeyValue><Modulus>yBL3lk4lfBGplVPGKauL2Twuma5pVBWFKGNrWf27MHB0Cb5iw+icK0ypRnV9TL01Q4gNF0LD7G//m+Wj/LKl1uvX0dbH+FRK+QBr++qoDhXYZ9zqjmntonWHCTJhHMI0kVppeHwoI6HOCl2eGSC3n8A4x/HrYrhOUKzNhOWZHn+r5o1D4L8joVccqVMRkTd5SjMkDSgH9BSlFfeXRLAllgKly+o73B7ysRa1zBSRcn69q/nEO158VZN6IY+OOkdgWXfZlVQ8Pr71acUABwjkgatlWY03BdmFVWtHLQnC/0Rc+0odd6qRqxAvREe8FGd3RY1ynZSMWLxtGaozATB7Pw==</Modulus><Exponent>AQAB</Exponent><P>5WejK2ncj1MmoB4x5moeVzQ+cEJsbnmLuyJh/dwAbspJsacXEGTqX72/jAk0fFplTXBSKZc69j8NtZQHMVWumIzXWadQSH7lW3nBpZ6G9PPcL1MU+6hucOHvLRHau6AprACmeCn1c4PPuA260FbyM3LOlygubOBMjSTC3N/hMqM=</P><Q>30TXScVOqveA8NfH+4wA79ahcydkTOyu2rknnSjufnSWJF6dXHvf50e5rVmjm4iGUbAQARNKpkowLEB4U5dYQxlcrQmXqeh/R6YAFIl/jM+kH28bQ0s35TYVj7hi8rMYBGadeLjPwSA/Jzx48XzcLdYFedILD1Zj3biWf4syerU=</Q><DP>CXcNNG1ZvFAh99lHFcqrFc4CBX+4GZbKPR5eDKtXGTsfb0UFnpeLVAfwL0bx82+HXnqT6UNkG2Tem+9PnKl8Wq70864DkfoqXGvZoYu45cJqA0naQ8ffRqkLxUBHVhZ1obMlKzAQAIQfvehTHOV5eMXz4Ci4QaW/gtNRduuFzyE=</DP><DQ>dQB2ccpcN2wMvinWOxRbSVSItvflsAo4d5agE9PnZ41hQR30CQtBgsorm5RmEJOzEAvb1zRs4kfuhsIiTGv7bO5ViriEKh4U1U9Aq4KCvR/zOiXXe6RnXk7BbdeKwvTnmSbNTv5KoUJs1fryxlpQaBTIOdbAxQDYxNB+zcf8ZCE=</DQ><InverseQ>l7534On/UvkR4l7CdBHmPPaIqeSoJSO35ebm/r/7eeVEHhf7+igpYLTWVv0PcmLwi+mtR9hw5JcftoIVS96XQ2ydRLgYTzsOUHgjYdPaVUqUYyca69pkZpA5s3kksKF0OeHx80+ikMXWGLqjr0mHFmSd2eagiwAJsAOFVW58jIc=</InverseQ><D>Y0hyP06ZMFetcTIouF3t4IeKUm3ny7eAI/ot9/K+1LtBAeLNrQz9jkkVCSddXdrYlyHo6R2TDv3G+Iw807WtMRlIuFMeWX8u0yCf9VtNOOwjPus0JCaxqzgqIeizoytGHckhZI4r9v6guakaPrrrFCW1p5bHqW3vQv51YBj1Ylm1CC70Dc/p7z/ekcnUo2Ce8qiz/zpffVbzzplsnxCZjjfyphfmlfa+18MnTSua4SHu+vNoW6YbbJEfKkKmcwTstO6XtQ19mRWzlxHHtvI+oMLOC5+xZIqsywna60r9iRwsmqnzrpGhF8xRbTZDrZGqBQbTSlZyi4qtA1RUIBq8HQ==</D></RSAKeyValue>"; 
 
 
         /// <summary>

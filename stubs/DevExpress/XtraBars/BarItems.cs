@@ -78,7 +78,7 @@ namespace DevExpress.XtraBars
         SuperToolTip superTip;
         internal readonly List<BarItemLink> Links = new List<BarItemLink>();
 
-        public string Name { get; set; }
+        public string Name { get; set; } = "";
         public int Id { get; set; }
         public string AccessibleName { get; set; }
         public string AccessibleDescription { get; set; }

@@ -33,8 +33,10 @@ namespace DevExpress.XtraGrid.Views.Base
         internal virtual void Detach() { }
         internal virtual void Sync() { }
         public virtual void RefreshData() { if (GridControl != null) { GridControl.RefreshDataSource(); GridControl.Invalidate(); } }
-        public void BeginInit() { }
-        public void EndInit() { Sync(); }
+        // between BeginInit and EndInit (the designer's InitializeComponent) no view events are raised
+        internal bool Initializing;
+        public void BeginInit() { Initializing = true; }
+        public void EndInit() { Initializing = false; Sync(); }
     }
 
     public class ColumnView : BaseView
@@ -93,13 +95,13 @@ namespace DevExpress.XtraGrid.Views.Base
         void OnGridKeyPress(object s, KeyPressEventArgs e) { if (KeyPress != null) KeyPress(this, e); }
         void OnGridMouseDown(object s, MouseEventArgs e) { if (MouseDown != null) MouseDown(this, e); }
         void OnGridMouseMove(object s, MouseEventArgs e) { if (MouseMove != null) MouseMove(this, e); }
-        void OnGridSelectionChanged(object s, EventArgs e) { if (SelectionChanged != null) SelectionChanged(this, new SelectionChangedEventArgs()); }
+        void OnGridSelectionChanged(object s, EventArgs e) { if (SelectionChanged != null && !Initializing) SelectionChanged(this, new SelectionChangedEventArgs()); }
         void OnGridCurrentCellChanged(object s, EventArgs e)
         {
             int now = FocusedRowHandle;
             if (now == focused) return;
             focused = now;
-            if (FocusedRowChanged != null) FocusedRowChanged(this, new FocusedRowChangedEventArgs(now));
+            if (FocusedRowChanged != null && !Initializing) FocusedRowChanged(this, new FocusedRowChangedEventArgs(now));
         }
         void OnGridCellValueChanged(object s, DataGridViewCellEventArgs e) { if (e.RowIndex >= 0) rowDirty = true; }
         void OnGridCellValidating(object s, DataGridViewCellValidatingEventArgs e)

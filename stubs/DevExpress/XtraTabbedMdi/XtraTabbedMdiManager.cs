@@ -6,6 +6,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils;
 
@@ -76,6 +77,9 @@ namespace DevExpress.XtraTabbedMdi
                 mdiParent = value;
                 if (value == null) return;
                 value.MdiChildActivate += OnMdiChildActivate;
+                // A child gets its page when it is added, even before it is first activated.
+                foreach (MdiClient client in value.Controls.OfType<MdiClient>())
+                    client.ControlAdded += delegate { Sync(); };
                 value.Controls.Add(strip);
                 strip.BringToFront();
                 Sync();

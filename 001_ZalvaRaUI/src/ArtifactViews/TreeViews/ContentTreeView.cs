@@ -8,6 +8,7 @@ using ZalvaRa.DomainLogic.Utils;
 using ZalvaRa.UI.Utils;
 using Evderen.PExplorer.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ZalvaRa.UI.ArtifactViews.TreeViews
 {
@@ -82,7 +83,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 			// Month 3 becomes the key "~3~", looked up in the localizer for the current culture.
 			var val = @"~" + month + "~";
 
-			return StringLocalizer.Instance.GetString(val, CurrentCultureName);
+			return StringLocalizer.Instance.GetString(val, Language);
 		}
 
 		private void AddToContentEditionNode(Artifact changedEdition, ArtifactCollection searchResults)
@@ -105,9 +106,9 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 			curEditionNode.SubNodes.Clear();
 			foreach (var artifact in searchResults.Artifacts)
 			{
-				// Every result must carry a parsable Date value; articles are grouped under year,
+				// Every result must carry a parsable dDate value; articles are grouped under year,
 				// then month, in the order results arrive.
-				var date = DateTimeParser.Parse((artifact["Date"]).ToString());
+				var date = DateTimeParser.Parse((artifact["dDate"]).ToString());
 				var year = date.Year.ToString();
 				var month = date.Month.ToString();
 
@@ -133,7 +134,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 					yearNode.Nodes.Add(monthNode);
 				}
 
-				var articleNode = new TreeNode(artifact.GetName(CurrentCultureName)) { Tag = artifact };
+				var articleNode = new TreeNode(artifact.GetName(Language)) { Tag = artifact };
 				monthNode.Nodes.Add(articleNode);
 			}
 		}
@@ -157,7 +158,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 			{
 				// Fill the EditionNode of this edition with its search results
 				// and show it in the TreeView
-				AddToContentEditionNode(artifact, (ArtifactCollection)artifact[@"SearchResult"]);
+				AddToContentEditionNode(artifact, (ArtifactCollection)artifact[@"issues"]);
 				AddToTreeView(artifact);
 			}
 			else
@@ -185,7 +186,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 								  : EditionNodes[index].CurrentArtifact;
 			if (curArtifact != null)
 			{
-				var col = (ArtifactCollection)curArtifact[@"SearchResult"];
+				var col = (ArtifactCollection)curArtifact[@"issues"];
 				// Already loaded, non-empty results are shown at once; otherwise loading starts
 				// and the tree fills when the modification notice arrives.
 				if (col.IsLoaded && col.Artifacts.Count != 0)
@@ -200,8 +201,8 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
         public TreeNode RecursiveSearch(string sort, string month, Artifact curArtifact)
 		{
             // An empty month string selects the search that ignores months.
-            if (month != string.Empty) return RecursiveSearch(TreeView.Nodes, sort, month, curArtifact);
-            else return RecursiveSearch(TreeView.Nodes, sort, curArtifact);
+            if (month != string.Empty) return RecursiveSearch(Tree.Nodes, sort, month, curArtifact);
+            else return RecursiveSearch(Tree.Nodes, sort, curArtifact);
 		}
 
 	}

@@ -6,6 +6,7 @@ using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.DomainLogic.Interfaces;
 using ZalvaRa.DomainLogic.Utils;
 using System.Collections.Generic;
+using System.Linq;
 using ZalvaRa.DomainLogic.Logging;
 using System;
 using ZalvaRa.UI.Utils;
@@ -107,14 +108,14 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 		{
 			// The same TreeNode objects move between the edition list and the TreeView, so the
 			// view is cleared before they are added again.
-			TreeView.Nodes.Clear();
+			Tree.Nodes.Clear();
 			foreach (TreeNode childNode in editionNodeToSet.SubNodes)
 			{
-				TreeView.Nodes.Add(childNode);
+				Tree.Nodes.Add(childNode);
 			}
 
 			// Node text is refreshed for the current language whenever an edition is shown.
-			RecursiveLanguageChange(TreeView.Nodes);
+			RecursiveLanguageChange(Tree.Nodes);
 		}
 
 		/// <summary>
@@ -235,8 +236,8 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 			if (artifact is TopicArtifact)
 			{
 				// Topic results load only once; later selections reuse the loaded collection.
-				if (!((ArtifactCollection)artifact["Result"]).IsLoaded)
-					((ArtifactCollection)artifact["Result"]).StartLoading();
+				if (!((ArtifactCollection)artifact["documents"]).IsLoaded)
+					((ArtifactCollection)artifact["documents"]).StartLoading();
 			}
 		}
 
@@ -291,7 +292,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 
 				foreach (var artifact in sortedArtifacts)
 				{
-					var newNode = new TreeNode(artifact.GetName(CurrentCultureName)) { Tag = artifact };
+					var newNode = new TreeNode(artifact.GetName(Language)) { Tag = artifact };
 					// A placeholder child makes the node show an expand sign before its children
 					// are loaded.
 					if (HasChildren(newNode)) newNode.Nodes.Add(_dummyNodeText);

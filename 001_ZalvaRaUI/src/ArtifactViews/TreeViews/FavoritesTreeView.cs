@@ -22,7 +22,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
             // The field is always null at this point, so the settings artifact is always fetched
             // here; Initialize fetches it again only if it is still null.
             if (m_SearchArtifact == null)
-                m_SearchArtifact = SearchArtifact.GetSAByBUri("settings://artifact/2007.0");
+                m_SearchArtifact = SearchArtifact.GetSAByBUri("balance://folder/1");
         }
 
         public MainRibbonForm MainRibbonForm
@@ -46,9 +46,9 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                     // Both collections must be loaded before real nodes are built. Otherwise a
                     // single placeholder node is returned, and it is replaced once
                     // OnArtifactUpdated sees the folder load.
-                    if (((FolderCollection)selectedArtifact["children"]).IsLoaded && ((BookmarkCollection)selectedArtifact["bookmarks"]).IsLoaded)
+                    if (((FolderCollection)selectedArtifact["childfolders"]).IsLoaded && ((BookmarkCollection)selectedArtifact["bookmarks"]).IsLoaded)
                     {
-                        TreeNode[] folders = LoadOrGetTreeNodes((FolderCollection) selectedArtifact["children"]);
+                        TreeNode[] folders = LoadOrGetTreeNodes((FolderCollection) selectedArtifact["childfolders"]);
                         for(int i =0; i < folders.Length; i++)
                         {
                             TreeNode folder = folders[i];
@@ -82,7 +82,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
             }
             if (updatedArtifact is FolderArtifact && kind == ArtifactUpdateKind.Loaded)
             {
-                UpdateChildrenNodesForArtifact(updatedArtifact,((BookmarkCollection)updatedArtifact["bookmarks"]), ((FolderCollection)updatedArtifact["children"]));
+                UpdateChildrenNodesForArtifact(updatedArtifact,((BookmarkCollection)updatedArtifact["bookmarks"]), ((FolderCollection)updatedArtifact["childfolders"]));
             }
             if(updatedArtifact is SearchArtifact && kind == ArtifactUpdateKind.Loaded)
             {
@@ -103,7 +103,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 
         private void UpdateChildrenNodesForArtifact(Artifact artifact)
         {
-            TreeNode node = RecursiveSearch(TreeView.Nodes, artifact);
+            TreeNode node = RecursiveSearch(Tree.Nodes, artifact);
             if(node == null) return;
             // Anchors are added only to a bookmark node with no children, so a second Loaded event
             // does not duplicate them.
@@ -111,7 +111,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 
             foreach (Artifact child in ((AnchorCollection) artifact["anchors"]).Artifacts)
             {
-                TreeNode childNode = new TreeNode(child.GetName(CurrentInterfaceLanguage));
+                TreeNode childNode = new TreeNode(child.GetName(Language));
                 childNode.Tag = child;
                 TreeNode realNode = childNode;
                 realNode.ImageIndex = 3;
@@ -133,12 +133,12 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
             child.SaveSync();
             // Fetch the artifact again after saving so m_SearchArtifact sees the new child; its
             // children still need loading, which the caller starts.
-            m_SearchArtifact = SearchArtifact.GetSAByBUri("settings://artifact/2007.0");           
+            m_SearchArtifact = SearchArtifact.GetSAByBUri("balance://folder/1");           
         }
 
         private void UpdateChildrenNodesForArtifact(Artifact artifact, BookmarkCollection bookmarks, FolderCollection folders)
         {
-            TreeNode node = RecursiveSearch(TreeView.Nodes, artifact);
+            TreeNode node = RecursiveSearch(Tree.Nodes, artifact);
             if (node != null)
             {
                 if (bookmarks.IsLoaded)
@@ -152,7 +152,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                         {
                             Artifact child1 = child;
                             TreeNode realNode = new TreeNode(
-                                child1.GetName(CurrentInterfaceLanguage));
+                                child1.GetName(Language));
                             realNode.Tag = child1;
                             TreeNode node2 = realNode;
                             node2.ImageIndex = 0;
@@ -169,7 +169,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                             if (!((AnchorCollection)child1["anchors"]).IsLoaded)
                                 ((AnchorCollection)child1["anchors"]).StartLoading();
                             TreeNode realNode = new TreeNode(
-                                child1.GetName(CurrentInterfaceLanguage));
+                                child1.GetName(Language));
                             realNode.Tag = child1;
                             TreeNode node2 = realNode;
                             node2.ImageIndex = 1;
@@ -190,9 +190,9 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
             // reaches OnArtifactUpdated later.
             if(oldArtifact is FolderArtifact)
             {
-                if (((FolderCollection)oldArtifact["children"]).IsLoaded)
+                if (((FolderCollection)oldArtifact["childfolders"]).IsLoaded)
                     OnArtifactUpdated(oldArtifact, ArtifactUpdateKind.Loaded);
-                else ((FolderCollection)oldArtifact["children"]).StartLoading();
+                else ((FolderCollection)oldArtifact["childfolders"]).StartLoading();
                 if (((BookmarkCollection)oldArtifact["bookmarks"]).IsLoaded)
                     OnArtifactUpdated(oldArtifact, ArtifactUpdateKind.Loaded);
                 else ((BookmarkCollection)oldArtifact["bookmarks"]).StartLoading();
@@ -207,14 +207,14 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 	    // page holds a ChildForm.
 	    if (oldArtifact is AnchorArtifact)
             {
-                if (MainRibbonForm.MdiChildContainer.SelectedPage.MdiChild is ChildForm)
+                if (MainRibbonForm.GetTabbedMdiManager().SelectedPage.MdiChild is ChildForm)
                 {
                     // Scroll only when the anchor's bookmark points at the document shown in the
                     // selected MDI page; anchors of other documents change nothing.
-                    if ((object)((Artifact)((Artifact)oldArtifact["parent"])["document"]) !=
-                        (object)((ChildForm)MainRibbonForm.MdiChildContainer.SelectedPage.MdiChild).MdiChild)
+                    if ((object)((Artifact)((Artifact)oldArtifact["bookmark"])["document"]) !=
+                        (object)((ChildForm)MainRibbonForm.GetTabbedMdiManager().SelectedPage.MdiChild).GetDocument())
                         return;
-                    ((ChildForm)MainRibbonForm.MdiChildContainer.SelectedPage.MdiChild).ScrollToPosition(
+                    ((ChildForm)MainRibbonForm.GetTabbedMdiManager().SelectedPage.MdiChild).ScrollToPosition(
                          Convert.ToInt32(oldArtifact["position"]));
                 }
             }
@@ -228,7 +228,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                 foreach (Artifact child in children.Artifacts)
                 {
                     string text;
-                    if (Program.MainForm.ActiveLanguage == "russian") text = "(пусто)";
+                    if (Program.GetBalanceCore().ActiveLanguage == "ru") text = "(пусто)";
                     else text = "(empty)";
                     TreeNode realNode = new TreeNode(text);
                     realNode.Tag = child;
@@ -246,9 +246,9 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                     {
                         node.Nodes.Add(_dummyNodeText);
                     }
-                    TreeView.Nodes.Clear();
-                    TreeView.Nodes.Add(node);
-                    TreeView.SelectedNode = node;
+                    Tree.Nodes.Clear();
+                    Tree.Nodes.Add(node);
+                    Tree.SelectedNode = node;
                 }
             }
             
@@ -264,7 +264,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
         {
             base.Initialize();
             if (m_SearchArtifact == null)
-                m_SearchArtifact = SearchArtifact.GetSAByBUri("settings://artifact/2007.0");
+                m_SearchArtifact = SearchArtifact.GetSAByBUri("balance://folder/1");
             // If the root children are already loaded the tree is built at once; otherwise the
             // Loaded event builds it later.
             if (m_SearchArtifact.GetChildren().IsLoaded)
@@ -284,25 +284,25 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
             if(name.Length > 0)
             {
                 // With nothing selected the root folder is used as the target.
-                if (TreeView.SelectedNode == null)
+                if (Tree.SelectedNode == null)
                 {
-                    TreeView.SelectedNode = TreeView.Nodes[0];
+                    Tree.SelectedNode = Tree.Nodes[0];
                 }
                 TreeNode actualNode;
                 // The target folder depends on the selection: a folder is used itself, a bookmark
                 // uses its parent, and an anchor uses its grandparent, which is the bookmark's
                 // folder.
-                if (TreeView.SelectedNode.Tag is FolderArtifact)
-                    actualNode =  TreeView.SelectedNode;
-                else if (TreeView.SelectedNode.Tag is BookmarkArtifact)
-                    actualNode = TreeView.SelectedNode.Parent;
-                else actualNode = TreeView.SelectedNode.Parent.Parent;
+                if (Tree.SelectedNode.Tag is FolderArtifact)
+                    actualNode =  Tree.SelectedNode;
+                else if (Tree.SelectedNode.Tag is BookmarkArtifact)
+                    actualNode = Tree.SelectedNode.Parent;
+                else actualNode = Tree.SelectedNode.Parent.Parent;
 
                 // The collection is loaded synchronously because the new child is added to it
                 // straight away.
-                if (!((FolderCollection)((Artifact)actualNode.Tag)["children"]).IsLoaded)
-                    ((FolderCollection)((Artifact)actualNode.Tag)["children"]).StartLoadingSync();
-                FolderCollection actualCollection = (((FolderCollection)((Artifact)actualNode.Tag)["children"]));
+                if (!((FolderCollection)((Artifact)actualNode.Tag)["childfolders"]).IsLoaded)
+                    ((FolderCollection)((Artifact)actualNode.Tag)["childfolders"]).StartLoadingSync();
+                FolderCollection actualCollection = (((FolderCollection)((Artifact)actualNode.Tag)["childfolders"]));
 
                 var artifactStub = ((ArtifactCollection) actualCollection).AddNewChild();
                 artifactStub["name"] = name;
@@ -325,17 +325,17 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 
         public void AddBookmark(Artifact child)
         {
-            if (TreeView.SelectedNode == null)
+            if (Tree.SelectedNode == null)
             {
-                TreeView.SelectedNode = TreeView.Nodes[0];
+                Tree.SelectedNode = Tree.Nodes[0];
             }
 
             TreeNode actualNode;
-            if (TreeView.SelectedNode.Tag is FolderArtifact)
-                actualNode = TreeView.SelectedNode;
-            else if (TreeView.SelectedNode.Tag is BookmarkArtifact)
-                actualNode = TreeView.SelectedNode.Parent;
-            else actualNode = TreeView.SelectedNode.Parent.Parent;
+            if (Tree.SelectedNode.Tag is FolderArtifact)
+                actualNode = Tree.SelectedNode;
+            else if (Tree.SelectedNode.Tag is BookmarkArtifact)
+                actualNode = Tree.SelectedNode.Parent;
+            else actualNode = Tree.SelectedNode.Parent.Parent;
             TreeNode tempNode = new TreeNode();
             // A document is added as a new bookmark, while an existing bookmark or folder is moved
             // into the target folder.
@@ -349,16 +349,16 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                 string str =
                     Convert.ToString(
                         child[
-                            Program.MainForm.ActiveLanguage == "english" ? "description" : "descriptionRus"]);
+                            Program.GetBalanceCore().ActiveLanguage == "en" ? "TitleUkr" : "TitleRus"]);
                 // A description of 200 characters or more is cut to 197 characters plus "...",
                 // giving 200 characters.
                 if (!(str.Length < 200)) str = str.Remove(197) + "...";
                 artifactStub["name"] = str;
-                artifactStub["document"] = child["document"];
+                artifactStub["DocumentID"] = child.ID;
                 int count = ((ArtifactCollection) actualCollection).Artifacts.Count;
                 Artifact bookmarkArtifact =
                     ((ArtifactCollection) actualCollection).SaveChild(artifactStub);
-                TreeNode treeNode = new TreeNode(child.GetName(CurrentInterfaceLanguage));
+                TreeNode treeNode = new TreeNode(child.GetName(Language));
                 treeNode.Tag = bookmarkArtifact;
 
                 tempNode = treeNode;
@@ -378,13 +378,13 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                 }
                 actualNode.Nodes.Add(tempNode);
                 tempNode.ImageIndex = 1;                
-                TreeView.SelectedNode = tempNode;
-                TreeView.SelectedNode = tempNode;
+                Tree.SelectedNode = tempNode;
+                Tree.SelectedNode = tempNode;
             }
             if(child is BookmarkArtifact)
             {
                 Artifact actualFolder = (Artifact)actualNode.Tag;
-                Artifact parentFolder = (Artifact)child["parent"];
+                Artifact parentFolder = (Artifact)child["folder"];
                 BookmarkCollection oldCollection = (BookmarkCollection)parentFolder["bookmarks"];
                 // The bookmark is detached from its old folder before being saved and attached to
                 // the new one, so it belongs to only one collection.
@@ -396,7 +396,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                 oldCollection = (BookmarkCollection)actualFolder["bookmarks"];
                 oldCollection.AddExistingChild(child);
 
-                TreeNode treeNode = new TreeNode(child.GetName(CurrentInterfaceLanguage));
+                TreeNode treeNode = new TreeNode(child.GetName(Language));
                 treeNode.Tag = child;
                 tempNode = treeNode;
                 if (tempNode.Text.Length > 99)
@@ -412,7 +412,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                 foreach (Artifact artifact in actualCollection.Artifacts)
                 {
                     TreeNodeCollection treeNodeCollection = tempNode.Nodes;
-                    TreeNode realNode = new TreeNode(Convert.ToString(artifact["quote"]));
+                    TreeNode realNode = new TreeNode(Convert.ToString(artifact["Text"]));
                     realNode.Tag = artifact;
                     TreeNode node = realNode;
                     node.ImageIndex = 3;
@@ -426,8 +426,8 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                 }
                 actualNode.Nodes.Add(tempNode);
                 tempNode.ImageIndex = 1;                
-                TreeView.SelectedNode = tempNode;
-                TreeView.SelectedNode = tempNode;
+                Tree.SelectedNode = tempNode;
+                Tree.SelectedNode = tempNode;
             }
 
             if(child is FolderArtifact)
@@ -438,22 +438,22 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 
                 Artifact parentFolder = (Artifact) child["parent"];
 
-                FolderCollection oldCollection = (FolderCollection)parentFolder["children"];
+                FolderCollection oldCollection = (FolderCollection)parentFolder["childfolders"];
                 oldCollection.DisconnectChild(child);
                 
                 child["parent"] = Convert.ToInt32(actualFolder["sortIndex"]);
                 child.SaveSync();
                 child.ReloadConnections();
 
-                oldCollection = (FolderCollection)actualFolder["children"];
+                oldCollection = (FolderCollection)actualFolder["childfolders"];
                 oldCollection.AddExistingChild(child);
 
-                if (!((FolderCollection)child["children"]).IsLoaded)
-                    ((FolderCollection)child["children"]).StartLoading();
+                if (!((FolderCollection)child["childfolders"]).IsLoaded)
+                    ((FolderCollection)child["childfolders"]).StartLoading();
                 if (!((BookmarkCollection)child["bookmarks"]).IsLoaded)
                     ((BookmarkCollection)child["bookmarks"]).StartLoading();
 
-                TreeNode treeNode = new TreeNode(Convert.ToString(child.GetName(CurrentInterfaceLanguage)));
+                TreeNode treeNode = new TreeNode(Convert.ToString(child.GetName(Language)));
                 treeNode.Tag = child;
                 tempNode = treeNode;
                 // The moved folder's contents are filled lazily through the placeholder, once the
@@ -472,8 +472,8 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 
                 actualNode.Nodes.Add(tempNode);
                 tempNode.ImageIndex = 0;
-                TreeView.SelectedNode = tempNode;
-                TreeView.SelectedNode = tempNode;
+                Tree.SelectedNode = tempNode;
+                Tree.SelectedNode = tempNode;
             }
         }
 
@@ -500,29 +500,29 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                 // the target.
                 if (acc.Artifacts.Count == 0)
                 {
-                    TreeView.SelectedNode = null;
+                    Tree.SelectedNode = null;
                     AddBookmark(bookmark);
-                    actualNode = TreeView.SelectedNode;
+                    actualNode = Tree.SelectedNode;
                 }
                 else
                 {
-                    actualNode = RecursiveSearch(TreeView.Nodes, acc.Artifacts[0]);
-                    TreeView.SelectedNode = actualNode;
+                    actualNode = RecursiveSearch(Tree.Nodes, acc.Artifacts[0]);
+                    Tree.SelectedNode = actualNode;
                 }
                 // If no node was selected after the bookmark was added, the first bookmark is
                 // looked up in the tree instead.
                 if(actualNode == null)
-                    actualNode = RecursiveSearch(TreeView.Nodes, acc.Artifacts[0]);
+                    actualNode = RecursiveSearch(Tree.Nodes, acc.Artifacts[0]);
 
                 if (!((AnchorCollection)((Artifact)actualNode.Tag)["anchors"]).IsLoaded)
                     ((AnchorCollection)((Artifact)actualNode.Tag)["anchors"]).StartLoadingSync();
                 AnchorCollection actualCollection = (((AnchorCollection)((Artifact)actualNode.Tag)["anchors"]));
 
                 var artifactStub = ((ArtifactCollection)actualCollection).AddNewChild();
-                artifactStub["document"] = Convert.ToInt32(((Artifact)actualNode.Tag)["document"]);
+                artifactStub["document"] = Convert.ToInt32(((Artifact)actualNode.Tag)["DocumentID"]);
                 artifactStub["position"] = position;
                 artifactStub["selectionLength"] = description.Length;
-                artifactStub["quote"] = description;
+                artifactStub["Text"] = description;
                 int count = ((ArtifactCollection)actualCollection).Artifacts.Count;
                 Artifact anchorArtifact = ((ArtifactCollection)actualCollection).SaveChild(artifactStub);
                 anchorArtifact.InitConnections();
@@ -537,9 +537,9 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 
         public void DeleteSelectedNode()
         {
-            if (TreeView.SelectedNode == null)
+            if (Tree.SelectedNode == null)
                 return;
-            TreeNode node = TreeView.SelectedNode;
+            TreeNode node = Tree.SelectedNode;
            
             if(node.Tag is FolderArtifact)
             {
@@ -565,11 +565,11 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
             // are known to the collection that removes it.
             if (!((BookmarkCollection)artifact["bookmarks"]).IsLoaded)
                 ((BookmarkCollection)artifact["bookmarks"]).StartLoadingSync();
-            if (!((FolderCollection)artifact["children"]).IsLoaded)
-                ((FolderCollection)artifact["children"]).StartLoadingSync();
+            if (!((FolderCollection)artifact["childfolders"]).IsLoaded)
+                ((FolderCollection)artifact["childfolders"]).StartLoadingSync();
             BookmarkCollection bookmarkCollection = (BookmarkCollection)artifact["bookmarks"];
             Artifact parent = (Artifact) artifact["parent"];
-            FolderCollection folderCollection = (FolderCollection) parent["children"]; 
+            FolderCollection folderCollection = (FolderCollection) parent["childfolders"]; 
             folderCollection.DeleteChild(artifact);
 
             // If the parent node is left empty, a placeholder keeps its expand sign and the node
@@ -595,7 +595,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                 selectedNode.Collapse();
             }
             selectedNode.Nodes.Remove(node);
-            TreeView.SelectedNode = selectedNode;
+            Tree.SelectedNode = selectedNode;
         }
 
         public void DeleteAnchor(TreeNode node)
@@ -607,28 +607,28 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
             anchorCollection.DeleteChild((Artifact)node.Tag);
 
             selectedNode.Nodes.Remove(node);
-            TreeView.SelectedNode = selectedNode;
+            Tree.SelectedNode = selectedNode;
         }
 
         public void RenameSelectedNode()
         {
             // The root node cannot be renamed.
-            if (TreeView.SelectedNode == TreeView.Nodes[0]) return;
+            if (Tree.SelectedNode == Tree.Nodes[0]) return;
             // Label editing is turned on only for this edit; ChangeArtifactName turns it off again
             // afterwards.
-            TreeView.LabelEdit = true;
-            TreeView.SelectedNode.BeginEdit();            
+            Tree.LabelEdit = true;
+            Tree.SelectedNode.BeginEdit();            
         }
 
         public void ChangeArtifactName(TreeNode node)
         {
             // The artifact is saved only if the text actually changed. Anchors keep their text in
-            // "quote", and other items keep it in "name".
-            if(((Artifact)node.Tag).GetName(CurrentInterfaceLanguage) != node.Text)
+            // "Text", and other items keep it in "name".
+            if(((Artifact)node.Tag).GetName(Language) != node.Text)
             {
                 if (node.Tag is AnchorArtifact)
                 {
-                    ((Artifact) node.Tag)["quote"] = node.Text;
+                    ((Artifact) node.Tag)["Text"] = node.Text;
                 }
                 else
                 {
@@ -637,7 +637,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                 }
                 ((Artifact) node.Tag).Save();
             }
-            TreeView.LabelEdit = false;
+            Tree.LabelEdit = false;
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using ZalvaRa.DomainLogic.DomainModel;
+using ZalvaRa.UI.Utils;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.DomainLogic.Interfaces;
 using ZalvaRa.Options;
@@ -60,7 +61,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews {
             Artifact edition;
             // An index at or past the end of the edition list gives no edition, and nothing is
             // loaded.
-            edition = fl().Count <= editionIndex ? null : fl()[editionIndex].ciu();
+            edition = EditionNodes.Count <= editionIndex ? null : EditionNodes[editionIndex].CurrentArtifact;
             if (edition != null) {
                 ArtifactCollection superTopics;
                 superTopics = (ArtifactCollection) edition[Constants.superTopicsContainer];
@@ -78,12 +79,12 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews {
             // When edition 11 is active, the general sort is skipped and only the guide edition is
             // sorted below.
             if (CommonOptions.ActiveEdition != 11)
-                dt().Sort();
+                Tree.Sort();
 
             // The guide edition is re-sorted only when it has at least one child node.
-            var guideEdition = fl().FirstOrDefault(node => node.ciu().ID == 11);
-            if (guideEdition != null && guideEdition.fv() != null && guideEdition.fv().Count > 0)
-                SortGuide(guideEdition.ciu(), guideEdition.fv());
+            var guideEdition = EditionNodes.FirstOrDefault(node => node.CurrentArtifact.ID == 11);
+            if (guideEdition != null && guideEdition.SubNodes != null && guideEdition.SubNodes.Count > 0)
+                SortGuide(guideEdition.CurrentArtifact, guideEdition.SubNodes);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using ZalvaRa.DomainLogic.DomainModel;
+using ZalvaRa.UI.Utils;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.DomainLogic.Interfaces;
 using ZalvaRa.Options;
@@ -53,7 +54,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews {
             Artifact edition;
             // An index at or past the end of the edition list gives no edition, and nothing is
             // loaded.
-            edition = fl().Count <= editionIndex ? null : fl()[editionIndex].ciu();
+            edition = EditionNodes.Count <= editionIndex ? null : EditionNodes[editionIndex].CurrentArtifact;
             if (edition != null) {
                 ArtifactCollection superTopics;
                 superTopics = (ArtifactCollection) edition[Constants.superTopicsContainer];
@@ -69,7 +70,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews {
         public override void OnCurentCultureChanged(string oldCulture, string newCulture) {
             base.OnCurentCultureChanged(oldCulture, newCulture);
             // Nodes are re-sorted after a language change because display names change with it.
-            dt().Sort();
+            Tree.Sort();
         }
     }
 }

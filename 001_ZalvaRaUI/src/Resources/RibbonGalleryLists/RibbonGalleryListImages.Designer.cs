@@ -116,5 +116,45 @@ namespace ZalvaRa.UI.Resources.RibbonGalleryLists {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        /// <summary>
+        ///   Поиск ресурса типа System.Drawing.Bitmap, локализованного для (Значок).
+        /// </summary>
+        internal static System.Drawing.Bitmap noti {
+            get {
+                object obj = ResourceManager.GetObject("noti", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск ресурса типа System.Drawing.Bitmap, локализованного для (Значок).
+        /// </summary>
+        internal static System.Drawing.Bitmap noti_1 {
+            get {
+                object obj = ResourceManager.GetObject("noti_1", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск ресурса типа System.Drawing.Bitmap, локализованного для (Значок).
+        /// </summary>
+        internal static System.Drawing.Bitmap miniMenuColor {
+            get {
+                object obj = ResourceManager.GetObject("miniMenuColor", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск ресурса типа System.Drawing.Bitmap, локализованного для (Значок).
+        /// </summary>
+        internal static System.Drawing.Bitmap miniMenuGray {
+            get {
+                object obj = ResourceManager.GetObject("miniMenuGray", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }
