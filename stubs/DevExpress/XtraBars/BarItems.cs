@@ -355,7 +355,15 @@ namespace DevExpress.XtraBars
         /// <summary>Gives item and control this size; the strip's layout may move but not shrink the control.</summary>
         public void Fit(Size size) { want = size; Control.Size = size; Size = size; }
         public override Size GetPreferredSize(Size constrainingSize) { return want; }
-        protected override void OnBoundsChanged() { Control.Size = want; base.OnBoundsChanged(); }
+        bool inBoundsChanged;
+        /// <summary>Setting the control's size may move the item again: that nested call is left out.</summary>
+        protected override void OnBoundsChanged()
+        {
+            if (inBoundsChanged) return;
+            inBoundsChanged = true;
+            try { Control.Size = want; base.OnBoundsChanged(); }
+            finally { inBoundsChanged = false; }
+        }
     }
 
     /// <summary>A link as a designer lists it for a bar.</summary>
