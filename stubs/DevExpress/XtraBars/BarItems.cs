@@ -212,9 +212,11 @@ namespace DevExpress.XtraBars
             get { return editValue; }
             set
             {
+                // as DevExpress, EditValueChanged only for a value that differs
+                bool changed = !Equals(editValue, value);
                 editValue = value;
                 UpdateLinks();
-                if (EditValueChanged != null) EditValueChanged(this, EventArgs.Empty);
+                if (changed && EditValueChanged != null) EditValueChanged(this, EventArgs.Empty);
             }
         }
         public event EventHandler EditValueChanged;
@@ -355,15 +357,7 @@ namespace DevExpress.XtraBars
         /// <summary>Gives item and control this size; the strip's layout may move but not shrink the control.</summary>
         public void Fit(Size size) { want = size; Control.Size = size; Size = size; }
         public override Size GetPreferredSize(Size constrainingSize) { return want; }
-        bool inBoundsChanged;
-        /// <summary>Setting the control's size may move the item again: that nested call is left out.</summary>
-        protected override void OnBoundsChanged()
-        {
-            if (inBoundsChanged) return;
-            inBoundsChanged = true;
-            try { Control.Size = want; base.OnBoundsChanged(); }
-            finally { inBoundsChanged = false; }
-        }
+        protected override void OnBoundsChanged() { Control.Size = want; base.OnBoundsChanged(); }
     }
 
     /// <summary>A link as a designer lists it for a bar.</summary>
