@@ -1,0 +1,180 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using Xunit;
+using Domain.Tests;
+using ZalvaRa.CommonUI.Localization;
+using ZalvaRa.DatabaseLayer.Gateways;
+using ZalvaRa.DomainLogic.CoreObjects;
+using ZalvaRa.UI.Forms;
+
+namespace UI.Tests
+{
+    /// <summary>
+    /// The main window as the start builds it (Program's core and splash, the localization file
+    /// parsed), run on its own GUI thread behind the key box and the database structure check. One
+    /// window per test process (the core's views and edition lists are process-wide): a test class
+    /// takes it as its class fixture, a subclass inserting its rows before Start. Modal boxes and
+    /// dialogs are noted in Opened and closed, unless OnDialog handles them.
+    /// </summary>
+    public class MainWindowHost : TestRows, IDisposable
+    {
+        public static readonly Assembly UI = typeof(MainRibbonForm).Assembly;
+        public static readonly Type Program = UI.GetType("ZalvaRa.UI.Program");
+        public static readonly BalanceCore Core = (BalanceCore)Program.GetMethod("GetBalanceCore").Invoke(null, null);
+        public const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        public MainRibbonForm Window;
+        private Thread gui;
+        /// <summary>Message box texts and the types of the dialogs closed, in order.</summary>
+        public readonly List<string> Opened = new List<string>();
+        public readonly List<Exception> Thrown = new List<Exception>();
+        /// <summary>When set, a shown modal form is handed to it instead of being noted and closed.</summary>
+        public Action<Form> OnDialog;
+
+        public MainWindowHost() { StartDatabase(); }
+
+        /// <summary>
+        /// Deletes the rows on the GUI thread once the core's queue has run out (the gateway has one
+        /// connection), then closes the window.
+        /// </summary>
+        public virtual void Dispose()
+        {
+            if (Window == null || Window.IsDisposed)
+            {
+                DeleteInserted();
+                return;
+            }
+            Settle();
+            Ui(DeleteInserted);
+            Window.BeginInvoke(new Action(Window.Close));
+            gui.Join(30000);
+        }
+
+        /// <summary>The text of a message box, or the type name of another form.</summary>
+        public static string Describe(Form f)
+        {
+            return f.GetType().Name == "MessageBoxForm"
+                ? string.Join(" ", f.GetType().GetFields(All).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f)))
+                : f.GetType().Name;
+        }
+
+        /// <summary>
+        /// Starts the window as SplashScreen.Show does (Application.Run of a new MainRibbonForm,
+        /// with Program's splash object set) and waits until it has been shown. The database check
+        /// finds the results its first-connection test leaves when it passes.
+        /// </summary>
+        public void Start(string language)
+        {
+            StringLocalizer.Instance.ParseLocalizationFile(Path.Combine(Path.GetDirectoryName(UI.Location), "Localization", "Localization.txt"));
+            Type supporter = typeof(DatabaseSupporter);
+            foreach (string flag in new[] { "firstConnectionTested", "versionInformationDataExist", "dataTablesTestResult", "storedProceduresTestResult", "dataStructureIsOptimized" })
+                supporter.GetField(flag, All).SetValue(null, true);
+            supporter.GetField("clientCompatibilityLevel", All).SetValue(null, 2);
+            supporter.GetField("firstConnectionDatabaseErrorCode", All).SetValue(null, 0);
+            ZalvaRa.Options.CommonOptions.CurrentLanguage = language;
+            Core.GetType().GetField("_activeLanguage", All).SetValue(Core, language);
+            var shown = new ManualResetEvent(false);
+            Exception error = null;
+            gui = new Thread(() =>
+            {
+                try
+                {
+                    Type splash = UI.GetType("ZalvaRa.UI.SplashScreen.SplashScreen");
+                    Program.GetProperty("CurrentSplashScreen", All).SetValue(null, Activator.CreateInstance(splash));
+                    var answer = new System.Windows.Forms.Timer { Interval = 100 };
+                    answer.Tick += delegate
+                    {
+                        foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                            if (f.Modal && f.Visible)
+                            {
+                                if (OnDialog != null) { OnDialog(f); continue; }
+                                Opened.Add(Describe(f));
+                                f.Close();
+                            }
+                    };
+                    answer.Start();
+                    Application.ThreadException += (s, e) => { Thrown.Add(e.Exception); shown.Set(); };
+                    Window = new MainRibbonForm();
+                    Window.Shown += delegate { Window.BeginInvoke(new Action(() => shown.Set())); };
+                    Application.Run(Window);
+                }
+                catch (Exception e) { error = e; shown.Set(); }
+            });
+            gui.SetApartmentState(ApartmentState.STA);
+            gui.IsBackground = true;
+            gui.Start();
+            Assert.True(shown.WaitOne(60000), "the main window was not shown; boxes: " + string.Join(" | ", Opened));
+            if (error != null) throw new Exception(error.Message, error);
+            Assert.Empty(Thrown);
+            Settle();
+            Assert.Empty(Thrown);
+        }
+
+        /// <summary>Runs the body on the window's GUI thread and rethrows what it threw.</summary>
+        public void Ui(Action body) { Ui(() => { body(); return 0; }); }
+
+        public T Ui<T>(Func<T> body)
+        {
+            Exception error = null;
+            T result = default(T);
+            Window.Invoke(new Action(() => { try { result = body(); } catch (Exception e) { error = e; } }));
+            if (error != null)
+                throw new Exception(error.Message, error);
+            return result;
+        }
+
+        /// <summary>Lets the core's queue and what the GUI thread queued (BeginInvoke, timers) run out.</summary>
+        public void Settle()
+        {
+            for (int i = 0; i < 10; i++)
+            {
+                Core.WaitQueueToComplete();
+                Thread.Sleep(100);
+                Ui(() => { });
+            }
+        }
+
+        /// <summary>Waits, letting the GUI thread run, until the condition holds on it.</summary>
+        public void WaitUntil(Func<bool> condition, string what)
+        {
+            DateTime end = DateTime.Now.AddSeconds(60);
+            while (!Ui(condition))
+            {
+                Assert.True(DateTime.Now < end, "timed out waiting for " + what + "; boxes: " + string.Join(" | ", Opened) + "; thrown: " + string.Join(" | ", Thrown));
+                Thread.Sleep(100);
+            }
+        }
+
+        /// <summary>Clicks the ribbon item's button as the user does.</summary>
+        public void Click(string item)
+        {
+            Ui(() =>
+            {
+                BarItem bar = Window.mainRibbon.Items[item];
+                var link = ((IEnumerable)typeof(BarItem).GetField("Links", All).GetValue(bar)).Cast<BarItemLink>().First();
+                ((ToolStripItem)typeof(BarItemLink).GetProperty("ToolStripItem", All).GetValue(link)).PerformClick();
+            });
+            Settle();
+        }
+
+        /// <summary>The forms of the window's tabs, in order.</summary>
+        public List<Form> Tabs() { return Ui(() => Window.GetTabbedMdiManager().Pages.Select(p => p.MdiChild).ToList()); }
+
+        public static object Field(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, All);
+                if (f != null) return f.GetValue(o);
+            }
+            throw new MissingFieldException(o.GetType().Name, name);
+        }
+    }
+}
