@@ -47,10 +47,10 @@ namespace ZalvaRa.UI.ArtifactViews
             _name = name;
 
             Tree = treeView;
-            Program.GetBalanceCore().RegisterView(this);
-
+            // The loading node goes in first: a running core fills the tree while registering.
             _loadingNode.Text = _loadingNodeText;
             Tree.Nodes.Add(_loadingNode);
+            Program.GetBalanceCore().RegisterView(this);
         }
 
         protected abstract TreeNode[] GetChildrenNodes(TreeNode node);

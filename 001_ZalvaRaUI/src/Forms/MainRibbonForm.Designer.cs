@@ -36,6 +36,8 @@ namespace ZalvaRa.UI.Forms
 			this.favorites = new ZalvaRa.UI.Forms.Favorites();
 			this.content = new ZalvaRa.UI.Forms.Content();
 			this.guide = new ZalvaRa.UI.Forms.Guide();
+			this.guidePanel = new DevExpress.XtraBars.Docking.DockPanel();
+			this.guideContainer = new DevExpress.XtraBars.Docking.ControlContainer();
 			this.xtraTabbedMdiManager1 = new DevExpress.XtraTabbedMdi.XtraTabbedMdiManager(this.components);
 			this.ribbonPageGroup3 = new DevExpress.XtraBars.Ribbon.RibbonPageGroup();
 			this.ribbonPageGroup4 = new DevExpress.XtraBars.Ribbon.RibbonPageGroup();
@@ -2078,6 +2080,16 @@ namespace ZalvaRa.UI.Forms
 			this.dockLeft.Controls.Add(this.dockPanel1);
 			resources.ApplyResources(this.dockPanel1, "dockPanel1");
 			// 
+			// guidePanel
+			// 
+			this.guidePanel.Name = "guidePanel";
+			this.guideContainer.Name = "guideContainer";
+			this.guideContainer.Controls.Add(this.guide);
+			this.guide.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.guidePanel.Controls.Add(this.guideContainer);
+			this.dockLeft.Controls.Add(this.guidePanel);
+			resources.ApplyResources(this.guidePanel, "guidePanel");
+			// 
 			// widgetBar
 			// 
 			this.widgetBar.Name = "widgetBar";
@@ -2301,6 +2313,8 @@ namespace ZalvaRa.UI.Forms
 		private DevExpress.XtraEditors.Repository.RepositoryItemProgressBar repoStatusProgress;
 		private DevExpress.XtraEditors.Repository.RepositoryItemProgressBar IntActivity;
 		private DevExpress.XtraBars.Docking.DockPanel dockLeft;
+		private DevExpress.XtraBars.Docking.DockPanel guidePanel;
+		private DevExpress.XtraBars.Docking.ControlContainer guideContainer;
 		private DevExpress.XtraBars.Docking.DockPanel dckDocsList;
 		private DevExpress.XtraBars.Docking.DockPanel dckTasksTree;
 		private DevExpress.XtraBars.Docking.DockPanel docGroupsWindow;

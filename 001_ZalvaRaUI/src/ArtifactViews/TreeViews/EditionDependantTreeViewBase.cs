@@ -97,6 +97,9 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 			// throw.
 			EditionNode currentEdition = EditionNodes[GetCurrentEditionIndex()];
 
+			// An edition shown for the first time has no nodes yet: its load fills them.
+			if (currentEdition.SubNodes.Count == 0)
+				StartLoadingEdition(GetCurrentEditionIndex());
 			SetRootNodeCollection(currentEdition);
 		}
 
@@ -190,6 +193,10 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 				// Builds edition nodes before loading, since StartLoadingEdition reads them by
 				// index.
 				AddEditionNodes(editions); 
+				// The tree starts on the active edition.
+				EditionNode active = EditionNodes.FirstOrDefault(node => node.CurrentArtifact.ID == ZalvaRa.Options.CommonOptions.ActiveEdition);
+				if (active != null)
+					_currentEdition = active.NodeType;
 
 				// We invoke search for the fist type of the edition
 				// to have the initial results loaded...
