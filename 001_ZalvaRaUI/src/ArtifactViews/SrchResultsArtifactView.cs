@@ -209,16 +209,9 @@ namespace ZalvaRa.UI.ArtifactViews
 		 */
 		internal void Search(SearchHelper.SearchParams searchParams)
 		{
-			// The "~0~" marker in both captions is left in the text for the search helper to
-			// replace.
-			var contentText = Program.GetBalanceCore().ActiveLanguage == @"ar-sa"
-				? @"نتائج البحث في المحتوى (~0~)"
-				: @"Search results in content (~0~)";
-			var guideText = Program.GetBalanceCore().ActiveLanguage == @"ar-sa"
-				? @"نتائج البحث في الدليل (~0~)"
-				: @"Search results in guide (~0~)";
-
-			var searchContent = SearchHelper.Search(searchParams, contentText, guideText);
+			// The title and text columns of the active language ("en" shows the second language).
+			var second = Program.GetBalanceCore().ActiveLanguage == @"en";
+			var searchContent = SearchHelper.Search(searchParams, second ? "TitleUkr" : "TitleRus", second ? "TextUkr" : "TextRus");
 			SetSearchArtif(searchContent);
 			// Loading starts only after the artifact is stored, so the modification notice that
 			// follows is matched by OnArtifactUpdated.

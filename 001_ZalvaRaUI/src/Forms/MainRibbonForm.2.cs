@@ -137,6 +137,7 @@ namespace ZalvaRa.UI.Forms
 			searchControl2.SrchStringGenerated += new SearchControl.SearchStrGeneratedDeleg(OnTopicsSearchStringGenerated);
 			searchControl2.SearchCanceled += new SearchControl.SearchCanceledDeleg(OnTopicsSearchCanceled);
 			searchTopicsForm.TopicStringGenerated += new TopicSelector.TopicStrGeneratedDeleg(OnTopicSelectorStringGenerated);
+			ribbonGalleryCheckListControl1.ItemSelectionStateChanged += new EventHandler<RibbonGalleryCheckListItemEventArgs>(_topicListEdit_TopicSelectionChanged);
 			popupSelectorControl1.OnEditionChanged += new PopupSelectorControl.EditionChanged(EditionSelector_EditionChanged);
 
 			Program.CurrentSplashScreen.NextProgressStep("Initial_05");

@@ -2037,6 +2037,12 @@ namespace ZalvaRa.UI.Forms
 			this.searchResultsContainer.Name = "searchResultsContainer";
 			this.searchResultsContainer.Controls.Add(this.searchResultsControl);
 			this.searchResultsControl.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.searchTopicsForm.TopLevel = false;
+			this.searchTopicsForm.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+			this.searchTopicsForm.Dock = System.Windows.Forms.DockStyle.Top;
+			this.searchTopicsForm.Height = 200;
+			this.searchTopicsForm.Visible = true;
+			this.searchResultsContainer.Controls.Add(this.searchTopicsForm);
 			this.searchResultsPanel.Controls.Add(this.searchResultsContainer);
 			this.dockRight.Controls.Add(this.searchResultsPanel);
 			resources.ApplyResources(this.searchResultsPanel, "searchResultsPanel");

@@ -41,6 +41,8 @@ namespace DevExpress.XtraGrid
             LookAndFeel = new UserLookAndFeel();
             RepositoryItems = new RepositoryItemCollection();
             ViewCollection = new ViewRepositoryCollection();
+            // as DevExpress, a new grid shows its data in a GridView until another view is set
+            MainView = new GridView();
         }
         public ControlNavigator EmbeddedNavigator { get; private set; }
         public GridLevelNode LevelTree { get; private set; }
