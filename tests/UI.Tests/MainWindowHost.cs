@@ -153,15 +153,20 @@ namespace UI.Tests
         }
 
         /// <summary>Clicks the ribbon item's button as the user does.</summary>
-        public void Click(string item)
+        public void Click(string item) { Click(Ui(() => Window.mainRibbon.Items[item])); }
+
+        /// <summary>Clicks the bar item's button as the user does.</summary>
+        public void Click(BarItem bar)
         {
-            Ui(() =>
-            {
-                BarItem bar = Window.mainRibbon.Items[item];
-                var link = ((IEnumerable)typeof(BarItem).GetField("Links", All).GetValue(bar)).Cast<BarItemLink>().First();
-                ((ToolStripItem)typeof(BarItemLink).GetProperty("ToolStripItem", All).GetValue(link)).PerformClick();
-            });
+            Ui(() => Shown(bar).PerformClick());
             Settle();
+        }
+
+        /// <summary>The bar item's (first) button or editor as the window shows it.</summary>
+        public static ToolStripItem Shown(BarItem bar)
+        {
+            var link = ((IEnumerable)typeof(BarItem).GetField("Links", All).GetValue(bar)).Cast<BarItemLink>().First();
+            return (ToolStripItem)typeof(BarItemLink).GetProperty("ToolStripItem", All).GetValue(link);
         }
 
         /// <summary>The forms of the window's tabs, in order.</summary>

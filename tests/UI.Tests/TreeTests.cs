@@ -1,15 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
+using DevExpress.XtraBars;
 using Xunit;
-using Domain.Tests;
-using ZalvaRa.DomainLogic.CoreObjects;
 using ZalvaRa.DomainLogic.DomainModel;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
-using ZalvaRa.DomainLogic.Interfaces;
 using ZalvaRa.Options;
 using ZalvaRa.UI.Forms;
 using ZalvaRa.UI.Utils;
@@ -17,227 +15,166 @@ using ZalvaRa.UI.Utils;
 namespace UI.Tests
 {
     /// <summary>
-    /// The content, guide and favourites panels (Content, Guide, Favorites controls with their
-    /// trees) on Program's BalanceCore, run in GUI mode on its own GUI thread, over rows in MariaDB.
+    /// The main window over two editions under 10 (ContentViewForm lists only those), started with
+    /// the second active: the first with issues in two years, two documents and guide topics, the
+    /// second with one issue, its document and a supertopic; the favourites' root folder.
     /// </summary>
-    public class TreeTests : TestRows, IDisposable
+    public class TreeTestsHost : MainWindowHost
     {
-        private static readonly Assembly UI = typeof(Favorites).Assembly;
-        private readonly BalanceCore core = (BalanceCore)UI.GetType("ZalvaRa.UI.Program").GetMethod("GetBalanceCore").Invoke(null, null);
-        private readonly List<IArtifactView> views;
-        private Host window;
-        private bool rootFolderMade;
+        public const int Alpha = 7, Beta = 8;
+        public readonly int Notice;
+        private readonly bool rootFolderMade;
 
-        private class Host : Form, IMainWindow
+        public TreeTestsHost()
         {
-            public void SetStatusString(string statusString) { }
-            public void ResetState() { }
+            // explicit keys: the table's counter may be past 10
+            foreach (int e in new[] { Alpha, Beta })
+                Scalar("REPLACE INTO Editions (EditionID, NameRus, NameUkr) VALUES (?v, CONCAT('Издание ', ?v), CONCAT('Видання ', ?v))", e);
+            int march5 = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Alpha, 2026, 5, new DateTime(2026, 3, 2), "№5", "№5");
+            int march6 = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Alpha, 2026, 6, new DateTime(2026, 3, 16), "№6", "№6");
+            Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Alpha, 2025, 20, new DateTime(2025, 11, 10), "№20", "№20");
+            int january = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Beta, 2024, 1, new DateTime(2024, 1, 15), "№1", "№1");
+            int rubric = Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", Alpha, 1, "Налоги", "Податки");
+            int publisher = Insert("Publishers", "NameRus,NameUkr", "Минфин", "Мінфін");
+            // the search ribbon lists the first four types
+            int type = Insert("Types", "NameRus,NameUkr", "Приказ", "Наказ");
+            for (int i = 2; i <= 4; i++)
+                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
+            Func<int, string, int> document = (issue, title) => Insert("Documents", "IssueID,RubricID,TypeID,PublisherID,FileID,TitleRus,TitleUkr,dDateAccept",
+                issue, rubric, type, publisher, Insert("Files", "TextRus", title), title, title, new DateTime(2026, 1, 10));
+            int order = document(march6, "Приказ о ставках");
+            document(march5, "Письмо об акцизе");
+            Notice = document(january, "Уведомление о сроках");
+            int taxes = Insert("SuperTopics", "EditionID,NameRus,NameUkr", Alpha, "Налоги", "Податки");
+            Insert("SuperTopics", "EditionID,NameRus,NameUkr", Alpha, "Бухучёт", "Бухоблік");
+            Insert("SuperTopics", "EditionID,NameRus,NameUkr", Beta, "Право", "Право");
+            Insert("DocumentsTopics", "DocumentID,TopicID", order, Insert("Topics", "SuperTopicID,NameRus,NameUkr", taxes, "НДС", "ПДВ"));
+            Insert("Topics", "SuperTopicID,NameRus,NameUkr", taxes, "Акциз", "Акциз");
+            rootFolderMade = Scalar("SELECT COUNT(*) FROM Folders WHERE FolderID = ?v", 1).Equals(0L);
+            if (rootFolderMade) Scalar("INSERT INTO Folders (FolderID, Name, MyLibrary) VALUES (?v, 'Моя библиотека', 1)", 1);
+            // a user who chose the second edition last time
+            ZalvaRa.Options.Options.IsFirstRun = false;
+            CommonOptions.ActiveEdition = Beta;
+            Start("ru");
         }
 
-        public TreeTests()
+        public override void Dispose()
         {
-            StartDatabase();
-            // the core's notifications go to the last core made; tests elsewhere may have made others
-            typeof(BalanceCore).GetProperty("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, core);
-            views = (List<IArtifactView>)typeof(BalanceCore).GetField("ArtifactViewList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(core);
-            views.Clear();
-            var ready = new ManualResetEvent(false);
-            var gui = new Thread(() =>
-            {
-                window = new Host { Width = 400, Height = 500 };
-                window.Show();
-                core.InitInstance(window, CoreExecutionMode.GUIMode);
-                core.Start();
-                core.ActiveLanguage = "ru";
-                ready.Set();
-                Application.Run();
-            });
-            gui.SetApartmentState(ApartmentState.STA);
-            gui.IsBackground = true;
-            gui.Start();
-            ready.WaitOne();
-            SearchArtifact.GetAllEditions.GetChildren().Invalidate();
-        }
-
-        public void Dispose()
-        {
-            Settle();
-            Gui(() => { views.Clear(); window.Close(); Application.ExitThread(); return 0; });
-            DeleteInserted();
+            base.Dispose();
+            foreach (int e in new[] { Alpha, Beta })
+                Scalar("DELETE FROM Editions WHERE EditionID = ?v", e);
             if (rootFolderMade) Scalar("DELETE FROM Folders WHERE FolderID = ?v", 1);
         }
+    }
 
-        private T Gui<T>(Func<T> f) { return (T)window.Invoke(f); }
+    public class TreeTests : IClassFixture<TreeTestsHost>
+    {
+        private readonly TreeTestsHost h;
 
-        private void WaitUntil(Func<bool> condition)
+        public TreeTests(TreeTestsHost host) { h = host; }
+
+        /// <summary>Clicks the left dock's tab of that caption and returns the tree it shows.</summary>
+        private TreeView Tab(string caption)
         {
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (!Gui(condition))
+            TreeView tree = h.Ui(() =>
             {
-                Assert.True(DateTime.Now < end, "timed out");
-                Thread.Sleep(100);
-            }
+                var tabs = ((Control)MainWindowHost.Field(h.Window, "dockLeft")).Controls.OfType<TabControl>().First();
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == caption);
+                return Controls(tabs.SelectedTab).OfType<TreeView>().First();
+            });
+            h.Settle();
+            return tree;
         }
 
-        /// <summary>
-        /// Lets the core's queue and the GUI work it hands back run out, so the test thread's own
-        /// queries do not share the gateway's one connection with a running command.
-        /// </summary>
-        private void Settle()
+        private static IEnumerable<Control> Controls(Control c)
         {
-            for (int i = 0; i < 2; i++)
-            {
-                core.WaitQueueToComplete();
-                Gui(() => 0);
-            }
+            return c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(Controls(k)));
         }
 
-        private void AssertRow(string sql, object id, object expected)
+        /// <summary>Picks the edition in the ribbon's edition box.</summary>
+        private void Choose(int edition)
         {
-            Settle();
-            Assert.Equal(expected, Scalar(sql, id));
+            h.Ui(() => ((ToolStripControlHost)MainWindowHost.Shown(h.Window.mainRibbon.Items["_activeEditionCombo"])).Control
+                .Controls.OfType<ComboBox>().First().SelectedItem = "Издание " + edition);
+            h.Settle();
         }
 
-        /// <summary>Shows the panel in the host window (its Load makes the tree) and returns its TreeView.</summary>
-        private TreeView Show(Control panel)
+        /// <summary>The nodes' texts, each followed by its loaded children in brackets.</summary>
+        private static string Shape(TreeNodeCollection nodes)
         {
-            return Gui(() => { panel.Dock = DockStyle.Fill; window.Controls.Add(panel); return panel.Controls.OfType<TreeView>().First(); });
+            return string.Join(" ", nodes.Cast<TreeNode>().Select(n => n.Text + (n.Nodes.Count > 0 && n.Nodes[0].Tag != null ? "[" + Shape(n.Nodes) + "]" : "")));
         }
 
-        private static object Field(object o, string name)
+        private void Shows(TreeView tree, string shape) { h.WaitUntil(() => Shape(tree.Nodes) == shape, shape + " (shown: " + h.Ui(() => Shape(tree.Nodes)) + ")"); }
+
+        /// <summary>The centre form's rows: document titles, or the names of years and months.</summary>
+        private string Centre()
         {
-            return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+            var rows = (DataTable)((DevExpress.XtraGrid.GridControl)MainWindowHost.Field(h.Window.GetContentViewForm(), "contentGrid")).DataSource;
+            return rows == null ? "" : string.Join(" | ", rows.Rows.Cast<DataRow>().Select(r => r[rows.Columns.Contains("PublicationTitleRussian") ? "PublicationTitleRussian" : "NameRus"]).OrderBy(t => t));
         }
 
-        private static object Call(object o, string name, params object[] args)
-        {
-            return o.GetType().GetMethod(name).Invoke(o, args);
-        }
+        private void Lists(string rows) { h.WaitUntil(() => Centre() == rows, rows + " (shown: " + h.Ui(Centre) + ")"); }
 
-        /// <summary>An edition that sorts first by NameRus, so it is the one the panels open with.</summary>
-        private int FirstEdition()
-        {
-            int edition = Insert("Editions", "NameRus,NameUkr", "!Тестовое издание", "!Тестове видання");
-            CommonOptions.ActiveEdition = edition;
-            return edition;
-        }
+        private void Select(TreeView tree, Func<TreeNode> node) { h.Ui(() => tree.SelectedNode = node()); h.Settle(); }
 
         [Fact]
-        public void ContentTreeFillsYearsMonthsAndIssuesOfTheEdition()
+        public void ContentsAndGuideFollowTheActiveEditionInEveryOrderAndListDocumentsInTheCentre()
         {
-            int edition = FirstEdition();
-            int march1 = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", edition, 2026, 5, new DateTime(2026, 3, 2), "№5", "№5");
-            int march2 = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", edition, 2026, 6, new DateTime(2026, 3, 16), "№6", "№6");
-            int november = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", edition, 2025, 20, new DateTime(2025, 11, 10), "№20", "№20");
+            // started with the second edition active: its year, month and issue
+            TreeView contents = Tab("Содержание");
+            Shows(contents, "2024[Январь[№1]]");
 
-            TreeView tree = Show(new Content());
-            WaitUntil(() => tree.Nodes.Count == 2 && tree.Nodes[0].Name == "2026");
+            // a switch with the tab open: the other edition's years, months and issues, newest first
+            Choose(TreeTestsHost.Alpha);
+            Shows(contents, "2026[Март[№6 №5]] 2025[Ноябрь[№20]]");
+            Lists("2025 | 2026");
+            Select(contents, () => contents.Nodes[0].Nodes[0]);
+            Lists("Письмо об акцизе | Приказ о ставках");
+            Select(contents, () => contents.Nodes[0].Nodes[0].Nodes[0]);
+            Lists("Приказ о ставках");
 
-            Assert.Equal(new[] { "2026", "2025" }, Gui(() => tree.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
-            TreeNode march = Gui(() => tree.Nodes[0].Nodes.Cast<TreeNode>().Single());
-            Assert.Equal("3", march.Name);
-            Assert.Equal(new[] { march1, march2 }, Gui(() => march.Nodes.Cast<TreeNode>().Select(n => ((Artifact)n.Tag).ID).OrderBy(i => i).ToArray()));
-            // the month node carries the issue that opened it (the latest: issues come newest first) under "Month"
-            Assert.Equal(march2, Gui(() => ((Dictionary<string, Artifact>)march.Tag)["Month"].ID));
-            Assert.Equal(new[] { "11" }, Gui(() => tree.Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Name).ToArray()));
-            Assert.Equal(november, Gui(() => ((Artifact)tree.Nodes[1].Nodes[0].Nodes[0].Tag).ID));
+            // the guide's tab first opened after a switch: supertopics, a supertopic's topics, a topic's documents
+            TreeView guide = Tab("Путеводитель");
+            Shows(guide, "Бухучёт Налоги");
+            h.Ui(() => guide.Nodes[1].Expand());
+            Shows(guide, "Бухучёт Налоги[Акциз НДС]");
+            Select(guide, () => guide.Nodes[1].Nodes[1]);
+            Lists("Приказ о ставках");
+
+            // back and forth
+            Choose(TreeTestsHost.Beta);
+            Shows(guide, "Право");
+            Shows(contents, "2024[Январь[№1]]");
+            Choose(TreeTestsHost.Alpha);
+            Shows(guide, "Бухучёт Налоги[Акциз НДС]");
+            Shows(contents, "2026[Март[№6 №5]] 2025[Ноябрь[№20]]");
+            Assert.Empty(h.Thrown);
         }
 
-        [Fact]
-        public void GuideTreeShowsSupertopicsAndLoadsTopicsOnExpand()
+        private object Favorites(out TreeView tree)
         {
-            int edition = FirstEdition();
-            int taxes = Insert("SuperTopics", "EditionID,NameRus,NameUkr", edition, "Налоги", "Податки");
-            Insert("SuperTopics", "EditionID,NameRus,NameUkr", edition, "Бухучёт", "Бухоблік");
-            int vat = Insert("Topics", "SuperTopicID,NameRus,NameUkr", taxes, "НДС", "ПДВ");
-            int excise = Insert("Topics", "SuperTopicID,NameRus,NameUkr", taxes, "Акциз", "Акциз");
-
-            TreeView tree = Show(new Guide());
-            WaitUntil(() => tree.Nodes.Count == 2 && tree.Nodes[0].Tag is SuperTopicArtifact);
-            Assert.Equal(new[] { "Бухучёт", "Налоги" }, Gui(() => tree.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
-
-            TreeNode taxesNode = Gui(() => tree.Nodes.Cast<TreeNode>().Single(n => ((Artifact)n.Tag).ID == taxes));
-            Gui(() => { taxesNode.Expand(); return 0; });
-            WaitUntil(() => taxesNode.Nodes.Count == 2 && taxesNode.Nodes[0].Tag is TopicArtifact);
-
-            Assert.Equal(new[] { "Акциз", "НДС" }, Gui(() => taxesNode.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
-            Assert.Equal(new[] { vat, excise }, Gui(() => taxesNode.Nodes.Cast<TreeNode>().Select(n => ((Artifact)n.Tag).ID).OrderBy(i => i).ToArray()));
-            Assert.Equal("Налоги", Gui(() => taxesNode.Text));
+            object favorites = MainWindowHost.Field(h.Window, "favorites");
+            TreeView t = tree = Tab("Избранное");
+            h.WaitUntil(() => t.Nodes.Count == 1 && t.Nodes[0].Tag is FolderArtifact, "the favourites' root folder");
+            h.Ui(() => { t.Nodes[0].Expand(); t.SelectedNode = t.Nodes[0]; });
+            h.Settle();
+            return favorites;
         }
 
-        /// <summary>Opens the favourites panel on the root folder (FolderID 1) and returns its tree wrapper.</summary>
-        private object OpenFavorites(out TreeView tree)
+        private void Press(object favorites, string item) { h.Click((BarItem)MainWindowHost.Field(favorites, item)); }
+
+        /// <summary>Ends a label edit of the node with that text, as the tree does when the user has typed it.</summary>
+        private void Rename(TreeView tree, TreeNode node, string text)
         {
-            if (Scalar("SELECT COUNT(*) FROM Folders WHERE FolderID = ?v", 1).Equals(0L))
-            {
-                Scalar("INSERT INTO Folders (FolderID, Name, MyLibrary) VALUES (?v, 'Моя библиотека', 1)", 1);
-                rootFolderMade = true;
-            }
-            var panel = new Favorites();
-            tree = Show(panel);
-            TreeView t = tree;
-            WaitUntil(() => t.Nodes.Count == 1 && t.Nodes[0].Tag is FolderArtifact);
-            // the library is opened as a user would, so its nodes can be clicked
-            Gui(() => { t.Nodes[0].Expand(); return 0; });
-            Settle();
-            return Gui(() => Field(panel, "treFavoritesView"));
+            h.Ui(() => typeof(TreeView).GetMethod("OnAfterLabelEdit", MainWindowHost.All).Invoke(tree, new object[] { new NodeLabelEditEventArgs(node, text) }));
+            h.Settle();
         }
 
-        [Fact]
-        public void FavoritesAddsRenamesAndDeletesAFolder()
+        private TreeNode Node<T>(TreeView tree, int id) where T : Artifact
         {
-            TreeView tree;
-            object favorites = OpenFavorites(out tree);
-
-            // a name over 99 characters is cut to 96 and "..."
-            string longName = new string('п', 150);
-            TreeNode folder = Gui(() => { Call(favorites, "AddNewFolder", longName); return tree.Nodes[0].Nodes.Cast<TreeNode>().Last(); });
-            int id = ((Artifact)folder.Tag).ID;
-            Inserted("Folders", id);
-            Settle();
-            Assert.Equal(new string('п', 96) + "...", Scalar("SELECT Name FROM Folders WHERE FolderID = ?v", id));
-            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT ChildToFolder FROM Folders WHERE FolderID = ?v", id)));
-
-            // renamed the way the panel's label edit does it (the folder's load notice has rebuilt the root's nodes)
-            folder = NodeOf<FolderArtifact>(tree, id);
-            Gui(() => { folder.Text = "Отчёты"; Call(favorites, "ChangeArtifactName", folder); return 0; });
-            AssertRow("SELECT Name FROM Folders WHERE FolderID = ?v", id, "Отчёты");
-            Assert.Equal("Отчёты", NodeOf<FolderArtifact>(tree, id).Text);
-
-            folder = NodeOf<FolderArtifact>(tree, id);
-            Gui(() => { tree.SelectedNode = folder; Call(favorites, "DeleteSelectedNode"); return 0; });
-            AssertRow("SELECT COUNT(*) FROM Folders WHERE FolderID = ?v", id, 0L);
-            Assert.Empty(Gui(() => All(tree.Nodes).Where(n => n.Tag is FolderArtifact && ((Artifact)n.Tag).ID == id).ToList()));
-        }
-
-        [Fact]
-        public void FavoritesAddsRenamesAndDeletesABookmark()
-        {
-            int issue = Insert("Issues", "EditionID,Year,Number,dDate", FirstEdition(), 2026, 1, new DateTime(2026, 1, 5));
-            int type = Insert("Types", "NameRus,NameUkr", "Приказ", "Наказ");
-            int doc = Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, type, Insert("Files", "TextRus", ""), "Приказ о ставках", "Наказ про ставки");
-            TreeView tree;
-            object favorites = OpenFavorites(out tree);
-            Settle();
-            Artifact document = ArtifactCreator.Create(typeof(DocumentArtifact), doc);
-
-            TreeNode bookmark = Gui(() => { tree.SelectedNode = tree.Nodes[0]; Call(favorites, "AddBookmark", document); return tree.SelectedNode; });
-            int id = ((Artifact)bookmark.Tag).ID;
-            Inserted("Bookmarks", id);
-            Settle();
-            Assert.Equal("Приказ о ставках", Gui(() => bookmark.Text));
-            Assert.Equal(doc, Convert.ToInt32(Scalar("SELECT DocumentID FROM Bookmarks WHERE BookmarkID = ?v", id)));
-            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT FolderID FROM Bookmarks WHERE BookmarkID = ?v", id)));
-            Assert.Equal("Приказ о ставках", Scalar("SELECT Name FROM Bookmarks WHERE BookmarkID = ?v", id));
-
-            bookmark = NodeOf<BookmarkArtifact>(tree, id);
-            Gui(() => { bookmark.Text = "Ставки"; Call(favorites, "ChangeArtifactName", bookmark); return 0; });
-            AssertRow("SELECT Name FROM Bookmarks WHERE BookmarkID = ?v", id, "Ставки");
-
-            bookmark = NodeOf<BookmarkArtifact>(tree, id);
-            Gui(() => { tree.SelectedNode = bookmark; Call(favorites, "DeleteSelectedNode"); return 0; });
-            AssertRow("SELECT COUNT(*) FROM Bookmarks WHERE BookmarkID = ?v", id, 0L);
-            Assert.True(Gui(() => tree.SelectedNode == tree.Nodes[0]));
+            h.Settle();
+            return h.Ui(() => All(tree.Nodes).SingleOrDefault(n => n.Tag is T && ((Artifact)n.Tag).ID == id));
         }
 
         private static IEnumerable<TreeNode> All(TreeNodeCollection nodes)
@@ -245,29 +182,67 @@ namespace UI.Tests
             return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
         }
 
-        /// <summary>The tree's current node for this artifact, once the notices in flight have arrived.</summary>
-        private TreeNode NodeOf<T>(TreeView tree, int id) where T : Artifact
+        [Fact]
+        public void FavouritesAddRenameAndDeleteAFolder()
         {
-            Settle();
-            return Gui(() => All(tree.Nodes).Single(n => n.Tag is T && ((Artifact)n.Tag).ID == id));
+            TreeView tree;
+            object favorites = Favorites(out tree);
+            Press(favorites, "biAddFolder");
+            TreeNode folder = h.Ui(() => tree.Nodes[0].Nodes.Cast<TreeNode>().Last(n => n.Tag is FolderArtifact));
+            int id = ((Artifact)folder.Tag).ID;
+            h.Settle();
+            Assert.Equal(1L, Convert.ToInt64(Row("SELECT ChildToFolder FROM Folders WHERE FolderID = ?v", id)));
+
+            Rename(tree, Node<FolderArtifact>(tree, id), "Отчёты");
+            Assert.Equal("Отчёты", Row("SELECT Name FROM Folders WHERE FolderID = ?v", id));
+
+            h.Ui(() => tree.SelectedNode = Node<FolderArtifact>(tree, id));
+            Press(favorites, "biDelete");
+            Assert.Equal(0L, Row("SELECT COUNT(*) FROM Folders WHERE FolderID = ?v", id));
+            Assert.Null(Node<FolderArtifact>(tree, id));
         }
 
-        /// <summary>Rows the program made, deleted with the test's own.</summary>
-        private void Inserted(string table, int id)
+        [Fact]
+        public void FavouritesBookmarkTheCentreRowThenRenameAndDeleteIt()
         {
-            ((List<KeyValuePair<string, int>>)typeof(TestRows).GetField("inserted", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this)).Insert(0, new KeyValuePair<string, int>(table, id));
+            // the edition the window started with, so the test of the start order may come after this one
+            Choose(TreeTestsHost.Beta);
+            TreeView contents = Tab("Содержание");
+            Shows(contents, "2024[Январь[№1]]");
+            Select(contents, () => contents.Nodes[0].Nodes[0].Nodes[0]);
+            Lists("Уведомление о сроках");
+            h.Ui(() => ((DevExpress.XtraGrid.Views.Base.ColumnView)MainWindowHost.Field(h.Window.GetContentViewForm(), "contentAView")).FocusedRowHandle = 0);
+
+            TreeView tree;
+            object favorites = Favorites(out tree);
+            Press(favorites, "biAdd");
+            int id = h.Ui(() => ((Artifact)tree.SelectedNode.Tag).ID);
+            Assert.Equal("Уведомление о сроках", h.Ui(() => tree.SelectedNode.Text));
+            Assert.Equal(h.Notice, Convert.ToInt32(Row("SELECT DocumentID FROM Bookmarks WHERE BookmarkID = ?v", id)));
+            Assert.Equal(1, Convert.ToInt32(Row("SELECT FolderID FROM Bookmarks WHERE BookmarkID = ?v", id)));
+
+            Rename(tree, Node<BookmarkArtifact>(tree, id), "Ставки");
+            Assert.Equal("Ставки", Row("SELECT Name FROM Bookmarks WHERE BookmarkID = ?v", id));
+
+            h.Ui(() => tree.SelectedNode = Node<BookmarkArtifact>(tree, id));
+            Press(favorites, "biDelete");
+            Assert.Equal(0L, Row("SELECT COUNT(*) FROM Bookmarks WHERE BookmarkID = ?v", id));
+            Assert.True(h.Ui(() => tree.SelectedNode == tree.Nodes[0]));
         }
+
+        private object Row(string sql, object id) { h.Settle(); return TreeTestsHost.Scalar(sql, id); }
 
         [Fact]
         public void ContentHtmlGroupsEntriesUnderTheirSectionAndFlushesTheLast()
         {
-            object generator = Activator.CreateInstance(UI.GetType("ZalvaRa.UI.Utils.ContentHtmlGenerator"));
-            Call(generator, "AddContentTitle", "Выпуск №5");
-            Call(generator, "AddContentLevelOne", "Налоги");
-            Call(generator, "AddContentLevelTwo", "<b>3</b>НДС");
-            Call(generator, "AddContentLevelTwo", "<b>7</b>Прибыль");
-            Call(generator, "AddContentLevelOne", "Право");
-            Call(generator, "AddContentLevelTwo", "Договоры");
+            object generator = Activator.CreateInstance(MainWindowHost.UI.GetType("ZalvaRa.UI.Utils.ContentHtmlGenerator"));
+            Action<string, string> call = (name, arg) => generator.GetType().GetMethod(name).Invoke(generator, new object[] { arg });
+            call("AddContentTitle", "Выпуск №5");
+            call("AddContentLevelOne", "Налоги");
+            call("AddContentLevelTwo", "<b>3</b>НДС");
+            call("AddContentLevelTwo", "<b>7</b>Прибыль");
+            call("AddContentLevelOne", "Право");
+            call("AddContentLevelTwo", "Договоры");
             generator.GetType().GetProperty("HtmlTemplate").SetValue(generator, "td{color:red}");
             string html = (string)generator.GetType().GetProperty("GetContentHtml").GetValue(generator);
 
