@@ -104,7 +104,7 @@ namespace UI.Tests
                 h.Click("btnSearchOptions");
                 var selector = (TopicSelector)MainWindowHost.Field(h.Window, "searchTopicsForm");
                 TreeView topics = h.Ui(() => selector.Controls.OfType<TreeView>().First());
-                h.WaitUntil(() => topics.Visible && topics.Nodes.Count == 1 && topics.Nodes[0].Text == "Налоги", "the edition's supertopic");
+                h.WaitUntil(() => h.Window.Contains(topics) && topics.Visible && topics.Nodes.Count == 1 && topics.Nodes[0].Text == "Налоги", "the edition's supertopic");
                 h.Ui(() => topics.Nodes[0].Expand());
                 h.WaitUntil(() => topics.Nodes[0].Nodes.Count == 1 && topics.Nodes[0].Nodes[0].Text == "Отчётность", "its topic");
                 h.Ui(() => { topics.Nodes[0].Nodes[0].Checked = true; selector.Controls.OfType<Button>().First().PerformClick(); });
