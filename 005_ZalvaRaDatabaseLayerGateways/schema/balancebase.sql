@@ -58,6 +58,9 @@ CREATE TABLE IF NOT EXISTS Subscribers (SubscriberID INT AUTO_INCREMENT PRIMARY 
   Company VARCHAR(255), Appointment VARCHAR(255), EMail VARCHAR(255), Tel VARCHAR(64), OKPO VARCHAR(32), Requisites TEXT,
   SecKey VARCHAR(64) NULL, NetLic INT, IsEnabled INT, LastKeyUpdate DATETIME NULL);
 CREATE TABLE IF NOT EXISTS `Groups` (GroupID INT AUTO_INCREMENT PRIMARY KEY, Name VARCHAR(255));
+-- Groups 1-3 are the predefined ones (GroupEditorForm neither renames nor deletes them); 1 holds the
+-- subscribers of no other group
+INSERT IGNORE INTO `Groups` (GroupID, Name) VALUES (1, 'Все подписчики'), (2, 'Группа 2'), (3, 'Группа 3');
 CREATE TABLE IF NOT EXISTS SubscribersGroups (SubscriberID INT NOT NULL, GroupID INT NOT NULL, PRIMARY KEY (SubscriberID, GroupID));
 -- Year and issue_num: UpdatesGateway.ActiveSubscriptionsCount; Subscribes/Subscribtos: the subscription's
 -- start and end (SubscribersManagementForm)

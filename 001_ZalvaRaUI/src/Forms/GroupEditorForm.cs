@@ -125,7 +125,7 @@ namespace ZalvaRa.UI.Forms
 
 			if (SearchArtifact.GetAllGroups.Result.IsLoaded)
 			{
-				// Assumes groups 1, 2 and 3 exist in the loaded list; if one is missing the
+				// Groups 1, 2 and 3 ship with the schema (balancebase.sql); if one is missing the
 				// comparison below dereferences null.
 				allSubscribersGroup = (GroupArtifact)SearchArtifact.GetAllGroups.Result.Artifacts.Find(delegate(Artifact a) { return a.ID == 1; });
 				secondReservedGroup = (GroupArtifact)SearchArtifact.GetAllGroups.Result.Artifacts.Find(delegate(Artifact a) { return a.ID == 2; });

@@ -3,7 +3,7 @@ using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 namespace ZalvaRa.UI.Utils
 {
     /// <summary>
-    /// Wraps a group so that list controls show its "GroupName" field as the display text.
+    /// Wraps a group so that list controls show its name as the display text.
     /// </summary>
     public class GroupArtifactWrapper
     {
@@ -26,8 +26,8 @@ namespace ZalvaRa.UI.Utils
 
         public override string ToString()
         {
-            // Throws if the group is null. The cast fails if "GroupName" is not a string.
-            return ((string)this.GetGroup()["GroupName"]);
+            // Throws if the group is null.
+            return this.GetGroup().GetName(Program.GetBalanceCore().ActiveLanguage);
         }
     }
 }
