@@ -24,11 +24,13 @@ namespace UI.Tests
 
         public PublisherTestsHost()
         {
-            // editions 5-16 are kept out of the selector or handled apart
-            do Edition = Insert("Editions", "NameRus,NameUkr", Tag, Tag); while (Edition >= 5 && Edition <= 16);
+            // editions 5, 6, 13 and 14 are kept out of the selector, 11 and 12 are edited apart
+            while (new[] { 0, 5, 6, 11, 12, 13, 14 }.Contains(Edition))
+                if (new[] { 5, 6, 11, 12, 13, 14 }.Contains(Edition = Insert("Editions", "NameRus,NameUkr", Tag, Tag)))
+                    Scalar("DELETE FROM Editions WHERE EditionID = ?v", Edition);
             int issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Edition, 2026, 4, new DateTime(2026, 4, 1), "№ 4", "№ 4");
             Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", Edition, 1, "Фрагмент газеты", "Фрагмент газети");
-            Topic = Insert("Topics", "SuperTopicID,NameRus,NameUkr", Insert("SuperTopics", "EditionID,NameRus,NameUkr", Edition, "Раздел", "Розділ"), "Налоги", "Податки");
+            Topic = Insert("Topics", "SuperTopicID,NameRus,NameUkr,DisplayOrder", Insert("SuperTopics", "EditionID,NameRus,NameUkr,DisplayOrder", Edition, "Раздел", "Розділ", 1), "Налоги", "Податки", 1);
             // the search ribbon lists four types; a new document starts with type 9 (DocumentEditor.CreateNew)
             for (int i = 1; i <= 4; i++)
                 Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
@@ -56,16 +58,12 @@ namespace UI.Tests
     public class PublisherTests : IClassFixture<PublisherTestsHost>
     {
         private readonly PublisherTestsHost h;
+        /// <summary>A query on the GUI thread once the core's queue has run out (the gateway has one connection).</summary>
+        private object Scalar(string sql, object v) { return h.Ui(() => { MainWindowHost.Core.WaitQueueToComplete(); return Domain.Tests.TestRows.Scalar(sql, v); }); }
 
         public PublisherTests(PublisherTestsHost host) { h = host; }
 
         private static object Field(object o, string name) { return MainWindowHost.Field(o, name); }
-
-        /// <summary>Clicks a ribbon item off the GUI thread: fails instead of hanging when a modal window stays open.</summary>
-        private void ClickAndWait(string item)
-        {
-            Assert.True(Task.Run(() => h.Click(item)).Wait(60000), item + " did not return; boxes: " + string.Join(" | ", h.Opened));
-        }
 
         [Fact]
         public void GroupsShowWithTheirNamesInTheEditorAndBothGroupDialogs()
@@ -99,6 +97,63 @@ namespace UI.Tests
             Assert.Subset(new HashSet<string>(shown[1]), new HashSet<string> { "Группа 2", h.Tag + " группа" });
             Assert.DoesNotContain("Все подписчики", shown[1]);
             Assert.DoesNotContain("", shown[0].Concat(shown[1]));
+            Assert.Empty(h.Thrown);
+        }
+
+        [Fact]
+        public void NewDocumentIsStartedFilledSavedAndEditedFromTheRibbon()
+        {
+            string attachment = Path.Combine(Path.GetTempPath(), h.Tag + ".pdf");
+            File.WriteAllText(attachment, "%PDF");
+            h.Ui(() => h.Window.setActiveEdition(h.Window.GetEditionKeepers().FindIndex(k => k.EAR.ID == h.Edition)));
+            h.Click("btnAddDocument");
+            DocumentEditor editor = h.Tabs().OfType<DocumentEditor>().Single();
+            int doc = h.Ui(() => editor.DocumentArtifact.ID);
+            h.Cleanup.AddRange(new[] { "DELETE FROM Files WHERE FileID IN (SELECT FileID FROM Attachments WHERE DocumentID = {0})",
+                "DELETE FROM Attachments WHERE DocumentID = {0}", "DELETE FROM DocumentsTopics WHERE DocumentID = {0}", "DELETE FROM DocumentLinks WHERE DocIDSource = {0}",
+                "DELETE FROM Files WHERE FileID = (SELECT FileID FROM Documents WHERE DocumentID = {0})", "DELETE FROM Documents WHERE DocumentID = {0}" }.Select(sql => string.Format(sql, doc)));
+            // the editor's page is shown with its buttons
+            Assert.Equal("axf", h.Ui(() => h.Window.mainRibbon.SelectedPage.Name));
+
+            // filled as its field grid and pickers fill it: titles, a topic, an attachment, a text with a link
+            var entries = (Array)Field(editor, "entries");
+            var value = entries.GetValue(0).GetType().GetProperty("FieldValue");
+            h.Ui(() =>
+            {
+                value.SetValue(entries.GetValue(4), "Декларация", null);
+                value.SetValue(entries.GetValue(5), "Декларація", null);
+                MainWindowHost.Core.WaitQueueToComplete(); // the topic picker reads the database on this thread
+                var topics = (PickTopicControl)Field(editor, "pickTopic");
+                editor.GetType().GetMethod("repositoryItemTopics_Popup", MainWindowHost.All).Invoke(editor, new object[] { null, EventArgs.Empty });
+                topics.InitialSelectedList = topics.InitialList.Where(t => t.ID == h.Topic).ToList();
+                editor.GetType().GetMethod("repositoryItemTopics_QueryResultValue", MainWindowHost.All).Invoke(editor, new object[] { null, new QueryResultValueEventArgs(null) });
+                ((PickAttachementControl)Field(editor, "pickAttachement")).Files = new List<string> { attachment };
+                ((HTMLEditorControl)Field(editor, "htmlDescriptionRUS")).SetBodyHtml("<html><body><p>Налоговая <a href=\"balance://document/" + h.Target + "\">декларация</a></p></body></html>");
+                ((HTMLEditorControl)Field(editor, "htmlDescriptionUKR")).SetBodyHtml("<html><body><p>Податкова декларація</p></body></html>");
+            });
+            h.Click("btnEditorSave");
+            h.WaitUntil(() => "Декларация".Equals(Scalar("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc)), "the saved document");
+            Assert.Equal(h.Topic, Convert.ToInt32(Scalar("SELECT TopicID FROM DocumentsTopics WHERE DocumentID = ?v", doc)));
+            Assert.Equal(h.Tag + ".pdf", Scalar("SELECT NameRus FROM Attachments WHERE DocumentID = ?v", doc));
+            Assert.Equal(h.Target, Convert.ToInt32(Scalar("SELECT DocIDTarget FROM DocumentLinks WHERE DocIDSource = ?v", doc)));
+            Assert.Contains("Налоговая", (string)Scalar("SELECT TextRus FROM Files WHERE FileID = (SELECT FileID FROM Documents WHERE DocumentID = ?v)", doc));
+
+            // the editor's buttons act only while its tab is the active one
+            h.Ui(() => value.SetValue(entries.GetValue(4), "Изменённая декларация", null));
+            h.Ui(() => h.Window.GetTabbedMdiManager().SelectedPage = h.Window.GetTabbedMdiManager().Pages[0]);
+            h.Click("btnEditorSave");
+            Assert.Equal("Декларация", Scalar("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc));
+            h.Ui(() => h.Window.GetTabbedMdiManager().SelectedPage = h.Window.GetTabbedMdiManager().Pages.Single(p => p.MdiChild == editor));
+            h.Click("btnEditorSave");
+            h.WaitUntil(() => "Изменённая декларация".Equals(Scalar("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc)), "the edited title");
+
+            // deleted once the question is answered: its text is emptied and the tab closes
+            h.OnDialog = f => f.DialogResult = DialogResult.Yes;
+            try { h.Click("btnEditorDelete"); }
+            finally { h.OnDialog = null; }
+            Assert.DoesNotContain(editor, h.Tabs());
+            Assert.DoesNotContain("Налоговая", (string)Scalar("SELECT TextRus FROM Files WHERE FileID = (SELECT FileID FROM Documents WHERE DocumentID = ?v)", doc));
+            File.Delete(attachment);
             Assert.Empty(h.Thrown);
         }
     }

@@ -870,6 +870,11 @@ namespace ZalvaRa.UI.Forms
         {
         	createDocument(null);
         }
+
+        private void AddDocumentItemClick(object sender, ItemClickEventArgs e)
+        {
+            createDocument();
+        }
         
         private void createDocument(Artifact doc)
         {

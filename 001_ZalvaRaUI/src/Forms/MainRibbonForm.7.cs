@@ -21,9 +21,35 @@ namespace ZalvaRa.UI.Forms
             _onMarkerChanging(selectedMarker);
         }
         
+        /// <summary>
+        /// The document editor's buttons (group rpgEditor on its page axf) and font box raise the
+        /// editor's events, only while the editor's tab is the active one.
+        /// </summary>
         private void EditorButton_ItemClick(object sender, EventArgs e)
         {
-
+            if (!IsDocumentEditor()) return;
+            if (sender == cbFontEdit)
+            {
+                if (OnFontChange != null) OnFontChange(Convert.ToString(cbFontEdit.EditValue));
+                return;
+            }
+            EditNoParameter click = null;
+            switch (((ItemClickEventArgs)e).Item.Name)
+            {
+                case "btnEditorSave": click = SaveClick; break;
+                case "btnEditorDelete": click = DeleteClick; break;
+                case "btnEditorBold": click = boldClick; break;
+                case "btnEditorItalic": click = italicClick; break;
+                case "btnUnderline": click = underlineClick; break;
+                case "_miAlignLeft": click = JLeftClick; break;
+                case "_miCenter": click = JCenterClick; break;
+                case "_miAlignRight": click = JRightClick; break;
+                case "btnEditorJustify": click = JWidthClick; break;
+                case "btnEditorDreamweaver": click = OpenInDreamweaverClick; break;
+                // the link panel: its link button raises OnHyperInsert (InsertHyper)
+                case "btnInsertHyperLink": HyperLinkDoc.Show(); break;
+            }
+            if (click != null) click();
         }
 
         private void addBtn_Click(object sender, ItemClickEventArgs e)

@@ -196,6 +196,13 @@ namespace ZalvaRa.UI.Forms
 			this.btnOptions = new DevExpress.XtraBars.BarButtonItem();
 			this._miPrint = new DevExpress.XtraBars.BarButtonItem();
 			this.btnAddDocument = new DevExpress.XtraBars.BarButtonItem();
+			this.rpgEditor = new DevExpress.XtraBars.Ribbon.RibbonPageGroup();
+			this.btnEditorSave = new DevExpress.XtraBars.BarButtonItem();
+			this.btnEditorDelete = new DevExpress.XtraBars.BarButtonItem();
+			this.btnEditorBold = new DevExpress.XtraBars.BarButtonItem();
+			this.btnEditorItalic = new DevExpress.XtraBars.BarButtonItem();
+			this.btnEditorJustify = new DevExpress.XtraBars.BarButtonItem();
+			this.btnEditorDreamweaver = new DevExpress.XtraBars.BarButtonItem();
 			this._miPreview = new DevExpress.XtraBars.BarButtonItem();
 			this.btnInsertHyperLink = new DevExpress.XtraBars.BarButtonItem();
 			this.ribbonPageGroup15 = new DevExpress.XtraBars.Ribbon.RibbonPageGroup();
@@ -656,6 +663,19 @@ namespace ZalvaRa.UI.Forms
 			this.adminButton,
 			this.btnRefresh,
 			this.btnSync,
+			this.btnAddDocument,
+			this.btnEditorSave,
+			this.btnEditorDelete,
+			this.btnEditorBold,
+			this.btnEditorItalic,
+			this.btnUnderline,
+			this._miAlignLeft,
+			this._miCenter,
+			this._miAlignRight,
+			this.btnEditorJustify,
+			this.cbFontEdit,
+			this.btnInsertHyperLink,
+			this.btnEditorDreamweaver,
 			this.bcm,
 			this.btnBold,
 			this.btnItalic,
@@ -1020,7 +1040,8 @@ namespace ZalvaRa.UI.Forms
 			this.ribbonPageGroup10.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] {
 			this.adminButton,
 			this.btnRefresh,
-			this.btnSync});
+			this.btnSync,
+			this.btnAddDocument});
 			resources.ApplyResources(this.ribbonPageGroup10, "ribbonPageGroup10");
 			// 
 			// gearsPageGroup
@@ -1092,6 +1113,44 @@ namespace ZalvaRa.UI.Forms
 			this.cbNewOnly,
 			this.cbDemo});
 			resources.ApplyResources(this.subscribersChapters, "subscribersChapters");
+			// 
+			// rpgEditor: the document editor's buttons; EditorButton_ItemClick raises its events
+			// 
+			this.btnEditorSave.Name = "btnEditorSave";
+			this.btnEditorDelete.Name = "btnEditorDelete";
+			this.btnEditorBold.Name = "btnEditorBold";
+			this.btnEditorItalic.Name = "btnEditorItalic";
+			this.btnUnderline.Name = "btnUnderline";
+			this._miAlignLeft.Name = "_miAlignLeft";
+			this._miCenter.Name = "_miCenter";
+			this._miAlignRight.Name = "_miAlignRight";
+			this.btnEditorJustify.Name = "btnEditorJustify";
+			this.cbFontEdit.Name = "cbFontEdit";
+			this.btnInsertHyperLink.Name = "btnInsertHyperLink";
+			this.btnEditorDreamweaver.Name = "btnEditorDreamweaver";
+			this.rpgEditor.Name = "rpgEditor";
+			this.rpgEditor.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] {
+			this.btnEditorSave,
+			this.btnEditorDelete,
+			this.btnEditorBold,
+			this.btnEditorItalic,
+			this.btnUnderline,
+			this._miAlignLeft,
+			this._miCenter,
+			this._miAlignRight,
+			this.btnEditorJustify,
+			this.cbFontEdit,
+			this.btnInsertHyperLink,
+			this.btnEditorDreamweaver});
+			resources.ApplyResources(this.rpgEditor, "rpgEditor");
+			this.axf.Groups.Add(this.rpgEditor);
+			foreach (DevExpress.XtraBars.BarItemLink link in this.rpgEditor.ItemLinks)
+			{
+				resources.ApplyResources(link.Item, link.Item.Name);
+				link.Item.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.EditorButton_ItemClick);
+			}
+			this.cbFontEdit.Edit = this.repositoryItemFontEdit2;
+			this.cbFontEdit.EditValueChanged += new System.EventHandler(this.EditorButton_ItemClick);
 			// 
 			// _activeEditionCombo
 			// 
@@ -1749,6 +1808,12 @@ namespace ZalvaRa.UI.Forms
 			resources.ApplyResources(this.btnSync, "btnSync");
 			this.btnSync.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.OnSyncFormClick);
 			// 
+			// btnAddDocument
+			// 
+			this.btnAddDocument.Name = "btnAddDocument";
+			resources.ApplyResources(this.btnAddDocument, "btnAddDocument");
+			this.btnAddDocument.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.AddDocumentItemClick);
+			// 
 			// bcm
 			// 
 			this.bcm.Name = "bcm";
@@ -2256,6 +2321,13 @@ namespace ZalvaRa.UI.Forms
 		private DevExpress.XtraBars.BarCheckItem adminButton;
 		private DevExpress.XtraBars.BarButtonItem btnRefresh;
 		private DevExpress.XtraBars.BarButtonItem btnSync;
+		private DevExpress.XtraBars.Ribbon.RibbonPageGroup rpgEditor;
+		private DevExpress.XtraBars.BarButtonItem btnEditorSave;
+		private DevExpress.XtraBars.BarButtonItem btnEditorDelete;
+		private DevExpress.XtraBars.BarButtonItem btnEditorBold;
+		private DevExpress.XtraBars.BarButtonItem btnEditorItalic;
+		private DevExpress.XtraBars.BarButtonItem btnEditorJustify;
+		private DevExpress.XtraBars.BarButtonItem btnEditorDreamweaver;
 		private DevExpress.XtraBars.Ribbon.RibbonPageGroup gearsPageGroup;
 		private DevExpress.XtraBars.Ribbon.RibbonPageGroup filterPageGroup;
 		private DevExpress.XtraBars.Ribbon.RibbonPageGroup splitterPageGroup;
