@@ -65,6 +65,12 @@ namespace UI.Tests
 
         private static object Field(object o, string name) { return MainWindowHost.Field(o, name); }
 
+        /// <summary>Clicks a ribbon item off the GUI thread: fails instead of hanging when a modal window stays open.</summary>
+        private void ClickAndWait(string item)
+        {
+            Assert.True(Task.Run(() => h.Click(item)).Wait(60000), item + " did not return; boxes: " + string.Join(" | ", h.Opened));
+        }
+
         [Fact]
         public void GroupsShowWithTheirNamesInTheEditorAndBothGroupDialogs()
         {
@@ -154,6 +160,32 @@ namespace UI.Tests
             Assert.DoesNotContain(editor, h.Tabs());
             Assert.DoesNotContain("Налоговая", (string)Scalar("SELECT TextRus FROM Files WHERE FileID = (SELECT FileID FROM Documents WHERE DocumentID = ?v)", doc));
             File.Delete(attachment);
+            Assert.Empty(h.Thrown);
+        }
+
+        [Fact]
+        public void UpdateToDatabaseInDemoModeEndsWithTheKeyRefusalWithoutAKeyDevice()
+        {
+            h.Click("btnUpdateSender");
+            UpdateSender sender = h.Tabs().OfType<UpdateSender>().Single();
+            h.Click("cbDemo");
+            Assert.Equal(new[] { "Демо" }, h.Ui(() => ((Dictionary<Artifact, List<Artifact>>)Field(sender, "_update")).Keys.Select(a => a["fio"].ToString()).ToList()));
+            // the progress window closes by itself once its work has ended in the refusal
+            bool progress = false;
+            h.Opened.Clear();
+            h.OnDialog = f =>
+            {
+                if (f is AsyncExecutionForm) { progress = true; return; }
+                h.Opened.Add(MainWindowHost.Describe(f));
+                f.Close();
+            };
+            try { ClickAndWait("bUpdateToDb"); }
+            finally { h.OnDialog = null; }
+            Assert.True(progress);
+            Assert.Contains(h.Opened, b => b.Contains("Ошибка ключа."));
+            Assert.Empty(h.Ui(() => Application.OpenForms.OfType<AsyncExecutionForm>().ToList()));
+            // nothing was written: the demo subscriber stays queued
+            Assert.Single(h.Ui(() => ((Dictionary<Artifact, List<Artifact>>)Field(sender, "_update")).Keys.ToList()));
             Assert.Empty(h.Thrown);
         }
     }

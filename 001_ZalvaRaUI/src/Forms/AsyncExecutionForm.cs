@@ -153,9 +153,16 @@ namespace ZalvaRa.UI.Forms
         {
             _completed = true;
             object result = (e.Cancelled || e.Error != null) ? null : e.Result;
-            if (ExecutionCompleeted != null)
-                ExecutionCompleeted(e.Cancelled, e.Error, result);
-            Close();
+            // Закрывается и тогда, когда обработчик завершения бросает исключение.
+            try
+            {
+                if (ExecutionCompleeted != null)
+                    ExecutionCompleeted(e.Cancelled, e.Error, result);
+            }
+            finally
+            {
+                Close();
+            }
         }
     }
 }

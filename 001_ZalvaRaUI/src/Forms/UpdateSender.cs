@@ -1485,11 +1485,15 @@ namespace ZalvaRa.UI.Forms
         private void OnDiskCompleeted(bool wasCanceled, Exception error, object cArgument)
         {
             // Only subscribers that succeeded are removed from the form, so failed ones stay and
-            // can be retried.
-            foreach (Artifact cArtifact in (List<Artifact>)cArgument)
-            {
-                DeleteSubscriber(cArtifact);
-            }
+            // can be retried. With no key device the work's MasterKey refuses: no result, the
+            // refusal is shown.
+            if (error is KeyException)
+                DisplayErrorMessage("Forms.KeyConfigDlg.Message.KeyException");
+            else
+                foreach (Artifact cArtifact in (List<Artifact>)cArgument)
+                {
+                    DeleteSubscriber(cArtifact);
+                }
             Suspended(false);
             Program.GetBalanceCore().MainWindow.SetStatusString(StringLocalizer.Instance.GetString("StatusReady", Program.GetBalanceCore().ActiveLanguage));
         }
