@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -25,9 +24,9 @@ namespace UI.Tests
         public PublisherTestsHost()
         {
             // editions 5, 6, 13 and 14 are kept out of the selector, 11 and 12 are edited apart
-            while (new[] { 0, 5, 6, 11, 12, 13, 14 }.Contains(Edition))
-                if (new[] { 5, 6, 11, 12, 13, 14 }.Contains(Edition = Insert("Editions", "NameRus,NameUkr", Tag, Tag)))
-                    Scalar("DELETE FROM Editions WHERE EditionID = ?v", Edition);
+            var apart = new[] { 5, 6, 11, 12, 13, 14 };
+            for (Edition = Insert("Editions", "NameRus,NameUkr", Tag, Tag); apart.Contains(Edition); Edition = Insert("Editions", "NameRus,NameUkr", Tag, Tag))
+                Scalar("DELETE FROM Editions WHERE EditionID = ?v", Edition);
             int issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Edition, 2026, 4, new DateTime(2026, 4, 1), "№ 4", "№ 4");
             Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", Edition, 1, "Фрагмент газеты", "Фрагмент газети");
             Topic = Insert("Topics", "SuperTopicID,NameRus,NameUkr,DisplayOrder", Insert("SuperTopics", "EditionID,NameRus,NameUkr,DisplayOrder", Edition, "Раздел", "Розділ", 1), "Налоги", "Податки", 1);
@@ -46,11 +45,9 @@ namespace UI.Tests
 
         public override void Dispose()
         {
+            // on the GUI thread once the core's queue has run out: the gateway has one connection
             if (Window != null && !Window.IsDisposed)
-            {
-                Settle();
-                Ui(() => { foreach (string sql in Cleanup) Scalar(sql, null); });
-            }
+                Ui(() => { Core.WaitQueueToComplete(); foreach (string sql in Cleanup) Scalar(sql, null); DeleteInserted(); });
             base.Dispose();
         }
     }
