@@ -1798,8 +1798,8 @@ namespace ZalvaRa.UI.Forms
             this.AccessibleName = null;
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.Controls.Add(this.MDIinfoPanel);
             this.Controls.Add(this.aWebBrowser);
+            this.Controls.Add(this.MDIinfoPanel);
             this.Icon = null;
             this.Name = "ChildForm";
             this.Deactivate += new System.EventHandler(this.ChildForm_Deactivate);
