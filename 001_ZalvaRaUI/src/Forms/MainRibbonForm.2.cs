@@ -929,13 +929,14 @@ namespace ZalvaRa.UI.Forms
 		}
 
 		/// <summary>
-		/// The editor and update-publishing pages show only while their kind of tab is active
-		/// (MDIChildActivate), so they start hidden.
+		/// The editor, document text and update-publishing pages show only while their kind of tab
+		/// is active (MDIChildActivate), so they start hidden.
 		/// </summary>
 		private void RemoveUnusedElements()
 		{
 			axe.Visible = false;
 			baw.Visible = false;
+			rpgcText.Visible = false;
 		}
 
 		/// <summary>

@@ -321,6 +321,7 @@ namespace ZalvaRa.UI.Forms
             }
 
             auc.Enabled = aud.Enabled = (xtraTabbedMdiManager1.SelectedPage.MdiChild is ChildForm);
+            rpgcText.Visible = xtraTabbedMdiManager1.SelectedPage.MdiChild is ChildForm;
 
             if (xtraTabbedMdiManager1.SelectedPage.MdiChild is ChildForm)
             {

@@ -698,7 +698,8 @@ namespace ZalvaRa.UI.Forms
 			this.ribbonPage4});
 			this.mainRibbon.PageCategories.AddRange(new DevExpress.XtraBars.Ribbon.RibbonPageCategory[] {
 			this.axe,
-			this.baw});
+			this.baw,
+			this.rpgcText});
 			this.mainRibbon.StatusBar = this.resultRibbonStatusBar;
 			this.mainRibbon.MinimizedChanged += new System.EventHandler(this.Ribbon_MinimizedChanged);
 			// 
@@ -715,6 +716,19 @@ namespace ZalvaRa.UI.Forms
 			this.baw.Pages.AddRange(new DevExpress.XtraBars.Ribbon.RibbonPage[] {
 			this.bax});
 			resources.ApplyResources(this.baw, "baw");
+			// 
+			// rpgcText: the document tab's text tools
+			// 
+			this.rpgcText.Name = "rpgcText";
+			this.rpgcText.Pages.AddRange(new DevExpress.XtraBars.Ribbon.RibbonPage[] {
+			this.docMenuItem});
+			resources.ApplyResources(this.rpgcText, "rpgcText");
+			this.docMenuItem.Name = "docMenuItem";
+			this.docMenuItem.Groups.AddRange(new DevExpress.XtraBars.Ribbon.RibbonPageGroup[] {
+			this.rpgTextStyle,
+			this.ribbonPageGroup13,
+			this.docTools});
+			resources.ApplyResources(this.docMenuItem, "docMenuItem");
 			// 
 			// ribbonPage1
 			// 
@@ -768,10 +782,6 @@ namespace ZalvaRa.UI.Forms
 			// axf
 			// 
 			this.axf.Name = "axf";
-			this.axf.Groups.AddRange(new DevExpress.XtraBars.Ribbon.RibbonPageGroup[] {
-			this.rpgTextStyle,
-			this.ribbonPageGroup13,
-			this.docTools});
 			resources.ApplyResources(this.axf, "axf");
 			// 
 			// bax
