@@ -759,7 +759,7 @@ namespace ZalvaRa.UI.Forms
 
 		public Favorites GetFavorites() { return favorites; }
 
-		// ChildForm: search text to highlight, marker chosen for marking, artifact whose f_datasource filters markers/comments.
+		// ChildForm: search text to highlight, marker chosen for marking, the logged-in user (onUserArtifactCacheLoaded): comments and markers are saved under its ID and filtered by its f_datasource.
 		public string GetSearchString() { return searchControl1.GetGrouping(); }
 		public string GetDesignatedMarkerName() { return CurrMarkerName; }
 		public Artifact fa_Buri;

@@ -226,20 +226,22 @@ namespace ZalvaRa.UI.Forms
         }
 
         /// <summary>
-        /// The user artifact found for the configured login.
+        /// The user artifact found for the configured login; documents save their comments and
+        /// markers under it (fa_Buri).
         /// </summary>
         private void onUserArtifactCacheLoaded(Artifact artifact)
         {
-            m_userArtifact = artifact;
+            fa_Buri = m_userArtifact = artifact;
         }
 
         /// <summary>
         /// Puts the stored login, server and password state into the connection settings once the
-        /// core has started.
+        /// core has started, and looks up the login's user artifact.
         /// </summary>
         private void LoadAuth()
         {
             LoadUserSettings();
+            InitUserArtifacts();
         }
 
         /// <summary>

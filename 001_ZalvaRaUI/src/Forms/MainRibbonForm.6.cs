@@ -1072,7 +1072,7 @@ namespace ZalvaRa.UI.Forms
 		
 		/// <summary>
 		/// Comment types by name, as comments store them (f_datasource): a simple comment takes the
-		/// data source of the shown document (fa_Buri), the popup comment is 1.
+		/// data source of the logged-in user (fa_Buri), the popup comment is 1.
 		/// </summary>
 		private Dictionary<string, int> GetCommentTypes()
 		{
