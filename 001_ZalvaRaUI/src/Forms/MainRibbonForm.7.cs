@@ -18,7 +18,8 @@ namespace ZalvaRa.UI.Forms
             // The clicked item's Name doubles as the marker key, and it is stored before the event
             // fires so handlers can read selectedMarker.
             selectedMarker = e.Item.Name;
-            _onMarkerChanging(selectedMarker);
+            if (OnMarker != null)
+                OnMarker(selectedMarker);
         }
         
         private void EditorButton_ItemClick(object sender, EventArgs e)
