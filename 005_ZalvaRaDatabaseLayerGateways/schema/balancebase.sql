@@ -42,16 +42,21 @@ CREATE TABLE IF NOT EXISTS DocumentLinks (DocIDSource INT NOT NULL, DocIDTarget 
 CREATE TABLE IF NOT EXISTS Attachments (AttachmentID INT AUTO_INCREMENT PRIMARY KEY, DocumentID INT NOT NULL, FileID INT NULL,
   NameRus VARCHAR(255), NameUkr VARCHAR(255), KEY (DocumentID));
 
-CREATE TABLE IF NOT EXISTS Users (UserID INT AUTO_INCREMENT PRIMARY KEY, Name VARCHAR(255), Login VARCHAR(64), Password VARCHAR(64));
+-- f_datasource: the user's data source, which ChildForm shows comments and markers of (1 as new markers are saved);
+-- the row of the login the main window sets (api_user) is the user comments and markers are saved under.
+CREATE TABLE IF NOT EXISTS Users (UserID INT AUTO_INCREMENT PRIMARY KEY, Name VARCHAR(255), Login VARCHAR(64), Password VARCHAR(64),
+  f_datasource INT DEFAULT 1);
+INSERT IGNORE INTO Users (UserID, Name, Login) VALUES (1, 'api_user', 'api_user');
 CREATE TABLE IF NOT EXISTS Folders (FolderID INT AUTO_INCREMENT PRIMARY KEY, Name VARCHAR(255), ChildToFolder INT NULL,
   UserID INT NULL, SortIndex INT, Description VARCHAR(1024) NULL, MyLibrary INT, KEY (ChildToFolder), KEY (UserID));
 CREATE TABLE IF NOT EXISTS Bookmarks (BookmarkID INT AUTO_INCREMENT PRIMARY KEY, FolderID INT NULL, DocumentID INT NULL,
   Name VARCHAR(255), Position INT, SelectionLength INT, Quote TEXT, KEY (FolderID), KEY (DocumentID));
 CREATE TABLE IF NOT EXISTS Anchors (AnchorID INT AUTO_INCREMENT PRIMARY KEY, BookmarkID INT NOT NULL, Text TEXT, KEY (BookmarkID));
+-- ChildForm's names: f_doc_fram_sas_meta_lock the comment's text, f_start/f_count the span, f_liste_lang its language.
 CREATE TABLE IF NOT EXISTS Comments (CommentID INT AUTO_INCREMENT PRIMARY KEY, DocumentID INT NOT NULL, UserID INT NOT NULL,
-  Text TEXT, KEY (DocumentID), KEY (UserID));
+  f_doc_fram_sas_meta_lock TEXT, f_datasource INT, f_start INT, f_count INT, f_liste_lang VARCHAR(16), KEY (DocumentID), KEY (UserID));
 CREATE TABLE IF NOT EXISTS Markers (MarkerID INT AUTO_INCREMENT PRIMARY KEY, DocumentID INT NOT NULL, UserID INT NOT NULL,
-  KEY (DocumentID), KEY (UserID));
+  f_datasource INT, f_start INT, f_count INT, f_marker_id INT, f_liste_lang VARCHAR(16), KEY (DocumentID), KEY (UserID));
 
 -- Company: TRIAL_SUBSCRIPTION_* marks a trial subscriber; SubscribersGateway sorts by Name.
 CREATE TABLE IF NOT EXISTS Subscribers (SubscriberID INT AUTO_INCREMENT PRIMARY KEY, Name VARCHAR(255) NULL, FIO VARCHAR(255),

@@ -688,6 +688,7 @@ namespace ZalvaRa.UI.Forms
             newMarker["f_count"] = end - begin;
             newMarker["f_marker_id"] = FromString(marker);
             newMarker["f_liste_lang"] = _OverriddenLanguage;
+            newMarker["UserID"] = ((MainRibbonForm)Program.GetBalanceCore().MainWindow).fa_Buri.ID;
             int countOfMarkers = markersCollection.Artifacts.Count;
 
             Artifact savedMarker = markersCollection.SaveChild(newMarker);
@@ -746,7 +747,7 @@ namespace ZalvaRa.UI.Forms
 
         /// <summary>
         /// Runs backwards so RemoveAt does not shift entries that have not been visited yet. The
-        /// owning collection is taken from each marker's f_document.
+        /// owning collection is taken from each marker's document.
         /// </summary>
         private void removeMarks()
         {
@@ -755,7 +756,7 @@ namespace ZalvaRa.UI.Forms
                 if (_htmlMarkerInProcess[i].GetIsModified())
                 {
                     Artifact tmp = _htmlMarkerInProcess[i].getMarker();
-                    Artifact tmp2 = (Artifact)tmp["f_document"];
+                    Artifact tmp2 = (Artifact)tmp["document"];
                     MarkersCollection coll = (MarkersCollection)tmp2["markers"];
                     if (!coll.IsLoaded)
                         coll.StartLoadingSync();
@@ -1187,7 +1188,7 @@ namespace ZalvaRa.UI.Forms
             _commentInProcess[index].getComment()["f_doc_fram_sas_meta_lock"] = string.Empty;
             _commentInProcess[index].getComment().SaveSync();
             Artifact a2 = _commentInProcess[index].getComment();
-            Artifact a3 = (Artifact)a2["f_document"];
+            Artifact a3 = (Artifact)a2["document"];
             CommentCollection anoColl = (CommentCollection)a3["comments"];
             if (!anoColl.IsLoaded)
                 anoColl.StartLoadingSync();
@@ -1438,7 +1439,7 @@ namespace ZalvaRa.UI.Forms
             _commentInProcess[index].getComment().SaveSync();
             ApplyCommenting(index);
             Artifact a2 = _commentInProcess[index].getComment();
-            Artifact a3 = (Artifact)a2["f_document"];
+            Artifact a3 = (Artifact)a2["document"];
             CommentCollection anoColl = (CommentCollection)a3["comments"];
             if (!anoColl.IsLoaded)
                 anoColl.StartLoadingSync();
@@ -1465,6 +1466,7 @@ namespace ZalvaRa.UI.Forms
             newComment["f_start"] = x;
             newComment["f_count"] = y - x;
             newComment["f_liste_lang"] = _OverriddenLanguage;
+            newComment["UserID"] = ((MainRibbonForm)Program.GetBalanceCore().MainWindow).fa_Buri.ID;
             int countOfComment = commentsCollection.Artifacts.Count;
             Artifact lastArtifact = commentsCollection.SaveChild(newComment);
             _commentInProcess.Add(new Comment(lastArtifact));
