@@ -1542,13 +1542,13 @@ namespace ZalvaRa.UI.Forms
         }
 
         /// <summary>
-        /// Documents whose parent document has ID 12 are printed through ImagePrintingForm. Other
-        /// documents first write their document and section titles into TempPath and then use the
+        /// Documents of edition 12 are printed through ImagePrintingForm. Other documents first
+        /// write their edition and issue titles into TempPath and then use the
         /// browser's print dialog.
         /// </summary>
         public void Print()
         {
-            if ((((Artifact)GetDocument()["artfield"])["document"] as Artifact).ID == 12)
+            if ((((Artifact)GetDocument()["issue"])["edition"] as Artifact).ID == 12)
             {
                 using (ImagePrintingForm ipf = new ImagePrintingForm(GetDocument() as DocumentArtifact, false))
                 {
@@ -1557,7 +1557,7 @@ namespace ZalvaRa.UI.Forms
             }
             else
             {
-                SetCurrentDir(((Artifact)((Artifact)GetDocument()["artfield"])["document"]).GetName(Program.GetBalanceCore().ActiveLanguage) + ' ' + ((Artifact)GetDocument()["artfield"]).GetName(Program.GetBalanceCore().ActiveLanguage) + " []");
+                SetCurrentDir(((Artifact)((Artifact)GetDocument()["issue"])["edition"]).GetName(Program.GetBalanceCore().ActiveLanguage) + ' ' + ((Artifact)GetDocument()["issue"]).GetName(Program.GetBalanceCore().ActiveLanguage) + " []");
                 aWebBrowser.ShowPrintDialog();
             }
         }
@@ -1566,7 +1566,7 @@ namespace ZalvaRa.UI.Forms
 
         public void PrintPreview()
         {
-            if ((((Artifact)GetDocument()["artfield"])["document"] as Artifact).ID == 12)
+            if ((((Artifact)GetDocument()["issue"])["edition"] as Artifact).ID == 12)
             {
                 using (ImagePrintingForm ipf = new ImagePrintingForm(GetDocument() as DocumentArtifact, true))
                 {
@@ -1575,7 +1575,7 @@ namespace ZalvaRa.UI.Forms
             }
             else
             {
-                SetCurrentDir(((Artifact)((Artifact)GetDocument()["artfield"])["document"]).GetName(Program.GetBalanceCore().ActiveLanguage) + ' ' + ((Artifact)GetDocument()["artfield"]).GetName(Program.GetBalanceCore().ActiveLanguage) + " []");
+                SetCurrentDir(((Artifact)((Artifact)GetDocument()["issue"])["edition"]).GetName(Program.GetBalanceCore().ActiveLanguage) + ' ' + ((Artifact)GetDocument()["issue"]).GetName(Program.GetBalanceCore().ActiveLanguage) + " []");
                 aWebBrowser.ShowPrintPreviewDialog();
             }
         }
@@ -1585,7 +1585,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         public void PageSetup()
         {
-            if ((((Artifact)GetDocument()["artfield"])["document"] as Artifact).ID == 12)
+            if ((((Artifact)GetDocument()["issue"])["edition"] as Artifact).ID == 12)
             {
                 return;
             }
