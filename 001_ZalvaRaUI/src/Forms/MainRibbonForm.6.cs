@@ -581,6 +581,11 @@ namespace ZalvaRa.UI.Forms
 			panel.Focus();
 		}
 
+		private void HistoryShowAllClick(object sender, ItemClickEventArgs e)
+		{
+			ShowOptionsForm(HistoryDoc);
+		}
+
 		private void UpdateHistoryClick(object sender, ItemClickEventArgs e)
 		{
 		}

@@ -1175,6 +1175,7 @@ namespace ZalvaRa.UI.Forms
 			// 
 			this.btnHistoryShowAll.Name = "btnHistoryShowAll";
 			resources.ApplyResources(this.btnHistoryShowAll, "btnHistoryShowAll");
+			this.btnHistoryShowAll.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.HistoryShowAllClick);
 			// 
 			// barButtonItemConsultHelp
 			// 
