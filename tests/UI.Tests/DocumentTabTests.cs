@@ -1,0 +1,261 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Docking;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraTabbedMdi;
+using Xunit;
+using ZalvaRa.DomainLogic.DomainModel;
+using ZalvaRa.DomainLogic.DomainModel.Artifacts;
+using ZalvaRa.SevenZipWrapper;
+using ZalvaRa.UI.Controls;
+using ZalvaRa.UI.Forms;
+
+namespace UI.Tests
+{
+    /// <summary>
+    /// The main window over an edition whose issue holds a document (its body packed as the program
+    /// packs it) with a topic, an outbound link and an attachment.
+    /// </summary>
+    public class DocumentTabHost : MainWindowHost
+    {
+        public readonly int Edition, Issue, Document;
+        private readonly bool rootFolderMade;
+
+        public DocumentTabHost()
+        {
+            // the favourites' root folder: without it the favourites panel reloads itself endlessly
+            if (Scalar("SELECT COUNT(*) FROM Folders WHERE FolderID = ?v", 1).Equals(0L))
+            {
+                Scalar("INSERT INTO Folders (FolderID, Name, MyLibrary) VALUES (?v, 'Моя библиотека', 1)", 1);
+                rootFolderMade = true;
+            }
+            // editions up to 15 are kept out of the selector or handled apart
+            while ((Edition = Insert("Editions", "NameRus,NameUkr", "Вестник налогов", "Вісник податків")) <= 15)
+                Scalar("DELETE FROM Editions WHERE EditionID = ?v", Edition);
+            Issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr,Type,Visible", Edition, 2026, 1, new DateTime(2026, 1, 10), "Выпуск 1", "Випуск 1", 1, 1);
+            int rubric = Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", Edition, 1, "Налоги", "Податки");
+            int type = Insert("Types", "NameRus,NameUkr", "Приказ", "Наказ");
+            // the search ribbon lists four types
+            for (int i = 2; i <= 4; i++)
+                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
+            int publisher = Insert("Publishers", "NameRus,NameUkr", "Минфин", "Мінфін");
+            int topic = Insert("Topics", "SuperTopicID,NameRus,NameUkr", Insert("SuperTopics", "EditionID,NameRus,NameUkr", Edition, "Налогообложение", "Оподаткування"), "НДС", "ПДВ");
+            byte[] body = SZipWrapper.CompressData(Encoding.UTF8.GetBytes("<html><body><p>Ставка НДС</p></body></html>"));
+            int file = Insert("Files", "FileRus,FileUkr,TextRus", body, body, "Ставка НДС");
+            Document = Insert("Documents", "IssueID,RubricID,TypeID,PublisherID,FileID,TitleRus,TitleUkr,IdentityNumber,dDateAccept", Issue, rubric, type, publisher, file, "Приказ о ставках", "Наказ про ставки", "15-п", new DateTime(2026, 1, 5));
+            int linked = Insert("Documents", "IssueID,RubricID,TypeID,PublisherID,FileID,TitleRus,TitleUkr,dDateAccept", Issue, rubric, type, publisher, file, "Письмо об акцизе", "Лист про акциз", new DateTime(2026, 1, 7));
+            Insert("DocumentsTopics", "DocumentID,TopicID", Document, topic);
+            Scalar("INSERT INTO DocumentLinks (DocIDSource, DocIDTarget, Relation) VALUES (?v, " + linked + ", 'OUTBOUND')", Document);
+            Insert("Attachments", "DocumentID,FileID,NameRus,NameUkr", Document, file, "Приложение 1", "Додаток 1");
+            Start("ru");
+        }
+
+        public override void Dispose()
+        {
+            if (Window != null && !Window.IsDisposed)
+            {
+                Settle();
+                Ui(() =>
+                {
+                    Scalar("DELETE FROM DocumentLinks WHERE DocIDSource = ?v", Document);
+                    Scalar("DELETE FROM Comments WHERE DocumentID = ?v", Document);
+                });
+            }
+            base.Dispose();
+            if (rootFolderMade) Scalar("DELETE FROM Folders WHERE FolderID = ?v", 1);
+        }
+    }
+
+    /// <summary>
+    /// The document tab opened from the contents as a user does: its info panel, the text tools of
+    /// its ribbon page, comments, printing, and the history button.
+    /// </summary>
+    public class DocumentTabTests : IClassFixture<DocumentTabHost>
+    {
+        private readonly DocumentTabHost h;
+
+        public DocumentTabTests(DocumentTabHost host) { h = host; }
+
+        private XtraTabbedMdiManager Tabs { get { return h.Window.GetTabbedMdiManager(); } }
+
+        /// <summary>
+        /// Opens the document (or brings its tab back) as the user does: picks the edition, shows
+        /// the issue's contents as its tree node does, and double-clicks the document's row.
+        /// </summary>
+        private ChildForm Open()
+        {
+            if (!h.Tabs().OfType<ChildForm>().Any())
+            {
+                h.Ui(() => ((BarEditItem)MainWindowHost.Field(h.Window, "_activeEditionCombo")).EditValue =
+                    h.Window.GetEditionKeepers().Single(k => k.EAR.ID == h.Edition).EditionName);
+                h.Settle();
+                h.Ui(() =>
+                {
+                    Artifact issue = ArtifactCreator.Create(typeof(IssueArtifact), h.Issue);
+                    issue.InitConnections();
+                    issue.GetChildren().StartLoadingSync();
+                    MainWindowHost.Core.ActiveArtifact_Set(issue, null);
+                });
+                h.Settle();
+                h.Ui(() =>
+                {
+                    var grid = (GridControl)h.Window.GetContentViewForm().Controls.Find("contentGrid", true).Single();
+                    var view = (GridView)grid.MainView;
+                    int row = Enumerable.Range(0, view.DataRowCount).Single(r => ((Artifact)view.GetRowCellValue(r, "Artifact")).ID == h.Document);
+                    Rectangle cell = grid.GetCellDisplayRectangle(grid.Columns.Cast<DataGridViewColumn>().First(c => c.Visible).Index, row, false);
+                    typeof(Control).GetMethod("OnMouseDoubleClick", MainWindowHost.All).Invoke(grid,
+                        new object[] { new MouseEventArgs(MouseButtons.Left, 2, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0) });
+                });
+                h.WaitUntil(() => Tabs.Pages.Any(p => p.MdiChild is ChildForm && p.MdiChild.Text == "Приказ о ставках"), "the document's tab");
+                h.Settle();
+            }
+            return h.Ui(() =>
+            {
+                XtraMdiTabPage page = Tabs.Pages.Single(p => p.MdiChild is ChildForm);
+                Tabs.SelectedPage = page;
+                return (ChildForm)page.MdiChild;
+            });
+        }
+
+        [Fact]
+        public void InfoPanelOpensByMouseAndListsTheDocument()
+        {
+            ChildForm child = Open();
+            InfoPanelControl panel = h.Ui(() => child.Controls.OfType<InfoPanelControl>().Single());
+            h.Ui(() =>
+            {
+                Button button = panel.popupContainer.Controls.OfType<Button>().Single();
+                // what the mouse meets at the button's centre, from the tab's area down
+                Point at = child.PointToClient(button.PointToScreen(new Point(button.Width / 2, button.Height / 2)));
+                Assert.True(child.ClientRectangle.Contains(at));
+                Control hit = child;
+                for (Control next; (next = hit.GetChildAtPoint(hit.PointToClient(child.PointToScreen(at)))) != null; )
+                    hit = next;
+                Assert.Same(button, hit);
+                button.PerformClick();
+            });
+            h.WaitUntil(() => panel.Popup.Visible, "the info popup");
+            h.Ui(() =>
+            {
+                Assert.Equal("Приказ", panel.tTypes.Text);
+                Assert.Equal("15-п", panel.tNumber.Text);
+                Assert.Equal("НДС", panel.tTopic.Text);
+                Assert.Equal(1, panel.cbOutbound.Properties.Items.Count);
+                Assert.Equal(new[] { "Приложение 1" }, panel.lbAttachments.Items.Cast<object>().Select(i => panel.lbAttachments.GetItemText(i)));
+                panel.popupContainer.ClosePopup();
+            });
+        }
+
+        /// <summary>The ribbon page a bar item's button stands on.</summary>
+        private TabPage PageOf(string item)
+        {
+            BarItem bar = h.Window.mainRibbon.Items[item];
+            var link = ((IEnumerable)typeof(BarItem).GetField("Links", MainWindowHost.All).GetValue(bar)).Cast<BarItemLink>().First();
+            Control c = ((ToolStripItem)typeof(BarItemLink).GetProperty("ToolStripItem", MainWindowHost.All).GetValue(link)).Owner;
+            while (c != null && !(c is TabPage)) c = c.Parent;
+            return (TabPage)c;
+        }
+
+        /// <summary>The ChildForm method a click stopped in, asking for the page Mono's browser lacks.</summary>
+        private static string PageCall(Action click)
+        {
+            Exception e = Assert.ThrowsAny<Exception>(click).InnerException;
+            Assert.IsType<NullReferenceException>(e);
+            MethodBase thrower = new StackTrace(e).GetFrame(0).GetMethod();
+            Assert.Equal(typeof(ChildForm), thrower.DeclaringType);
+            return thrower.Name;
+        }
+
+        [Fact]
+        public void TextToolsShowWithTheDocumentTabAndRunUpToThePage()
+        {
+            ChildForm child = Open();
+            var page = (TabPage)MainWindowHost.Field(h.Window, "docMenuItem");
+            h.Ui(() =>
+            {
+                foreach (string item in new[] { "btnBold", "btnRedFontColorCommand", "_btnMarker", "btnMarkerEditor", "btnMarkerExecute", "btnMarkerSelect", "btnNewComment", "btnNewSimpleComment" })
+                    Assert.Same(page, PageOf(item));
+                // the page is a ribbon tab while the document's tab is active, and only then
+                Assert.NotNull(page.Parent);
+                Tabs.SelectedPage = Tabs.Pages[0];
+                Assert.Null(page.Parent);
+                Tabs.SelectedPage = Tabs.Pages.Single(p => p.MdiChild == child);
+                Assert.NotNull(page.Parent);
+            });
+            h.WaitUntil(() => h.Window.fa_Buri != null, "the logged-in user");
+            Assert.Equal("AddComment", PageCall(() => h.Click("btnNewSimpleComment")));
+            Assert.Equal("AddComment", PageCall(() => h.Click("btnNewComment")));
+            Assert.Equal("TextMarker", PageCall(() => h.Click("_btnMarker")));
+
+            string chosen = null;
+            MainRibbonForm.EditorMarkerDeelg onMarker = m => chosen = m;
+            h.Window.OnMarker += onMarker;
+            try { h.Click("btnMarkerSelect"); }
+            finally { h.Window.OnMarker -= onMarker; }
+            Assert.Equal("btnMarkerSelect", chosen);
+        }
+
+        [Fact]
+        public void CommentIsStoredAndReadBackWithItsTextAndUser()
+        {
+            ChildForm child = Open();
+            h.WaitUntil(() => h.Window.fa_Buri != null, "the logged-in user");
+            // SaveComment stores the comment, then paints it on the page, which Mono's browser lacks
+            Exception painted = Assert.ThrowsAny<Exception>(() => h.Ui(() =>
+                typeof(ChildForm).GetMethod("SaveComment", MainWindowHost.All).Invoke(child, new object[] { 4, 12, "Проверить ставку", 1 })));
+            Assert.IsType<NullReferenceException>(painted.InnerException.InnerException);
+            h.Settle();
+            h.Ui(() =>
+            {
+                int user = Convert.ToInt32(Domain.Tests.TestRows.Scalar("SELECT UserID FROM Users WHERE Login = ?v", "api_user"));
+                Assert.Equal("Проверить ставку", Domain.Tests.TestRows.Scalar("SELECT f_doc_fram_sas_meta_lock FROM Comments WHERE DocumentID = ?v", h.Document));
+                Assert.Equal(user, Convert.ToInt32(Domain.Tests.TestRows.Scalar("SELECT UserID FROM Comments WHERE DocumentID = ?v", h.Document)));
+
+                // read back as the tab reloads its comments
+                Artifact document = child.GetDocument();
+                document.ReloadConnections();
+                typeof(ChildForm).GetMethod("LoadComments", MainWindowHost.All, null, new[] { typeof(Artifact) }, null).Invoke(child, new object[] { document });
+                Artifact comment = ((IList)MainWindowHost.Field(child, "_commentInProcess")).Cast<ChildForm.Comment>().Single().getComment();
+                Assert.Equal("Проверить ставку", comment["f_doc_fram_sas_meta_lock"]);
+                Assert.Equal(4, Convert.ToInt32(comment["f_start"]));
+                Assert.Equal("api_user", ((Artifact)comment["user"])["Login"]);
+            });
+        }
+
+        [Fact]
+        public void PrintPreviewAndPageSetupGetToTheBrowsersDialogs()
+        {
+            Open();
+            foreach (string[] job in new[] { new[] { "atx", "Print", "ShowPrintDialog" }, new[] { "aty", "PrintPreview", "ShowPrintPreviewDialog" }, new[] { "atz", "PageSetup", "ShowPageSetupDialog" } })
+            {
+                Exception e = Assert.ThrowsAny<Exception>(() => h.Click(job[0])).InnerException;
+                Assert.IsType<NotImplementedException>(e);
+                StackFrame[] frames = new StackTrace(e).GetFrames();
+                Assert.Equal(typeof(WebBrowser), frames[0].GetMethod().DeclaringType);
+                Assert.Equal(job[2], frames[0].GetMethod().Name);
+                Assert.Contains(frames, f => f.GetMethod() != null && f.GetMethod().DeclaringType == typeof(ChildForm) && f.GetMethod().Name == job[1]);
+            }
+        }
+
+        [Fact]
+        public void HistoryButtonShowsTheHistoryPanel()
+        {
+            var panel = (DockPanel)MainWindowHost.Field(h.Window, "HistoryDoc");
+            h.Ui(() => panel.Close());
+            h.Click("btnHistoryShowAll");
+            h.Ui(() =>
+            {
+                Assert.Equal(DockVisibility.Visible, panel.Visibility);
+                Assert.Same(panel, panel.ParentPanel.ActiveChild);
+            });
+        }
+    }
+}
