@@ -688,6 +688,7 @@ namespace ZalvaRa.UI.Forms
             newMarker["f_count"] = end - begin;
             newMarker["f_marker_id"] = FromString(marker);
             newMarker["f_liste_lang"] = _OverriddenLanguage;
+            newMarker["UserID"] = ((MainRibbonForm)Program.GetBalanceCore().MainWindow).fa_Buri.ID;
             int countOfMarkers = markersCollection.Artifacts.Count;
 
             Artifact savedMarker = markersCollection.SaveChild(newMarker);
@@ -746,7 +747,7 @@ namespace ZalvaRa.UI.Forms
 
         /// <summary>
         /// Runs backwards so RemoveAt does not shift entries that have not been visited yet. The
-        /// owning collection is taken from each marker's f_document.
+        /// owning collection is taken from each marker's document.
         /// </summary>
         private void removeMarks()
         {
@@ -755,7 +756,7 @@ namespace ZalvaRa.UI.Forms
                 if (_htmlMarkerInProcess[i].GetIsModified())
                 {
                     Artifact tmp = _htmlMarkerInProcess[i].getMarker();
-                    Artifact tmp2 = (Artifact)tmp["f_document"];
+                    Artifact tmp2 = (Artifact)tmp["document"];
                     MarkersCollection coll = (MarkersCollection)tmp2["markers"];
                     if (!coll.IsLoaded)
                         coll.StartLoadingSync();
@@ -1187,7 +1188,7 @@ namespace ZalvaRa.UI.Forms
             _commentInProcess[index].getComment()["f_doc_fram_sas_meta_lock"] = string.Empty;
             _commentInProcess[index].getComment().SaveSync();
             Artifact a2 = _commentInProcess[index].getComment();
-            Artifact a3 = (Artifact)a2["f_document"];
+            Artifact a3 = (Artifact)a2["document"];
             CommentCollection anoColl = (CommentCollection)a3["comments"];
             if (!anoColl.IsLoaded)
                 anoColl.StartLoadingSync();
@@ -1438,7 +1439,7 @@ namespace ZalvaRa.UI.Forms
             _commentInProcess[index].getComment().SaveSync();
             ApplyCommenting(index);
             Artifact a2 = _commentInProcess[index].getComment();
-            Artifact a3 = (Artifact)a2["f_document"];
+            Artifact a3 = (Artifact)a2["document"];
             CommentCollection anoColl = (CommentCollection)a3["comments"];
             if (!anoColl.IsLoaded)
                 anoColl.StartLoadingSync();
@@ -1465,6 +1466,7 @@ namespace ZalvaRa.UI.Forms
             newComment["f_start"] = x;
             newComment["f_count"] = y - x;
             newComment["f_liste_lang"] = _OverriddenLanguage;
+            newComment["UserID"] = ((MainRibbonForm)Program.GetBalanceCore().MainWindow).fa_Buri.ID;
             int countOfComment = commentsCollection.Artifacts.Count;
             Artifact lastArtifact = commentsCollection.SaveChild(newComment);
             _commentInProcess.Add(new Comment(lastArtifact));
@@ -1540,13 +1542,13 @@ namespace ZalvaRa.UI.Forms
         }
 
         /// <summary>
-        /// Documents whose parent document has ID 12 are printed through ImagePrintingForm. Other
-        /// documents first write their document and section titles into TempPath and then use the
+        /// Documents of edition 12 are printed through ImagePrintingForm. Other documents first
+        /// write their edition and issue titles into TempPath and then use the
         /// browser's print dialog.
         /// </summary>
         public void Print()
         {
-            if ((((Artifact)GetDocument()["artfield"])["document"] as Artifact).ID == 12)
+            if ((((Artifact)GetDocument()["issue"])["edition"] as Artifact).ID == 12)
             {
                 using (ImagePrintingForm ipf = new ImagePrintingForm(GetDocument() as DocumentArtifact, false))
                 {
@@ -1555,7 +1557,7 @@ namespace ZalvaRa.UI.Forms
             }
             else
             {
-                SetCurrentDir(((Artifact)((Artifact)GetDocument()["artfield"])["document"]).GetName(Program.GetBalanceCore().ActiveLanguage) + ' ' + ((Artifact)GetDocument()["artfield"]).GetName(Program.GetBalanceCore().ActiveLanguage) + " []");
+                SetCurrentDir(((Artifact)((Artifact)GetDocument()["issue"])["edition"]).GetName(Program.GetBalanceCore().ActiveLanguage) + ' ' + ((Artifact)GetDocument()["issue"]).GetName(Program.GetBalanceCore().ActiveLanguage) + " []");
                 aWebBrowser.ShowPrintDialog();
             }
         }
@@ -1564,7 +1566,7 @@ namespace ZalvaRa.UI.Forms
 
         public void PrintPreview()
         {
-            if ((((Artifact)GetDocument()["artfield"])["document"] as Artifact).ID == 12)
+            if ((((Artifact)GetDocument()["issue"])["edition"] as Artifact).ID == 12)
             {
                 using (ImagePrintingForm ipf = new ImagePrintingForm(GetDocument() as DocumentArtifact, true))
                 {
@@ -1573,7 +1575,7 @@ namespace ZalvaRa.UI.Forms
             }
             else
             {
-                SetCurrentDir(((Artifact)((Artifact)GetDocument()["artfield"])["document"]).GetName(Program.GetBalanceCore().ActiveLanguage) + ' ' + ((Artifact)GetDocument()["artfield"]).GetName(Program.GetBalanceCore().ActiveLanguage) + " []");
+                SetCurrentDir(((Artifact)((Artifact)GetDocument()["issue"])["edition"]).GetName(Program.GetBalanceCore().ActiveLanguage) + ' ' + ((Artifact)GetDocument()["issue"]).GetName(Program.GetBalanceCore().ActiveLanguage) + " []");
                 aWebBrowser.ShowPrintPreviewDialog();
             }
         }
@@ -1583,7 +1585,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         public void PageSetup()
         {
-            if ((((Artifact)GetDocument()["artfield"])["document"] as Artifact).ID == 12)
+            if ((((Artifact)GetDocument()["issue"])["edition"] as Artifact).ID == 12)
             {
                 return;
             }
@@ -1798,8 +1800,8 @@ namespace ZalvaRa.UI.Forms
             this.AccessibleName = null;
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.Controls.Add(this.MDIinfoPanel);
             this.Controls.Add(this.aWebBrowser);
+            this.Controls.Add(this.MDIinfoPanel);
             this.Icon = null;
             this.Name = "ChildForm";
             this.Deactivate += new System.EventHandler(this.ChildForm_Deactivate);

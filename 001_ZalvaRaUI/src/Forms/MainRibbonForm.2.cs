@@ -760,7 +760,7 @@ namespace ZalvaRa.UI.Forms
 
 		public Favorites GetFavorites() { return favorites; }
 
-		// ChildForm: search text to highlight, marker chosen for marking, artifact whose f_datasource filters markers/comments.
+		// ChildForm: search text to highlight, marker chosen for marking, the logged-in user (onUserArtifactCacheLoaded): comments and markers are saved under its ID and filtered by its f_datasource.
 		public string GetSearchString() { return searchControl1.GetGrouping(); }
 		public string GetDesignatedMarkerName() { return CurrMarkerName; }
 		public Artifact fa_Buri;
@@ -930,13 +930,14 @@ namespace ZalvaRa.UI.Forms
 		}
 
 		/// <summary>
-		/// The editor and update-publishing pages show only while their kind of tab is active
-		/// (MDIChildActivate), so they start hidden.
+		/// The editor, document text and update-publishing pages show only while their kind of tab
+		/// is active (MDIChildActivate), so they start hidden.
 		/// </summary>
 		private void RemoveUnusedElements()
 		{
 			axe.Visible = false;
 			baw.Visible = false;
+			rpgcText.Visible = false;
 		}
 
 		/// <summary>
