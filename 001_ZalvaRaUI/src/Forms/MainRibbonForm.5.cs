@@ -625,9 +625,9 @@ namespace ZalvaRa.UI.Forms
         }
 
         /// <summary>
-        /// Returns 0 when idle, 1 when the updater or the supervisor thread is active, and 2 when a
-        /// check is in progress. The check-in-progress test comes last, so 2 takes precedence over
-        /// 1.
+        /// Returns 0 when idle, 1 when the updater is active, and 2 when a check is in progress.
+        /// The check-in-progress test comes last, so 2 takes precedence over 1. The supervisor
+        /// thread is not counted: it polls this itself and is started before the updater.
         /// </summary>
         private int isUpdaterRunningNow()
         {
@@ -635,8 +635,6 @@ namespace ZalvaRa.UI.Forms
             {
                 int returnValue = 0;
                 if (OnlineUpdater.OnlineUpdater.Instance.UpdateInProgress()) 
-                    returnValue = 1;
-                if (UpdateProcessSupervisorIsRunning()) 
                     returnValue = 1;
                 if (isUpdateCheckInProgress()) 
                     returnValue = 2;
