@@ -300,7 +300,7 @@ namespace UI.Tests
         [Fact]
         public void KeyConfigurationFindsNoMasterKeyWithoutADevice()
         {
-            int subscriber = h.Insert("Subscribers", "Name,FIO,Company,EMail,Requisites,NetLic", "Лицензия", "Абонент ключа", "", "k@example.test", "реквизиты", 1);
+            int subscriber = h.Insert("Subscribers", "FIO,Company,EMail,Requisites,NetLic", "Абонент ключа", "", "k@example.test", "реквизиты", 1);
             string idFile = Path.Combine(ZalvaRa.DomainLogic.FileUtility.FileUtility.GetCommonData(), "id.master");
             bool had = File.Exists(idFile);
             string before = had ? File.ReadAllText(idFile) : "-1";
@@ -311,7 +311,7 @@ namespace UI.Tests
                     var form = new KeyConfigForm((SubscriberArtifact)ArtifactCreator.Create(typeof(SubscriberArtifact), subscriber));
                     forms.Add(form);
                     form.Show();
-                    Assert.Equal("Лицензия", F<TextEdit>(form, "licName").Text);
+                    Assert.Equal("Абонент ключа", F<TextEdit>(form, "licName").Text);
                     Assert.False(F<CheckEdit>(form, "enableLic").Checked);
                     F<SimpleButton>(form, "search").PerformClick();
                     Assert.Equal(int.Parse(before), F<int>(form, "m_idMaster"));

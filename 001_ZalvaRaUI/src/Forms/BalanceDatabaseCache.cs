@@ -14,8 +14,8 @@ namespace ZalvaRa.UI.Forms
             public const string UpdateNum = "netlic";
             /// <summary>When the keys were last written.</summary>
             public const string CreationDate = "lastkeyupdate";
-            /// <summary>Name the licence is issued to: the subscriber's name.</summary>
-            public const string LicenseName = "name";
+            /// <summary>Name the licence is issued to: the subscriber's name (FIO, as the subscribers form stores it).</summary>
+            public const string LicenseName = "fio";
             /// <summary>The table has no licence-path column; the subscriber's requisites are shown.</summary>
             public const string LicensePath = "requisites";
         }

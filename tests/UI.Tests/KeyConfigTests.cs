@@ -1,0 +1,121 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
+using Xunit;
+using ZalvaRa.DomainLogic.FileUtility;
+using ZalvaRa.UI.Forms;
+
+namespace UI.Tests
+{
+    /// <summary>
+    /// The main window over a database with the favourites' root (without it the favourites tree
+    /// reloads without end) and the predefined subscriber group 1, which a new subscriber joins.
+    /// </summary>
+    public class KeyConfigHost : MainWindowHost
+    {
+        public readonly string Fio = "Абонент ключа " + Guid.NewGuid().ToString("N").Substring(0, 6);
+        private readonly bool madeRoot, madeGroup;
+
+        public KeyConfigHost()
+        {
+            madeRoot = Scalar("SELECT FolderID FROM Folders WHERE FolderID = ?v", 1) == null;
+            if (madeRoot) Scalar("INSERT INTO Folders (FolderID, Name, MyLibrary) VALUES (?v, 'Моя библиотека', 1)", 1);
+            madeGroup = Scalar("SELECT GroupID FROM `Groups` WHERE GroupID = ?v", 1) == null;
+            if (madeGroup) Scalar("INSERT INTO `Groups` (GroupID, Name) VALUES (?v, 'Все абоненты')", 1);
+            // the search ribbon lists four document types
+            for (int i = 1; i <= 4; i++)
+                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
+            Start("ru");
+        }
+
+        public override void Dispose()
+        {
+            Settle();
+            Ui(() =>
+            {
+                Scalar("DELETE FROM SubscribersGroups WHERE SubscriberID IN (SELECT SubscriberID FROM Subscribers WHERE FIO = ?v)", Fio);
+                Scalar("DELETE FROM Subscribers WHERE FIO = ?v", Fio);
+                if (madeGroup) Scalar("DELETE FROM `Groups` WHERE GroupID = ?v", 1);
+                if (madeRoot) Scalar("DELETE FROM Folders WHERE FolderID = ?v", 1);
+            });
+            base.Dispose();
+        }
+    }
+
+    public class KeyConfigTests : IClassFixture<KeyConfigHost>
+    {
+        private readonly KeyConfigHost h;
+
+        public KeyConfigTests(KeyConfigHost host) { h = host; }
+
+        /// <summary>
+        /// A subscriber typed into the subscribers form's new row, selected there: "Ключ" opens the
+        /// key form with its name, and with no key device OK is refused while the form still looks
+        /// for the master key.
+        /// </summary>
+        [Fact]
+        public void KeyFormOpensForASubscriberMadeInTheProgramAndRefusesWithoutADevice()
+        {
+            string idFile = Path.Combine(FileUtility.GetCommonData(), "id.master");
+            bool hadIdFile = File.Exists(idFile);
+            h.Click("btnSubscribers");
+            var form = (SubscribersManagementForm)h.Tabs().Single(f => f is SubscribersManagementForm);
+            GridView v = h.Ui(() => (GridView)((GridControl)form.Controls.Find("gSubscribers", true)[0]).MainView);
+            h.WaitUntil(() => v.DataSource is DataView && form.GetGroups().Any(g => g.ID == 1), "the subscribers form loaded");
+            h.Ui(() =>
+            {
+                // the grid's new-row line as the user fills it (Mono's DataGridView cannot be typed into there)
+                v.GridControl.AllowUserToAddRows = false;
+                ((DataView)v.DataSource).AddNew();
+                int row = v.DataRowCount - 1;
+                v.FocusedRowHandle = row;
+                form.GetType().GetMethod("OnSubscribersInitNewRow", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { v, new InitNewRowEventArgs(row) });
+                // the fields the form requires
+                v.SetRowCellValue(row, v.Columns["FIO"], h.Fio);
+                v.SetRowCellValue(row, v.Columns["email"], "key@example.test");
+                v.SetRowCellValue(row, v.Columns["telephone"], "1");
+                v.UpdateCurrentRow();
+                v.GridControl.AllowUserToAddRows = true;
+            });
+            Func<int> made = () => Enumerable.Range(0, v.DataRowCount).Where(i => h.Fio.Equals(v.GetDataRow(i)["FIO"])).DefaultIfEmpty(-1).First();
+            h.WaitUntil(() => made() >= 0, "the new subscriber in the grid");
+            h.Ui(() => v.FocusedRowHandle = made());
+
+            string shownName = null;
+            bool pressed = false;
+            DateTime until = DateTime.Now.AddSeconds(30);
+            h.OnDialog = f =>
+            {
+                var key = f as KeyConfigForm;
+                if (key == null)
+                {
+                    h.Opened.Add(MainWindowHost.Describe(f));
+                    f.Close();
+                    return;
+                }
+                shownName = ((TextEdit)MainWindowHost.Field(key, "licName")).Text;
+                // OK once the form has looked for the master key (once a second) and found none
+                if (!pressed && ((BarStaticItem)MainWindowHost.Field(key, "barStaticItem1")).Caption == "Поиск мастер-ключа...")
+                {
+                    pressed = true;
+                    key.BeginInvoke(new Action(((SimpleButton)MainWindowHost.Field(key, "ok")).PerformClick));
+                }
+                else if (h.Opened.Count > 0 || DateTime.Now > until)
+                    key.Close();
+            };
+            h.Opened.Clear();
+            try { h.Click("btnConfigureKey"); }
+            finally { if (!hadIdFile) File.Delete(idFile); }
+
+            Assert.Equal(h.Fio, shownName);
+            Assert.Contains("Неверно заполнены поля.", Assert.Single(h.Opened));
+        }
+    }
+}
