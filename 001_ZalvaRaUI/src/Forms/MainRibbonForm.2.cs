@@ -1021,7 +1021,7 @@ namespace ZalvaRa.UI.Forms
 		}
 
 		/// <summary>
-		/// 0 when no update runs, above 0 while the updater, its supervisor or a check is busy.
+		/// 0 when no update runs, above 0 while the updater or a check is busy.
 		/// </summary>
 		private int GetUpdatingStatus()
 		{
