@@ -49,6 +49,8 @@ CREATE TABLE IF NOT EXISTS Users (UserID INT AUTO_INCREMENT PRIMARY KEY, Name VA
 INSERT IGNORE INTO Users (UserID, Name, Login) VALUES (1, 'api_user', 'api_user');
 CREATE TABLE IF NOT EXISTS Folders (FolderID INT AUTO_INCREMENT PRIMARY KEY, Name VARCHAR(255), ChildToFolder INT NULL,
   UserID INT NULL, SortIndex INT, Description VARCHAR(1024) NULL, MyLibrary INT, KEY (ChildToFolder), KEY (UserID));
+-- Folder 1 is the favourites' root (balance://folder/1) that the favourites tree opens
+INSERT IGNORE INTO Folders (FolderID, Name, MyLibrary) VALUES (1, 'Моя библиотека', 1);
 CREATE TABLE IF NOT EXISTS Bookmarks (BookmarkID INT AUTO_INCREMENT PRIMARY KEY, FolderID INT NULL, DocumentID INT NULL,
   Name VARCHAR(255), Position INT, SelectionLength INT, Quote TEXT, KEY (FolderID), KEY (DocumentID));
 CREATE TABLE IF NOT EXISTS Anchors (AnchorID INT AUTO_INCREMENT PRIMARY KEY, BookmarkID INT NOT NULL, Text TEXT, KEY (BookmarkID));

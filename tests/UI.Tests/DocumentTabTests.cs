@@ -27,16 +27,9 @@ namespace UI.Tests
     public class DocumentTabHost : MainWindowHost
     {
         public readonly int Edition, Issue, Document;
-        private readonly bool rootFolderMade;
 
         public DocumentTabHost()
         {
-            // the favourites' root folder: without it the favourites panel reloads itself endlessly
-            if (Scalar("SELECT COUNT(*) FROM Folders WHERE FolderID = ?v", 1).Equals(0L))
-            {
-                Scalar("INSERT INTO Folders (FolderID, Name, MyLibrary) VALUES (?v, 'Моя библиотека', 1)", 1);
-                rootFolderMade = true;
-            }
             // editions up to 15 are kept out of the selector or handled apart
             while ((Edition = Insert("Editions", "NameRus,NameUkr", "Вестник налогов", "Вісник податків")) <= 15)
                 Scalar("DELETE FROM Editions WHERE EditionID = ?v", Edition);
@@ -70,7 +63,6 @@ namespace UI.Tests
                 });
             }
             base.Dispose();
-            if (rootFolderMade) Scalar("DELETE FROM Folders WHERE FolderID = ?v", 1);
         }
     }
 

@@ -21,14 +21,9 @@ namespace UI.Tests
     public class KeyConfigHost : MainWindowHost
     {
         public readonly string Fio = "Абонент ключа " + Guid.NewGuid().ToString("N").Substring(0, 6);
-        private readonly bool madeRoot, madeGroup;
 
         public KeyConfigHost()
         {
-            madeRoot = Scalar("SELECT FolderID FROM Folders WHERE FolderID = ?v", 1) == null;
-            if (madeRoot) Scalar("INSERT INTO Folders (FolderID, Name, MyLibrary) VALUES (?v, 'Моя библиотека', 1)", 1);
-            madeGroup = Scalar("SELECT GroupID FROM `Groups` WHERE GroupID = ?v", 1) == null;
-            if (madeGroup) Scalar("INSERT INTO `Groups` (GroupID, Name) VALUES (?v, 'Все абоненты')", 1);
             // the search ribbon lists four document types
             for (int i = 1; i <= 4; i++)
                 Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
@@ -42,8 +37,6 @@ namespace UI.Tests
             {
                 Scalar("DELETE FROM SubscribersGroups WHERE SubscriberID IN (SELECT SubscriberID FROM Subscribers WHERE FIO = ?v)", Fio);
                 Scalar("DELETE FROM Subscribers WHERE FIO = ?v", Fio);
-                if (madeGroup) Scalar("DELETE FROM `Groups` WHERE GroupID = ?v", 1);
-                if (madeRoot) Scalar("DELETE FROM Folders WHERE FolderID = ?v", 1);
             });
             base.Dispose();
         }

@@ -30,7 +30,6 @@ namespace UI.Tests
         private readonly UpdateServer.Server server;
         private readonly string savedUri = CommonOptions.OnlineUpdateDbUri;
         private readonly List<SQLParam> savedSettings = new List<SQLParam>();
-        private readonly bool madeRoot;
 
         public OnlineUpdateHost()
         {
@@ -48,9 +47,6 @@ namespace UI.Tests
                 for (int i = 0; i < 3; i++)
                     savedSettings.Add(new SQLParam("p" + i, r.GetValue(i)));
             }
-            // the favourites' root a database in use has (without it the favourites tree reloads without end)
-            madeRoot = Scalar("SELECT FolderID FROM Folders WHERE FolderID = ?v", 1) == null;
-            if (madeRoot) Scalar("INSERT INTO Folders (FolderID, Name, MyLibrary) VALUES (?v, 'Моя библиотека', 1)", 1);
             // the search ribbon lists four document types
             for (int i = 1; i <= 4; i++)
                 Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
@@ -65,7 +61,6 @@ namespace UI.Tests
                 server.Dispose();
                 using (new Connection())
                     CommonGateway.ExecuteQuery("UPDATE Settings SET Value = ?p0, Control = ?p1, Data = ?p2 WHERE SettingID = 1", savedSettings).Dispose();
-                if (madeRoot) Scalar("DELETE FROM Folders WHERE FolderID = ?v", 1);
                 CommonOptions.OnlineUpdateDbUri = savedUri;
                 if (Directory.Exists(Root)) Directory.Delete(Root, true);
             }

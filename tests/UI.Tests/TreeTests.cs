@@ -16,13 +16,12 @@ namespace UI.Tests
     /// <summary>
     /// The main window over two editions under 10 (ContentViewForm lists only those), started with
     /// the second active: the first with issues in two years, two documents and guide topics, the
-    /// second with one issue, its document and a supertopic; the favourites' root folder.
+    /// second with one issue, its document and a supertopic.
     /// </summary>
     public class TreeTestsHost : MainWindowHost
     {
         public const int Alpha = 7, Beta = 8;
         public readonly int Notice;
-        private readonly bool rootFolderMade;
 
         public TreeTestsHost()
         {
@@ -49,8 +48,6 @@ namespace UI.Tests
             Insert("SuperTopics", "EditionID,NameRus,NameUkr", Beta, "Право", "Право");
             Insert("DocumentsTopics", "DocumentID,TopicID", order, Insert("Topics", "SuperTopicID,NameRus,NameUkr", taxes, "НДС", "ПДВ"));
             Insert("Topics", "SuperTopicID,NameRus,NameUkr", taxes, "Акциз", "Акциз");
-            rootFolderMade = Scalar("SELECT COUNT(*) FROM Folders WHERE FolderID = ?v", 1).Equals(0L);
-            if (rootFolderMade) Scalar("INSERT INTO Folders (FolderID, Name, MyLibrary) VALUES (?v, 'Моя библиотека', 1)", 1);
             // a user who chose the second edition last time
             ZalvaRa.Options.Options.IsFirstRun = false;
             CommonOptions.ActiveEdition = Beta;
@@ -62,7 +59,6 @@ namespace UI.Tests
             base.Dispose();
             foreach (int e in new[] { Alpha, Beta })
                 Scalar("DELETE FROM Editions WHERE EditionID = ?v", e);
-            if (rootFolderMade) Scalar("DELETE FROM Folders WHERE FolderID = ?v", 1);
         }
     }
 
