@@ -86,6 +86,8 @@ namespace UI.Tests
             {
                 try
                 {
+                    // SplashScreen.Show takes the one-copy mutex (Runner) that closing the window lets go
+                    UI.GetType("ZalvaRa.UI.Utils.Runner").GetMethod("IsAlreadyRun").Invoke(null, null);
                     Type splash = UI.GetType("ZalvaRa.UI.SplashScreen.SplashScreen");
                     Program.GetProperty("CurrentSplashScreen", All).SetValue(null, Activator.CreateInstance(splash));
                     var answer = new System.Windows.Forms.Timer { Interval = 100 };
