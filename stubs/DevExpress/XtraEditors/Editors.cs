@@ -151,7 +151,9 @@ namespace DevExpress.XtraEditors
         {
             base.OnKeyPress(e);
             if (e.Handled || char.IsControl(e.KeyChar)) return;
-            string result = Text.Substring(0, SelectionStart) + e.KeyChar + Text.Substring(SelectionStart + SelectionLength);
+            // Mono counts a line break as two in the selection: it may reach past the text's end
+            int start = Math.Min(SelectionStart, Text.Length);
+            string result = Text.Substring(0, start) + e.KeyChar + Text.Substring(Math.Min(start + SelectionLength, Text.Length));
             if (properties.Mask.Accepts(result)) return;
             e.Handled = true;
             var args = new InvalidValueExceptionEventArgs("", result);
