@@ -44,7 +44,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public const int InvalidRowHandle = int.MinValue;
         public const int NewItemRowHandle = int.MinValue + 1;
         int focused = InvalidRowHandle;
-        bool rowDirty;
+        readonly HashSet<object> dirty = new HashSet<object>();
+        object left;
 
         public ColumnView() { Columns = new GridColumnCollection(this); }
         public GridColumnCollection Columns { get; private set; }
@@ -72,7 +73,7 @@ namespace DevExpress.XtraGrid.Views.Base
             g.RowValidating += OnGridRowValidating; g.RowValidated += OnGridRowValidated;
             g.CellValueChanged += OnGridCellValueChanged; g.CellBeginEdit += OnGridCellBeginEdit;
             g.ColumnWidthChanged += OnGridColumnWidthChanged; g.CellFormatting += OnGridCellFormatting;
-            g.UserAddedRow += OnGridUserAddedRow; g.CellValidating += OnGridCellValidating;
+            g.CellValidating += OnGridCellValidating;
             Sync();
         }
         internal override void Detach()
@@ -85,7 +86,7 @@ namespace DevExpress.XtraGrid.Views.Base
             g.RowValidating -= OnGridRowValidating; g.RowValidated -= OnGridRowValidated;
             g.CellValueChanged -= OnGridCellValueChanged; g.CellBeginEdit -= OnGridCellBeginEdit;
             g.ColumnWidthChanged -= OnGridColumnWidthChanged; g.CellFormatting -= OnGridCellFormatting;
-            g.UserAddedRow -= OnGridUserAddedRow; g.CellValidating -= OnGridCellValidating;
+            g.CellValidating -= OnGridCellValidating;
         }
 
         void OnGridClick(object s, EventArgs e) { if (Click != null) Click(this, e); }
@@ -98,30 +99,40 @@ namespace DevExpress.XtraGrid.Views.Base
         void OnGridSelectionChanged(object s, EventArgs e) { if (SelectionChanged != null && !Initializing) SelectionChanged(this, new SelectionChangedEventArgs()); }
         void OnGridCurrentCellChanged(object s, EventArgs e)
         {
+            // Mono raises no RowValidating/RowValidated: a row is validated and committed once the current row has
+            // moved off it (after the move: RowUpdated handlers may reset the list)
+            object was = left;
+            left = GridControl.CurrentRow == null ? null : GridControl.CurrentRow.DataBoundItem;
+            if (was != null && was != left && GridControl.IsHandleCreated)
+                GridControl.BeginInvoke(new MethodInvoker(delegate
+                {
+                    var row = GridControl.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem == was);
+                    if (row != null) CommitRow(row.Index);
+                }));
             int now = FocusedRowHandle;
             if (now == focused) return;
             focused = now;
             if (FocusedRowChanged != null && !Initializing) FocusedRowChanged(this, new FocusedRowChangedEventArgs(now));
         }
-        void OnGridCellValueChanged(object s, DataGridViewCellEventArgs e) { if (e.RowIndex >= 0) rowDirty = true; }
+        void OnGridCellValueChanged(object s, DataGridViewCellEventArgs e) { if (e.RowIndex >= 0) dirty.Add(GetRow(e.RowIndex)); }
         void OnGridCellValidating(object s, DataGridViewCellValidatingEventArgs e)
         {
             if (ValidatingEditor != null && GridControl.IsCurrentCellInEditMode) ValidatingEditor(this, new BaseContainerValidateEditorEventArgs());
         }
         void OnGridRowValidating(object s, DataGridViewCellCancelEventArgs e)
         {
-            if (!rowDirty && !GridControl.IsCurrentRowDirty) return;
-            rowDirty = true;
-            var args = new ValidateRowEventArgs(RowHandleOf(e.RowIndex), GetRow(e.RowIndex));
+            object row = GetRow(e.RowIndex);
+            if (!dirty.Contains(row) && !GridControl.IsCurrentRowDirty) return;
+            dirty.Add(row);
+            var args = new ValidateRowEventArgs(RowHandleOf(e.RowIndex), row);
             if (ValidateRow != null) ValidateRow(this, args);
             GridControl.Rows[e.RowIndex].ErrorText = args.Valid ? "" : args.ErrorText ?? "";
             e.Cancel = !args.Valid;
         }
         void OnGridRowValidated(object s, DataGridViewCellEventArgs e)
         {
-            if (!rowDirty) return;
-            rowDirty = false;
             object row = GetRow(e.RowIndex);
+            if (!dirty.Remove(row)) return;
             var edited = row as IEditableObject;
             if (edited != null) edited.EndEdit();
             if (row != null && RowUpdated != null) RowUpdated(this, new RowObjectEventArgs(e.RowIndex, row));
@@ -131,7 +142,7 @@ namespace DevExpress.XtraGrid.Views.Base
             var c = Columns.FirstOrDefault(x => x.Column == e.Column);
             if (c != null) c.WidthSilently(e.Column.Width);
         }
-        void OnGridUserAddedRow(object s, DataGridViewRowEventArgs e) { rowDirty = true; OnInitNewRow(e.Row.Index - 1); }
+        internal void OnRowAdded(int rowHandle) { dirty.Add(GetRow(rowHandle)); OnInitNewRow(rowHandle); }
         internal virtual void OnInitNewRow(int rowHandle) { }
         internal virtual void OnCellFormatting(DataGridViewCellFormattingEventArgs e) { }
         void OnGridCellFormatting(object s, DataGridViewCellFormattingEventArgs e) { if (e.RowIndex >= 0) OnCellFormatting(e); }
@@ -285,7 +296,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 var p = TypeDescriptor.GetProperties(item).Find(column.FieldName, true);
                 if (p != null && !p.IsReadOnly) p.SetValue(item, value);
             }
-            rowDirty = true;
+            dirty.Add(item);
             Grid.InvalidateRow(rowHandle);
         }
         /// <summary>Index of the row in the bound list as given, whatever the sorting.</summary>
@@ -322,10 +333,14 @@ namespace DevExpress.XtraGrid.Views.Base
             var g = Grid;
             if (g == null || g.CurrentRow == null) return;
             g.EndEdit();
-            int index = g.CurrentRow.Index;
+            CommitRow(g.CurrentRow.Index);
+        }
+        void CommitRow(int index)
+        {
             var cancel = new DataGridViewCellCancelEventArgs(0, index);
-            OnGridRowValidating(g, cancel);
-            if (!cancel.Cancel) OnGridRowValidated(g, new DataGridViewCellEventArgs(0, index));
+            OnGridRowValidating(GridControl, cancel);
+            if (!cancel.Cancel) OnGridRowValidated(GridControl, new DataGridViewCellEventArgs(0, index));
+            GridControl.Resync();
         }
         public GridHitInfo CalcHitInfo(Point point)
         {
