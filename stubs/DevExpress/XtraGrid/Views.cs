@@ -245,10 +245,7 @@ namespace DevExpress.XtraGrid.Views.Base
         }
         static PropertyDescriptorCollection ItemProperties(object list)
         {
-            var typed = list as ITypedList;
-            if (typed != null) return typed.GetItemProperties(null);
-            var indexer = list == null ? null : list.GetType().GetProperty("Item", new[] { typeof(int) });
-            return indexer == null ? PropertyDescriptorCollection.Empty : TypeDescriptor.GetProperties(indexer.PropertyType);
+            return list == null ? PropertyDescriptorCollection.Empty : ListBindingHelper.GetListItemProperties(list);
         }
 
         int RowHandleOf(int rowIndex)
