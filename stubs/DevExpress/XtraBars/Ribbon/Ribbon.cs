@@ -155,16 +155,16 @@ namespace DevExpress.XtraBars.Ribbon
         internal virtual void Changed() { if (ribbon != null) ribbon.Rebuild(); }
     }
 
-    /// <summary>A ribbon tab: its groups stand side by side.</summary>
+    /// <summary>A ribbon tab: its groups stand side by side, scrolled when they are wider than the page.</summary>
     public class RibbonPage : TabPage
     {
-        readonly FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false };
+        readonly FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false, AutoScroll = true };
         bool visible = true;
         public RibbonPage()
         {
             Groups = new RibbonPageGroupCollection(panel);
             Controls.Add(panel);
-            panel.Resize += delegate { foreach (Control group in panel.Controls) group.Height = panel.ClientSize.Height - 2; };
+            panel.Resize += delegate { foreach (Control group in panel.Controls) group.Height = panel.ClientSize.Height - 2 - SystemInformation.HorizontalScrollBarHeight; };
         }
         public RibbonPage(string text) : this() { Text = text; }
         internal RibbonPageCollection Owner { get; set; }
@@ -180,7 +180,7 @@ namespace DevExpress.XtraBars.Ribbon
         protected override void InsertItem(int index, RibbonPageGroup group)
         {
             base.InsertItem(index, group);
-            group.Height = panel.ClientSize.Height - 2;
+            group.Height = panel.ClientSize.Height - 2 - SystemInformation.HorizontalScrollBarHeight;
             panel.Controls.Add(group);
             panel.Controls.SetChildIndex(group, index);
         }
