@@ -164,8 +164,39 @@ namespace UI.Tests
             Settle();
         }
 
+        /// <summary>
+        /// Clicks the ribbon item; the modal dialog of type T that it opens is handed to the action
+        /// once (and closed after it, if the action left it open); what the action threw is thrown.
+        /// </summary>
+        public void Click<T>(string item, Action<T> onDialog) where T : Form
+        {
+            bool done = false;
+            Exception error = null;
+            OnDialog = f =>
+            {
+                if (!(f is T) || done) { Opened.Add(Describe(f)); f.Close(); return; }
+                done = true;
+                try { onDialog((T)f); }
+                catch (Exception e) { error = e; }
+                if (f.Visible) f.Close();
+            };
+            try { Click(item); }
+            finally { OnDialog = null; }
+            if (error != null) throw new Exception(error.Message, error);
+            Assert.True(done, item + " showed no " + typeof(T).Name + "; boxes: " + string.Join(" | ", Opened));
+        }
+
         /// <summary>The forms of the window's tabs, in order.</summary>
         public List<Form> Tabs() { return Ui(() => Window.GetTabbedMdiManager().Pages.Select(p => p.MdiChild).ToList()); }
+
+        /// <summary>Types the text into the control as the keyboard does ("\n" is Enter), on the GUI thread.</summary>
+        public static void Type(Control c, string text)
+        {
+            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", All);
+            foreach (char ch in text)
+                foreach (int message in ch == '\n' ? new[] { 0x100, 0x102, 0x101 } : new[] { 0x102 })
+                    wndProc.Invoke(c, new object[] { Message.Create(c.Handle, message, (IntPtr)(ch == '\n' ? '\r' : ch), IntPtr.Zero) });
+        }
 
         public static object Field(object o, string name)
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,6 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraEditors;
 using Xunit;
 using Domain.Tests;
 using ZalvaRa.CommonUI.Localization;
@@ -21,13 +23,19 @@ namespace UI.Tests
     /// <summary>The main window over an edition and the four document types the search ribbon lists.</summary>
     public class MainWindowTestsHost : MainWindowHost
     {
-        public readonly int Edition;
+        public readonly int Edition, Document;
 
         public MainWindowTestsHost()
         {
             Edition = Insert("Editions", "NameRus,NameUkr", "Главное издание", "Головне видання");
+            int type = 0;
             for (int i = 1; i <= 4; i++)
-                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
+                type = Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
+            int issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Edition, 2026, 1, new DateTime(2026, 3, 1), "Выпуск 1", "Випуск 1");
+            Document = Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, type, Insert("Files", "TextRus", "текст"), "Приказ", "Наказ");
+            // the built-in groups 1-3 that the group editor expects
+            foreach (int g in new[] { 1, 2, 3 })
+                Scalar("INSERT IGNORE INTO `Groups` (GroupID, Name) VALUES (?v, 'Все абоненты')", g);
             Start("ru");
         }
     }
@@ -106,6 +114,77 @@ namespace UI.Tests
             opened.Clear();
             Ui(() => window.TrialSubscriptionEndedShowDialog());
             Assert.Contains(opened, b => b.Contains("Пробный период"));
+            Assert.Empty(h.Thrown);
+        }
+
+        /// <summary>
+        /// In a window 1280 wide each page's groups scroll, so that the last item of every page, the
+        /// search types gallery, "Поиск документов" and the language buttons come into the window.
+        /// </summary>
+        [Fact]
+        public void RibbonPagesScrollEveryItemIntoTheWindow()
+        {
+            Func<BarItem, ToolStripItem> button = item => ((IEnumerable)typeof(BarItem).GetField("Links", MainWindowHost.All).GetValue(item)).Cast<BarItemLink>()
+                .Select(l => (ToolStripItem)typeof(BarItemLink).GetProperty("ToolStripItem", MainWindowHost.All).GetValue(l)).First(b => b.Owner.Parent is RibbonPageGroup);
+            var items = new List<BarItem>();
+            Ui(() =>
+            {
+                window.Bounds = new Rectangle(0, 0, 1280, 1000);
+                items.AddRange(new[] { "btnDocSearch", "ribbonGalleryBarItem1", "btnBalance", "btnEnglish" }.Select(name => window.mainRibbon.Items[name]));
+                foreach (RibbonPage page in window.mainRibbon.Pages)
+                    items.Add(page.Groups.Where(g => g.Visible).SelectMany(g => g.ItemLinks.Cast<BarItemLink>()).Last(l => button(l.Item).Available).Item);
+            });
+            foreach (BarItem item in items)
+            {
+                Ui(() => window.mainRibbon.SelectedPage = (RibbonPage)button(item).Owner.Parent.Parent.Parent);
+                h.Settle();
+                Ui(() =>
+                {
+                    // the user scrolls the page until the item shows
+                    ToolStripItem b = button(item);
+                    var page = (ScrollableControl)b.Owner.Parent.Parent;
+                    page.AutoScrollPosition = new Point(page.PointToClient(b.Owner.PointToScreen(b.Bounds.Location)).X - page.AutoScrollPosition.X, 0);
+                    Rectangle shown = page.RectangleToScreen(page.ClientRectangle), at = b.Owner.RectangleToScreen(b.Bounds);
+                    Assert.True(shown.Contains(at), item.Name + " at " + at + " is out of the page at " + shown);
+                });
+            }
+        }
+
+        /// <summary>
+        /// The document editor's grid lists the document's fields. The editor is opened as "Другие
+        /// документы" on a document's tab opens it (createDocument); the tab itself stops before
+        /// that here (FrameArtifactView.DisplayArtifact finds no current edition keeper).
+        /// </summary>
+        [Fact]
+        public void DocumentEditorListsTheDocumentsFields()
+        {
+            Ui(() =>
+            {
+                var doc = ZalvaRa.DomainLogic.DomainModel.ArtifactCreator.Create(typeof(ZalvaRa.DomainLogic.DomainModel.Artifacts.DocumentArtifact), h.Document);
+                doc.InitConnections();
+                typeof(MainRibbonForm).GetMethod("createDocument", MainWindowHost.All, null, new[] { typeof(ZalvaRa.DomainLogic.DomainModel.Artifact) }, null).Invoke(window, new object[] { doc });
+            });
+            h.Settle();
+            var editor = (DocumentEditor)h.Tabs().Single(f => f is DocumentEditor);
+            var fields = h.Ui(() => { var g = (DataGridView)editor.Controls.Find("gcMain", true)[0]; return g.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + (r.Cells[1].Value as string)).ToList(); });
+            Assert.Equal(12, fields.Count);
+            Assert.Contains("Заголовок=Приказ", fields);
+        }
+
+        /// <summary>"Текст письма" takes typed lines, and typing over the whole text after Enter.</summary>
+        [Fact]
+        public void LetterTextTakesTypedLines()
+        {
+            string text = null;
+            h.Click<EMailTextEditor>("bEMailContent", dlg =>
+            {
+                var body = dlg.Controls.OfType<MemoEdit>().Single();
+                MainWindowHost.Type(body, "ab\ncd\n");
+                body.SelectAll();
+                MainWindowHost.Type(body, "x\ny");
+                text = body.Text;
+            });
+            Assert.Equal("x\ny", text.Replace("\r", ""));
             Assert.Empty(h.Thrown);
         }
     }
