@@ -18,8 +18,8 @@ namespace UI.Tests
 {
     /// <summary>
     /// The main window with the built-in groups 1-3 that the subscriber forms and the group editor
-    /// expect, and an edition of the subscriptions grid (it lists editions 1-6) with an issue of two
-    /// documents. A test's rows carry the tag and are deleted at the end.
+    /// expect, the favourites' root folder, document types, and an edition of the subscriptions grid (it lists editions 1-6) with
+    /// an issue of two documents. A test's rows carry the tag and are deleted at the end.
     /// </summary>
     public class SubscriberTestsHost : MainWindowHost
     {
@@ -31,10 +31,14 @@ namespace UI.Tests
         {
             foreach (int g in new[] { 1, 2, 3 })
                 Scalar("INSERT IGNORE INTO `Groups` (GroupID, Name) VALUES (?v, 'Все абоненты')", g);
+            // the favourites' root: without it the favourites tree starts a new search on every
+            // notification, and the group editor, rebuilt on each, loses the row being typed
+            Scalar("INSERT IGNORE INTO Folders (FolderID, Name, MyLibrary) VALUES (?v, 'Моя библиотека', 1)", 1);
             Edition = Enumerable.Range(1, 6).First(id => Convert.ToInt32(Scalar("SELECT COUNT(*) FROM Editions WHERE EditionID = ?v", id)) == 0);
             Scalar("INSERT INTO Editions (EditionID, NameRus, NameUkr) VALUES (?v, 'Издание', 'Видання')", Edition);
             int issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Edition, 2026, 1, new DateTime(2026, 3, 1), "1", "1");
-            int type = Insert("Types", "NameRus,NameUkr", "Тип", "Тип"), file = Insert("Files", "TextRus", Tag);
+            // the main window lists the first four document types
+            int type = new[] { 1, 2, 3, 4 }.Select(i => Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i)).ToArray()[3], file = Insert("Files", "TextRus", Tag);
             Documents = new[] { 1, 2 }.Select(i => Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, type, file, Tag + i, Tag + i)).ToArray();
             Start("ru");
         }
@@ -73,8 +77,15 @@ namespace UI.Tests
             tag = host.Tag;
         }
 
-        /// <summary>Database work on the GUI thread once the core's queue is idle (the gateway has one connection).</summary>
-        private T Db<T>(Func<T> f) { MainWindowHost.Core.WaitQueueToComplete(); return h.Ui(f); }
+        /// <summary>Database work on the GUI thread once the core's queue is idle there (the gateway has one connection).</summary>
+        private T Db<T>(Func<T> f)
+        {
+            return h.Ui(() =>
+            {
+                Assert.True(System.Threading.Tasks.Task.Run(() => MainWindowHost.Core.WaitQueueToComplete()).Wait(20000), "command queue busy");
+                return f();
+            });
+        }
         private object Sql(string sql, object v) { return Db(() => TestRows.Scalar(sql, v)); }
         private int Count(string sql, object v) { return Convert.ToInt32(Sql(sql, v)); }
 
@@ -226,11 +237,11 @@ namespace UI.Tests
             GridControl groups = Find<GridControl>(editor, "akb");
             h.WaitUntil(() => SearchArtifact.GetAllGroups.Result.IsLoaded, "the groups");
             h.Settle();
-            // typed into the add-row line, the group is saved once the row is left
+            // typed into the add-row line, the group is saved once the row is left (down to the line again)
             h.Ui(() =>
             {
                 TypeIn(groups, groups.Rows.Count - 1, "NameRus", tag + "grp");
-                groups.CurrentCell = groups.Rows[0].Cells[groups.CurrentCell.ColumnIndex];
+                groups.CurrentCell = groups.Rows[groups.Rows.Count - 1].Cells[groups.CurrentCell.ColumnIndex];
             });
             Until(() => Count("SELECT COUNT(*) FROM `Groups` WHERE Name = ?v", tag + "grp") == 1);
             int gid = Convert.ToInt32(Sql("SELECT GroupID FROM `Groups` WHERE Name = ?v", tag + "grp"));

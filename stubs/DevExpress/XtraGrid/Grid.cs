@@ -71,23 +71,21 @@ namespace DevExpress.XtraGrid
         }
         /// <summary>
         /// A row is added to the list when the add-row line is entered, and is an ordinary row of the grid
-        /// from then on (Mono's own new row ends at its first edited cell and is lost). No row is added when
-        /// Mono enters the line as an empty list gets its first row, before that row is shown.
+        /// from then on (Mono's own new row ends at its first edited cell and is lost). A DataView's row goes
+        /// straight to its table (Mono shows a DataView's add-new row twice once it is ended). No row is added
+        /// when Mono enters the line as an empty list gets its first row, before that row is shown.
         /// </summary>
         protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
         {
             var manager = DataSource == null ? null : (CurrencyManager)BindingContext[DataSource, DataMember];
             if (manager == null || Rows.Count - 1 != manager.Count) return;
-            ((IBindingList)manager.List).AddNew();
-            CurrentCell = Rows[e.Row.Index - 1].Cells[CurrentCell.ColumnIndex];
-            var view = mainView as ColumnView;
-            if (view != null) view.OnRowAdded(e.Row.Index - 1);
-        }
-        /// <summary>Shows the list's rows again when the rows shown no longer match it (Mono shows twice the row that
-        /// a DataView's add-new row becomes).</summary>
-        internal void Resync()
-        {
-            if (Rows.Count - (AllowUserToAddRows ? 1 : 0) != ((CurrencyManager)BindingContext[DataSource, DataMember]).Count) RefreshDataSource();
+            var view = manager.List as DataView;
+            DataRow row = view == null ? null : view.Table.Rows.Add();
+            if (view == null) ((IBindingList)manager.List).AddNew();
+            int index = view == null ? manager.Count - 1 : Enumerable.Range(0, view.Count).First(i => view[i].Row == row);
+            CurrentCell = Rows[index].Cells[CurrentCell.ColumnIndex];
+            var columnView = mainView as ColumnView;
+            if (columnView != null) columnView.OnRowAdded(index);
         }
         protected override void OnDataError(bool displayErrorDialogIfNoHandler, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; }
         public void BeginInit() { }

@@ -45,7 +45,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public const int NewItemRowHandle = int.MinValue + 1;
         int focused = InvalidRowHandle;
         readonly HashSet<object> dirty = new HashSet<object>();
-        object left;
+        object left, added;
 
         public ColumnView() { Columns = new GridColumnCollection(this); }
         public GridColumnCollection Columns { get; private set; }
@@ -107,7 +107,11 @@ namespace DevExpress.XtraGrid.Views.Base
                 GridControl.BeginInvoke(new MethodInvoker(delegate
                 {
                     var row = GridControl.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem == was);
-                    if (row != null) CommitRow(row.Index);
+                    // a row added on the add-row line and left as InitNewRow filled it is taken out again
+                    bool untouched = was == added && !dirty.Contains(was);
+                    if (was == added) added = null;
+                    if (row != null && untouched) ((IList)ListOf()).Remove(was);
+                    else if (row != null) CommitRow(row.Index);
                 }));
             int now = FocusedRowHandle;
             if (now == focused) return;
@@ -142,7 +146,7 @@ namespace DevExpress.XtraGrid.Views.Base
             var c = Columns.FirstOrDefault(x => x.Column == e.Column);
             if (c != null) c.WidthSilently(e.Column.Width);
         }
-        internal void OnRowAdded(int rowHandle) { dirty.Add(GetRow(rowHandle)); OnInitNewRow(rowHandle); }
+        internal void OnRowAdded(int rowHandle) { added = GetRow(rowHandle); OnInitNewRow(rowHandle); dirty.Remove(added); }
         internal virtual void OnInitNewRow(int rowHandle) { }
         internal virtual void OnCellFormatting(DataGridViewCellFormattingEventArgs e) { }
         void OnGridCellFormatting(object s, DataGridViewCellFormattingEventArgs e) { if (e.RowIndex >= 0) OnCellFormatting(e); }
@@ -337,7 +341,6 @@ namespace DevExpress.XtraGrid.Views.Base
             var cancel = new DataGridViewCellCancelEventArgs(0, index);
             OnGridRowValidating(GridControl, cancel);
             if (!cancel.Cancel) OnGridRowValidated(GridControl, new DataGridViewCellEventArgs(0, index));
-            GridControl.Resync();
         }
         public GridHitInfo CalcHitInfo(Point point)
         {
