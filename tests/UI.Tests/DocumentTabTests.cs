@@ -237,6 +237,19 @@ namespace UI.Tests
             }
         }
 
+        /// <summary>"Другие документы" opens the document in the editor, whose grid lists its fields.</summary>
+        [Fact]
+        public void OtherDocumentsOpensTheEditorListingTheDocumentsFields()
+        {
+            Open();
+            h.Click("btnOtherDocs");
+            var editor = (DocumentEditor)h.Tabs().Single(f => f is DocumentEditor);
+            var fields = h.Ui(() => ((DataGridView)editor.Controls.Find("gcMain", true)[0]).Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value).ToList());
+            Assert.Equal(12, fields.Count);
+            Assert.Contains("Заголовок=Приказ о ставках", fields);
+            h.Ui(() => editor.Close());
+        }
+
         [Fact]
         public void HistoryButtonShowsTheHistoryPanel()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,6 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraEditors;
 using Xunit;
 using Domain.Tests;
 using ZalvaRa.CommonUI.Localization;
@@ -106,6 +108,56 @@ namespace UI.Tests
             opened.Clear();
             Ui(() => window.TrialSubscriptionEndedShowDialog());
             Assert.Contains(opened, b => b.Contains("Пробный период"));
+            Assert.Empty(h.Thrown);
+        }
+
+        /// <summary>
+        /// In a window 1280 wide each page's groups scroll, so that the last item of every page, the
+        /// search types gallery, "Поиск документов" and the language buttons come into the window.
+        /// </summary>
+        [Fact]
+        public void RibbonPagesScrollEveryItemIntoTheWindow()
+        {
+            Func<BarItem, ToolStripItem> button = item => ((IEnumerable)typeof(BarItem).GetField("Links", MainWindowHost.All).GetValue(item)).Cast<BarItemLink>()
+                .Select(l => (ToolStripItem)typeof(BarItemLink).GetProperty("ToolStripItem", MainWindowHost.All).GetValue(l)).First(b => b.Owner.Parent is RibbonPageGroup);
+            var items = new List<BarItem>();
+            Ui(() =>
+            {
+                window.Bounds = new Rectangle(0, 0, 1280, 1000);
+                items.AddRange(new[] { "btnDocSearch", "ribbonGalleryBarItem1", "btnBalance", "btnEnglish" }.Select(name => window.mainRibbon.Items[name]));
+                foreach (RibbonPage page in window.mainRibbon.Pages)
+                    items.Add(page.Groups.Where(g => g.Visible).SelectMany(g => g.ItemLinks.Cast<BarItemLink>()).Last(l => button(l.Item).Available).Item);
+            });
+            foreach (BarItem item in items)
+            {
+                Ui(() => window.mainRibbon.SelectedPage = (RibbonPage)button(item).Owner.Parent.Parent.Parent);
+                h.Settle();
+                Ui(() =>
+                {
+                    // the user scrolls the page until the item shows
+                    ToolStripItem b = button(item);
+                    var page = (ScrollableControl)b.Owner.Parent.Parent;
+                    page.AutoScrollPosition = new Point(page.PointToClient(b.Owner.PointToScreen(b.Bounds.Location)).X - page.AutoScrollPosition.X, 0);
+                    Rectangle shown = page.RectangleToScreen(page.ClientRectangle), at = b.Owner.RectangleToScreen(b.Bounds);
+                    Assert.True(shown.Contains(at), item.Name + " at " + at + " is out of the page at " + shown);
+                });
+            }
+        }
+
+        /// <summary>"Текст письма" takes typed lines, and typing over the whole text after Enter.</summary>
+        [Fact]
+        public void LetterTextTakesTypedLines()
+        {
+            string text = null;
+            h.Click<EMailTextEditor>("bEMailContent", dlg =>
+            {
+                var body = dlg.Controls.OfType<MemoEdit>().Single();
+                MainWindowHost.Type(body, "ab\ncd\n");
+                body.SelectAll();
+                MainWindowHost.Type(body, "x\ny");
+                text = body.Text;
+            });
+            Assert.Equal("x\ny", text.Replace("\r", ""));
             Assert.Empty(h.Thrown);
         }
     }
