@@ -208,6 +208,8 @@ namespace DevExpress.XtraBars.Ribbon
                 int width = Math.Max(40, strip.PreferredSize.Width + Padding.Horizontal + 8);
                 if (Width != width) Width = width;
             };
+            // Mono leaves a strip's layout as it was while its page was hidden
+            strip.VisibleChanged += delegate { if (strip.Visible) strip.PerformLayout(); };
             strip.MouseUp += (s, e) =>
             {
                 Control ribbon = Parent;
