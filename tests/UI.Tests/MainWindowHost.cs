@@ -160,7 +160,12 @@ namespace UI.Tests
         /// <summary>Clicks the bar item's button as the user does.</summary>
         public void Click(BarItem bar)
         {
-            Ui(() => Shown(bar).PerformClick());
+            Ui(() =>
+            {
+                ToolStripItem button = Shown(bar);
+                Assert.True(button.Enabled && button.Available, bar.Name + " can't be clicked: it is disabled or hidden");
+                button.PerformClick();
+            });
             Settle();
         }
 

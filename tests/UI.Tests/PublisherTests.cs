@@ -40,6 +40,9 @@ namespace UI.Tests
             }
             Target = Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, 9, Insert("Files", "TextRus", ""), "Цель", "Ціль");
             Insert("Groups", "Name", Tag + " группа");
+            // two subscribers of the predefined group: the group dialogs are enabled for more than one
+            foreach (string n in new[] { "1", "2" })
+                Scalar("INSERT INTO SubscribersGroups (GroupID, SubscriberID) VALUES (1, ?v)", Insert("Subscribers", "FIO,Company,EMail", Tag + n, "", n + "@example.test"));
             Start("ru");
         }
 
@@ -47,7 +50,13 @@ namespace UI.Tests
         {
             // on the GUI thread once the core's queue has run out: the gateway has one connection
             if (Window != null && !Window.IsDisposed)
-                Ui(() => { Core.WaitQueueToComplete(); foreach (string sql in Cleanup) Scalar(sql, null); DeleteInserted(); });
+                Ui(() =>
+                {
+                    Core.WaitQueueToComplete();
+                    foreach (string sql in Cleanup) Scalar(sql, null);
+                    Scalar("DELETE FROM SubscribersGroups WHERE SubscriberID IN (SELECT SubscriberID FROM Subscribers WHERE FIO LIKE ?v)", Tag + "%");
+                    DeleteInserted();
+                });
             base.Dispose();
         }
     }
@@ -81,6 +90,11 @@ namespace UI.Tests
             h.Click("btnSubscribers");
             var subscribers = h.Tabs().OfType<SubscribersManagementForm>().Single();
             h.WaitUntil(() => subscribers.GetGroups().Any(g => g.GetName("ru") == h.Tag + " группа"), "the groups of the subscribers form");
+            var grid = (DevExpress.XtraGrid.GridControl)subscribers.Controls.Find("gSubscribers", true)[0];
+            var view = (DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView;
+            Func<string, int> row = fio => Enumerable.Range(0, view.DataRowCount).Where(i => view.GetDataRow(i)["FIO"].Equals(fio)).DefaultIfEmpty(-1).First();
+            h.WaitUntil(() => row(h.Tag + "1") >= 0 && row(h.Tag + "2") >= 0, "the subscribers in the grid");
+            h.Ui(() => { grid.ClearSelection(); grid.Rows[row(h.Tag + "1")].Selected = grid.Rows[row(h.Tag + "2")].Selected = true; });
             var shown = new List<List<string>>();
             h.OnDialog = f =>
             {

@@ -148,14 +148,17 @@ namespace UI.Tests
             return form;
         }
 
-        private static void Select(SubscribersManagementForm form, params string[] fios)
+        private static void Select(SubscribersManagementForm form, params string[] fios) { Select(form, "gSubscribers", "FIO", fios); }
+
+        /// <summary>Selects the grid's rows whose field holds the values, the first one focused.</summary>
+        private static void Select(Control root, string grid, string field, params object[] values)
         {
-            GridView v = View(form, "gSubscribers");
-            GridControl g = Find<GridControl>(form, "gSubscribers");
-            v.FocusedRowHandle = RowOf(v, "FIO", fios[0]);
+            GridView v = View(root, grid);
+            GridControl g = Find<GridControl>(root, grid);
+            v.FocusedRowHandle = RowOf(v, field, values[0]);
             g.ClearSelection();
-            foreach (string fio in fios)
-                g.Rows[RowOf(v, "FIO", fio)].Selected = true;
+            foreach (object value in values)
+                g.Rows[RowOf(v, field, value)].Selected = true;
         }
 
         [Fact]
@@ -225,7 +228,7 @@ namespace UI.Tests
         [Fact]
         public void GroupEditorCreatesAGroupAndSelectedSubscribersJoinIt()
         {
-            int sub = Subscriber("a", 1);
+            int[] subs = { Subscriber("a", 1), Subscriber("b", 1) };
             h.Click("btnGroupEditor");
             var editor = (GroupEditorForm)h.Tabs().Single(f => f is GroupEditorForm);
             GridControl groups = Find<GridControl>(editor, "akb");
@@ -240,10 +243,10 @@ namespace UI.Tests
             Until(() => Count("SELECT COUNT(*) FROM `Groups` WHERE Name = ?v", tag + "grp") == 1);
             int gid = Convert.ToInt32(Sql("SELECT GroupID FROM `Groups` WHERE Name = ?v", tag + "grp"));
 
-            // "Добавить в группы": the subscriber selected in the subscribers form joins the group ticked
-            SubscribersManagementForm form = OpenSubscribers("a");
+            // "Добавить в группы" (enabled for more than one subscriber): the subscribers selected in the subscribers form join the group ticked
+            SubscribersManagementForm form = OpenSubscribers("a", "b");
             h.WaitUntil(() => form.GetGroups().Any(g => g.ID == gid), "the new group in the subscribers form");
-            h.Ui(() => Select(form, tag + "a"));
+            h.Ui(() => Select(form, tag + "a", tag + "b"));
             h.Click<AddSubscribersToGroupsForm>("btnAddSubscribersToGroups", dlg =>
             {
                 var list = (CheckedListBox)dlg.Controls.Cast<Control>().First(c => c is CheckedListBox);
@@ -251,10 +254,13 @@ namespace UI.Tests
                 ((Button)dlg.AcceptButton).PerformClick();
             });
 
-            // joining a real group takes the subscriber out of the predefined one
-            Until(() => Count("SELECT COUNT(*) FROM SubscribersGroups WHERE GroupID = 1 AND SubscriberID = ?v", sub) == 0
-                && Count("SELECT COUNT(*) FROM SubscribersGroups WHERE SubscriberID = ?v", sub) == 1);
-            Assert.Equal(gid, Convert.ToInt32(Sql("SELECT GroupID FROM SubscribersGroups WHERE SubscriberID = ?v", sub)));
+            // joining a real group takes the subscribers out of the predefined one
+            foreach (int sub in subs)
+            {
+                Until(() => Count("SELECT COUNT(*) FROM SubscribersGroups WHERE GroupID = 1 AND SubscriberID = ?v", sub) == 0
+                    && Count("SELECT COUNT(*) FROM SubscribersGroups WHERE SubscriberID = ?v", sub) == 1);
+                Assert.Equal(gid, Convert.ToInt32(Sql("SELECT GroupID FROM SubscribersGroups WHERE SubscriberID = ?v", sub)));
+            }
             Assert.Empty(h.Thrown);
         }
 
@@ -262,10 +268,10 @@ namespace UI.Tests
         public void RemovingTheLastGroupPutsTheSubscriberBackIntoThePredefinedGroup()
         {
             int gid = Db(() => h.Insert("Groups", "Name", tag + "g"));
-            int sub = Subscriber("r", gid);
-            SubscribersManagementForm form = OpenSubscribers("r");
+            int[] subs = { Subscriber("r", gid), Subscriber("s", gid) };
+            SubscribersManagementForm form = OpenSubscribers("r", "s");
             h.WaitUntil(() => form.GetGroups().Any(g => g.ID == gid), "the group in the subscribers form");
-            h.Ui(() => Select(form, tag + "r"));
+            h.Ui(() => Select(form, tag + "r", tag + "s"));
             h.Click<RemoveSubscribersFromGroupsForm>("btnRemoveSubscribersFromGroups", dlg =>
             {
                 var available = Find<ListBox>(dlg, "subscriberCodeTextBox");
@@ -274,9 +280,12 @@ namespace UI.Tests
                 Find<Button>(dlg, "acceptButton").PerformClick();
             });
 
-            Until(() => Count("SELECT COUNT(*) FROM SubscribersGroups WHERE GroupID = 1 AND SubscriberID = ?v", sub) == 1);
-            Assert.Equal(1, Count("SELECT COUNT(*) FROM SubscribersGroups WHERE SubscriberID = ?v", sub));
-            Assert.Equal(1, Count("SELECT COUNT(*) FROM Subscribers WHERE SubscriberID = ?v", sub));
+            foreach (int sub in subs)
+            {
+                Until(() => Count("SELECT COUNT(*) FROM SubscribersGroups WHERE GroupID = 1 AND SubscriberID = ?v", sub) == 1);
+                Assert.Equal(1, Count("SELECT COUNT(*) FROM SubscribersGroups WHERE SubscriberID = ?v", sub));
+                Assert.Equal(1, Count("SELECT COUNT(*) FROM Subscribers WHERE SubscriberID = ?v", sub));
+            }
         }
 
         [Fact]
@@ -335,7 +344,18 @@ namespace UI.Tests
         [Fact]
         public void PickIssueFormReturnsThePickedEditionsDocuments()
         {
+            int sub = Subscriber("u", 1);
             h.Click("btnUpdateSender");
+            var sender = (UpdateSender)h.Tabs().Single(f => f is UpdateSender);
+            // "Добавить документы" is enabled once a subscriber of the update is selected: the one
+            // moved to the picked list of "Добавить подписчиков"
+            h.Click<PickSubscriberForm>("bAddSubscriber", dlg =>
+            {
+                Select(dlg, "gridControlUnselectedSubscribers", "FIO", tag + "u");
+                Find<Button>(dlg, "simpleButton4").PerformClick();
+                Find<Button>(dlg, "simpleButton2").PerformClick();
+            });
+            h.Ui(() => Select(sender, "subscriberView", "SubscriberID", sub));
             int[] picked = null;
             h.Click<PickIssueForm>("bAddDocument", dlg =>
             {
