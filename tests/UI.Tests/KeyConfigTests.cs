@@ -64,18 +64,16 @@ namespace UI.Tests
             h.WaitUntil(() => v.DataSource is DataView && form.GetGroups().Any(g => g.ID == 1), "the subscribers form loaded");
             h.Ui(() =>
             {
-                // the grid's new-row line as the user fills it (Mono's DataGridView cannot be typed into there)
-                v.GridControl.AllowUserToAddRows = false;
-                ((DataView)v.DataSource).AddNew();
-                int row = v.DataRowCount - 1;
-                v.FocusedRowHandle = row;
-                form.GetType().GetMethod("OnSubscribersInitNewRow", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { v, new InitNewRowEventArgs(row) });
-                // the fields the form requires
-                v.SetRowCellValue(row, v.Columns["FIO"], h.Fio);
-                v.SetRowCellValue(row, v.Columns["email"], "key@example.test");
-                v.SetRowCellValue(row, v.Columns["telephone"], "1");
-                v.UpdateCurrentRow();
-                v.GridControl.AllowUserToAddRows = true;
+                // the fields the form requires, typed into the grid's add-row line; the row is saved once left
+                GridControl grid = v.GridControl;
+                int line = grid.Rows.Count - 1;
+                foreach (string[] cell in new[] { new[] { "email", "key@example.test" }, new[] { "FIO", h.Fio }, new[] { "telephone", "1" } })
+                {
+                    grid.CurrentCell = grid.Rows[line].Cells[grid.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == cell[0]).Index];
+                    grid.BeginEdit(true);
+                    MainWindowHost.Type(grid.EditingControl, cell[1]);
+                }
+                grid.CurrentCell = grid.Rows[line == 0 ? 1 : 0].Cells[grid.CurrentCell.ColumnIndex];
             });
             Func<int> made = () => Enumerable.Range(0, v.DataRowCount).Where(i => h.Fio.Equals(v.GetDataRow(i)["FIO"])).DefaultIfEmpty(-1).First();
             h.WaitUntil(() => made() >= 0, "the new subscriber in the grid");
