@@ -1,317 +1,224 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
-using Domain.Tests;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Views.Grid;
 using Xunit;
-using ZalvaRa.DomainLogic.CoreObjects;
 using ZalvaRa.DomainLogic.DomainModel;
-using ZalvaRa.DomainLogic.DomainModel.Artifacts;
-using ZalvaRa.DomainLogic.Interfaces;
+using ZalvaRa.Options;
 using ZalvaRa.UI.Controls;
+using ZalvaRa.UI.Forms;
 
 namespace UI.Tests
 {
     /// <summary>
-    /// Program's BalanceCore started as the main form starts it (a main window on its own GUI
-    /// thread, GUIMode) against the MariaDB of .ci/mariadb.sh; controls are built and driven on
-    /// that thread.
+    /// The main window on an edition with two issues, two rubrics and a supertopic's two topics; the
+    /// four types the search ribbon lists and type 9, which a new document starts with.
     /// </summary>
-    public class PickerHost : TestRows
+    public class PickerTestsHost : MainWindowHost
     {
-        public readonly BalanceCore Core;
-        public Control Window;
+        public readonly string Tag = "p" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        public const int Edition = 4;
+        public readonly int IssueA;
+        /// <summary>The files of the new documents: closing the unsaved editor deletes the document, not its file.</summary>
+        public readonly List<int> Files = new List<int>();
+        private readonly bool type9;
 
-        class MainWindow : Form, IMainWindow
+        public PickerTestsHost()
         {
-            public void SetStatusString(string statusString) { }
-            public void ResetState() { }
+            // an explicit key: the edition switcher has pictures for a few editions, and editions 5-15 are special
+            Scalar("REPLACE INTO Editions (EditionID, NameRus, NameUkr) VALUES (?v, 'Вестник', 'Вісник')", Edition);
+            IssueA = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr,Type,Visible", Edition, 2026, 1, new DateTime(2026, 3, 1), "A " + Tag, "A ua " + Tag, 2, 1);
+            Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr,Type,Visible", Edition, 2026, 2, new DateTime(2026, 3, 8), "B " + Tag, "B ua " + Tag, 2, 1);
+            Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", Edition, 7, "Налоги " + Tag, "Податки " + Tag);
+            Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", Edition, 8, "Право " + Tag, "Право ua " + Tag);
+            int st = Insert("SuperTopics", "EditionID,NameRus,NameUkr,DisplayOrder", Edition, "Отрасль " + Tag, "Галузь " + Tag, 4);
+            Insert("Topics", "SuperTopicID,NameRus,NameUkr,DisplayOrder", st, "Металл " + Tag, "Метал " + Tag, 1);
+            Insert("Topics", "SuperTopicID,NameRus,NameUkr,DisplayOrder", st, "Уголь " + Tag, "Вугілля " + Tag, 2);
+            foreach (string t in new[] { "Закон", "Приказ", "Письмо", "Решение" })
+                Insert("Types", "NameRus,NameUkr", t + " " + Tag, t + " ua " + Tag);
+            if (type9 = Scalar("SELECT TypeID FROM Types WHERE TypeID = ?v", 9) == null)
+                Scalar("INSERT INTO Types (TypeID, NameRus, NameUkr) VALUES (?v, 'Статья', 'Стаття')", 9);
+            ZalvaRa.Options.Options.IsFirstRun = false;
+            CommonOptions.ActiveEdition = Edition;
+            Start("ru");
         }
 
-        public PickerHost()
+        public override void Dispose()
         {
-            StartDatabase();
-            Core = (BalanceCore)typeof(PickIssueControl).Assembly.GetType("ZalvaRa.UI.Program").GetMethod("GetBalanceCore").Invoke(null, null);
-            // another class may have made a BalanceCore since, which took over the static Instance
-            typeof(BalanceCore).GetProperty("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Core, null);
-            var alive = Core.MainWindow as Control;
-            if (alive != null && alive.IsHandleCreated && !alive.IsDisposed) { Window = alive; return; }
-            var ready = new ManualResetEvent(false);
-            var gui = new Thread(() =>
-            {
-                var w = new MainWindow();
-                w.CreateControl();
-                IntPtr h = w.Handle;
-                Core.InitInstance(w, CoreExecutionMode.GUIMode);
-                Core.Start();
-                Window = w;
-                ready.Set();
-                Application.Run();
-            });
-            gui.SetApartmentState(ApartmentState.STA);
-            gui.IsBackground = true;
-            gui.Start();
-            ready.WaitOne();
+            base.Dispose();
+            Files.ForEach(f => Scalar("DELETE FROM Files WHERE FileID = ?v", f));
+            if (type9) Scalar("DELETE FROM Types WHERE TypeID = ?v", 9);
+            Scalar("DELETE FROM Editions WHERE EditionID = ?v", Edition);
         }
-
-        public void Ui(Action a) { Window.Invoke(a); }
     }
 
-    public class PickerTests : IClassFixture<PickerHost>, IDisposable
+    public class PickerTests : IClassFixture<PickerTestsHost>
     {
-        private readonly PickerHost h;
-        private readonly string tag = "p" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        private readonly int edition;
-        private readonly List<Form> forms = new List<Form>();
+        private readonly PickerTestsHost h;
 
-        public PickerTests(PickerHost host)
-        {
-            h = host;
-            edition = h.Insert("Editions", "NameRus,NameUkr", "Ed " + tag, "Ed " + tag);
-            SearchArtifact.GetAllEditions.Result.Invalidate();
-        }
+        public PickerTests(PickerTestsHost host) { h = host; }
 
-        public void Dispose()
+        /// <summary>The right dock's "Поиск" tab, which holds the document search panel.</summary>
+        private SearchControl SearchPanel()
         {
-            h.Ui(() => forms.ForEach(f => f.Dispose()));
-            h.DeleteInserted();
-        }
-
-        private static T F<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
-        private static void Call(object o, string name)
-        {
-            o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { o, EventArgs.Empty });
-        }
-
-        private T Shown<T>(T c) where T : Control
-        {
-            var f = new Form { Width = 700, Height = 520 };
-            c.Dock = DockStyle.Fill;
-            f.Controls.Add(c);
-            f.Show();
-            forms.Add(f);
-            return c;
-        }
-
-        /// <summary>Children of an artifact of the test edition, loaded as the pickers load them.</summary>
-        private List<T> Children<T>(Type owner, int id, string link) where T : Artifact
-        {
-            Artifact a = ArtifactCreator.Create(owner, id);
-            a.InitConnections();
-            var c = (ArtifactCollection)a[link];
-            c.Invalidate();
-            c.StartLoadingSync();
-            return c.Artifacts.Cast<T>().ToList();
-        }
-
-        /// <summary>Selects and focuses the grid row of the bound list's item at that index.</summary>
-        private static void Focus(GridView v, int index)
-        {
-            int row = v.GetRowHandle(index);
-            v.ClearSelection();
-            v.FocusedRowHandle = row;
-            v.SelectRow(row);
-        }
-
-        /// <summary>Answers Yes to the next message box the GUI thread shows.</summary>
-        private static void AnswerYes()
-        {
-            var t = new System.Windows.Forms.Timer { Interval = 100 };
-            t.Tick += delegate
+            return h.Ui(() =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                    if (f.Modal) { t.Stop(); f.DialogResult = DialogResult.Yes; }
-            };
-            t.Start();
-        }
-
-        private string Search(SearchControl s, string culture)
-        {
-            string sent = null;
-            s.SrchStringGenerated += q => sent = q;
-            if (culture == null) Call(s, "btnOk_Click");
-            else ((ILocalizableControl)s).OnCultureChanged(culture);
-            return sent;
-        }
-
-        private SearchControl SearchWithThreeCriteria()
-        {
-            var s = Shown(new SearchControl());
-            F<TextEdit>(s, "teCriterion1").Text = "налог";
-            F<TextEdit>(s, "teCriterion2").Text = "ставка";
-            F<TextEdit>(s, "teCriterion3").Text = "акциз";
-            F<ComboBoxEdit>(s, "cbOperator1").SelectedIndex = 0;
-            F<ComboBoxEdit>(s, "cbOperator2").SelectedIndex = 1;
-            return s;
-        }
-
-        [Fact]
-        public void SearchStringJoinsCriteriaWithAndOr()
-        {
-            h.Ui(() => Assert.Equal("налог И ставка ИЛИ акциз", Search(SearchWithThreeCriteria(), null)));
-        }
-
-        [Fact]
-        public void SearchOperatorsStayAndOrInTheSecondLanguage()
-        {
-            h.Ui(() =>
-            {
-                var s = SearchWithThreeCriteria();
-                Assert.Equal("налог И ставка ИЛИ акциз", Search(s, "en"));
-                Assert.Equal("АБО", F<ComboBoxEdit>(s, "cbOperator2").Text);
-                Assert.Equal("налог И ставка ИЛИ акциз", Search(s, "ru"));
+                var tabs = ((Control)MainWindowHost.Field(h.Window, "dockRight")).Controls.OfType<TabControl>().First();
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == "Поиск");
+                return tabs.SelectedTab.Controls.Find("SearchControl", true).OfType<SearchControl>().Single();
             });
         }
 
-        private int Issue(string name, int type)
-        {
-            return h.Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr,Type,Visible",
-                edition, 2026, 1, new DateTime(2026, 3, 1), name, name + " ua", type, 1);
-        }
-
-        private PickIssueControl IssuePicker(int maxCount)
-        {
-            var p = Shown(new PickIssueControl());
-            p.Issues = Children<IssueArtifact>(typeof(EditionArtifact), edition, "issues");
-            p.SelectedIssues = new List<IssueArtifact>();
-            p.MaxCount = maxCount;
-            p.Initialize();
-            return p;
-        }
+        private string SearchText() { return h.Ui(() => Convert.ToString(((DevExpress.XtraBars.BarEditItem)h.Window.mainRibbon.Items["_docTextEdit"]).EditValue)); }
 
         [Fact]
-        public void IssuePickerListsAndPicks()
+        public void SearchPanelJoinsCriteriaWithAndOrAlsoInTheSecondLanguage()
         {
-            Issue("A " + tag, 2);
-            int b = Issue("B " + tag, 2);
+            SearchControl s = SearchPanel();
+            Func<string, Control> c = name => s.Controls.Find(name, true)[0];
             h.Ui(() =>
             {
-                var p = IssuePicker(int.MaxValue);
-                var grid = F<GridView>(p, "gridView");
-                Assert.Equal(2, grid.DataRowCount);
-                Focus(grid, p.Issues.FindIndex(i => i.ID == b));
-                Call(p, "pickButton_Click");
-                Assert.Equal(b, p.SelectedIssues.Single().ID);
-                var picked = F<GridView>(p, "pickedGridView");
-                Assert.Equal("B " + tag, picked.GetRowCellValue(0, "IssueName"));
-                Assert.Equal("Ed " + tag, picked.GetRowCellValue(0, "EditionName"));
+                MainWindowHost.Type(c("teCriterion1"), "налог\n");
+                MainWindowHost.Type(c("teCriterion2"), "ставка\n");
+                MainWindowHost.Type(c("teCriterion3"), "акциз");
+                ((ComboBoxEdit)c("cbOperator1")).SelectedIndex = 0;
+                ((ComboBoxEdit)c("cbOperator2")).SelectedIndex = 1;
+                Assert.True(c("teCriterion3").Visible);
+                ((Button)c("btnOk")).PerformClick();
+            });
+            h.Settle();
+            Assert.Equal("налог И ставка ИЛИ акциз", SearchText());
+            h.Click("btnEnglish");
+            Assert.Equal("АБО", h.Ui(() => c("cbOperator2").Text));
+            Assert.Equal("налог И ставка ИЛИ акциз", SearchText());
+            h.Click("btnBalance");
+            Assert.Equal("ИЛИ", h.Ui(() => c("cbOperator2").Text));
+            Assert.Equal("налог И ставка ИЛИ акциз", SearchText());
+        }
+
+        /// <summary>A new document's editor (Добавить документ) and its field grid.</summary>
+        private DataGridView Editor()
+        {
+            h.Click("btnAddDocument");
+            DocumentEditor editor = h.Tabs().OfType<DocumentEditor>().Last();
+            h.Files.Add(h.Ui(() => Convert.ToInt32(editor.DocumentArtifact["FileID"])));
+            return h.Ui(() => (DataGridView)editor.Controls.Find("gcMain", true)[0]);
+        }
+
+        private static DataGridViewCell Field(DataGridView fields, string caption)
+        {
+            DataGridViewRow row = fields.Rows.Cast<DataGridViewRow>().Single(r => caption.Equals(r.Cells.Cast<DataGridViewCell>().First(x => x.OwningColumn.DataPropertyName == "FieldCaption").Value));
+            return row.Cells.Cast<DataGridViewCell>().First(x => x.OwningColumn.DataPropertyName == "FieldValue");
+        }
+
+        /// <summary>Clicks the field's value, which drops its picker down.</summary>
+        private Control Drop(DataGridView fields, string caption, string name)
+        {
+            Control picker = h.Ui(() =>
+            {
+                fields.CurrentCell = Field(fields, caption);
+                fields.BeginEdit(true);
+                return (Control)MainWindowHost.Field(fields.FindForm(), name);
+            });
+            h.WaitUntil(() => picker.Visible, caption + "'s picker");
+            return picker;
+        }
+
+        /// <summary>Closes the picker's drop-down as a click outside does and returns the names the field holds.</summary>
+        private string Close(DataGridView fields, Control picker, string caption)
+        {
+            h.Ui(() =>
+            {
+                Control c = picker;
+                while (!(c is ToolStripDropDown)) c = c.Parent;
+                ((ToolStripDropDown)c).Close();
+            });
+            h.Settle();
+            return h.Ui(() =>
+            {
+                object v = Field(fields, caption).Value;
+                var list = v.GetType().GetProperty("Artifacts");
+                return list == null ? v.ToString() : string.Join(", ", ((IEnumerable)list.GetValue(v)).Cast<Artifact>().Select(a => a.GetName("ru")));
             });
         }
 
-        [Fact]
-        public void IssuePickedOverMaxCountReplacesTheOlderPick()
+        /// <summary>Clicks the row whose cell shows that value, then the picker's button.</summary>
+        private void Pick(Control picker, string view, string field, object value, string button)
         {
-            Issue("A " + tag, 2);
-            Issue("B " + tag, 2);
             h.Ui(() =>
             {
-                var p = IssuePicker(1);
-                var grid = F<GridView>(p, "gridView");
-                Focus(grid, 0);
-                Call(p, "pickButton_Click");
-                Focus(grid, 1);
-                Call(p, "pickButton_Click");
-                Assert.Equal(p.Issues[1], p.SelectedIssues.Single());
-                Assert.Equal(1, F<GridView>(p, "pickedGridView").DataRowCount);
+                var v = (GridView)MainWindowHost.Field(picker, view);
+                int row = Enumerable.Range(0, v.DataRowCount).Single(i => value.Equals(v.GetRowCellValue(i, field)));
+                v.ClearSelection();
+                v.FocusedRowHandle = row;
+                v.SelectRow(row);
+                if (button != null) ((Button)picker.Controls.Find(button, true)[0]).PerformClick();
             });
+        }
+
+        private int Rows(Control picker, string view) { return h.Ui(() => ((GridView)MainWindowHost.Field(picker, view)).DataRowCount); }
+
+        private object Cell(Control picker, string view, string field) { return h.Ui(() => ((GridView)MainWindowHost.Field(picker, view)).GetRowCellValue(0, field)); }
+
+        [Fact]
+        public void EditorPickersListTheEditionsIssuesRubricsTopicsAndTypesAndPickOne()
+        {
+            DataGridView fields = Editor();
+
+            // the new document's issue is the latest; a second pick replaces it (one at most)
+            var issues = Drop(fields, "Выпуск", "pickIssue");
+            Assert.Equal(2, Rows(issues, "gridView"));
+            Assert.Equal("B " + h.Tag, Cell(issues, "pickedGridView", "IssueName"));
+            Pick(issues, "gridView", "IssueName", "A " + h.Tag, "pickButton");
+            Assert.Equal(1, Rows(issues, "pickedGridView"));
+            Assert.Equal("A " + h.Tag, Cell(issues, "pickedGridView", "IssueName"));
+            Assert.Equal("Вестник", Cell(issues, "pickedGridView", "EditionName"));
+            Assert.Equal("A " + h.Tag, Close(fields, issues, "Выпуск"));
+
+            var rubrics = Drop(fields, "Рубрика", "pickRubric");
+            Assert.Equal(2, Rows(rubrics, "grdAvailable"));
+            Pick(rubrics, "grdAvailable", "RubricCount", 7, "bttForward");
+            Assert.Equal(1, Rows(rubrics, "grdAvailSelected"));
+            Assert.Equal("Налоги " + h.Tag, Close(fields, rubrics, "Рубрика"));
+
+            var types = Drop(fields, "Тип", "pickType");
+            Pick(types, "gridViewTypeList", "Name", "Приказ " + h.Tag, "simpleButtonAdd");
+            Assert.Equal("Приказ " + h.Tag, Cell(types, "gridViewSelectedTypeList", "Name"));
+            Assert.Equal("Приказ " + h.Tag, Close(fields, types, "Тип"));
+
+            var topics = Drop(fields, "Темы", "pickTopic");
+            Assert.Equal(2, Rows(topics, "gvTopics"));
+            Assert.Equal("4 - Отрасль " + h.Tag, Cell(topics, "gvTopics", "ModifiedBy"));
+            Pick(topics, "gvTopics", "Description", "Уголь " + h.Tag, "btnAdd");
+            Assert.Equal("Уголь " + h.Tag, Cell(topics, "gvSelectedTopics", "Description"));
+            Assert.Equal("Уголь " + h.Tag, Close(fields, topics, "Темы"));
+            h.Ui(() => fields.FindForm().Close());
+            Assert.Empty(h.Thrown);
         }
 
         [Fact]
         public void IssueTypeFlagIsSavedAsOneAndReadBackChecked()
         {
-            int a = Issue("A " + tag, 2);
-            h.Ui(() =>
-            {
-                var p = IssuePicker(1);
-                var check = F<CheckEdit>(p, "isFerrochromEdit");
-                Focus(F<GridView>(p, "gridView"), 0);
-                Assert.False(check.Checked);
-                check.Checked = true;
-                AnswerYes();
-                Call(p, "updateButton_Click");
-                h.Core.WaitQueueToComplete();
-            });
-            Assert.Equal(1, Convert.ToInt32(TestRows.Scalar("SELECT Type FROM Issues WHERE IssueID = ?v", a)));
-            h.Ui(() =>
-            {
-                var p = IssuePicker(1);
-                Focus(F<GridView>(p, "gridView"), 0);
-                Assert.True(F<CheckEdit>(p, "isFerrochromEdit").Checked);
-            });
-        }
+            DataGridView fields = Editor();
+            var issues = Drop(fields, "Выпуск", "pickIssue");
+            var flag = (CheckEdit)MainWindowHost.Field(issues, "isFerrochromEdit");
+            Pick(issues, "gridView", "IssueName", "A " + h.Tag, null);
+            Assert.False(h.Ui(() => flag.Checked));
+            h.OnDialog = f => f.DialogResult = DialogResult.Yes;
+            try { h.Ui(() => { flag.Checked = true; ((Button)issues.Controls.Find("updateButton", true)[0]).PerformClick(); }); }
+            finally { h.OnDialog = null; }
+            h.Settle();
+            Assert.Equal(1, h.Ui(() => Convert.ToInt32(PickerTestsHost.Scalar("SELECT Type FROM Issues WHERE IssueID = ?v", h.IssueA))));
 
-        [Fact]
-        public void RubricPickerListsAndPicks()
-        {
-            h.Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", edition, 7, "Налоги " + tag, "Податки " + tag);
-            h.Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", edition, 8, "Право " + tag, "Право ua " + tag);
-            h.Ui(() =>
-            {
-                var p = Shown(new PickRubricControl());
-                p.MasterList = Children<RubricArtifact>(typeof(EditionArtifact), edition, "rubrics");
-                p.SlaveList = new List<RubricArtifact>();
-                p.Initialize();
-                var grid = F<GridView>(p, "grdAvailable");
-                Assert.Equal(2, grid.DataRowCount);
-                int i = p.MasterList.FindIndex(r => r.GetName("ru") == "Налоги " + tag);
-                Focus(grid, i);
-                Assert.Equal(7, grid.GetRowCellValue(grid.GetRowHandle(i), "RubricCount"));
-                Call(p, "OnTransfer");
-                Assert.Equal(p.MasterList[i], p.SlaveList.Single());
-                Assert.Equal(1, F<GridView>(p, "grdAvailSelected").DataRowCount);
-            });
-        }
-
-        [Fact]
-        public void TopicPickerListsAndPicks()
-        {
-            int st = h.Insert("SuperTopics", "EditionID,NameRus,NameUkr,DisplayOrder", edition, "Отрасль " + tag, "Галузь " + tag, 4);
-            h.Insert("Topics", "SuperTopicID,NameRus,NameUkr,DisplayOrder", st, "Металл " + tag, "Метал " + tag, 1);
-            h.Insert("Topics", "SuperTopicID,NameRus,NameUkr,DisplayOrder", st, "Уголь " + tag, "Вугілля " + tag, 2);
-            h.Ui(() =>
-            {
-                var p = Shown(new PickTopicControl());
-                p.InitialList = Children<TopicArtifact>(typeof(SuperTopicArtifact), st, "topics");
-                p.InitialSelectedList = new List<TopicArtifact>();
-                Artifact ed = ArtifactCreator.Create(typeof(EditionArtifact), edition);
-                ed.InitConnections();
-                p.Initialize(ed);
-                var grid = F<GridView>(p, "gvTopics");
-                Assert.Equal(2, grid.DataRowCount);
-                Assert.Equal("4 - " + ((Artifact)p.InitialList[0]["supertopic"]).GetName(h.Core.ActiveLanguage), grid.GetRowCellValue(0, "ModifiedBy"));
-                Focus(grid, 1);
-                Call(p, "btnAdd_Click");
-                Assert.Equal(p.InitialList[1], p.InitialSelectedList.Single());
-                Assert.Equal(p.InitialList[1].GetName(h.Core.ActiveLanguage), F<GridView>(p, "gvSelectedTopics").GetRowCellValue(0, "Description"));
-            });
-        }
-
-        [Fact]
-        public void TypePickerListsAndPicks()
-        {
-            int t1 = h.Insert("Types", "NameRus,NameUkr", "Закон " + tag, "Закон " + tag);
-            int t2 = h.Insert("Types", "NameRus,NameUkr", "Приказ " + tag, "Наказ " + tag);
-            h.Ui(() =>
-            {
-                var p = Shown(new PickTypeControl());
-                p.PickedTypeArtifactList = new[] { t1, t2 }.Select(id => (TypeArtifact)ArtifactCreator.Create(typeof(TypeArtifact), id)).ToList();
-                p.ChosenTypeArtifactList = new List<TypeArtifact>();
-                p.Initialize();
-                var grid = F<GridView>(p, "gridViewTypeList");
-                Assert.Equal(2, grid.DataRowCount);
-                Focus(grid, 1);
-                Call(p, "simpleButtonAdd_Click");
-                Assert.Equal(t2, p.ChosenTypeArtifactList.Single().ID);
-                Assert.Equal(p.PickedTypeArtifactList[1].GetName(h.Core.ActiveLanguage), F<GridView>(p, "gridViewSelectedTypeList").GetRowCellValue(0, "Name"));
-            });
+            Close(fields, issues, "Выпуск");
+            Drop(fields, "Выпуск", "pickIssue");
+            Pick(issues, "gridView", "IssueName", "A " + h.Tag, null);
+            Assert.True(h.Ui(() => flag.Checked));
+            Close(fields, issues, "Выпуск");
+            h.Ui(() => fields.FindForm().Close());
         }
     }
 }
