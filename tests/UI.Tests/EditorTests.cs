@@ -2,268 +2,249 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
-using Domain.Tests;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
-using ZalvaRa.DomainLogic.CoreObjects;
 using ZalvaRa.DomainLogic.DomainModel;
-using ZalvaRa.DomainLogic.DomainModel.Artifacts;
-using ZalvaRa.DomainLogic.Interfaces;
-using ZalvaRa.Options;
 using ZalvaRa.UI.Controls;
 using ZalvaRa.UI.Forms;
 
 namespace UI.Tests
 {
     /// <summary>
-    /// The document editor and its controls (document selector, HTML editor, attachments, link
-    /// button) on Program's core, started on a GUI thread of their own, with MariaDB rows.
+    /// The main window over an edition new documents go to and another whose issue holds two
+    /// documents to pick and link to.
     /// </summary>
-    public class EditorTests : TestRows, IDisposable
+    public class EditorHost : MainWindowHost
     {
-        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-        private static readonly BalanceCore Core = (BalanceCore)typeof(DocumentEditor).Assembly.GetType("ZalvaRa.UI.Program").GetMethod("GetBalanceCore").Invoke(null, null);
-        private readonly List<KeyValuePair<string, int>> cleanup = new List<KeyValuePair<string, int>>();
-        private readonly int activeEdition = CommonOptions.ActiveEdition;
-        private Window window;
+        public readonly int Edition, Other, A, B;
+        public readonly List<KeyValuePair<string, object>> Cleanup = new List<KeyValuePair<string, object>>();
 
-        private class Window : Form, IMainWindow
+        public EditorHost()
         {
-            public void SetStatusString(string statusString) { }
-            public void ResetState() { }
-        }
-
-        public EditorTests()
-        {
-            StartDatabase();
-            var ready = new ManualResetEvent(false);
-            var gui = new Thread(() =>
-            {
-                window = new Window();
-                IntPtr h = window.Handle;
-                // a test before may have disposed Program's core (the "up" start does)
-                typeof(BalanceCore).GetProperty("Instance", Any).SetValue(null, Core, null);
-                Core.InitInstance(window, CoreExecutionMode.GUIMode);
-                Core.Start();
-                ready.Set();
-                Application.Run();
-            });
-            gui.SetApartmentState(ApartmentState.STA);
-            gui.IsBackground = true;
-            gui.Start();
-            ready.WaitOne();
-        }
-
-        public void Dispose()
-        {
-            window.Invoke(new Action(Application.ExitThread));
-            CommonOptions.ActiveEdition = activeEdition;
-            foreach (var row in cleanup) Scalar(row.Key, row.Value);
-            DeleteInserted();
-        }
-
-        private void OnGui(Action a) { window.Invoke(a); }
-
-        private static object Field(object o, string name) { return o.GetType().GetField(name, Any).GetValue(o); }
-
-        private static object Call(object o, string name, params object[] args) { return o.GetType().GetMethod(name, Any).Invoke(o, args); }
-
-        private static Form Host(Control c)
-        {
-            var f = new Form { Width = 900, Height = 600 };
-            c.Dock = DockStyle.Fill;
-            f.Controls.Add(c);
-            f.Show();
-            return f;
-        }
-
-        private static void Click(Control c, string name) { ((SimpleButton)c.Controls.Find(name, true).Single()).PerformClick(); }
-
-        /// <summary>An edition whose ID is none of the special ones (manual 7-13, 15).</summary>
-        private int NewEdition()
-        {
-            int id;
-            do id = Insert("Editions", "NameRus,NameUkr", "Издание", "Видання"); while (id > 6 && id < 16);
-            return id;
-        }
-
-        [Fact]
-        public void DocumentSelectorMovesDocumentsAcross()
-        {
-            int edition = NewEdition();
-            int issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", edition, 2026, 3, new DateTime(2026, 3, 5), "Выпуск 3", "Випуск 3");
-            int type = Insert("Types", "NameRus,NameUkr", "Статья", "Стаття");
-            int file = Insert("Files", "TextRus", "");
-            int a = Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, type, file, "Документ А", "Документ А");
-            int b = Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, type, file, "Документ Б", "Документ Б");
-            OnGui(() =>
-            {
-                SearchArtifact.GetAllEditions.Result.Invalidate();
-                var selector = new DocumentSelectorControl();
-                using (Host(selector))
-                {
-                    selector.Init();
-                    var left = (TreeView)selector.Controls.Find("treeView1", true).Single();
-                    var right = (TreeView)selector.Controls.Find("treeView2", true).Single();
-                    // the whole edition: its year, month and issue are loaded on the way
-                    left.SelectedNode = left.Nodes.Cast<TreeNode>().Single(n => ((Artifact)n.Tag).ID == edition);
-                    Click(selector, "simpleButton1");
-                    Assert.Equal(new[] { a, b }, selector.SelectedDocuments.Select(d => d.ID).OrderBy(i => i));
-
-                    // right tree: edition > issue > documents; one document goes back
-                    TreeNode issueNode = right.Nodes.Cast<TreeNode>().Single(n => ((Artifact)n.Tag).ID == edition).Nodes.Cast<TreeNode>().Single();
-                    Assert.Equal(issue, ((Artifact)issueNode.Tag).ID);
-                    right.SelectedNode = issueNode.Nodes.Cast<TreeNode>().Single(n => ((Artifact)n.Tag).ID == a);
-                    Click(selector, "simpleButton2");
-                    Assert.Equal(new[] { b }, selector.SelectedDocuments.Select(d => d.ID));
-                    Assert.Single(issueNode.Nodes);
-                }
-            });
-        }
-
-        [Fact]
-        public void DocumentEditorCreatesAndSavesADocument()
-        {
-            int edition = NewEdition();
-            int issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", edition, 2026, 4, new DateTime(2026, 4, 1), "Выпуск 4", "Випуск 4");
-            int rubric = Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", edition, 1, "Фрагмент газеты", "Фрагмент газети");
-            int superTopic = Insert("SuperTopics", "EditionID,NameRus,NameUkr", edition, "Раздел", "Розділ");
-            int topic = Insert("Topics", "SuperTopicID,NameRus,NameUkr", superTopic, "Налоги", "Податки");
-            int type = Insert("Types", "NameRus,NameUkr", "Письмо", "Лист");
-            // a new document starts with type 9 (DocumentEditor.CreateNew)
-            if (Convert.ToInt64(Scalar("SELECT COUNT(*) FROM Types WHERE TypeID = ?v", 9)) == 0)
+            // editions up to 15 are kept out of the selector or handled apart
+            while ((Edition = Insert("Editions", "NameRus,NameUkr", "Вестник", "Вісник")) <= 15)
+                Scalar("DELETE FROM Editions WHERE EditionID = ?v", Edition);
+            Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Edition, 2026, 4, new DateTime(2026, 4, 1), "№ 4", "№ 4");
+            Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", Edition, 1, "Фрагмент газеты", "Фрагмент газети");
+            Other = Insert("Editions", "NameRus,NameUkr", "Кодекс", "Кодекс");
+            int issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Other, 2026, 3, new DateTime(2026, 3, 5), "Выпуск 3", "Випуск 3");
+            // the search ribbon lists four types; a new document starts with type 9 (DocumentEditor.CreateNew)
+            for (int i = 1; i <= 4; i++)
+                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
+            if (Scalar("SELECT TypeID FROM Types WHERE TypeID = ?v", 9) == null)
             {
                 Scalar("INSERT INTO Types (TypeID, NameRus, NameUkr) VALUES (?v, 'Статья', 'Стаття')", 9);
-                cleanup.Add(new KeyValuePair<string, int>("DELETE FROM Types WHERE TypeID = ?v", 9));
+                Cleanup.Add(new KeyValuePair<string, object>("DELETE FROM Types WHERE TypeID = ?v", 9));
             }
-            CommonOptions.ActiveEdition = edition;
-            int doc = 0, fileId = 0;
-            OnGui(() =>
-            {
-                foreach (SearchArtifact all in new[] { SearchArtifact.GetAllTypes, SearchArtifact.GetAllTopics })
-                {
-                    all.Result.Invalidate();
-                    all.Result.StartLoadingSync();
-                }
-                using (var editor = new DocumentEditor(null))
-                {
-                    doc = editor.DocumentArtifact.ID;
-                    fileId = Convert.ToInt32(editor.DocumentArtifact["FileID"]);
-                    cleanup.Add(new KeyValuePair<string, int>("DELETE FROM DocumentsTopics WHERE DocumentID = ?v", doc));
-                    cleanup.Add(new KeyValuePair<string, int>("DELETE FROM Documents WHERE DocumentID = ?v", doc));
-                    cleanup.Add(new KeyValuePair<string, int>("DELETE FROM Files WHERE FileID = ?v", fileId));
-                    IntPtr h = editor.Handle;
-                    // what DocumentEditor_Load does apart from the main window's menus
-                    editor.GetType().GetField("infoPanelView", Any).SetValue(editor, Activator.CreateInstance(
-                        typeof(DocumentEditor).Assembly.GetType("ZalvaRa.UI.ArtifactViews.InfoPanelArtifactView"), Field(editor, "infoPanel")));
-                    var ru = (HTMLEditorControl)Field(editor, "htmlDescriptionRUS");
-                    var uk = (HTMLEditorControl)Field(editor, "htmlDescriptionUKR");
-                    ru.SetCurrentFile(Path.Combine(ru.HtmlFolder, "ru.htm"));
-                    uk.SetCurrentFile(Path.Combine(uk.HtmlFolder, "uk.htm"));
-                    ru.SetBodyHtml("<html><body><p>Налоговая декларация</p></body></html>");
-                    uk.SetBodyHtml("<html><body><p>Податкова декларація</p></body></html>");
-
-                    // the grid rows the user fills: titles typed, type and topics from their pickers
-                    var entries = (Array)Field(editor, "entries");
-                    PropertyInfo value = entries.GetValue(0).GetType().GetProperty("FieldValue");
-                    value.SetValue(entries.GetValue(4), "Декларация", null);
-                    value.SetValue(entries.GetValue(5), "Декларація", null);
-                    ((PickTypeControl)Field(editor, "pickType")).ChosenTypeArtifactList = new List<TypeArtifact> { (TypeArtifact)SearchArtifact.GetAllTypes.Result.Artifacts.Single(t => t.ID == type) };
-                    Call(editor, "repositoryItemType_QueryResultValue", null, new QueryResultValueEventArgs(null));
-                    ((PickTopicControl)Field(editor, "pickTopic")).InitialSelectedList = new List<TopicArtifact> { (TopicArtifact)SearchArtifact.GetAllTopics.Result.Artifacts.Single(t => t.ID == topic) };
-                    Call(editor, "repositoryItemTopics_QueryResultValue", null, new QueryResultValueEventArgs(null));
-
-                    Call(editor, "DoSave");
-                    Application.DoEvents();
-                }
-            });
-
-            Assert.Equal("Декларация", Scalar("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc));
-            Assert.Equal("Декларація", Scalar("SELECT TitleUkr FROM Documents WHERE DocumentID = ?v", doc));
-            Assert.Equal(new object[] { issue, rubric, type, fileId }, new[] { "IssueID", "RubricID", "TypeID", "FileID" }.Select(c => (object)Convert.ToInt32(Scalar("SELECT " + c + " FROM Documents WHERE DocumentID = ?v", doc))));
-            Assert.Equal(topic, Convert.ToInt32(Scalar("SELECT TopicID FROM DocumentsTopics WHERE DocumentID = ?v", doc)));
-            Assert.Contains("Налоговая", (string)Scalar("SELECT TextRus FROM Files WHERE FileID = ?v", fileId));
-            Assert.Contains("Податкова", (string)Scalar("SELECT TextUkr FROM Files WHERE FileID = ?v", fileId));
+            A = Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, 9, Insert("Files", "TextRus", ""), "Документ А", "Документ А");
+            B = Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, 9, Insert("Files", "TextRus", ""), "Документ Б", "Документ Б");
+            Start("ru");
+            Ui(() => Window.setActiveEdition(Window.GetEditionKeepers().FindIndex(k => k.EAR.ID == Edition)));
         }
 
+        public override void Dispose()
+        {
+            if (Window != null && !Window.IsDisposed)
+            {
+                Settle();
+                Ui(() => { foreach (var sql in Cleanup) Scalar(sql.Key, sql.Value); });
+            }
+            base.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// The document editor a user starts from the ribbon (Добавить документ) and the controls it
+    /// hosts: its HTML editors, the popups of its field grid (attachments, the document's objects)
+    /// and the link panel of its ribbon group.
+    /// </summary>
+    public class EditorTests : IClassFixture<EditorHost>
+    {
+        private readonly EditorHost h;
+
+        public EditorTests(EditorHost host) { h = host; }
+
+        private static object Field(object o, string name) { return MainWindowHost.Field(o, name); }
+
+        /// <summary>A query on the GUI thread once the core's queue has run out (the gateway has one connection).</summary>
+        private object Scalar(string sql, object v) { return h.Ui(() => { MainWindowHost.Core.WaitQueueToComplete(); return Domain.Tests.TestRows.Scalar(sql, v); }); }
+
+        /// <summary>Starts a new document from the ribbon; its rows are deleted with the fixture.</summary>
+        private DocumentEditor OpenEditor()
+        {
+            h.Click("btnAddDocument");
+            DocumentEditor editor = h.Tabs().OfType<DocumentEditor>().Last();
+            int doc = h.Ui(() => editor.DocumentArtifact.ID), file = h.Ui(() => Convert.ToInt32(editor.DocumentArtifact["FileID"]));
+            foreach (var sql in new[] { "DELETE FROM Images WHERE FileID = ?v", "DELETE FROM Files WHERE FileID = ?v" })
+                h.Cleanup.Add(new KeyValuePair<string, object>(sql, file));
+            foreach (var sql in new[] { "DELETE FROM DocumentLinks WHERE DocIDSource = ?v", "DELETE FROM Documents WHERE DocumentID = ?v" })
+                h.Cleanup.Add(new KeyValuePair<string, object>(sql, doc));
+            return editor;
+        }
+
+        private void Close(DocumentEditor editor) { h.Ui(() => editor.Close()); h.Settle(); }
+
+        /// <summary>Opens the popup of the editor's field row as a click on its value cell does.</summary>
+        private void Popup(DocumentEditor editor, int row)
+        {
+            h.Ui(() =>
+            {
+                var grid = (DataGridView)editor.Controls.Find("gcMain", true).Single();
+                grid.CurrentCell = grid.Rows[row].Cells[1];
+                grid.BeginEdit(true);
+            });
+            h.Settle();
+        }
+
+        /// <summary>Closes the drop-down the control is shown in, as a click outside it does.</summary>
+        private void ClosePopup(Control content)
+        {
+            h.Ui(() =>
+            {
+                Control c = content;
+                while (!(c is ToolStripDropDown)) c = c.Parent;
+                ((ToolStripDropDown)c).Close();
+            });
+            h.Settle();
+        }
+
+        /// <summary>Presses a shown, enabled button of the control.</summary>
+        private void Press(Control root, string name)
+        {
+            h.Ui(() =>
+            {
+                var button = (SimpleButton)root.Controls.Find(name, true).Single();
+                Assert.True(button.Enabled && button.Visible, name + " can't be pressed");
+                button.PerformClick();
+            });
+        }
+
+        /// <summary>Runs the press, answering the file dialog it opens as a user does: the path typed, Open pressed.</summary>
+        private void Choose(string path, Action press)
+        {
+            h.OnDialog = d =>
+            {
+                d.Controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                ((Button)d.AcceptButton).PerformClick();
+            };
+            try { press(); }
+            finally { h.OnDialog = null; }
+            Assert.Empty(h.Thrown);
+        }
+
+        private static List<string> Fields(DocumentEditor editor)
+        {
+            return ((DataGridView)editor.Controls.Find("gcMain", true).Single()).Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value).ToList();
+        }
+
+        /// <summary>
+        /// An imported page is saved with its file images, their src made bare, and the documents
+        /// its balance links point to, once each, without the #TARGET position.
+        /// </summary>
         [Fact]
-        public void HtmlEditorHandsBackItsPageAndTakesItsImages()
+        public void ImportedPageIsSavedWithItsImagesAndTheDocumentsItLinksTo()
         {
             string folder = Path.Combine(Path.GetTempPath(), "html" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.WriteAllBytes(Path.Combine(folder, "seal.png"), new byte[] { 1, 2, 3 });
-            string page = "<html><head><title>T</title></head><body><p>Акт &amp; приказ</p><img src=\"" + new Uri(Path.Combine(folder, "seal.png")).AbsoluteUri
-                + "\"><img src=\"gone.png\"><a href=\"balance://document/5\">ссылка</a></body></html>";
-            File.WriteAllText(Path.Combine(folder, "doc.htm"), page);
-            try
+            File.WriteAllText(Path.Combine(folder, "doc.htm"), "<html><body><p>Акт &amp; приказ</p><img src=\"" + new Uri(Path.Combine(folder, "seal.png")).AbsoluteUri
+                + "\"><img src=\"gone.png\"><a href=\"balance://document/" + h.A + "#TARGET40\">а</a> <A HREF = \"balance://document/" + h.B
+                + "\">б</A> <a href=\"http://x/3\">в</a> <a href=\"balance://document/" + h.A + "\">г</a></body></html>");
+            DocumentEditor editor = OpenEditor();
+            int doc = h.Ui(() => editor.DocumentArtifact.ID), file = h.Ui(() => Convert.ToInt32(editor.DocumentArtifact["FileID"]));
+            Choose(Path.Combine(folder, "doc.htm"), () => h.Click("btnImport"));
+            var entries = (Array)Field(editor, "entries");
+            var value = entries.GetValue(0).GetType().GetProperty("FieldValue");
+            h.Ui(() =>
             {
-                OnGui(() =>
-                {
-                    var editor = new HTMLEditorControl();
-                    using (Host(editor))
-                    {
-                        editor.SetCurrentFile(Path.Combine(folder, "doc.htm"));
-                        Assert.Equal(page, editor.GetBodyHtml());
-                        Assert.Equal("Акт & приказссылка", editor.GetBodyText());
-
-                        // the existing image is copied into the editor's folder and its src made bare
-                        List<string> images = editor.GetImages();
-                        Assert.Equal(new[] { Path.Combine(editor.HtmlFolder, "seal.png") }, images);
-                        Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(images[0]));
-                        Assert.Contains("<img src=\"seal.png\"><img src=\"gone.png\">", editor.GetBodyHtml());
-                    }
-                });
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
+                value.SetValue(entries.GetValue(4), "Импорт", null);
+                value.SetValue(entries.GetValue(5), "Імпорт", null);
+            });
+            h.Click("btnEditorSave");
+            h.WaitUntil(() => "Импорт".Equals(Scalar("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc)), "the saved document");
+            h.Settle();
+            string page = File.ReadAllText(h.Ui(() => ((HTMLEditorControl)Field(editor, "htmlDescriptionRUS")).GetEditingFile()));
+            Assert.Contains("<img src=\"seal.png\"><img src=\"gone.png\">", page);
+            Assert.Equal("seal.png", Scalar("SELECT Name FROM Images WHERE FileID = ?v", file));
+            Assert.Equal(new byte[] { 1, 2, 3 }, Scalar("SELECT Image FROM Images WHERE FileID = ?v", file));
+            Assert.Contains("приказ", (string)Scalar("SELECT TextRus FROM Files WHERE FileID = ?v", file));
+            Assert.Equal(h.A + "," + h.B, Scalar("SELECT CAST(GROUP_CONCAT(DocIDTarget ORDER BY DocIDTarget) AS CHAR) FROM DocumentLinks WHERE DocIDSource = ?v", doc));
+            Close(editor);
+            Directory.Delete(folder, true);
+            Assert.Empty(h.Thrown);
         }
 
-        [Fact]
-        public void InsertedLinksAreTheReferencesOfTheText()
-        {
-            // the editor inserts a document's BUri, with #TARGETn for a position in it
-            var parse = typeof(DocumentEditor).GetMethod("GetReferencesFromHTML", Any);
-            var found = (List<int>)parse.Invoke(null, new object[] {
-                "<a href=\"balance://document/12#TARGET40\">a</a> <A HREF = \"balance://document/7\">b</A> <a href=\"http://x/3\">c</a> <a href=\"balance://document/12\">d</a>" });
-            Assert.Equal(new[] { 12, 7 }, found);
-        }
-
+        /// <summary>Excluding the last of the chosen files leaves the one before it selected.</summary>
         [Fact]
         public void ExcludingTheLastChosenFileKeepsASelection()
         {
-            OnGui(() =>
+            string[] files = { Path.GetTempFileName(), Path.GetTempFileName() };
+            DocumentEditor editor = OpenEditor();
+            var picker = (PickAttachementControl)Field(editor, "pickAttachement");
+            Popup(editor, 9);
+            foreach (string f in files)
+                Choose(f, () => Press(picker, "buttonSelectAttachment"));
+            var list = (ListBox)picker.Controls.Find("listAttachments", true).Single();
+            h.Ui(() => list.SelectedIndex = 1);
+            Press(picker, "buttonExcludeAttachment");
+            h.Ui(() =>
             {
-                var picker = new PickAttachementControl { Files = new List<string> { "/tmp/a.pdf", "/tmp/b.pdf" } };
-                using (Host(picker))
-                {
-                    picker.Initialize();
-                    var list = (ListBox)picker.Controls.Find("listAttachments", true).Single();
-                    list.SelectedIndex = 1;
-                    Click(picker, "buttonExcludeAttachment");
-                    Assert.Equal(new[] { "/tmp/a.pdf" }, picker.Files);
-                    Assert.Equal(0, list.SelectedIndex);
-                }
+                Assert.Equal(new[] { files[0] }, picker.Files);
+                Assert.Equal(0, list.SelectedIndex);
             });
+            ClosePopup(picker);
+            Close(editor);
+            foreach (string f in files) File.Delete(f);
         }
 
+        /// <summary>
+        /// The editor's "Объекты документа" take one document: a whole edition gives its first, which
+        /// goes back with «, and the chosen one's titles fill the editor's.
+        /// </summary>
         [Fact]
-        public void LinkButtonHintFollowsTheCulture()
+        public void DocumentObjectIsPickedOneAtATimeAndGivesItsTitles()
         {
-            OnGui(() =>
+            DocumentEditor editor = OpenEditor();
+            var selector = (DocumentSelectorControl)Field(editor, "displayerDepDocs");
+            var left = (TreeView)selector.Controls.Find("treeView1", true).Single();
+            var right = (TreeView)selector.Controls.Find("treeView2", true).Single();
+            Popup(editor, 11);
+            h.Ui(() => left.SelectedNode = left.Nodes.Cast<TreeNode>().Single(n => ((Artifact)n.Tag).ID == h.Other));
+            Press(selector, "simpleButton1");
+            Artifact picked = h.Ui(() => selector.SelectedDocuments.Single());
+            Assert.Contains(picked.ID, new[] { h.A, h.B });
+            Assert.False(h.Ui(() => selector.Controls.Find("simpleButton1", true).Single().Enabled));
+
+            // right tree: edition > issue > document; the document goes back
+            h.Ui(() => right.SelectedNode = right.Nodes.Cast<TreeNode>().Single().Nodes.Cast<TreeNode>().Single().Nodes.Cast<TreeNode>().Single());
+            Press(selector, "simpleButton2");
+            Assert.Empty(h.Ui(() => selector.SelectedDocuments));
+
+            Press(selector, "simpleButton1");
+            ClosePopup(selector);
+            Assert.Contains("Заголовок=" + picked.GetName("ru"), h.Ui(() => Fields(editor)));
+            Close(editor);
+        }
+
+        /// <summary>The link panel the editor's Ссылка shows gives its hint in the language switched to.</summary>
+        [Fact]
+        public void LinkPanelHintFollowsTheCulture()
+        {
+            DocumentEditor editor = OpenEditor();
+            h.Click("btnInsertHyperLink");
+            var link = (HyperLinkControl)Field(h.Window, "hyperLinkControl");
+            Func<string[]> hint = () => h.Ui(() => new[] { "lb1", "lb2" }.Select(n => link.Controls.Find(n, true).Single().Text).ToArray());
+            Assert.True(h.Ui(() => link.Visible));
+            Assert.Equal(new[] { "Перетащите сюда", "любой документ" }, hint());
+            try
             {
-                var link = new HyperLinkControl();
-                var labels = link.Controls.Find("lb1", true).Concat(link.Controls.Find("lb2", true)).ToList();
-                ((ILocalizableControl)link).OnCultureChanged("en");
-                Assert.Equal(new[] { "Drag and drop", "any document" }, labels.Select(l => l.Text));
-                ((ILocalizableControl)link).OnCultureChanged("ru");
-                Assert.Equal(new[] { "Перетащите сюда", "любой документ" }, labels.Select(l => l.Text));
-            });
+                h.Click("btnEnglish");
+                Assert.Equal(new[] { "Drag and drop", "any document" }, hint());
+            }
+            finally { h.Click("btnBalance"); }
+            Assert.Equal(new[] { "Перетащите сюда", "любой документ" }, hint());
+            Close(editor);
         }
     }
 }

@@ -678,6 +678,7 @@ namespace ZalvaRa.UI.Forms
 			this.cbFontEdit,
 			this.btnInsertHyperLink,
 			this.btnEditorDreamweaver,
+			this.btnImport,
 			this.bcm,
 			this.btnBold,
 			this.btnItalic,
@@ -1140,6 +1141,7 @@ namespace ZalvaRa.UI.Forms
 			this.cbFontEdit.Name = "cbFontEdit";
 			this.btnInsertHyperLink.Name = "btnInsertHyperLink";
 			this.btnEditorDreamweaver.Name = "btnEditorDreamweaver";
+			this.btnImport.Name = "btnImport";
 			this.rpgEditor.Name = "rpgEditor";
 			this.rpgEditor.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] {
 			this.btnEditorSave,
@@ -1153,7 +1155,8 @@ namespace ZalvaRa.UI.Forms
 			this.btnEditorJustify,
 			this.cbFontEdit,
 			this.btnInsertHyperLink,
-			this.btnEditorDreamweaver});
+			this.btnEditorDreamweaver,
+			this.btnImport});
 			resources.ApplyResources(this.rpgEditor, "rpgEditor");
 			this.axf.Groups.Add(this.rpgEditor);
 			foreach (DevExpress.XtraBars.BarItemLink link in this.rpgEditor.ItemLinks)
