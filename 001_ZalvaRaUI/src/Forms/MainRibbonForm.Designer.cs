@@ -679,6 +679,10 @@ namespace ZalvaRa.UI.Forms
 			this.btnInsertHyperLink,
 			this.btnEditorDreamweaver,
 			this.btnImport,
+			this.btnOpenInWord,
+			this.btnOpenInFP,
+			this.btnRemoveHyperLink,
+			this.btnInsertImage,
 			this.bcm,
 			this.btnBold,
 			this.btnItalic,
@@ -1142,6 +1146,10 @@ namespace ZalvaRa.UI.Forms
 			this.btnInsertHyperLink.Name = "btnInsertHyperLink";
 			this.btnEditorDreamweaver.Name = "btnEditorDreamweaver";
 			this.btnImport.Name = "btnImport";
+			this.btnOpenInWord.Name = "btnOpenInWord";
+			this.btnOpenInFP.Name = "btnOpenInFP";
+			this.btnRemoveHyperLink.Name = "btnRemoveHyperLink";
+			this.btnInsertImage.Name = "btnInsertImage";
 			this.rpgEditor.Name = "rpgEditor";
 			this.rpgEditor.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] {
 			this.btnEditorSave,
@@ -1156,7 +1164,11 @@ namespace ZalvaRa.UI.Forms
 			this.cbFontEdit,
 			this.btnInsertHyperLink,
 			this.btnEditorDreamweaver,
-			this.btnImport});
+			this.btnImport,
+			this.btnOpenInWord,
+			this.btnOpenInFP,
+			this.btnRemoveHyperLink,
+			this.btnInsertImage});
 			resources.ApplyResources(this.rpgEditor, "rpgEditor");
 			this.axf.Groups.Add(this.rpgEditor);
 			foreach (DevExpress.XtraBars.BarItemLink link in this.rpgEditor.ItemLinks)
