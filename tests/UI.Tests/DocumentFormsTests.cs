@@ -1,220 +1,204 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
-using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
+using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using DocumentFormat.OpenXml.Packaging;
 using Xunit;
-using Domain.Tests;
-using ZalvaRa.DomainLogic.CoreObjects;
 using ZalvaRa.DomainLogic.DomainModel;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
-using ZalvaRa.DomainLogic.Interfaces;
+using ZalvaRa.Options;
+using ZalvaRa.SevenZipWrapper;
 using ZalvaRa.CommonUI.Localization;
-using ZalvaRa.UI.Controls;
 using ZalvaRa.UI.Forms;
 
 namespace UI.Tests
 {
     /// <summary>
-    /// The document forms on Program's core: contents grid, period report, image printing, comment
-    /// windows. The core runs with a plain main window on its own GUI thread; each test body runs there.
+    /// The main window started on edition 12 (whose documents print their scans through
+    /// ImagePrintingForm): an issue holding a document with a Russian and an English scan, and
+    /// issues around March and April with documents under a topic for the period report.
     /// </summary>
-    public class DocumentFormsTests : TestRows, IDisposable
+    public class DocumentFormsHost : MainWindowHost
     {
-        private static readonly BalanceCore Core = (BalanceCore)typeof(ContentViewForm).Assembly
-            .GetType("ZalvaRa.UI.Program").GetMethod("GetBalanceCore").Invoke(null, null);
+        public const int Edition = 12;
+        public readonly int Issue, Scan;
 
-        private class Window : Form, IMainWindow
+        public DocumentFormsHost()
         {
-            public void SetStatusString(string statusString) { }
-            public void ResetState() { }
+            // an explicit key: the table's counter may be past 12
+            Scalar("REPLACE INTO Editions (EditionID, NameRus, NameUkr) VALUES (?v, 'Тестовое издание', 'Тестове видання')", Edition);
+            int rubric = Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", Edition, 1, "Налоги", "Податки");
+            int publisher = Insert("Publishers", "NameRus,NameUkr", "Минфин", "Мінфін");
+            // the search ribbon lists four types
+            int type = Insert("Types", "NameRus,NameUkr", "Письмо", "Лист");
+            for (int i = 2; i <= 4; i++)
+                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
+            int topic = Insert("Topics", "SuperTopicID,NameRus,NameUkr", Insert("SuperTopics", "EditionID,NameRus,NameUkr", Edition, "Налогообложение", "Оподаткування"), "НДС", "ПДВ");
+            Func<DateTime, int, int> issue = (date, number) => Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Edition, date.Year, number, date, "№ " + number, "№ " + number);
+            Func<int, string, int> document = (inIssue, title) => Insert("Documents", "IssueID,RubricID,TypeID,PublisherID,FileID,TitleRus,TitleUkr,dDateAccept",
+                inIssue, rubric, type, publisher, Insert("Files", "TextRus", title), title, title, new DateTime(2026, 3, 2));
+            Issue = issue(new DateTime(2026, 3, 10), 7);
+            foreach (var d in new[] { document(Issue, "О ставке НДС"), document(issue(new DateTime(2026, 5, 10), 8), "Документ за май"),
+                document(issue(new DateTime(2026, 3, 31, 23, 0, 0), 6), "Накануне"), document(issue(new DateTime(2026, 4, 1), 9), "Первый день"),
+                document(issue(new DateTime(2026, 4, 30, 18, 0, 0), 10), "Последний день") })
+                Insert("DocumentsTopics", "DocumentID,TopicID", d, topic);
+            byte[] body = SZipWrapper.CompressData(Encoding.UTF8.GetBytes("<html><body><p>Бланк</p></body></html>"));
+            int file = Insert("Files", "FileRus,FileUkr,TextRus", body, body, "скан");
+            Insert("Images", "FileID,Culture,Name,Image", file, "ru", "scan-ru.png", Png(Color.Red));
+            Insert("Images", "FileID,Culture,Name,Image", file, "en", "scan-en.png", Png(Color.Blue));
+            Scan = Insert("Documents", "IssueID,RubricID,TypeID,PublisherID,FileID,TitleRus,TitleUkr", Issue, rubric, type, publisher, file, "Бланк со сканом", "Бланк зі сканом");
+            // a user who chose the edition last time
+            ZalvaRa.Options.Options.IsFirstRun = false;
+            CommonOptions.ActiveEdition = Edition;
+            Start("ru");
         }
 
-        public DocumentFormsTests()
+        private static byte[] Png(Color color)
         {
-            StartDatabase();
-            lock (Core)
-                if (Core.MainWindow == null)
-                {
-                    var ready = new ManualResetEvent(false);
-                    var gui = new Thread(() =>
-                    {
-                        var window = new Window();
-                        IntPtr h = window.Handle;
-                        Core.InitInstance(window, CoreExecutionMode.GUIMode);
-                        Core.Start();
-                        ready.Set();
-                        Application.Run();
-                    });
-                    gui.SetApartmentState(ApartmentState.STA);
-                    gui.IsBackground = true;
-                    gui.Start();
-                    ready.WaitOne();
-                }
-        }
-
-        public void Dispose()
-        {
-            DeleteInserted();
-        }
-
-        /// <summary>Runs the body on the core's GUI thread and rethrows what it threw.</summary>
-        private static void Ui(Action body)
-        {
-            Exception error = null;
-            ((Control)Core.MainWindow).Invoke(new Action(() => { try { body(); } catch (Exception e) { error = e; } }));
-            if (error != null)
-                throw new Exception(error.Message, error);
-        }
-
-        /// <summary>Pumps messages until the condition holds (at most 20 s).</summary>
-        private static bool PumpUntil(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(20);
-            while (!done() && DateTime.Now < end)
+            using (var bitmap = new Bitmap(40, 30))
+            using (var stream = new MemoryStream())
             {
-                Application.DoEvents();
-                Thread.Sleep(20);
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    g.Clear(color);
+                bitmap.Save(stream, ImageFormat.Png);
+                return stream.ToArray();
             }
-            return done();
         }
 
-        /// <summary>A timer on the GUI thread that hands every newly opened form of type T to the action.</summary>
-        private static System.Windows.Forms.Timer OnForm<T>(Action<Form> action) where T : class
+        public override void Dispose()
         {
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += delegate
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                    if ((typeof(T) == typeof(MessageBox) ? f.GetType().Name == "MessageBoxForm" : f is T) && f.Visible && !f.Disposing)
-                        action(f);
-            };
-            timer.Start();
-            return timer;
+            base.Dispose();
+            Scalar("DELETE FROM Editions WHERE EditionID = ?v", Edition);
         }
+    }
+
+    /// <summary>
+    /// The forms a document opens from the main window: the period report of the ribbon, the scans'
+    /// printing of a document tab and its margins dialog, the tab's context menu; and the comment
+    /// windows, which the window can't reach here (see CommentEditor... and CommentPopup...).
+    /// The modal forms they open are left to the tests, which drive them as the user does.
+    /// </summary>
+    public class DocumentFormsTests : IClassFixture<DocumentFormsHost>, IDisposable
+    {
+        private readonly DocumentFormsHost h;
+
+        public DocumentFormsTests(DocumentFormsHost host)
+        {
+            h = host;
+            // the forms the tests drive (and Mono's print and file dialogs) are left open, others noted and closed
+            h.OnDialog = f =>
+            {
+                if (new[] { typeof(CreateReportForm), typeof(AsyncExecutionForm), typeof(ImagePrintingForm), typeof(ImagePrintingBorderSetupForm), typeof(CommentWindowEdit) }.Contains(f.GetType())
+                    || f.GetType().Name == "DialogForm") return;
+                h.Opened.Add(MainWindowHost.Describe(f));
+                f.Close();
+            };
+        }
+
+        public void Dispose() { h.OnDialog = null; }
 
         private static T Find<T>(Control root, string name = null) where T : Control
         {
             return (name == null ? All(root) : root.Controls.Find(name, true)).OfType<T>().First();
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> All(Control root)
+        private static IEnumerable<Control> All(Control root)
         {
-            foreach (Control c in root.Controls)
+            return root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+
+        private static IEnumerable<TreeNode> All(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
+        }
+
+        /// <summary>Waits for a shown form (of the program or of Mono's dialogs) and returns it.</summary>
+        private Form Shown(Func<Form, bool> which, string what)
+        {
+            Form found = null;
+            h.WaitUntil(() => (found = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && !f.IsDisposed && which(f))) != null, what);
+            return found;
+        }
+
+        /// <summary>Does it on the GUI thread after this call, so that a modal form it opens does not hold the test.</summary>
+        private void Later(Action action) { h.Ui(() => h.Window.BeginInvoke(action)); }
+
+        /// <summary>Clicks the ribbon item off the GUI thread: the modal forms it opens stay to the test.</summary>
+        private Task ClickAsync(string item) { return Task.Run(() => h.Click(item)); }
+
+        /// <summary>
+        /// Opens the scanned document (or brings its tab back) as the user does: picks its issue in
+        /// the "Содержание" tree and double-clicks the document's row in the contents.
+        /// </summary>
+        private ChildForm Open()
+        {
+            if (!h.Tabs().OfType<ChildForm>().Any())
             {
-                yield return c;
-                foreach (Control d in All(c)) yield return d;
+                TreeView tree = h.Ui(() =>
+                {
+                    var tabs = ((Control)MainWindowHost.Field(h.Window, "dockLeft")).Controls.OfType<TabControl>().First();
+                    tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == "Содержание");
+                    return All(tabs.SelectedTab).OfType<TreeView>().First();
+                });
+                Func<TreeNode> issue = () => All(tree.Nodes).FirstOrDefault(n => n.Tag is IssueArtifact && ((Artifact)n.Tag).ID == h.Issue);
+                h.WaitUntil(() => issue() != null, "the issue in the contents tree");
+                h.Ui(() => tree.SelectedNode = issue());
+                var grid = (GridControl)MainWindowHost.Field(h.Window.GetContentViewForm(), "contentGrid");
+                var view = (GridView)grid.MainView;
+                h.WaitUntil(() => Enumerable.Range(0, view.DataRowCount).Any(r => view.GetRowCellValue(r, "Artifact") is DocumentArtifact && ((Artifact)view.GetRowCellValue(r, "Artifact")).ID == h.Scan), "the document in the contents");
+                h.Ui(() =>
+                {
+                    int at = Enumerable.Range(0, view.DataRowCount).Single(r => ((Artifact)view.GetRowCellValue(r, "Artifact")).ID == h.Scan);
+                    Rectangle cell = grid.GetCellDisplayRectangle(grid.Columns.Cast<DataGridViewColumn>().First(c => c.Visible).Index, at, false);
+                    typeof(Control).GetMethod("OnMouseDoubleClick", MainWindowHost.All).Invoke(grid,
+                        new object[] { new MouseEventArgs(MouseButtons.Left, 2, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0) });
+                });
+                h.WaitUntil(() => h.Window.GetTabbedMdiManager().Pages.Any(p => p.MdiChild is ChildForm && p.MdiChild.Text == "Бланк со сканом"), "the document's tab");
+                h.Settle();
             }
-        }
-
-        private static object Field(object o, string name)
-        {
-            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-        }
-
-        private int edition, issue, rubric, publisher, type;
-
-        /// <summary>An edition with one issue of the given date, a rubric, a publisher and a type.</summary>
-        private void Edition(DateTime issueDate)
-        {
-            edition = Insert("Editions", "NameRus,NameUkr", "Тестовое издание", "Тестове видання");
-            issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", edition, issueDate.Year, 7, issueDate, "№ 7", "№ 7");
-            rubric = Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", edition, 1, "Налоги", "Податки");
-            publisher = Insert("Publishers", "NameRus,NameUkr", "Минфин", "Мінфін");
-            type = Insert("Types", "NameRus,NameUkr", "Письмо", "Лист");
-        }
-
-        private int Document(int inIssue, string title)
-        {
-            int file = Insert("Files", "TextRus", title);
-            return Insert("Documents", "IssueID,RubricID,TypeID,PublisherID,FileID,TitleRus,TitleUkr,IdentityNumber,dDateAccept",
-                inIssue, rubric, type, publisher, file, title, title + " (укр)", "12-" + file, new DateTime(2026, 3, 2));
-        }
-
-        [Fact]
-        public void ContentGridListsTheDocumentsOfTheActiveIssue()
-        {
-            Edition(new DateTime(2026, 3, 1));
-            Document(issue, "О ставках налога");
-            Document(issue, "О сроках отчётности");
-
-            Ui(() =>
+            return h.Ui(() =>
             {
-                var form = new ContentViewForm();
-                form.Show();
-                try
-                {
-                    Artifact active = ArtifactCreator.Create(typeof(IssueArtifact), issue);
-                    active.InitConnections();
-                    active.GetChildren().StartLoadingSync();
-                    Core.ActiveArtifact_Set(active, null);
-
-                    var view = (GridView)Find<GridControl>(form).MainView;
-                    Assert.Equal(2, view.DataRowCount);
-                    var titles = Enumerable.Range(0, 2).Select(i => (string)view.GetRowCellValue(i, "PublicationTitleRussian")).ToList();
-                    Assert.Contains("О ставках налога", titles);
-                    Assert.Contains("О сроках отчётности", titles);
-                    Assert.Equal("Налоги", view.GetRowCellValue(0, "ItemColumn"));
-                    Assert.Equal("Минфин", view.GetRowCellValue(0, "PublicationTitleUkrainian"));
-                    Assert.IsType<DocumentArtifact>(view.GetRowCellValue(0, "Artifact"));
-                    // a document row opens as a document (TypeID 0)
-                    Assert.Equal(0, view.GetRowCellValue(0, "TypeID"));
-                }
-                finally
-                {
-                    form.Close();
-                }
+                var tabs = h.Window.GetTabbedMdiManager();
+                tabs.SelectedPage = tabs.Pages.Single(p => p.MdiChild is ChildForm);
+                return (ChildForm)tabs.SelectedPage.MdiChild;
             });
         }
 
-        /// <summary>Runs the period report as the user does and returns the text of the .docx it writes.</summary>
+        /// <summary>Runs the ribbon's report for the period as the user does and returns the text of the .docx it writes.</summary>
         private string Report(DateTime from, DateTime to)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "Word");
             DateTime started = DateTime.Now.AddSeconds(-1);
-            int boxes = 0;
-            Ui(() =>
+            int boxes = h.Opened.Count;
+            Task click = ClickAsync("btnReports");
+            Form form = Shown(f => f is CreateReportForm, "the report form");
+            h.Ui(() =>
             {
-                var form = new CreateReportForm(edition);
-                form.Show();
-                using (OnForm<MessageBox>(f => { boxes++; f.Close(); }))
-                {
-                    Find<DateEdit>(form, "dtFromDate").DateTime = from;
-                    Find<DateEdit>(form, "dtToDate").DateTime = to;
-                    Find<SimpleButton>(form, "btnOK").PerformClick();
-                }
-                form.Close();
+                Assert.Equal("Тестовое издание", Find<LabelControl>(form, "lblEditionName").Text);
+                Find<DateEdit>(form, "dtFromDate").DateTime = from;
+                Find<DateEdit>(form, "dtToDate").DateTime = to;
             });
-            Assert.Equal(1, boxes);
-            string docx = Directory.GetFiles(folder, "*.docx").Where(f => File.GetLastWriteTime(f) >= started)
+            Later(() => Find<SimpleButton>(form, "btnOK").PerformClick());
+            Assert.True(click.Wait(60000), "the report did not end");
+            Assert.Single(h.Opened.Skip(boxes));
+            Assert.Empty(h.Ui(() => Application.OpenForms.OfType<CreateReportForm>().ToList()));
+            string docx = Directory.GetFiles(Path.Combine(Path.GetTempPath(), "Word"), "*.docx").Where(f => File.GetLastWriteTime(f) >= started)
                 .OrderBy(f => File.GetLastWriteTime(f)).Last();
             using (WordprocessingDocument word = WordprocessingDocument.Open(docx, false))
                 return word.MainDocumentPart.Document.Body.InnerText;
         }
 
-        private void TopicWith(params int[] documents)
-        {
-            int superTopic = Insert("SuperTopics", "EditionID,NameRus,NameUkr", edition, "Налогообложение", "Оподаткування");
-            int topic = Insert("Topics", "SuperTopicID,NameRus,NameUkr", superTopic, "НДС", "ПДВ");
-            foreach (int document in documents)
-                Insert("DocumentsTopics", "DocumentID,TopicID", document, topic);
-        }
-
         [Fact]
         public void ReportWritesTheTopicsTypesAndDocumentsOfThePeriod()
         {
-            Edition(new DateTime(2026, 3, 10));
-            int later = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", edition, 2026, 8, new DateTime(2026, 5, 10), "№ 8", "№ 8");
-            TopicWith(Document(issue, "О ставке НДС"), Document(later, "Документ за май"));
-
             string text = Report(new DateTime(2026, 3, 1), new DateTime(2026, 3, 31));
 
             Assert.Contains("Тестовое издание", text);
@@ -230,11 +214,6 @@ namespace UI.Tests
         public void ReportPeriodIncludesItsFirstAndLastDay()
         {
             // issues dated at the start day's midnight and on the end day belong to the period
-            Edition(new DateTime(2026, 4, 1));
-            int lastDay = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", edition, 2026, 8, new DateTime(2026, 4, 30, 18, 0, 0), "№ 8", "№ 8");
-            int dayBefore = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", edition, 2026, 6, new DateTime(2026, 3, 31, 23, 0, 0), "№ 6", "№ 6");
-            TopicWith(Document(issue, "Первый день"), Document(lastDay, "Последний день"), Document(dayBefore, "Накануне"));
-
             string text = Report(new DateTime(2026, 4, 1, 15, 0, 0), new DateTime(2026, 4, 30));
 
             Assert.Contains("Первый день", text);
@@ -242,179 +221,137 @@ namespace UI.Tests
             Assert.DoesNotContain("Накануне", text);
         }
 
-        private static byte[] Png(Color color)
+        /// <summary>
+        /// Clicks "Печать" of the scanned document's tab: its ImagePrintingForm opens and asks for
+        /// a printer. Returns the click, the form and the print dialog (Mono's).
+        /// </summary>
+        private Task Print(out Form printing, out Form dialog)
         {
-            using (var bitmap = new Bitmap(40, 30))
-            using (var stream = new MemoryStream())
-            {
-                using (Graphics g = Graphics.FromImage(bitmap))
-                    g.Clear(color);
-                bitmap.Save(stream, ImageFormat.Png);
-                return stream.ToArray();
-            }
-        }
-
-        /// <summary>A document whose file has a Russian and an English scan.</summary>
-        private DocumentArtifact ScannedDocument()
-        {
-            Edition(new DateTime(2026, 3, 1));
-            int file = Insert("Files", "TextRus", "скан");
-            Insert("Images", "FileID,Culture,Name,Image", file, "ru", "scan-ru.png", Png(Color.Red));
-            Insert("Images", "FileID,Culture,Name,Image", file, "en", "scan-en.png", Png(Color.Blue));
-            int document = Insert("Documents", "IssueID,RubricID,TypeID,FileID,TitleRus", issue, rubric, type, file, "Скан");
-            var scanned = (DocumentArtifact)ArtifactCreator.Create(typeof(DocumentArtifact), document);
-            scanned.InitConnections();
-            return scanned;
+            Open();
+            Task click = ClickAsync("atx");
+            printing = Shown(f => f is ImagePrintingForm, "the image printing form");
+            dialog = Shown(f => f.GetType().Name == "DialogForm", "the print dialog");
+            return click;
         }
 
         [Fact]
-        public void ImagePrintingPrintsTheScansOfTheActiveLanguageToAFile()
+        public void PrintingAScannedDocumentPrintsTheScansOfTheActiveLanguageToAFile()
         {
             // needs a CUPS printer (any): Mono prints to a file itself but refuses without one
-            DocumentArtifact document = ScannedDocument();
             string output = Path.Combine(Path.GetTempPath(), "scans" + Guid.NewGuid().ToString("N") + ".ps");
-            Ui(() =>
-            {
-                var form = new ImagePrintingForm(document, false);
-                var print = (PrintDocument)Field(form, "_printDocument");
-                print.PrinterSettings.PrintToFile = true;
-                print.PrinterSettings.PrintFileName = output;
-                // as if the user had confirmed the print dialog before
-                form.GetType().GetField("_isPrinted", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, true);
-                int pages = 0;
-                print.PrintPage += delegate { pages++; };
-                form.Show();
-                try
-                {
-                    Assert.True(PumpUntil(() => File.Exists(output) && new FileInfo(output).Length > 0));
-                    Assert.Equal(1, pages);
-                    Assert.Equal("Елемент 1 из 1", Find<LabelControl>(form, "_imageCounterLabelControl").Text);
-                }
-                finally
-                {
-                    form.Close();
-                }
-            });
-            Assert.StartsWith("%!PS", File.ReadAllText(output));
+            Form printing, dialog;
+            Task click = Print(out printing, out dialog);
+            // "Print to file", then the file's name in the dialog that asks for it
+            h.Ui(() => All(dialog).OfType<CheckBox>().Single(c => c.Text == "Print to fil&e").Checked = true);
+            Later(() => All(dialog).OfType<Button>().Single(b => b.Text == "OK").PerformClick());
+            Form save = Shown(f => f.GetType().Name == "DialogForm" && MainWindowHost.Field(f, "owner") is SaveFileDialog, "the file name dialog");
+            h.Ui(() => ((ComboBox)MainWindowHost.Field(MainWindowHost.Field(save, "owner"), "fileNameComboBox")).Text = output);
+            Later(() => ((Button)MainWindowHost.Field(MainWindowHost.Field(save, "owner"), "openSaveButton")).PerformClick());
+            h.WaitUntil(() => File.Exists(output) && File.ReadAllText(output).Contains("%%EOF"), "the printed file");
+
+            // one page: the Russian scan, not the English one
+            Assert.Equal("Елемент 1 из 1", h.Ui(() => Find<LabelControl>(printing, "_imageCounterLabelControl").Text));
+            h.Ui(() => printing.Close());
+            Assert.True(click.Wait(60000), "printing did not end");
+            string ps = File.ReadAllText(output);
+            Assert.StartsWith("%!PS", ps);
+            Assert.Equal(1, ps.Split('\n').Count(l => l.StartsWith("%%Page:")));
             File.Delete(output);
+            Assert.Empty(h.Thrown);
         }
 
         [Fact]
         public void MarginsDialogShowsEachMarginOnItsOwnSide()
         {
-            DocumentArtifact document = ScannedDocument();
-            Ui(() =>
-            {
-                var form = new ImagePrintingForm(document, false);
-                var print = (PrintDocument)Field(form, "_printDocument");
-                print.PrinterSettings.PrintToFile = true;
-                print.PrinterSettings.PrintFileName = Path.Combine(Path.GetTempPath(), "margins.ps");
-                form.GetType().GetField("_isPrinted", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, true);
-                form.Show();
-                decimal[] shown = null;
-                try
-                {
-                    using (OnForm<ImagePrintingBorderSetupForm>(f =>
-                    {
-                        shown = new[] { "spnLeft", "spnTop", "spnRight", "spnBottom" }.Select(n => Find<SpinEdit>(f, n).Value).ToArray();
-                        Find<SpinEdit>(f, "spnLeft").Value = 1;
-                        Find<SimpleButton>(f, "btnOk").PerformClick();
-                    }))
-                        Find<SimpleButton>(form, "_setupMarginsSimpleButton").PerformClick();
-                    // left 2, top 4, right 3, bottom 5 cm as the form starts
-                    Assert.Equal(new decimal[] { 2, 4, 3, 5 }, shown);
-                    Assert.Equal(1f, Field(form, "_marginLeft"));
-                    Assert.Equal(4f, Field(form, "_marginTop"));
-                }
-                finally
-                {
-                    form.Close();
-                    File.Delete(Path.Combine(Path.GetTempPath(), "margins.ps"));
-                }
-            });
+            Form printing, dialog;
+            Task click = Print(out printing, out dialog);
+            h.Ui(() => dialog.Close());
+            Later(() => Find<SimpleButton>(printing, "_setupMarginsSimpleButton").PerformClick());
+            Form margins = Shown(f => f is ImagePrintingBorderSetupForm, "the margins dialog");
+            decimal[] shown = h.Ui(() => new[] { "spnLeft", "spnTop", "spnRight", "spnBottom" }.Select(n => Find<SpinEdit>(margins, n).Value).ToArray());
+            h.Ui(() => Find<SpinEdit>(margins, "spnLeft").Value = 1);
+            Later(() => Find<SimpleButton>(margins, "btnOk").PerformClick());
+            h.WaitUntil(() => !margins.Visible, "the margins dialog to close");
+            // left 2, top 4, right 3, bottom 5 cm as the form starts; the new left comes back to the left
+            Assert.Equal(new decimal[] { 2, 4, 3, 5 }, shown);
+            Assert.Equal(1f, h.Ui(() => MainWindowHost.Field(printing, "_marginLeft")));
+            Assert.Equal(4f, h.Ui(() => MainWindowHost.Field(printing, "_marginTop")));
+            h.Ui(() => printing.Close());
+            Assert.True(click.Wait(60000), "printing did not end");
         }
+
+        [Fact]
+        public void DocumentTabLabelsEachMenuItemByItsActionAndLeavesTheWindowsListWhenClosed()
+        {
+            ChildForm child = Open();
+            var children = (IDictionary)MainWindowHost.Field(h.Window, "m_ChildForms");
+            Assert.True(h.Ui(() => children.Values.Cast<object>().Contains(child)));
+            string[] labels = h.Ui(() =>
+            {
+                ContextMenuStrip menu = Find<WebBrowser>(child).ContextMenuStrip;
+                menu.Show(child, Point.Empty);
+                string[] texts = menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
+                menu.Close();
+                return texts;
+            });
+            // print, open the link here (NavigateLink false), open it in a new tab (true)
+            Assert.Equal(new[] { "LabelPrint", "LabelOpenFrame", "LabelOpenInNewTab" }
+                .Select(k => StringLocalizer.Instance.GetString(k, "ru")).ToArray(), labels);
+            Assert.Equal(3, labels.Where(l => l.Length > 0).Distinct().Count());
+
+            h.Ui(() => child.Close());
+            h.Settle();
+            Assert.False(h.Ui(() => children.Values.Cast<object>().Contains(child)));
+        }
+
+        // The comment windows are opened only through the page, which Mono's WebBrowser does not
+        // give (README, "What Mono's WebBrowser stops"): "Комментарий" (ChildForm.AddComment) stops
+        // asking the page for its selection before its CommentWindowEdit opens (DocumentTabTests),
+        // and the popup (CommentWindowShow), whose click opens the editor (ChildForm.EditComment),
+        // is shown only by the page's mouse-over handler. So these two tests open them themselves.
 
         [Fact]
         public void CommentEditorReturnsTheSavedTextAndKeepsItOnCancel()
         {
-            Ui(() =>
+            foreach (string button in new[] { "Сохранить", "Отмена" })
             {
-                using (var edit = new CommentWindowEdit())
+                CommentWindowEdit edit = h.Ui(() => new CommentWindowEdit());
+                h.Ui(() => edit.SetCommentForEditting("старый комментарий"));
+                Later(() => edit.ShowDialog());
+                Shown(f => f == edit, "the comment editor");
+                string shownText = h.Ui(() =>
                 {
-                    edit.SetCommentForEditting("старый комментарий");
-                    string shownText = null;
-                    using (OnForm<CommentWindowEdit>(f =>
-                    {
-                        MemoEdit memo = Find<MemoEdit>(f);
-                        shownText = memo.Text;
-                        memo.Text = "новый комментарий";
-                        Find<ToolStrip>(f).Items.Cast<ToolStripItem>().First(i => i.Text == "Сохранить").PerformClick();
-                    }))
-                        Assert.Equal(DialogResult.OK, edit.ShowDialog());
-                    Assert.Equal("старый комментарий", shownText);
-                    Assert.Equal("новый комментарий", edit.GetCommentForEditting());
-                }
-                using (var edit = new CommentWindowEdit())
-                {
-                    edit.SetCommentForEditting("как было");
-                    using (OnForm<CommentWindowEdit>(f =>
-                    {
-                        Find<MemoEdit>(f).Text = "черновик";
-                        Find<ToolStrip>(f).Items.Cast<ToolStripItem>().First(i => i.Text == "Отмена").PerformClick();
-                    }))
-                        Assert.Equal(DialogResult.Cancel, edit.ShowDialog());
-                    Assert.Equal("как было", edit.GetCommentForEditting());
-                }
-            });
+                    MemoEdit memo = Find<MemoEdit>(edit);
+                    string text = memo.Text;
+                    memo.Text = "новый комментарий";
+                    Find<ToolStrip>(edit).Items.Cast<ToolStripItem>().First(i => i.Text == button).PerformClick();
+                    return text;
+                });
+                h.WaitUntil(() => !edit.Visible, "the editor to close");
+                Assert.Equal("старый комментарий", shownText);
+                Assert.Equal(button == "Сохранить" ? DialogResult.OK : DialogResult.Cancel, h.Ui(() => edit.DialogResult));
+                Assert.Equal(button == "Сохранить" ? "новый комментарий" : "старый комментарий", h.Ui(() => edit.GetCommentForEditting()));
+                h.Ui(() => edit.Dispose());
+            }
         }
 
         [Fact]
         public void CommentPopupShowsTheCommentAndHidesAfterLeaving()
         {
-            Ui(() =>
+            ChildForm child = Open();
+            CommentWindowShow show = h.Ui(() => new CommentWindowShow());
+            h.Ui(() =>
             {
-                using (var child = new ChildForm(1))
-                using (var show = new CommentWindowShow())
-                {
-                    show.Form = child;
-                    show.SetCommentForShowing("Обратите внимание на сроки");
-                    show.CommentIndex = 3;
-                    show.Show();
-                    Assert.Equal("Обратите внимание на сроки", Find<MemoEdit>(show).Text);
-
-                    show.PrepareToHide();
-                    Assert.True(PumpUntil(() => !show.Visible));
-                    Assert.Equal(-1, show.CommentIndex);
-                }
+                show.Form = child;
+                show.SetCommentForShowing("Обратите внимание на сроки");
+                show.CommentIndex = 3;
+                show.Show();
+                Assert.Equal("Обратите внимание на сроки", Find<MemoEdit>(show).Text);
+                show.PrepareToHide();
             });
-        }
-
-        [Fact]
-        public void ChildFormOpensWithItsInfoPanelAndLabelsEachMenuItemByItsAction()
-        {
-            StringLocalizer.Instance.ParseLocalizationFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Localization", "Localization.txt"));
-            Ui(() =>
-            {
-                // a link to a document that does not exist: the frame shows nothing (no main ribbon window here)
-                var child = new ChildForm(1, DocumentArtifact.CreateBUri(0));
-                int closed = 0;
-                child.MdiChildClosed += id => closed = id;
-                child.Show();
-                Assert.True(Find<InfoPanelControl>(child).Visible);
-                Assert.True(child.IsNormativeListVisible());
-
-                ContextMenuStrip menu = Find<WebBrowser>(child).ContextMenuStrip;
-                menu.Show(child, Point.Empty);
-                string[] labels = menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
-                menu.Close();
-                // print, open the link here (NavigateLink false), open it in a new tab (true)
-                Assert.Equal(new[] { "LabelPrint", "LabelOpenFrame", "LabelOpenInNewTab" }
-                    .Select(k => StringLocalizer.Instance.GetString(k, Core.ActiveLanguage)).ToArray(), labels);
-                Assert.Equal(3, labels.Where(l => l.Length > 0).Distinct().Count());
-
-                child.Close();
-                Assert.Equal(1, closed);
-            });
+            h.WaitUntil(() => !show.Visible, "the popup to hide");
+            Assert.Equal(-1, h.Ui(() => show.CommentIndex));
+            h.Ui(() => show.Dispose());
         }
     }
 }

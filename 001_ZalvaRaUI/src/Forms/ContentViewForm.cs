@@ -749,10 +749,10 @@ namespace ZalvaRa.UI.Forms {
 					continue;
 
 				contentTempDataSet.SearchDocumentRow searchDocumentRow = searchRoot.NewSearchDocumentRow();
-				// A missing PublishDate falls back to IssueDate. A PublishDate equal to
+				// A missing PublishDate falls back to the issue's date. A PublishDate equal to
 				// DateTime.MinValue is treated as missing too.
 				DateTime date = art["dDateAccept"] != null ? (DateTime)art["dDateAccept"] : DateTime.MinValue;
-				searchDocumentRow.dDate = date == DateTime.MinValue ? (DateTime)art["IssueDate"] : date;
+				searchDocumentRow.dDate = date == DateTime.MinValue ? (DateTime)((Artifact)art["issue"])["dDate"] : date;
 				searchDocumentRow.IdentityNumber = Convert.ToString(art["IdentityNumber"]);
 				searchDocumentRow.Rubric = Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)art["rubric"]).GetName(UICulture()));
 				searchDocumentRow.TitleRus = Convert.ToString(art.GetName(UICulture()));
