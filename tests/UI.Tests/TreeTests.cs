@@ -126,6 +126,9 @@ namespace UI.Tests
             Lists("2025 | 2026");
             Select(contents, () => contents.Nodes[0].Nodes[0]);
             Lists("Письмо об акцизе | Приказ о ставках");
+            // a month's documents are dated by their issues
+            Assert.Equal(new[] { new DateTime(2026, 3, 2), new DateTime(2026, 3, 16) }, h.Ui(() =>
+                ((DataTable)((DevExpress.XtraGrid.GridControl)MainWindowHost.Field(h.Window.GetContentViewForm(), "contentGrid")).DataSource).Rows.Cast<DataRow>().Select(r => (DateTime)r["IssueDate"]).OrderBy(d => d).ToArray()));
             Select(contents, () => contents.Nodes[0].Nodes[0].Nodes[0]);
             Lists("Приказ о ставках");
 

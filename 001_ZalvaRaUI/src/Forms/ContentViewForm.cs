@@ -871,7 +871,7 @@ namespace ZalvaRa.UI.Forms {
 						foreach (Artifact document_art in art.GetChildren().Artifacts) {
 							contentTempDataSet.SearchDocumentRow searchDocumentRow = searchRoot.NewSearchDocumentRow();
 
-							searchDocumentRow.dDate = Convert.ToDateTime(document_art["IssueDate"]);
+							searchDocumentRow.dDate = Convert.ToDateTime(art["dDate"]);
 							searchDocumentRow.IdentityNumber = Convert.ToString(document_art["IdentityNumber"]);
 							searchDocumentRow.Rubric = Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)document_art["rubric"]).GetName(UICulture()));
 							searchDocumentRow.TitleRus = Convert.ToString(document_art.GetName(UICulture()));
