@@ -108,17 +108,7 @@ namespace UI.Tests
 
         private static T Find<T>(Control root, string name = null) where T : Control
         {
-            return (name == null ? All(root) : root.Controls.Find(name, true)).OfType<T>().First();
-        }
-
-        private static IEnumerable<Control> All(Control root)
-        {
-            return root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
-        }
-
-        private static IEnumerable<TreeNode> All(TreeNodeCollection nodes)
-        {
-            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
+            return (name == null ? MainWindowHost.Descendants(root) : root.Controls.Find(name, true)).OfType<T>().First();
         }
 
         /// <summary>Waits for a shown form (of the program or of Mono's dialogs) and returns it.</summary>
@@ -143,13 +133,8 @@ namespace UI.Tests
         {
             if (!h.Tabs().OfType<ChildForm>().Any())
             {
-                TreeView tree = h.Ui(() =>
-                {
-                    var tabs = ((Control)MainWindowHost.Field(h.Window, "dockLeft")).Controls.OfType<TabControl>().First();
-                    tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == "Содержание");
-                    return All(tabs.SelectedTab).OfType<TreeView>().First();
-                });
-                Func<TreeNode> issue = () => All(tree.Nodes).FirstOrDefault(n => n.Tag is IssueArtifact && ((Artifact)n.Tag).ID == h.Issue);
+                TreeView tree = h.DockTree("Содержание");
+                Func<TreeNode> issue = () => MainWindowHost.Descendants(tree.Nodes).FirstOrDefault(n => n.Tag is IssueArtifact && ((Artifact)n.Tag).ID == h.Issue);
                 h.WaitUntil(() => issue() != null, "the issue in the contents tree");
                 h.Ui(() => tree.SelectedNode = issue());
                 var grid = (GridControl)MainWindowHost.Field(h.Window.GetContentViewForm(), "contentGrid");
@@ -242,8 +227,8 @@ namespace UI.Tests
             Form printing, dialog;
             Task click = Print(out printing, out dialog);
             // "Print to file", then the file's name in the dialog that asks for it
-            h.Ui(() => All(dialog).OfType<CheckBox>().Single(c => c.Text == "Print to fil&e").Checked = true);
-            Later(() => All(dialog).OfType<Button>().Single(b => b.Text == "OK").PerformClick());
+            h.Ui(() => MainWindowHost.Descendants(dialog).OfType<CheckBox>().Single(c => c.Text == "Print to fil&e").Checked = true);
+            Later(() => MainWindowHost.Descendants(dialog).OfType<Button>().Single(b => b.Text == "OK").PerformClick());
             Form save = Shown(f => f.GetType().Name == "DialogForm" && MainWindowHost.Field(f, "owner") is SaveFileDialog, "the file name dialog");
             h.Ui(() => ((ComboBox)MainWindowHost.Field(MainWindowHost.Field(save, "owner"), "fileNameComboBox")).Text = output);
             Later(() => ((Button)MainWindowHost.Field(MainWindowHost.Field(save, "owner"), "openSaveButton")).PerformClick());

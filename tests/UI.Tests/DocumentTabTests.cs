@@ -149,9 +149,7 @@ namespace UI.Tests
         /// <summary>The ribbon page a bar item's button stands on.</summary>
         private TabPage PageOf(string item)
         {
-            BarItem bar = h.Window.mainRibbon.Items[item];
-            var link = ((IEnumerable)typeof(BarItem).GetField("Links", MainWindowHost.All).GetValue(bar)).Cast<BarItemLink>().First();
-            Control c = ((ToolStripItem)typeof(BarItemLink).GetProperty("ToolStripItem", MainWindowHost.All).GetValue(link)).Owner;
+            Control c = MainWindowHost.Shown(h.Window.mainRibbon.Items[item]).Owner;
             while (c != null && !(c is TabPage)) c = c.Parent;
             return (TabPage)c;
         }

@@ -67,12 +67,9 @@ namespace UI.Tests
                 // the fields the form requires, typed into the grid's add-row line; the row is saved once left
                 GridControl grid = v.GridControl;
                 int line = grid.Rows.Count - 1;
-                foreach (string[] cell in new[] { new[] { "email", "key@example.test" }, new[] { "FIO", h.Fio }, new[] { "telephone", "1" } })
-                {
-                    grid.CurrentCell = grid.Rows[line].Cells[grid.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == cell[0]).Index];
-                    grid.BeginEdit(true);
-                    MainWindowHost.Type(grid.EditingControl, cell[1]);
-                }
+                MainWindowHost.TypeIn(grid, line, "email", "key@example.test");
+                MainWindowHost.TypeIn(grid, line, "FIO", h.Fio);
+                MainWindowHost.TypeIn(grid, line, "telephone", "1");
                 grid.CurrentCell = grid.Rows[line == 0 ? 1 : 0].Cells[grid.CurrentCell.ColumnIndex];
             });
             Func<int> made = () => Enumerable.Range(0, v.DataRowCount).Where(i => h.Fio.Equals(v.GetDataRow(i)["FIO"])).DefaultIfEmpty(-1).First();

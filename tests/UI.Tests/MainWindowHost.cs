@@ -7,6 +7,8 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
 using Xunit;
 using Domain.Tests;
 using ZalvaRa.CommonUI.Localization;
@@ -198,6 +200,29 @@ namespace UI.Tests
             Assert.True(done, item + " showed no " + typeof(T).Name + "; boxes: " + string.Join(" | ", Opened));
         }
 
+        /// <summary>Clicks the left dock's tab of that caption and returns the tree it shows.</summary>
+        public TreeView DockTree(string caption)
+        {
+            TreeView tree = Ui(() =>
+            {
+                var tabs = ((Control)Field(Window, "dockLeft")).Controls.OfType<TabControl>().First();
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == caption);
+                return Descendants(tabs.SelectedTab).OfType<TreeView>().First();
+            });
+            Settle();
+            return tree;
+        }
+
+        public static IEnumerable<Control> Descendants(Control root)
+        {
+            return root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
+
+        public static IEnumerable<TreeNode> Descendants(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Descendants(n.Nodes)));
+        }
+
         /// <summary>The forms of the window's tabs, in order.</summary>
         public List<Form> Tabs() { return Ui(() => Window.GetTabbedMdiManager().Pages.Select(p => p.MdiChild).ToList()); }
 
@@ -208,6 +233,28 @@ namespace UI.Tests
             foreach (char ch in text)
                 foreach (int message in ch == '\n' ? new[] { 0x100, 0x102, 0x101 } : new[] { 0x102 })
                     wndProc.Invoke(c, new object[] { Message.Create(c.Handle, message, (IntPtr)(ch == '\n' ? '\r' : ch), IntPtr.Zero) });
+        }
+
+        /// <summary>Clicks the grid's cell (the add-row line when row is the last one) and types the text into it.</summary>
+        public static void TypeIn(GridControl g, int row, string field, string text)
+        {
+            g.CurrentCell = g.Rows[row].Cells[g.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == field).Index];
+            g.BeginEdit(true);
+            Type(g.EditingControl, text);
+        }
+
+        public static T Find<T>(Control root, string name) where T : Control { return (T)root.Controls.Find(name, true)[0]; }
+
+        /// <summary>Selects the named grid's rows whose field holds the values, the first one focused.</summary>
+        public static void Select(Control root, string grid, string field, params object[] values)
+        {
+            GridControl g = Find<GridControl>(root, grid);
+            var v = (GridView)g.MainView;
+            Func<object, int> row = value => Enumerable.Range(0, v.DataRowCount).First(i => Equals(v.GetDataRow(i)[field], value));
+            v.FocusedRowHandle = row(values[0]);
+            g.ClearSelection();
+            foreach (object value in values)
+                g.Rows[row(value)].Selected = true;
         }
 
         public static object Field(object o, string name)

@@ -90,11 +90,9 @@ namespace UI.Tests
             h.Click("btnSubscribers");
             var subscribers = h.Tabs().OfType<SubscribersManagementForm>().Single();
             h.WaitUntil(() => subscribers.GetGroups().Any(g => g.GetName("ru") == h.Tag + " группа"), "the groups of the subscribers form");
-            var grid = (DevExpress.XtraGrid.GridControl)subscribers.Controls.Find("gSubscribers", true)[0];
-            var view = (DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView;
-            Func<string, int> row = fio => Enumerable.Range(0, view.DataRowCount).Where(i => view.GetDataRow(i)["FIO"].Equals(fio)).DefaultIfEmpty(-1).First();
-            h.WaitUntil(() => row(h.Tag + "1") >= 0 && row(h.Tag + "2") >= 0, "the subscribers in the grid");
-            h.Ui(() => { grid.ClearSelection(); grid.Rows[row(h.Tag + "1")].Selected = grid.Rows[row(h.Tag + "2")].Selected = true; });
+            var view = (DevExpress.XtraGrid.Views.Grid.GridView)MainWindowHost.Find<DevExpress.XtraGrid.GridControl>(subscribers, "gSubscribers").MainView;
+            h.WaitUntil(() => Enumerable.Range(0, view.DataRowCount).Count(i => view.GetDataRow(i)["FIO"].ToString().StartsWith(h.Tag)) == 2, "the subscribers in the grid");
+            h.Ui(() => MainWindowHost.Select(subscribers, "gSubscribers", "FIO", h.Tag + "1", h.Tag + "2"));
             var shown = new List<List<string>>();
             h.OnDialog = f =>
             {

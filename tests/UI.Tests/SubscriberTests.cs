@@ -17,23 +17,21 @@ using ZalvaRa.UI.Forms;
 namespace UI.Tests
 {
     /// <summary>
-    /// The main window with document types and an edition of the subscriptions grid (it lists editions 1-6) with
-    /// an issue of two documents. A test's rows carry the tag and are deleted at the end.
+    /// The main window with document types and an edition of the subscriptions grid (it lists editions 1-6).
+    /// A test's rows carry the tag and are deleted at the end.
     /// </summary>
     public class SubscriberTestsHost : MainWindowHost
     {
         public readonly string Tag = "s" + Guid.NewGuid().ToString("N").Substring(0, 8);
         public readonly int Edition;
-        public readonly int[] Documents;
 
         public SubscriberTestsHost()
         {
             Edition = Enumerable.Range(1, 6).First(id => Convert.ToInt32(Scalar("SELECT COUNT(*) FROM Editions WHERE EditionID = ?v", id)) == 0);
             Scalar("INSERT INTO Editions (EditionID, NameRus, NameUkr) VALUES (?v, 'Издание', 'Видання')", Edition);
-            int issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Edition, 2026, 1, new DateTime(2026, 3, 1), "1", "1");
             // the main window lists the first four document types
-            int type = new[] { 1, 2, 3, 4 }.Select(i => Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i)).ToArray()[3], file = Insert("Files", "TextRus", Tag);
-            Documents = new[] { 1, 2 }.Select(i => Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, type, file, Tag + i, Tag + i)).ToArray();
+            for (int i = 1; i <= 4; i++)
+                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
             Start("ru");
         }
 
@@ -107,20 +105,11 @@ namespace UI.Tests
             return id;
         }
 
-        private static T Find<T>(Control root, string name) where T : Control { return (T)root.Controls.Find(name, true)[0]; }
-        private static GridView View(Control root, string grid) { return (GridView)Find<GridControl>(root, grid).MainView; }
+        private static GridView View(Control root, string grid) { return (GridView)MainWindowHost.Find<GridControl>(root, grid).MainView; }
 
         private static int RowOf(GridView v, string field, object value)
         {
             return Enumerable.Range(0, v.DataRowCount).First(i => Equals(v.GetDataRow(i)[field], value));
-        }
-
-        /// <summary>Clicks the cell (the add-row line when row is the last one) and types the text into it.</summary>
-        private static void TypeIn(GridControl g, int row, string field, string text)
-        {
-            g.CurrentCell = g.Rows[row].Cells[g.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == field).Index];
-            g.BeginEdit(true);
-            MainWindowHost.Type(g.EditingControl, text);
         }
 
         private static void Edit(GridView v, int row, params object[] fieldsAndValues)
@@ -148,33 +137,22 @@ namespace UI.Tests
             return form;
         }
 
-        private static void Select(SubscribersManagementForm form, params string[] fios) { Select(form, "gSubscribers", "FIO", fios); }
-
-        /// <summary>Selects the grid's rows whose field holds the values, the first one focused.</summary>
-        private static void Select(Control root, string grid, string field, params object[] values)
-        {
-            GridView v = View(root, grid);
-            GridControl g = Find<GridControl>(root, grid);
-            v.FocusedRowHandle = RowOf(v, field, values[0]);
-            g.ClearSelection();
-            foreach (object value in values)
-                g.Rows[RowOf(v, field, value)].Selected = true;
-        }
+        private static void Select(SubscribersManagementForm form, params string[] fios) { MainWindowHost.Select(form, "gSubscribers", "FIO", fios); }
 
         [Fact]
         public void SubscribersFormAddsAndEditsASubscriberAndItsSubscription()
         {
             int old = Subscriber("old", 1);
             SubscribersManagementForm form = OpenSubscribers("old");
-            GridControl grid = Find<GridControl>(form, "gSubscribers");
+            GridControl grid = MainWindowHost.Find<GridControl>(form, "gSubscribers");
 
             // a subscriber typed into the add-row line is saved, in the predefined group, once the row is left
             h.Ui(() =>
             {
                 int line = grid.Rows.Count - 1;
-                TypeIn(grid, line, "email", "new@x");
-                TypeIn(grid, line, "FIO", tag + "new");
-                TypeIn(grid, line, "telephone", "2");
+                MainWindowHost.TypeIn(grid, line, "email", "new@x");
+                MainWindowHost.TypeIn(grid, line, "FIO", tag + "new");
+                MainWindowHost.TypeIn(grid, line, "telephone", "2");
                 grid.CurrentCell = grid.Rows[0].Cells[grid.CurrentCell.ColumnIndex];
             });
             Until(() => Count("SELECT COUNT(*) FROM Subscribers WHERE FIO = ?v", tag + "new") == 1);
@@ -186,7 +164,7 @@ namespace UI.Tests
             h.Ui(() =>
             {
                 GridView v = View(form, "gSubscribers");
-                TypeIn(grid, RowOf(v, "FIO", tag + "old"), "company", "C2");
+                MainWindowHost.TypeIn(grid, RowOf(v, "FIO", tag + "old"), "company", "C2");
                 grid.CurrentCell = grid.Rows[RowOf(v, "FIO", tag + "new")].Cells[grid.CurrentCell.ColumnIndex];
             });
             Until(() => "C2".Equals(Sql("SELECT Company FROM Subscribers WHERE SubscriberID = ?v", old)));
@@ -211,12 +189,12 @@ namespace UI.Tests
         {
             Subscriber("rej", 1);
             SubscribersManagementForm form = OpenSubscribers("rej");
-            GridControl grid = Find<GridControl>(form, "gSubscribers");
+            GridControl grid = MainWindowHost.Find<GridControl>(form, "gSubscribers");
             int line = h.Ui(() =>
             {
                 int l = grid.Rows.Count - 1;
-                TypeIn(grid, l, "email", tag + "@x");
-                TypeIn(grid, l, "telephone", "2");
+                MainWindowHost.TypeIn(grid, l, "email", tag + "@x");
+                MainWindowHost.TypeIn(grid, l, "telephone", "2");
                 grid.CurrentCell = grid.Rows[0].Cells[grid.CurrentCell.ColumnIndex];
                 return l;
             });
@@ -231,13 +209,13 @@ namespace UI.Tests
             int[] subs = { Subscriber("a", 1), Subscriber("b", 1) };
             h.Click("btnGroupEditor");
             var editor = (GroupEditorForm)h.Tabs().Single(f => f is GroupEditorForm);
-            GridControl groups = Find<GridControl>(editor, "akb");
+            GridControl groups = MainWindowHost.Find<GridControl>(editor, "akb");
             h.WaitUntil(() => SearchArtifact.GetAllGroups.Result.IsLoaded, "the groups");
             h.Settle();
             // typed into the add-row line, the group is saved once the row is left (down to the line again)
             h.Ui(() =>
             {
-                TypeIn(groups, groups.Rows.Count - 1, "NameRus", tag + "grp");
+                MainWindowHost.TypeIn(groups, groups.Rows.Count - 1, "NameRus", tag + "grp");
                 groups.CurrentCell = groups.Rows[groups.Rows.Count - 1].Cells[groups.CurrentCell.ColumnIndex];
             });
             Until(() => Count("SELECT COUNT(*) FROM `Groups` WHERE Name = ?v", tag + "grp") == 1);
@@ -274,10 +252,10 @@ namespace UI.Tests
             h.Ui(() => Select(form, tag + "r", tag + "s"));
             h.Click<RemoveSubscribersFromGroupsForm>("btnRemoveSubscribersFromGroups", dlg =>
             {
-                var available = Find<ListBox>(dlg, "subscriberCodeTextBox");
+                var available = MainWindowHost.Find<ListBox>(dlg, "subscriberCodeTextBox");
                 available.SelectedIndex = available.Items.Cast<ZalvaRa.UI.Utils.GroupArtifactWrapper>().ToList().FindIndex(w => w.GetGroup().ID == gid);
-                Find<Button>(dlg, "addSubscriberButton1").PerformClick();
-                Find<Button>(dlg, "acceptButton").PerformClick();
+                MainWindowHost.Find<Button>(dlg, "addSubscriberButton1").PerformClick();
+                MainWindowHost.Find<Button>(dlg, "acceptButton").PerformClick();
             });
 
             foreach (int sub in subs)
@@ -329,43 +307,15 @@ namespace UI.Tests
                     Func<object[]> offered = () => Enumerable.Range(0, left.DataRowCount).Select(i => left.GetDataRow(i)["FIO"]).Where(f => f.Equals(tag + "pa") || f.Equals(tag + "pb")).ToArray();
                     // the one chosen before is not offered again
                     Assert.Equal(name == "pa" ? new object[] { tag + "pa", tag + "pb" } : new object[] { tag + "pb" }, offered());
-                    GridControl g = Find<GridControl>(dlg, "gridControlUnselectedSubscribers");
+                    GridControl g = MainWindowHost.Find<GridControl>(dlg, "gridControlUnselectedSubscribers");
                     g.ClearSelection();
                     g.Rows[RowOf(left, "FIO", tag + name)].Selected = true;
-                    Find<Button>(dlg, "simpleButton4").PerformClick();
+                    MainWindowHost.Find<Button>(dlg, "simpleButton4").PerformClick();
                     Assert.DoesNotContain(tag + name, offered());
-                    Find<Button>(dlg, "simpleButton2").PerformClick();
+                    MainWindowHost.Find<Button>(dlg, "simpleButton2").PerformClick();
                     chosen = dlg.SelectedSubscribers.Select(x => x.GetName("ru")).Where(n => n == tag + "pa" || n == tag + "pb").OrderBy(n => n).ToList();
                 });
             Assert.Equal(new[] { tag + "pa", tag + "pb" }, chosen);
-        }
-
-        /// <summary>The update sender's "Добавить документ": picking an edition returns its documents.</summary>
-        [Fact]
-        public void PickIssueFormReturnsThePickedEditionsDocuments()
-        {
-            int sub = Subscriber("u", 1);
-            h.Click("btnUpdateSender");
-            var sender = (UpdateSender)h.Tabs().Single(f => f is UpdateSender);
-            // "Добавить документы" is enabled once a subscriber of the update is selected: the one
-            // moved to the picked list of "Добавить подписчиков"
-            h.Click<PickSubscriberForm>("bAddSubscriber", dlg =>
-            {
-                Select(dlg, "gridControlUnselectedSubscribers", "FIO", tag + "u");
-                Find<Button>(dlg, "simpleButton4").PerformClick();
-                Find<Button>(dlg, "simpleButton2").PerformClick();
-            });
-            h.Ui(() => Select(sender, "subscriberView", "SubscriberID", sub));
-            int[] picked = null;
-            h.Click<PickIssueForm>("bAddDocument", dlg =>
-            {
-                var tree = Find<TreeView>(dlg, "treeView1");
-                tree.SelectedNode = tree.Nodes.Cast<TreeNode>().First(n => ((Artifact)n.Tag).ID == h.Edition);
-                Find<Button>(Find<Control>(dlg, "documentSelectorControl1"), "simpleButton1").PerformClick();
-                ((Button)dlg.AcceptButton).PerformClick();
-                picked = dlg.getSelectedDocuments().Select(a => a.ID).Distinct().OrderBy(i => i).ToArray();
-            });
-            Assert.Equal(h.Documents, picked);
         }
     }
 }

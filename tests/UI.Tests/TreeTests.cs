@@ -68,24 +68,6 @@ namespace UI.Tests
 
         public TreeTests(TreeTestsHost host) { h = host; }
 
-        /// <summary>Clicks the left dock's tab of that caption and returns the tree it shows.</summary>
-        private TreeView Tab(string caption)
-        {
-            TreeView tree = h.Ui(() =>
-            {
-                var tabs = ((Control)MainWindowHost.Field(h.Window, "dockLeft")).Controls.OfType<TabControl>().First();
-                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == caption);
-                return Controls(tabs.SelectedTab).OfType<TreeView>().First();
-            });
-            h.Settle();
-            return tree;
-        }
-
-        private static IEnumerable<Control> Controls(Control c)
-        {
-            return c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(Controls(k)));
-        }
-
         /// <summary>Picks the edition in the ribbon's edition box.</summary>
         private void Choose(int edition)
         {
@@ -117,7 +99,7 @@ namespace UI.Tests
         public void ContentsAndGuideFollowTheActiveEditionInEveryOrderAndListDocumentsInTheCentre()
         {
             // started with the second edition active: its year, month and issue
-            TreeView contents = Tab("Содержание");
+            TreeView contents = h.DockTree("Содержание");
             Shows(contents, "2024[Январь[№1]]");
 
             // a switch with the tab open: the other edition's years, months and issues, newest first
@@ -133,7 +115,7 @@ namespace UI.Tests
             Lists("Приказ о ставках");
 
             // the guide's tab first opened after a switch: supertopics, a supertopic's topics, a topic's documents
-            TreeView guide = Tab("Путеводитель");
+            TreeView guide = h.DockTree("Путеводитель");
             Shows(guide, "Бухучёт Налоги");
             h.Ui(() => guide.Nodes[1].Expand());
             Shows(guide, "Бухучёт Налоги[Акциз НДС]");
@@ -153,7 +135,7 @@ namespace UI.Tests
         private object Favorites(out TreeView tree)
         {
             object favorites = MainWindowHost.Field(h.Window, "favorites");
-            TreeView t = tree = Tab("Избранное");
+            TreeView t = tree = h.DockTree("Избранное");
             h.WaitUntil(() => t.Nodes.Count == 1 && t.Nodes[0].Tag is FolderArtifact, "the favourites' root folder");
             h.Ui(() => { t.Nodes[0].Expand(); t.SelectedNode = t.Nodes[0]; });
             h.Settle();
@@ -172,13 +154,9 @@ namespace UI.Tests
         private TreeNode Node<T>(TreeView tree, int id) where T : Artifact
         {
             h.Settle();
-            return h.Ui(() => All(tree.Nodes).SingleOrDefault(n => n.Tag is T && ((Artifact)n.Tag).ID == id));
+            return h.Ui(() => MainWindowHost.Descendants(tree.Nodes).SingleOrDefault(n => n.Tag is T && ((Artifact)n.Tag).ID == id));
         }
 
-        private static IEnumerable<TreeNode> All(TreeNodeCollection nodes)
-        {
-            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
-        }
 
         [Fact]
         public void FavouritesAddRenameAndDeleteAFolder()
@@ -205,7 +183,7 @@ namespace UI.Tests
         {
             // the edition the window started with, so the test of the start order may come after this one
             Choose(TreeTestsHost.Beta);
-            TreeView contents = Tab("Содержание");
+            TreeView contents = h.DockTree("Содержание");
             Shows(contents, "2024[Январь[№1]]");
             Select(contents, () => contents.Nodes[0].Nodes[0].Nodes[0]);
             Lists("Уведомление о сроках");

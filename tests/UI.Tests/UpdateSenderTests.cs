@@ -18,13 +18,14 @@ using ZalvaRa.UI.Forms;
 namespace UI.Tests
 {
     /// <summary>
-    /// The main window over an edition with an issue of one document and a subscriber of the
+    /// The main window over an edition with an issue of two documents and a subscriber of the
     /// predefined group 1 with two sent updates (#3 on 10 February 15:30, #4 on 11 February).
     /// </summary>
     public class UpdateSenderHost : MainWindowHost
     {
         public readonly string Tag = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
         public readonly int Edition, Subscriber, Update3;
+        public readonly int[] Documents;
 
         public UpdateSenderHost()
         {
@@ -32,7 +33,8 @@ namespace UI.Tests
             int type = new[] { 1, 2, 3, 4 }.Select(i => Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i)).ToArray()[3];
             Edition = Insert("Editions", "NameRus,NameUkr", Tag, Tag);
             int issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Edition, 2026, 5, new DateTime(2026, 5, 1), "Выпуск 5", "Випуск 5");
-            Insert("Documents", "IssueID,FileID,TypeID,TitleRus,TitleUkr", issue, Insert("Files", "FileRus,TextRus", new byte[] { 4, 5, 6 }, "текст"), type, Tag, Tag);
+            int file = Insert("Files", "FileRus,TextRus", new byte[] { 4, 5, 6 }, "текст");
+            Documents = new[] { 1, 2 }.Select(i => Insert("Documents", "IssueID,FileID,TypeID,TitleRus,TitleUkr", issue, file, type, Tag + i, Tag + i)).ToArray();
             Subscriber = Insert("Subscribers", "FIO,Company,EMail", Tag, "", "u@example.test");
             Scalar("INSERT INTO SubscribersGroups (GroupID, SubscriberID) VALUES (1, ?v)", Subscriber);
             Update3 = Insert("Updates", "SubscriberID,UpdateNumber,UpdateDate", Subscriber, 3, new DateTime(2026, 2, 10, 15, 30, 0));
@@ -58,19 +60,7 @@ namespace UI.Tests
 
         public UpdateSenderTests(UpdateSenderHost host) { h = host; }
 
-        private static T Find<T>(Control root, string name) where T : Control { return (T)root.Controls.Find(name, true)[0]; }
         private static T Field<T>(object o, string name) { return (T)MainWindowHost.Field(o, name); }
-
-        /// <summary>Focuses and selects the grid's row whose field holds the value.</summary>
-        private static void Select(Control root, string grid, string field, object value)
-        {
-            var g = Find<GridControl>(root, grid);
-            var v = (GridView)g.MainView;
-            int row = Enumerable.Range(0, v.DataRowCount).First(i => Equals(v.GetDataRow(i)[field], value));
-            v.FocusedRowHandle = row;
-            g.ClearSelection();
-            g.Rows[row].Selected = true;
-        }
 
         /// <summary>The update sender's tab, opened afresh from the ribbon.</summary>
         private UpdateSender Open()
@@ -89,11 +79,11 @@ namespace UI.Tests
             UpdateSender sender = Open();
             h.Click<PickSubscriberForm>("bAddSubscriber", dlg =>
             {
-                Select(dlg, "gridControlUnselectedSubscribers", "FIO", h.Tag);
-                Find<Button>(dlg, "simpleButton4").PerformClick();
-                Find<Button>(dlg, "simpleButton2").PerformClick();
+                MainWindowHost.Select(dlg, "gridControlUnselectedSubscribers", "FIO", h.Tag);
+                MainWindowHost.Find<Button>(dlg, "simpleButton4").PerformClick();
+                MainWindowHost.Find<Button>(dlg, "simpleButton2").PerformClick();
             });
-            h.Ui(() => Select(sender, "subscriberView", "SubscriberID", h.Subscriber));
+            h.Ui(() => MainWindowHost.Select(sender, "subscriberView", "SubscriberID", h.Subscriber));
             return sender;
         }
 
@@ -119,14 +109,18 @@ namespace UI.Tests
             Directory.CreateDirectory(folder);
             UpdateSender sender = Open();
             h.Click("cbDemo");
-            h.Ui(() => Select(sender, "subscriberView", "SubscriberName", "Демо"));
+            h.Ui(() => MainWindowHost.Select(sender, "subscriberView", "SubscriberName", "Демо"));
+            int[] picked = null;
             h.Click<PickIssueForm>("bAddDocument", dlg =>
             {
-                var tree = Find<TreeView>(dlg, "treeView1");
+                var tree = MainWindowHost.Find<TreeView>(dlg, "treeView1");
                 tree.SelectedNode = tree.Nodes.Cast<TreeNode>().First(n => ((Artifact)n.Tag).ID == h.Edition);
-                Find<Button>(Find<Control>(dlg, "documentSelectorControl1"), "simpleButton1").PerformClick();
+                MainWindowHost.Find<Button>(MainWindowHost.Find<Control>(dlg, "documentSelectorControl1"), "simpleButton1").PerformClick();
                 ((Button)dlg.AcceptButton).PerformClick();
+                picked = dlg.getSelectedDocuments().Select(a => a.ID).Distinct().OrderBy(i => i).ToArray();
             });
+            // picking the edition picks its documents
+            Assert.Equal(h.Documents, picked);
             // the folder dialog opens on the folder last chosen; the progress window runs to its end
             CommonOptions.UpdateSaveFolder = folder;
             h.OnDialog = f =>
@@ -143,7 +137,7 @@ namespace UI.Tests
                 h.WaitUntil(() => File.Exists(package) && !Application.OpenForms.OfType<AsyncExecutionForm>().Any(), "the package written");
                 Assert.Equal(new byte[] { (byte)'7', (byte)'z', 0xBC, 0xAF }, File.ReadAllBytes(package).Take(4));
                 // written, the demo subscriber leaves the form
-                h.WaitUntil(() => ((GridView)Find<GridControl>(sender, "subscriberView").MainView).DataRowCount == 0, "the demo subscriber removed");
+                h.WaitUntil(() => ((GridView)MainWindowHost.Find<GridControl>(sender, "subscriberView").MainView).DataRowCount == 0, "the demo subscriber removed");
             }
             finally
             {
@@ -181,7 +175,7 @@ namespace UI.Tests
             h.Click("bSendUpdate");
             // no progress window, no message: the key check ends it silently
             Assert.Empty(h.Opened);
-            Assert.Equal(1, h.Ui(() => ((GridView)Find<GridControl>(sender, "subscriberView").MainView).DataRowCount));
+            Assert.Equal(1, h.Ui(() => ((GridView)MainWindowHost.Find<GridControl>(sender, "subscriberView").MainView).DataRowCount));
         }
 
         /// <summary>"Настройки SMTP": the stored password is shown; the one typed is kept, and written to the settings file encrypted.</summary>
@@ -241,9 +235,9 @@ namespace UI.Tests
                     var resend = f as ResendUpdateForm;
                     if (f is PickSubscriberForm && stage == 1)
                     {
-                        Select(f, "gridControlUnselectedSubscribers", "FIO", h.Tag);
-                        Find<Button>(f, "simpleButton4").PerformClick();
-                        Find<Button>(f, "simpleButton2").PerformClick();
+                        MainWindowHost.Select(f, "gridControlUnselectedSubscribers", "FIO", h.Tag);
+                        MainWindowHost.Find<Button>(f, "simpleButton4").PerformClick();
+                        MainWindowHost.Find<Button>(f, "simpleButton2").PerformClick();
                         stage = 2;
                     }
                     else if (resend != null && stage == 0)
