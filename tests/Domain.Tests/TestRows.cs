@@ -2,14 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using MySql.Data.MySqlClient;
 using ZalvaRa.DatabaseLayer.Gateways;
-using ZalvaRa.DomainLogic.CoreObjects;
 
 namespace Domain.Tests
 {
     /// <summary>
-    /// The MariaDB of .ci/mariadb.sh on 127.0.0.1, reached through the program's gateway, and the
-    /// rows a test inserts there and deletes again.
+    /// The MariaDB of .ci/mariadb.sh on 127.0.0.1, at the address the program's gateway is given,
+    /// and the rows a test inserts there and deletes again.
     /// </summary>
     public class TestRows
     {
@@ -24,20 +25,13 @@ namespace Domain.Tests
 
         private readonly List<KeyValuePair<string, int>> inserted = new List<KeyValuePair<string, int>>();
 
-        /// <summary>Inserts a row through the program's gateway and returns its new ID.</summary>
+        /// <summary>Inserts a row and returns its new ID.</summary>
         public int Insert(string table, string columns, params object[] values)
         {
-            var ps = new List<SQLParam>();
-            for (int i = 0; i < values.Length; i++)
-                ps.Add(new SQLParam("p" + i, values[i]));
-            string names = string.Join(",", ps.ConvertAll(p => "?" + p.Name));
-            using (new Connection())
-            {
-                CommonGateway.ExecuteQuery("INSERT INTO " + table + " (" + columns + ") VALUES (" + names + ")", ps).Dispose();
-                int id = CommonGateway.GetLastInsertedID(table);
-                inserted.Add(new KeyValuePair<string, int>(table, id));
-                return id;
-            }
+            string names = string.Join(",", values.Select((v, i) => "?p" + i));
+            int id = Convert.ToInt32(Execute("INSERT INTO " + table + " (" + columns + ") VALUES (" + names + "); SELECT LAST_INSERT_ID()", values));
+            inserted.Add(new KeyValuePair<string, int>(table, id));
+            return id;
         }
 
         /// <summary>
@@ -58,9 +52,28 @@ namespace Domain.Tests
 
         public static object Scalar(string sql, object value)
         {
-            using (new Connection())
-            using (var r = CommonGateway.ExecuteQuery(sql, new List<SQLParam> { new SQLParam("v", value) }))
-                return r.Read() ? r.GetValue(0) : null;
+            return Run(sql, new MySqlParameter("v", value));
+        }
+
+        /// <summary>Runs the statement with the values as ?p0, ?p1… and returns its first value.</summary>
+        public static object Execute(string sql, params object[] values)
+        {
+            return Run(sql, values.Select((v, i) => new MySqlParameter("p" + i, v)).ToArray());
+        }
+
+        /// <summary>
+        /// On a connection of its own: the program's gateway keeps one connection for all its
+        /// threads, and its command thread may be using it while a test reads or writes.
+        /// </summary>
+        private static object Run(string sql, params MySqlParameter[] parameters)
+        {
+            using (var connection = new MySqlConnection(Gateway.ConectionString))
+            using (var command = new MySqlCommand(sql, connection))
+            {
+                command.Parameters.AddRange(parameters);
+                connection.Open();
+                return command.ExecuteScalar();
+            }
         }
 
         private static string FindRoot()

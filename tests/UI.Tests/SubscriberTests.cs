@@ -8,8 +8,6 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using Domain.Tests;
 using Xunit;
-using ZalvaRa.DatabaseLayer.Gateways;
-using ZalvaRa.DomainLogic.CoreObjects;
 using ZalvaRa.DomainLogic.DomainModel;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.UI.Forms;
@@ -93,8 +91,7 @@ namespace UI.Tests
 
         private void Exec(string sql, params object[] values)
         {
-            var ps = values.Select((v, i) => new SQLParam("p" + i, v)).ToList();
-            Db(() => { using (new Connection()) CommonGateway.ExecuteQuery(sql, ps).Dispose(); return 0; });
+            Db(() => TestRows.Execute(sql, values));
         }
 
         private int Subscriber(string name, params int[] groups)
