@@ -38,10 +38,7 @@ namespace UI.Tests
             Scalar("REPLACE INTO Editions (EditionID, NameRus, NameUkr) VALUES (?v, 'Тестовое издание', 'Тестове видання')", Edition);
             int rubric = Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", Edition, 1, "Налоги", "Податки");
             int publisher = Insert("Publishers", "NameRus,NameUkr", "Минфин", "Мінфін");
-            // the search ribbon lists four types
             int type = Insert("Types", "NameRus,NameUkr", "Письмо", "Лист");
-            for (int i = 2; i <= 4; i++)
-                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
             int topic = Insert("Topics", "SuperTopicID,NameRus,NameUkr", Insert("SuperTopics", "EditionID,NameRus,NameUkr", Edition, "Налогообложение", "Оподаткування"), "НДС", "ПДВ");
             Func<DateTime, int, int> issue = (date, number) => Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Edition, date.Year, number, date, "№ " + number, "№ " + number);
             Func<int, string, int> document = (inIssue, title) => Insert("Documents", "IssueID,RubricID,TypeID,PublisherID,FileID,TitleRus,TitleUkr,dDateAccept",

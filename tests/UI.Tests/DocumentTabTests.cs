@@ -36,9 +36,6 @@ namespace UI.Tests
             Issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr,Type,Visible", Edition, 2026, 1, new DateTime(2026, 1, 10), "Выпуск 1", "Випуск 1", 1, 1);
             int rubric = Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", Edition, 1, "Налоги", "Податки");
             int type = Insert("Types", "NameRus,NameUkr", "Приказ", "Наказ");
-            // the search ribbon lists four types
-            for (int i = 2; i <= 4; i++)
-                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
             int publisher = Insert("Publishers", "NameRus,NameUkr", "Минфин", "Мінфін");
             int topic = Insert("Topics", "SuperTopicID,NameRus,NameUkr", Insert("SuperTopics", "EditionID,NameRus,NameUkr", Edition, "Налогообложение", "Оподаткування"), "НДС", "ПДВ");
             byte[] body = SZipWrapper.CompressData(Encoding.UTF8.GetBytes("<html><body><p>Ставка НДС</p></body></html>"));

@@ -29,9 +29,7 @@ namespace UI.Tests
             Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", Edition, 1, "Фрагмент газеты", "Фрагмент газети");
             Other = Insert("Editions", "NameRus,NameUkr", "Кодекс", "Кодекс");
             int issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Other, 2026, 3, new DateTime(2026, 3, 5), "Выпуск 3", "Випуск 3");
-            // the search ribbon lists four types; a new document starts with type 9 (DocumentEditor.CreateNew)
-            for (int i = 1; i <= 4; i++)
-                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
+            // a new document starts with type 9 (DocumentEditor.CreateNew)
             if (Scalar("SELECT TypeID FROM Types WHERE TypeID = ?v", 9) == null)
             {
                 Scalar("INSERT INTO Types (TypeID, NameRus, NameUkr) VALUES (?v, 'Статья', 'Стаття')", 9);

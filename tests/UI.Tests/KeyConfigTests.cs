@@ -24,9 +24,6 @@ namespace UI.Tests
 
         public KeyConfigHost()
         {
-            // the search ribbon lists four document types
-            for (int i = 1; i <= 4; i++)
-                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
             Start("ru");
         }
 

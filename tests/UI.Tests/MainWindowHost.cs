@@ -74,6 +74,9 @@ namespace UI.Tests
         /// </summary>
         public void Start(string language)
         {
+            // the search ribbon shows the first four document types (LoadLocalizedRibbon), so there must be four
+            for (int i = Convert.ToInt32(Scalar("SELECT COUNT(*) FROM Types WHERE TypeID > ?v", 0)); i < 4; i++)
+                Insert("Types", "NameRus,NameUkr", "Тип " + (i + 1), "Тип " + (i + 1));
             StringLocalizer.Instance.ParseLocalizationFile(Path.Combine(Path.GetDirectoryName(UI.Location), "Localization", "Localization.txt"));
             Type supporter = typeof(DatabaseSupporter);
             foreach (string flag in new[] { "firstConnectionTested", "versionInformationDataExist", "dataTablesTestResult", "storedProceduresTestResult", "dataStructureIsOptimized" })

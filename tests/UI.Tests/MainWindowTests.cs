@@ -28,8 +28,6 @@ namespace UI.Tests
         public MainWindowTestsHost()
         {
             Edition = Insert("Editions", "NameRus,NameUkr", "Главное издание", "Головне видання");
-            for (int i = 1; i <= 4; i++)
-                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
             Start("ru");
         }
     }

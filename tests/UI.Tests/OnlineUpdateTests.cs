@@ -47,9 +47,6 @@ namespace UI.Tests
                 for (int i = 0; i < 3; i++)
                     savedSettings.Add(new SQLParam("p" + i, r.GetValue(i)));
             }
-            // the search ribbon lists four document types
-            for (int i = 1; i <= 4; i++)
-                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
             Start("ru");
         }
 

@@ -30,9 +30,7 @@ namespace UI.Tests
             int issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Edition, 2026, 4, new DateTime(2026, 4, 1), "№ 4", "№ 4");
             Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", Edition, 1, "Фрагмент газеты", "Фрагмент газети");
             Topic = Insert("Topics", "SuperTopicID,NameRus,NameUkr,DisplayOrder", Insert("SuperTopics", "EditionID,NameRus,NameUkr,DisplayOrder", Edition, "Раздел", "Розділ", 1), "Налоги", "Податки", 1);
-            // the search ribbon lists four types; a new document starts with type 9 (DocumentEditor.CreateNew)
-            for (int i = 1; i <= 4; i++)
-                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
+            // a new document starts with type 9 (DocumentEditor.CreateNew)
             if (Scalar("SELECT TypeID FROM Types WHERE TypeID = ?v", 9) == null)
             {
                 Scalar("INSERT INTO Types (TypeID, NameRus, NameUkr) VALUES (?v, 'Статья', 'Стаття')", 9);

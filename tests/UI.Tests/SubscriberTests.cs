@@ -27,9 +27,6 @@ namespace UI.Tests
         {
             Edition = Enumerable.Range(1, 6).First(id => Convert.ToInt32(Scalar("SELECT COUNT(*) FROM Editions WHERE EditionID = ?v", id)) == 0);
             Scalar("INSERT INTO Editions (EditionID, NameRus, NameUkr) VALUES (?v, 'Издание', 'Видання')", Edition);
-            // the main window lists the first four document types
-            for (int i = 1; i <= 4; i++)
-                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
             Start("ru");
         }
 

@@ -34,10 +34,7 @@ namespace UI.Tests
             int january = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Beta, 2024, 1, new DateTime(2024, 1, 15), "№1", "№1");
             int rubric = Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", Alpha, 1, "Налоги", "Податки");
             int publisher = Insert("Publishers", "NameRus,NameUkr", "Минфин", "Мінфін");
-            // the search ribbon lists the first four types
             int type = Insert("Types", "NameRus,NameUkr", "Приказ", "Наказ");
-            for (int i = 2; i <= 4; i++)
-                Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i);
             Func<int, string, int> document = (issue, title) => Insert("Documents", "IssueID,RubricID,TypeID,PublisherID,FileID,TitleRus,TitleUkr,dDateAccept",
                 issue, rubric, type, publisher, Insert("Files", "TextRus", title), title, title, new DateTime(2026, 1, 10));
             int order = document(march6, "Приказ о ставках");

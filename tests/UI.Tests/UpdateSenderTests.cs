@@ -29,8 +29,7 @@ namespace UI.Tests
 
         public UpdateSenderHost()
         {
-            // the main window lists the first four document types
-            int type = new[] { 1, 2, 3, 4 }.Select(i => Insert("Types", "NameRus,NameUkr", "Тип " + i, "Тип " + i)).ToArray()[3];
+            int type = Insert("Types", "NameRus,NameUkr", "Тип", "Тип");
             Edition = Insert("Editions", "NameRus,NameUkr", Tag, Tag);
             int issue = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr", Edition, 2026, 5, new DateTime(2026, 5, 1), "Выпуск 5", "Випуск 5");
             int file = Insert("Files", "FileRus,TextRus", new byte[] { 4, 5, 6 }, "текст");
