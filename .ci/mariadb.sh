@@ -2,6 +2,7 @@
 # Starts the MariaDB server the program and the tests reach: own data directory, 127.0.0.1 only,
 # lower_case_table_names=1, utf8mb4; makes the users Gateway.cs names and loads the schema.
 # Safe to rerun: an existing data directory, a running server and existing rows are kept.
+# --fresh (.ci/run) drops the databases first: a table of an older schema stays as it was otherwise.
 # ZALVARA_DB_DIR (default /var/tmp/zalvara-mariadb), ZALVARA_DB_PORT (default 26661, the
 # default of CommonOptions.DatabaseServerPort). Stop: kill "$(cat "$ZALVARA_DB_DIR/mariadb.pid")".
 set -euo pipefail
@@ -32,6 +33,7 @@ if ! sql -e 'SELECT 1' >/dev/null 2>&1; then
   nohup mariadbd --defaults-file="$dir/my.cnf" >/dev/null 2>&1 &
   for _ in $(seq 60); do sql -e 'SELECT 1' >/dev/null 2>&1 && break; sleep 1; done
 fi
+if [ "${1:-}" = --fresh ]; then sql -e 'DROP DATABASE IF EXISTS balancebase; DROP DATABASE IF EXISTS balance'; fi
 sql < 005_ZalvaRaDatabaseLayerGateways/schema/balancebase.sql
 # the logins of Gateway.cs; DatabaseSupporter reads the database `balance` and mysql.proc
 sql <<'EOF'
