@@ -59,22 +59,28 @@ namespace Domain.Tests
         {
             StartDatabase();
             var ready = new ManualResetEvent(false);
+            Exception error = null;
             var gui = new Thread(() =>
             {
-                window = new MainWindow();
-                window.CreateControl();
-                IntPtr h = window.Handle;
-                Core = new BalanceCore();
-                Core.InitInstance(window, CoreExecutionMode.GUIMode);
-                Core.RegisterView(View);
-                Core.Start();
+                try
+                {
+                    window = new MainWindow();
+                    window.CreateControl();
+                    IntPtr h = window.Handle;
+                    Core = new BalanceCore();
+                    Core.InitInstance(window, CoreExecutionMode.GUIMode);
+                    Core.RegisterView(View);
+                    Core.Start();
+                }
+                catch (Exception e) { error = e; }
                 ready.Set();
-                Application.Run();
+                if (error == null) Application.Run();
             });
             gui.SetApartmentState(ApartmentState.STA);
             gui.IsBackground = true;
             gui.Start();
-            ready.WaitOne();
+            Assert.True(ready.WaitOne(60000), "the core was not started");
+            if (error != null) throw new Exception(error.Message, error);
         }
 
         public void Dispose()
