@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Starts the MariaDB server the program and the tests reach: own data directory, 127.0.0.1 only,
-# lower_case_table_names=1, utf8mb4; makes the users Gateway.cs names and loads the schema.
+# lower_case_table_names=1, utf8mb4 (the client's too, whatever the locale); makes the users
+# Gateway.cs names and loads the schema.
 # Safe to rerun: an existing data directory, a running server and existing rows are kept.
 # --fresh (.ci/run) drops the databases first: a table of an older schema stays as it was otherwise.
 # ZALVARA_DB_DIR (default /var/tmp/zalvara-mariadb), ZALVARA_DB_PORT (default 26661, the
@@ -24,6 +25,8 @@ skip-name-resolve
 lower_case_table_names=1
 character-set-server=utf8mb4
 collation-server=utf8mb4_general_ci
+[client]
+default-character-set=utf8mb4
 EOF
 sql() { mariadb --defaults-file="$dir/my.cnf" --socket="$dir/mariadb.sock" -u "$me" "$@"; }
 if [ ! -d "$dir/data/mysql" ]; then
