@@ -65,7 +65,7 @@ namespace UI.Tests
 
         private static object Field(object o, string name) { return MainWindowHost.Field(o, name); }
 
-        /// <summary>A query on the GUI thread once the core's queue has run out (the gateway has one connection).</summary>
+        /// <summary>A query on the GUI thread once the core's queue has run out, so what the program queued is written.</summary>
         private object Scalar(string sql, object v) { return h.Ui(() => { MainWindowHost.Core.WaitQueueToComplete(); return Domain.Tests.TestRows.Scalar(sql, v); }); }
 
         /// <summary>Starts a new document from the ribbon; its rows are deleted with the fixture.</summary>

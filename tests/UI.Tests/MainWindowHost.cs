@@ -75,7 +75,7 @@ namespace UI.Tests
         public void Start(string language)
         {
             // the search ribbon shows the first four document types (LoadLocalizedRibbon), so there must be four
-            for (int i = Convert.ToInt32(Scalar("SELECT COUNT(*) FROM Types WHERE TypeID > ?v", 0)); i < 4; i++)
+            for (int i = Convert.ToInt32(Execute("SELECT COUNT(*) FROM Types")); i < 4; i++)
                 Insert("Types", "NameRus,NameUkr", "Тип " + (i + 1), "Тип " + (i + 1));
             StringLocalizer.Instance.ParseLocalizationFile(Path.Combine(Path.GetDirectoryName(UI.Location), "Localization", "Localization.txt"));
             Type supporter = typeof(DatabaseSupporter);
@@ -248,16 +248,21 @@ namespace UI.Tests
 
         public static T Find<T>(Control root, string name) where T : Control { return (T)root.Controls.Find(name, true)[0]; }
 
+        /// <summary>The first of the view's rows whose field holds the value.</summary>
+        public static int RowOf(GridView v, string field, object value)
+        {
+            return Enumerable.Range(0, v.DataRowCount).First(i => Equals(v.GetDataRow(i)[field], value));
+        }
+
         /// <summary>Selects the named grid's rows whose field holds the values, the first one focused.</summary>
         public static void Select(Control root, string grid, string field, params object[] values)
         {
             GridControl g = Find<GridControl>(root, grid);
             var v = (GridView)g.MainView;
-            Func<object, int> row = value => Enumerable.Range(0, v.DataRowCount).First(i => Equals(v.GetDataRow(i)[field], value));
-            v.FocusedRowHandle = row(values[0]);
+            v.FocusedRowHandle = RowOf(v, field, values[0]);
             g.ClearSelection();
             foreach (object value in values)
-                g.Rows[row(value)].Selected = true;
+                g.Rows[RowOf(v, field, value)].Selected = true;
         }
 
         public static object Field(object o, string name)

@@ -46,7 +46,7 @@ namespace UI.Tests
 
         public override void Dispose()
         {
-            // on the GUI thread once the core's queue has run out: the gateway has one connection
+            // on the GUI thread once the core's queue has run out, so what the program queued is written
             if (Window != null && !Window.IsDisposed)
                 Ui(() =>
                 {
@@ -62,7 +62,7 @@ namespace UI.Tests
     public class PublisherTests : IClassFixture<PublisherTestsHost>
     {
         private readonly PublisherTestsHost h;
-        /// <summary>A query on the GUI thread once the core's queue has run out (the gateway has one connection).</summary>
+        /// <summary>A query on the GUI thread once the core's queue has run out, so what the program queued is written.</summary>
         private object Scalar(string sql, object v) { return h.Ui(() => { MainWindowHost.Core.WaitQueueToComplete(); return Domain.Tests.TestRows.Scalar(sql, v); }); }
 
         public PublisherTests(PublisherTestsHost host) { h = host; }

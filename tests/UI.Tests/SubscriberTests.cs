@@ -64,7 +64,7 @@ namespace UI.Tests
             tag = host.Tag;
         }
 
-        /// <summary>Database work on the GUI thread once the core's queue is idle there (the gateway has one connection).</summary>
+        /// <summary>Database work on the GUI thread once the core's queue is idle there, so what the program queued is written.</summary>
         private T Db<T>(Func<T> f)
         {
             return h.Ui(() =>
@@ -100,11 +100,6 @@ namespace UI.Tests
         }
 
         private static GridView View(Control root, string grid) { return (GridView)MainWindowHost.Find<GridControl>(root, grid).MainView; }
-
-        private static int RowOf(GridView v, string field, object value)
-        {
-            return Enumerable.Range(0, v.DataRowCount).First(i => Equals(v.GetDataRow(i)[field], value));
-        }
 
         private static void Edit(GridView v, int row, params object[] fieldsAndValues)
         {
@@ -158,8 +153,8 @@ namespace UI.Tests
             h.Ui(() =>
             {
                 GridView v = View(form, "gSubscribers");
-                MainWindowHost.TypeIn(grid, RowOf(v, "FIO", tag + "old"), "company", "C2");
-                grid.CurrentCell = grid.Rows[RowOf(v, "FIO", tag + "new")].Cells[grid.CurrentCell.ColumnIndex];
+                MainWindowHost.TypeIn(grid, MainWindowHost.RowOf(v, "FIO", tag + "old"), "company", "C2");
+                grid.CurrentCell = grid.Rows[MainWindowHost.RowOf(v, "FIO", tag + "new")].Cells[grid.CurrentCell.ColumnIndex];
             });
             Until(() => "C2".Equals(Sql("SELECT Company FROM Subscribers WHERE SubscriberID = ?v", old)));
             Assert.Equal(tag + "new", Sql("SELECT FIO FROM Subscribers WHERE SubscriberID = ?v", added));
@@ -169,7 +164,7 @@ namespace UI.Tests
             {
                 Select(form, tag + "old");
                 GridView sv = View(form, "gSubscribtions");
-                Edit(sv, RowOf(sv, "editionID", h.Edition), "begin", new DateTime(2026, 1, 1), "end", new DateTime(2026, 12, 31));
+                Edit(sv, MainWindowHost.RowOf(sv, "editionID", h.Edition), "begin", new DateTime(2026, 1, 1), "end", new DateTime(2026, 12, 31));
             });
             Until(() => Count("SELECT COUNT(*) FROM Subscriptions WHERE SubscriberID = ?v", old) == 1);
             Assert.Equal(h.Edition, Convert.ToInt32(Sql("SELECT EditionID FROM Subscriptions WHERE SubscriberID = ?v", old)));
@@ -272,7 +267,7 @@ namespace UI.Tests
             {
                 Select(form, tag + "s1", tag + "s2");
                 GridView sv = View(form, "gSubscribtions");
-                int row = RowOf(sv, "editionID", h.Edition);
+                int row = MainWindowHost.RowOf(sv, "editionID", h.Edition);
                 // the starts differ: shown empty (state 2); the shared end is shown
                 Assert.Equal(2, sv.GetDataRow(row)["beginState"]);
                 Assert.Equal(DBNull.Value, sv.GetDataRow(row)["begin"]);
@@ -303,7 +298,7 @@ namespace UI.Tests
                     Assert.Equal(name == "pa" ? new object[] { tag + "pa", tag + "pb" } : new object[] { tag + "pb" }, offered());
                     GridControl g = MainWindowHost.Find<GridControl>(dlg, "gridControlUnselectedSubscribers");
                     g.ClearSelection();
-                    g.Rows[RowOf(left, "FIO", tag + name)].Selected = true;
+                    g.Rows[MainWindowHost.RowOf(left, "FIO", tag + name)].Selected = true;
                     MainWindowHost.Find<Button>(dlg, "simpleButton4").PerformClick();
                     Assert.DoesNotContain(tag + name, offered());
                     MainWindowHost.Find<Button>(dlg, "simpleButton2").PerformClick();

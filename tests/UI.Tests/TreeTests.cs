@@ -154,7 +154,6 @@ namespace UI.Tests
             return h.Ui(() => MainWindowHost.Descendants(tree.Nodes).SingleOrDefault(n => n.Tag is T && ((Artifact)n.Tag).ID == id));
         }
 
-
         [Fact]
         public void FavouritesAddRenameAndDeleteAFolder()
         {
