@@ -103,11 +103,6 @@ namespace UI.Tests
 
         public void Dispose() { h.OnDialog = null; }
 
-        private static T Find<T>(Control root, string name = null) where T : Control
-        {
-            return (name == null ? MainWindowHost.Descendants(root) : root.Controls.Find(name, true)).OfType<T>().First();
-        }
-
         /// <summary>Waits for a shown form (of the program or of Mono's dialogs) and returns it.</summary>
         private Form Shown(Func<Form, bool> which, string what)
         {
@@ -164,11 +159,11 @@ namespace UI.Tests
             Form form = Shown(f => f is CreateReportForm, "the report form");
             h.Ui(() =>
             {
-                Assert.Equal("Тестовое издание", Find<LabelControl>(form, "lblEditionName").Text);
-                Find<DateEdit>(form, "dtFromDate").DateTime = from;
-                Find<DateEdit>(form, "dtToDate").DateTime = to;
+                Assert.Equal("Тестовое издание", MainWindowHost.Find<LabelControl>(form, "lblEditionName").Text);
+                MainWindowHost.Find<DateEdit>(form, "dtFromDate").DateTime = from;
+                MainWindowHost.Find<DateEdit>(form, "dtToDate").DateTime = to;
             });
-            Later(() => Find<SimpleButton>(form, "btnOK").PerformClick());
+            Later(() => MainWindowHost.Find<SimpleButton>(form, "btnOK").PerformClick());
             Assert.True(click.Wait(60000), "the report did not end");
             Assert.Single(h.Opened.Skip(boxes));
             Assert.Empty(h.Ui(() => Application.OpenForms.OfType<CreateReportForm>().ToList()));
@@ -232,7 +227,7 @@ namespace UI.Tests
             h.WaitUntil(() => File.Exists(output) && File.ReadAllText(output).Contains("%%EOF"), "the printed file");
 
             // one page: the Russian scan, not the English one
-            Assert.Equal("Елемент 1 из 1", h.Ui(() => Find<LabelControl>(printing, "_imageCounterLabelControl").Text));
+            Assert.Equal("Елемент 1 из 1", h.Ui(() => MainWindowHost.Find<LabelControl>(printing, "_imageCounterLabelControl").Text));
             h.Ui(() => printing.Close());
             Assert.True(click.Wait(60000), "printing did not end");
             string ps = File.ReadAllText(output);
@@ -248,11 +243,11 @@ namespace UI.Tests
             Form printing, dialog;
             Task click = Print(out printing, out dialog);
             h.Ui(() => dialog.Close());
-            Later(() => Find<SimpleButton>(printing, "_setupMarginsSimpleButton").PerformClick());
+            Later(() => MainWindowHost.Find<SimpleButton>(printing, "_setupMarginsSimpleButton").PerformClick());
             Form margins = Shown(f => f is ImagePrintingBorderSetupForm, "the margins dialog");
-            decimal[] shown = h.Ui(() => new[] { "spnLeft", "spnTop", "spnRight", "spnBottom" }.Select(n => Find<SpinEdit>(margins, n).Value).ToArray());
-            h.Ui(() => Find<SpinEdit>(margins, "spnLeft").Value = 1);
-            Later(() => Find<SimpleButton>(margins, "btnOk").PerformClick());
+            decimal[] shown = h.Ui(() => new[] { "spnLeft", "spnTop", "spnRight", "spnBottom" }.Select(n => MainWindowHost.Find<SpinEdit>(margins, n).Value).ToArray());
+            h.Ui(() => MainWindowHost.Find<SpinEdit>(margins, "spnLeft").Value = 1);
+            Later(() => MainWindowHost.Find<SimpleButton>(margins, "btnOk").PerformClick());
             h.WaitUntil(() => !margins.Visible, "the margins dialog to close");
             // left 2, top 4, right 3, bottom 5 cm as the form starts; the new left comes back to the left
             Assert.Equal(new decimal[] { 2, 4, 3, 5 }, shown);
@@ -270,7 +265,7 @@ namespace UI.Tests
             Assert.True(h.Ui(() => children.Values.Cast<object>().Contains(child)));
             string[] labels = h.Ui(() =>
             {
-                ContextMenuStrip menu = Find<WebBrowser>(child).ContextMenuStrip;
+                ContextMenuStrip menu = MainWindowHost.Find<WebBrowser>(child).ContextMenuStrip;
                 menu.Show(child, Point.Empty);
                 string[] texts = menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
                 menu.Close();
@@ -303,10 +298,10 @@ namespace UI.Tests
                 Shown(f => f == edit, "the comment editor");
                 string shownText = h.Ui(() =>
                 {
-                    MemoEdit memo = Find<MemoEdit>(edit);
+                    MemoEdit memo = MainWindowHost.Find<MemoEdit>(edit);
                     string text = memo.Text;
                     memo.Text = "новый комментарий";
-                    Find<ToolStrip>(edit).Items.Cast<ToolStripItem>().First(i => i.Text == button).PerformClick();
+                    MainWindowHost.Find<ToolStrip>(edit).Items.Cast<ToolStripItem>().First(i => i.Text == button).PerformClick();
                     return text;
                 });
                 h.WaitUntil(() => !edit.Visible, "the editor to close");
@@ -328,7 +323,7 @@ namespace UI.Tests
                 show.SetCommentForShowing("Обратите внимание на сроки");
                 show.CommentIndex = 3;
                 show.Show();
-                Assert.Equal("Обратите внимание на сроки", Find<MemoEdit>(show).Text);
+                Assert.Equal("Обратите внимание на сроки", MainWindowHost.Find<MemoEdit>(show).Text);
                 show.PrepareToHide();
             });
             h.WaitUntil(() => !show.Visible, "the popup to hide");

@@ -65,9 +65,6 @@ namespace UI.Tests
 
         private static object Field(object o, string name) { return MainWindowHost.Field(o, name); }
 
-        /// <summary>A query on the GUI thread once the core's queue has run out, so what the program queued is written.</summary>
-        private object Scalar(string sql, object v) { return h.Ui(() => { MainWindowHost.Core.WaitQueueToComplete(); return Domain.Tests.TestRows.Scalar(sql, v); }); }
-
         /// <summary>Starts a new document from the ribbon; its rows are deleted with the fixture.</summary>
         private DocumentEditor OpenEditor()
         {
@@ -160,14 +157,14 @@ namespace UI.Tests
                 value.SetValue(entries.GetValue(5), "Імпорт", null);
             });
             h.Click("btnEditorSave");
-            h.WaitUntil(() => "Импорт".Equals(Scalar("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc)), "the saved document");
+            h.WaitUntil(() => "Импорт".Equals(h.Stored("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc)), "the saved document");
             h.Settle();
             string page = File.ReadAllText(h.Ui(() => ((HTMLEditorControl)Field(editor, "htmlDescriptionRUS")).GetEditingFile()));
             Assert.Contains("<img src=\"seal.png\"><img src=\"gone.png\">", page);
-            Assert.Equal("seal.png", Scalar("SELECT Name FROM Images WHERE FileID = ?v", file));
-            Assert.Equal(new byte[] { 1, 2, 3 }, Scalar("SELECT Image FROM Images WHERE FileID = ?v", file));
-            Assert.Contains("приказ", (string)Scalar("SELECT TextRus FROM Files WHERE FileID = ?v", file));
-            Assert.Equal(h.A + "," + h.B, Scalar("SELECT CAST(GROUP_CONCAT(DocIDTarget ORDER BY DocIDTarget) AS CHAR) FROM DocumentLinks WHERE DocIDSource = ?v", doc));
+            Assert.Equal("seal.png", h.Stored("SELECT Name FROM Images WHERE FileID = ?v", file));
+            Assert.Equal(new byte[] { 1, 2, 3 }, h.Stored("SELECT Image FROM Images WHERE FileID = ?v", file));
+            Assert.Contains("приказ", (string)h.Stored("SELECT TextRus FROM Files WHERE FileID = ?v", file));
+            Assert.Equal(h.A + "," + h.B, h.Stored("SELECT CAST(GROUP_CONCAT(DocIDTarget ORDER BY DocIDTarget) AS CHAR) FROM DocumentLinks WHERE DocIDSource = ?v", doc));
             Close(editor);
             Directory.Delete(folder, true);
             Assert.Empty(h.Thrown);

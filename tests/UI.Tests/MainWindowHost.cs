@@ -238,6 +238,19 @@ namespace UI.Tests
                     wndProc.Invoke(c, new object[] { Message.Create(c.Handle, message, (IntPtr)(ch == '\n' ? '\r' : ch), IntPtr.Zero) });
         }
 
+        /// <summary>Database work on the GUI thread once the core's queue is idle there, so what the program queued is written.</summary>
+        public T Db<T>(Func<T> f)
+        {
+            return Ui(() =>
+            {
+                Assert.True(System.Threading.Tasks.Task.Run(() => Core.WaitQueueToComplete()).Wait(20000), "command queue busy");
+                return f();
+            });
+        }
+
+        /// <summary>The statement's first value (?v the value), read as Db reads.</summary>
+        public object Stored(string sql, object v) { return Db(() => Scalar(sql, v)); }
+
         /// <summary>Clicks the grid's cell (the add-row line when row is the last one) and types the text into it.</summary>
         public static void TypeIn(GridControl g, int row, string field, string text)
         {
@@ -246,7 +259,11 @@ namespace UI.Tests
             Type(g.EditingControl, text);
         }
 
-        public static T Find<T>(Control root, string name) where T : Control { return (T)root.Controls.Find(name, true)[0]; }
+        /// <summary>The named control under the root, or without a name its first control of that type.</summary>
+        public static T Find<T>(Control root, string name = null) where T : Control
+        {
+            return name == null ? Descendants(root).OfType<T>().First() : (T)root.Controls.Find(name, true)[0];
+        }
 
         /// <summary>The first of the view's rows whose field holds the value.</summary>
         public static int RowOf(GridView v, string field, object value)

@@ -62,9 +62,6 @@ namespace UI.Tests
     public class PublisherTests : IClassFixture<PublisherTestsHost>
     {
         private readonly PublisherTestsHost h;
-        /// <summary>A query on the GUI thread once the core's queue has run out, so what the program queued is written.</summary>
-        private object Scalar(string sql, object v) { return h.Ui(() => { MainWindowHost.Core.WaitQueueToComplete(); return Domain.Tests.TestRows.Scalar(sql, v); }); }
-
         public PublisherTests(PublisherTestsHost host) { h = host; }
 
         private static object Field(object o, string name) { return MainWindowHost.Field(o, name); }
@@ -145,27 +142,27 @@ namespace UI.Tests
                 ((HTMLEditorControl)Field(editor, "htmlDescriptionUKR")).SetBodyHtml("<html><body><p>Податкова декларація</p></body></html>");
             });
             h.Click("btnEditorSave");
-            h.WaitUntil(() => "Декларация".Equals(Scalar("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc)), "the saved document");
-            Assert.Equal(h.Topic, Convert.ToInt32(Scalar("SELECT TopicID FROM DocumentsTopics WHERE DocumentID = ?v", doc)));
-            Assert.Equal(h.Tag + ".pdf", Scalar("SELECT NameRus FROM Attachments WHERE DocumentID = ?v", doc));
-            Assert.Equal(h.Target, Convert.ToInt32(Scalar("SELECT DocIDTarget FROM DocumentLinks WHERE DocIDSource = ?v", doc)));
-            Assert.Contains("Налоговая", (string)Scalar("SELECT TextRus FROM Files WHERE FileID = (SELECT FileID FROM Documents WHERE DocumentID = ?v)", doc));
+            h.WaitUntil(() => "Декларация".Equals(h.Stored("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc)), "the saved document");
+            Assert.Equal(h.Topic, Convert.ToInt32(h.Stored("SELECT TopicID FROM DocumentsTopics WHERE DocumentID = ?v", doc)));
+            Assert.Equal(h.Tag + ".pdf", h.Stored("SELECT NameRus FROM Attachments WHERE DocumentID = ?v", doc));
+            Assert.Equal(h.Target, Convert.ToInt32(h.Stored("SELECT DocIDTarget FROM DocumentLinks WHERE DocIDSource = ?v", doc)));
+            Assert.Contains("Налоговая", (string)h.Stored("SELECT TextRus FROM Files WHERE FileID = (SELECT FileID FROM Documents WHERE DocumentID = ?v)", doc));
 
             // the editor's buttons act only while its tab is the active one
             h.Ui(() => value.SetValue(entries.GetValue(4), "Изменённая декларация", null));
             h.Ui(() => h.Window.GetTabbedMdiManager().SelectedPage = h.Window.GetTabbedMdiManager().Pages[0]);
             h.Click("btnEditorSave");
-            Assert.Equal("Декларация", Scalar("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc));
+            Assert.Equal("Декларация", h.Stored("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc));
             h.Ui(() => h.Window.GetTabbedMdiManager().SelectedPage = h.Window.GetTabbedMdiManager().Pages.Single(p => p.MdiChild == editor));
             h.Click("btnEditorSave");
-            h.WaitUntil(() => "Изменённая декларация".Equals(Scalar("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc)), "the edited title");
+            h.WaitUntil(() => "Изменённая декларация".Equals(h.Stored("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc)), "the edited title");
 
             // deleted once the question is answered: its text is emptied and the tab closes
             h.OnDialog = f => f.DialogResult = DialogResult.Yes;
             try { h.Click("btnEditorDelete"); }
             finally { h.OnDialog = null; }
             Assert.DoesNotContain(editor, h.Tabs());
-            Assert.DoesNotContain("Налоговая", (string)Scalar("SELECT TextRus FROM Files WHERE FileID = (SELECT FileID FROM Documents WHERE DocumentID = ?v)", doc));
+            Assert.DoesNotContain("Налоговая", (string)h.Stored("SELECT TextRus FROM Files WHERE FileID = (SELECT FileID FROM Documents WHERE DocumentID = ?v)", doc));
             File.Delete(attachment);
             Assert.Empty(h.Thrown);
         }

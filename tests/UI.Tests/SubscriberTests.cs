@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
@@ -64,36 +63,18 @@ namespace UI.Tests
             tag = host.Tag;
         }
 
-        /// <summary>Database work on the GUI thread once the core's queue is idle there, so what the program queued is written.</summary>
-        private T Db<T>(Func<T> f)
-        {
-            return h.Ui(() =>
-            {
-                Assert.True(System.Threading.Tasks.Task.Run(() => MainWindowHost.Core.WaitQueueToComplete()).Wait(20000), "command queue busy");
-                return f();
-            });
-        }
-        private object Sql(string sql, object v) { return Db(() => TestRows.Scalar(sql, v)); }
-        private int Count(string sql, object v) { return Convert.ToInt32(Sql(sql, v)); }
+        private int Count(string sql, object v) { return Convert.ToInt32(h.Stored(sql, v)); }
 
-        private static void Until(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(60);
-            while (!done())
-            {
-                Assert.True(DateTime.Now < end, "timed out");
-                Thread.Sleep(100);
-            }
-        }
+        private void Until(Func<bool> done) { h.WaitUntil(done, "the rows written"); }
 
         private void Exec(string sql, params object[] values)
         {
-            Db(() => TestRows.Execute(sql, values));
+            h.Db(() => TestRows.Execute(sql, values));
         }
 
         private int Subscriber(string name, params int[] groups)
         {
-            int id = Db(() => h.Insert("Subscribers", "FIO,Company,EMail,Tel,NetLic,IsEnabled,LastKeyUpdate", tag + name, "C", name + "@x", "1", 0, 1, DateTime.Today));
+            int id = h.Db(() => h.Insert("Subscribers", "FIO,Company,EMail,Tel,NetLic,IsEnabled,LastKeyUpdate", tag + name, "C", name + "@x", "1", 0, 1, DateTime.Today));
             foreach (int g in groups)
                 Exec("INSERT INTO SubscribersGroups (SubscriberID, GroupID) VALUES (?p0, ?p1)", id, g);
             return id;
@@ -117,7 +98,7 @@ namespace UI.Tests
         {
             foreach (Form open in h.Tabs().Where(f => f is SubscribersManagementForm))
                 h.Ui(open.Close);
-            Db(() => { SearchArtifact.GetAllSubscribers.Result.Invalidate(); SearchArtifact.GetAllGroups.Result.Invalidate(); SearchArtifact.GetAllEditions.Result.Invalidate(); return 0; });
+            h.Db(() => { SearchArtifact.GetAllSubscribers.Result.Invalidate(); SearchArtifact.GetAllGroups.Result.Invalidate(); SearchArtifact.GetAllEditions.Result.Invalidate(); return 0; });
             h.Click("btnSubscribers");
             var form = (SubscribersManagementForm)h.Tabs().Single(f => f is SubscribersManagementForm);
             h.WaitUntil(() => names.All(n => Enumerable.Range(0, View(form, "gSubscribers").DataRowCount).Any(i => tag + n == View(form, "gSubscribers").GetDataRow(i)["FIO"].ToString()))
@@ -145,9 +126,9 @@ namespace UI.Tests
                 grid.CurrentCell = grid.Rows[0].Cells[grid.CurrentCell.ColumnIndex];
             });
             Until(() => Count("SELECT COUNT(*) FROM Subscribers WHERE FIO = ?v", tag + "new") == 1);
-            object added = Sql("SELECT SubscriberID FROM Subscribers WHERE FIO = ?v", tag + "new");
+            object added = h.Stored("SELECT SubscriberID FROM Subscribers WHERE FIO = ?v", tag + "new");
             Until(() => Count("SELECT COUNT(*) FROM SubscribersGroups WHERE GroupID = 1 AND SubscriberID = ?v", added) == 1);
-            Assert.Equal("new@x", Sql("SELECT EMail FROM Subscribers WHERE SubscriberID = ?v", added));
+            Assert.Equal("new@x", h.Stored("SELECT EMail FROM Subscribers WHERE SubscriberID = ?v", added));
 
             // an edited cell is saved once the row is left
             h.Ui(() =>
@@ -156,8 +137,8 @@ namespace UI.Tests
                 MainWindowHost.TypeIn(grid, MainWindowHost.RowOf(v, "FIO", tag + "old"), "company", "C2");
                 grid.CurrentCell = grid.Rows[MainWindowHost.RowOf(v, "FIO", tag + "new")].Cells[grid.CurrentCell.ColumnIndex];
             });
-            Until(() => "C2".Equals(Sql("SELECT Company FROM Subscribers WHERE SubscriberID = ?v", old)));
-            Assert.Equal(tag + "new", Sql("SELECT FIO FROM Subscribers WHERE SubscriberID = ?v", added));
+            Until(() => "C2".Equals(h.Stored("SELECT Company FROM Subscribers WHERE SubscriberID = ?v", old)));
+            Assert.Equal(tag + "new", h.Stored("SELECT FIO FROM Subscribers WHERE SubscriberID = ?v", added));
 
             // a subscription set for the selected subscriber runs to the end of its last day
             h.Ui(() =>
@@ -167,9 +148,9 @@ namespace UI.Tests
                 Edit(sv, MainWindowHost.RowOf(sv, "editionID", h.Edition), "begin", new DateTime(2026, 1, 1), "end", new DateTime(2026, 12, 31));
             });
             Until(() => Count("SELECT COUNT(*) FROM Subscriptions WHERE SubscriberID = ?v", old) == 1);
-            Assert.Equal(h.Edition, Convert.ToInt32(Sql("SELECT EditionID FROM Subscriptions WHERE SubscriberID = ?v", old)));
-            Assert.Equal(new DateTime(2026, 1, 1), Sql("SELECT Subscribes FROM Subscriptions WHERE SubscriberID = ?v", old));
-            Assert.Equal(new DateTime(2026, 12, 31, 23, 59, 59), Sql("SELECT Subscribtos FROM Subscriptions WHERE SubscriberID = ?v", old));
+            Assert.Equal(h.Edition, Convert.ToInt32(h.Stored("SELECT EditionID FROM Subscriptions WHERE SubscriberID = ?v", old)));
+            Assert.Equal(new DateTime(2026, 1, 1), h.Stored("SELECT Subscribes FROM Subscriptions WHERE SubscriberID = ?v", old));
+            Assert.Equal(new DateTime(2026, 12, 31, 23, 59, 59), h.Stored("SELECT Subscribtos FROM Subscriptions WHERE SubscriberID = ?v", old));
             Assert.Empty(h.Thrown);
         }
 
@@ -208,7 +189,7 @@ namespace UI.Tests
                 groups.CurrentCell = groups.Rows[groups.Rows.Count - 1].Cells[groups.CurrentCell.ColumnIndex];
             });
             Until(() => Count("SELECT COUNT(*) FROM `Groups` WHERE Name = ?v", tag + "grp") == 1);
-            int gid = Convert.ToInt32(Sql("SELECT GroupID FROM `Groups` WHERE Name = ?v", tag + "grp"));
+            int gid = Convert.ToInt32(h.Stored("SELECT GroupID FROM `Groups` WHERE Name = ?v", tag + "grp"));
 
             // "Добавить в группы" (enabled for more than one subscriber): the subscribers selected in the subscribers form join the group ticked
             SubscribersManagementForm form = OpenSubscribers("a", "b");
@@ -226,7 +207,7 @@ namespace UI.Tests
             {
                 Until(() => Count("SELECT COUNT(*) FROM SubscribersGroups WHERE GroupID = 1 AND SubscriberID = ?v", sub) == 0
                     && Count("SELECT COUNT(*) FROM SubscribersGroups WHERE SubscriberID = ?v", sub) == 1);
-                Assert.Equal(gid, Convert.ToInt32(Sql("SELECT GroupID FROM SubscribersGroups WHERE SubscriberID = ?v", sub)));
+                Assert.Equal(gid, Convert.ToInt32(h.Stored("SELECT GroupID FROM SubscribersGroups WHERE SubscriberID = ?v", sub)));
             }
             Assert.Empty(h.Thrown);
         }
@@ -234,7 +215,7 @@ namespace UI.Tests
         [Fact]
         public void RemovingTheLastGroupPutsTheSubscriberBackIntoThePredefinedGroup()
         {
-            int gid = Db(() => h.Insert("Groups", "Name", tag + "g"));
+            int gid = h.Db(() => h.Insert("Groups", "Name", tag + "g"));
             int[] subs = { Subscriber("r", gid), Subscriber("s", gid) };
             SubscribersManagementForm form = OpenSubscribers("r", "s");
             h.WaitUntil(() => form.GetGroups().Any(g => g.ID == gid), "the group in the subscribers form");
@@ -259,8 +240,8 @@ namespace UI.Tests
         public void SubscriptionEndSetForSubscribersWithDifferentStartsKeepsEachStart()
         {
             int a = Subscriber("s1", 1), b = Subscriber("s2", 1);
-            Db(() => h.Insert("Subscriptions", "SubscriberID,EditionID,Subscribes,Subscribtos,LastUpdate", a, h.Edition, new DateTime(2026, 1, 1), new DateTime(2026, 6, 30), DateTime.Today));
-            Db(() => h.Insert("Subscriptions", "SubscriberID,EditionID,Subscribes,Subscribtos,LastUpdate", b, h.Edition, new DateTime(2026, 2, 1), new DateTime(2026, 6, 30), DateTime.Today));
+            h.Db(() => h.Insert("Subscriptions", "SubscriberID,EditionID,Subscribes,Subscribtos,LastUpdate", a, h.Edition, new DateTime(2026, 1, 1), new DateTime(2026, 6, 30), DateTime.Today));
+            h.Db(() => h.Insert("Subscriptions", "SubscriberID,EditionID,Subscribes,Subscribtos,LastUpdate", b, h.Edition, new DateTime(2026, 2, 1), new DateTime(2026, 6, 30), DateTime.Today));
             SubscribersManagementForm form = OpenSubscribers("s1", "s2");
 
             h.Ui(() =>
@@ -275,9 +256,9 @@ namespace UI.Tests
                 Edit(sv, row, "end", new DateTime(2026, 12, 31));
             });
             Until(() => Count("SELECT COUNT(*) FROM Subscriptions WHERE Subscribtos = '2026-12-31' AND SubscriberID = ?v", b) == 1);
-            Assert.Equal(new DateTime(2026, 12, 31), Sql("SELECT Subscribtos FROM Subscriptions WHERE SubscriberID = ?v", a));
-            Assert.Equal(new DateTime(2026, 1, 1), Sql("SELECT Subscribes FROM Subscriptions WHERE SubscriberID = ?v", a));
-            Assert.Equal(new DateTime(2026, 2, 1), Sql("SELECT Subscribes FROM Subscriptions WHERE SubscriberID = ?v", b));
+            Assert.Equal(new DateTime(2026, 12, 31), h.Stored("SELECT Subscribtos FROM Subscriptions WHERE SubscriberID = ?v", a));
+            Assert.Equal(new DateTime(2026, 1, 1), h.Stored("SELECT Subscribes FROM Subscriptions WHERE SubscriberID = ?v", a));
+            Assert.Equal(new DateTime(2026, 2, 1), h.Stored("SELECT Subscribes FROM Subscriptions WHERE SubscriberID = ?v", b));
         }
 
         /// <summary>The update sender's "Добавить подписчика": the dialog offers the subscribers not chosen yet and returns them with the one moved.</summary>
@@ -286,7 +267,7 @@ namespace UI.Tests
         {
             Subscriber("pa", 1);
             Subscriber("pb", 1);
-            Db(() => { SearchArtifact.GetAllSubscribers.Result.Invalidate(); return 0; });
+            h.Db(() => { SearchArtifact.GetAllSubscribers.Result.Invalidate(); return 0; });
             h.Click("btnUpdateSender");
             List<string> chosen = null;
             foreach (string name in new[] { "pa", "pb" })
