@@ -9,8 +9,6 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Grid;
 using DocumentFormat.OpenXml.Packaging;
 using Xunit;
 using ZalvaRa.DomainLogic.DomainModel;
@@ -129,25 +127,9 @@ namespace UI.Tests
                 Func<TreeNode> issue = () => MainWindowHost.Descendants(tree.Nodes).FirstOrDefault(n => n.Tag is IssueArtifact && ((Artifact)n.Tag).ID == h.Issue);
                 h.WaitUntil(() => issue() != null, "the issue in the contents tree");
                 h.Ui(() => tree.SelectedNode = issue());
-                var grid = (GridControl)MainWindowHost.Field(h.Window.GetContentViewForm(), "contentGrid");
-                var view = (GridView)grid.MainView;
-                h.WaitUntil(() => Enumerable.Range(0, view.DataRowCount).Any(r => view.GetRowCellValue(r, "Artifact") is DocumentArtifact && ((Artifact)view.GetRowCellValue(r, "Artifact")).ID == h.Scan), "the document in the contents");
-                h.Ui(() =>
-                {
-                    int at = Enumerable.Range(0, view.DataRowCount).Single(r => ((Artifact)view.GetRowCellValue(r, "Artifact")).ID == h.Scan);
-                    Rectangle cell = grid.GetCellDisplayRectangle(grid.Columns.Cast<DataGridViewColumn>().First(c => c.Visible).Index, at, false);
-                    typeof(Control).GetMethod("OnMouseDoubleClick", MainWindowHost.All).Invoke(grid,
-                        new object[] { new MouseEventArgs(MouseButtons.Left, 2, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0) });
-                });
-                h.WaitUntil(() => h.Window.GetTabbedMdiManager().Pages.Any(p => p.MdiChild is ChildForm && p.MdiChild.Text == "Бланк со сканом"), "the document's tab");
-                h.Settle();
+                h.OpenFromContents(h.Scan, "Бланк со сканом");
             }
-            return h.Ui(() =>
-            {
-                var tabs = h.Window.GetTabbedMdiManager();
-                tabs.SelectedPage = tabs.Pages.Single(p => p.MdiChild is ChildForm);
-                return (ChildForm)tabs.SelectedPage.MdiChild;
-            });
+            return h.DocumentTab();
         }
 
         /// <summary>Runs the ribbon's report for the period as the user does and returns the text of the .docx it writes.</summary>

@@ -8,8 +8,6 @@ using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTabbedMdi;
 using Xunit;
 using ZalvaRa.DomainLogic.DomainModel;
@@ -94,24 +92,9 @@ namespace UI.Tests
                     MainWindowHost.Core.ActiveArtifact_Set(issue, null);
                 });
                 h.Settle();
-                h.Ui(() =>
-                {
-                    var grid = (GridControl)h.Window.GetContentViewForm().Controls.Find("contentGrid", true).Single();
-                    var view = (GridView)grid.MainView;
-                    int row = Enumerable.Range(0, view.DataRowCount).Single(r => ((Artifact)view.GetRowCellValue(r, "Artifact")).ID == h.Document);
-                    Rectangle cell = grid.GetCellDisplayRectangle(grid.Columns.Cast<DataGridViewColumn>().First(c => c.Visible).Index, row, false);
-                    typeof(Control).GetMethod("OnMouseDoubleClick", MainWindowHost.All).Invoke(grid,
-                        new object[] { new MouseEventArgs(MouseButtons.Left, 2, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0) });
-                });
-                h.WaitUntil(() => Tabs.Pages.Any(p => p.MdiChild is ChildForm && p.MdiChild.Text == "Приказ о ставках"), "the document's tab");
-                h.Settle();
+                h.OpenFromContents(h.Document, "Приказ о ставках");
             }
-            return h.Ui(() =>
-            {
-                XtraMdiTabPage page = Tabs.Pages.Single(p => p.MdiChild is ChildForm);
-                Tabs.SelectedPage = page;
-                return (ChildForm)page.MdiChild;
-            });
+            return h.DocumentTab();
         }
 
         [Fact]

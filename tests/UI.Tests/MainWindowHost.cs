@@ -14,6 +14,7 @@ using Domain.Tests;
 using ZalvaRa.CommonUI.Localization;
 using ZalvaRa.DatabaseLayer.Gateways;
 using ZalvaRa.DomainLogic.CoreObjects;
+using ZalvaRa.DomainLogic.DomainModel;
 using ZalvaRa.UI.Forms;
 
 namespace UI.Tests
@@ -224,6 +225,34 @@ namespace UI.Tests
         public static IEnumerable<TreeNode> Descendants(TreeNodeCollection nodes)
         {
             return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Descendants(n.Nodes)));
+        }
+
+        /// <summary>Double-clicks the document's row in the contents, once it is listed, and waits for its tab.</summary>
+        public void OpenFromContents(int document, string title)
+        {
+            var grid = Ui(() => (GridControl)Field(Window.GetContentViewForm(), "contentGrid"));
+            var view = (GridView)grid.MainView;
+            Func<IEnumerable<int>> rows = () => Enumerable.Range(0, view.DataRowCount).Where(r => ((Artifact)view.GetRowCellValue(r, "Artifact")).ID == document);
+            WaitUntil(() => rows().Any(), "the document in the contents");
+            Ui(() =>
+            {
+                System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(grid.Columns.Cast<DataGridViewColumn>().First(c => c.Visible).Index, rows().Single(), false);
+                typeof(Control).GetMethod("OnMouseDoubleClick", All).Invoke(grid,
+                    new object[] { new MouseEventArgs(MouseButtons.Left, 2, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0) });
+            });
+            WaitUntil(() => Tabs().Any(f => f is ChildForm && f.Text == title), "the document's tab");
+            Settle();
+        }
+
+        /// <summary>Selects the document's tab and returns its form.</summary>
+        public ChildForm DocumentTab()
+        {
+            return Ui(() =>
+            {
+                var tabs = Window.GetTabbedMdiManager();
+                tabs.SelectedPage = tabs.Pages.Single(p => p.MdiChild is ChildForm);
+                return (ChildForm)tabs.SelectedPage.MdiChild;
+            });
         }
 
         /// <summary>The forms of the window's tabs, in order.</summary>
