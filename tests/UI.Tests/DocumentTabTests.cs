@@ -122,8 +122,18 @@ namespace UI.Tests
                 Assert.Equal("НДС", panel.tTopic.Text);
                 Assert.Equal(1, panel.cbOutbound.Properties.Items.Count);
                 Assert.Equal(new[] { "Приложение 1" }, panel.lbAttachments.Items.Cast<object>().Select(i => panel.lbAttachments.GetItemText(i)));
+                // the attachment buttons act on a selected attachment only
+                Assert.False(panel.bOpenAttachment.Enabled || panel.bSaveAttachment.Enabled);
+                MainWindowHost.Press(panel.lbAttachments, panel.lbAttachments.GetItemRectangle(0).Location + new Size(5, 5));
+                Assert.True(panel.bOpenAttachment.Enabled && panel.bSaveAttachment.Enabled);
                 panel.popupContainer.ClosePopup();
             });
+
+            // the popup's texts follow the language
+            h.Click("btnEnglish");
+            h.Ui(() => Assert.Equal(new[] { "Document information", "Links", "Attachments", "Save" }, new Control[] { panel.groupInfo, panel.groupLinks, panel.groupAttachments, panel.bSaveAttachment }.Select(c => c.Text)));
+            h.Click("btnBalance");
+            h.Ui(() => Assert.Equal("Приложения", panel.groupAttachments.Text));
         }
 
         /// <summary>The ribbon page a bar item's button stands on.</summary>

@@ -143,8 +143,9 @@ namespace UI.Tests
             string folder = Path.Combine(Path.GetTempPath(), "html" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.WriteAllBytes(Path.Combine(folder, "seal.png"), new byte[] { 1, 2, 3 });
+            File.WriteAllBytes(Path.Combine(folder, "stamp.png"), new byte[] { 4, 5 });
             File.WriteAllText(Path.Combine(folder, "doc.htm"), "<html><body><p>Акт &amp; приказ</p><img src=\"" + new Uri(Path.Combine(folder, "seal.png")).AbsoluteUri
-                + "\"><img src=\"gone.png\"><a href=\"balance://document/" + h.A + "#TARGET40\">а</a> <A HREF = \"balance://document/" + h.B
+                + "\"><img src=\"gone.png\"><img src=\"stamp.png\"><a href=\"balance://document/" + h.A + "#TARGET40\">а</a> <A HREF = \"balance://document/" + h.B
                 + "\">б</A> <a href=\"http://x/3\">в</a> <a href=\"balance://document/" + h.A + "\">г</a></body></html>");
             DocumentEditor editor = OpenEditor();
             int doc = h.Ui(() => editor.DocumentArtifact.ID), file = h.Ui(() => Convert.ToInt32(editor.DocumentArtifact["FileID"]));
@@ -156,17 +157,45 @@ namespace UI.Tests
                 value.SetValue(entries.GetValue(4), "Импорт", null);
                 value.SetValue(entries.GetValue(5), "Імпорт", null);
             });
+            // the empty date of a new document opens its calendar on this month; a day is clicked
+            Popup(editor, 6);
+            DateTime day = h.Ui(() =>
+            {
+                MonthCalendar calendar = ((List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", MainWindowHost.All).GetValue(null))
+                    .Select(w => w.Target).OfType<ToolStripDropDown>().Where(d => d.Visible).SelectMany(MainWindowHost.Descendants).OfType<MonthCalendar>().Single();
+                DateTime tenth = new DateTime(calendar.SelectionStart.Year, calendar.SelectionStart.Month, 10);
+                MainWindowHost.Press(calendar, Enumerable.Range(0, calendar.Width * calendar.Height).Select(i => new System.Drawing.Point(i % calendar.Width, i / calendar.Width))
+                    .First(p => calendar.HitTest(p).HitArea == MonthCalendar.HitArea.Date && calendar.HitTest(p).Time == tenth));
+                return tenth;
+            });
             h.Click("btnEditorSave");
             h.WaitUntil(() => "Импорт".Equals(h.Stored("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc)), "the saved document");
             h.Settle();
             string page = File.ReadAllText(h.Ui(() => ((HTMLEditorControl)Field(editor, "htmlDescriptionRUS")).GetEditingFile()));
-            Assert.Contains("<img src=\"seal.png\"><img src=\"gone.png\">", page);
-            Assert.Equal("seal.png", h.Stored("SELECT Name FROM Images WHERE FileID = ?v", file));
-            Assert.Equal(new byte[] { 1, 2, 3 }, h.Stored("SELECT Image FROM Images WHERE FileID = ?v", file));
+            Assert.Contains("<img src=\"seal.png\"><img src=\"gone.png\"><img src=\"stamp.png\">", page);
+            Assert.Equal("seal.png,stamp.png", h.Stored("SELECT CAST(GROUP_CONCAT(Name ORDER BY Name) AS CHAR) FROM Images WHERE FileID = ?v", file));
+            Assert.Equal(new byte[] { 4, 5 }, h.Stored("SELECT Image FROM Images WHERE Name = 'stamp.png' AND FileID = ?v", file));
+            Assert.Equal(day, h.Stored("SELECT dDateAccept FROM Documents WHERE DocumentID = ?v", doc));
             Assert.Contains("приказ", (string)h.Stored("SELECT TextRus FROM Files WHERE FileID = ?v", file));
             Assert.Equal(h.A + "," + h.B, h.Stored("SELECT CAST(GROUP_CONCAT(DocIDTarget ORDER BY DocIDTarget) AS CHAR) FROM DocumentLinks WHERE DocIDSource = ?v", doc));
             Close(editor);
             Directory.Delete(folder, true);
+            Assert.Empty(h.Thrown);
+        }
+
+        /// <summary>"Удалить" with two editors open deletes the active one's document and closes it; the other stays open.</summary>
+        [Fact]
+        public void DeleteWithTwoEditorsOpenClosesOnlyTheActiveOne()
+        {
+            DocumentEditor first = OpenEditor(), second = OpenEditor();
+            // the contents' tab chosen, then the first editor's: its handler runs before the second one's
+            foreach (Form tab in new Form[] { h.Window.GetContentViewForm(), first })
+                h.Ui(() => h.Window.GetTabbedMdiManager().SelectedPage = h.Window.GetTabbedMdiManager().Pages.Single(p => p.MdiChild == tab));
+            h.OnDialog = f => f.DialogResult = DialogResult.Yes;
+            try { h.Click("btnEditorDelete"); }
+            finally { h.OnDialog = null; }
+            Assert.Equal(new Form[] { second }, h.Tabs().OfType<DocumentEditor>());
+            Close(second);
             Assert.Empty(h.Thrown);
         }
 

@@ -267,6 +267,23 @@ namespace UI.Tests
                     wndProc.Invoke(c, new object[] { Message.Create(c.Handle, message, (IntPtr)(ch == '\n' ? '\r' : ch), IntPtr.Zero) });
         }
 
+        /// <summary>
+        /// Clicks the control as the mouse does, at that point of it (its centre by default), once it
+        /// is shown, enabled and what the mouse meets there in its window; on the GUI thread.
+        /// </summary>
+        public static void Press(Control c, System.Drawing.Point? at = null)
+        {
+            System.Drawing.Point p = at ?? new System.Drawing.Point(c.Width / 2, c.Height / 2), screen = c.PointToScreen(p);
+            Assert.True(c.Visible && c.Enabled, c.Name + " can't be clicked: it is disabled or hidden");
+            Control hit = c.TopLevelControl;
+            for (Control next; (next = hit.GetChildAtPoint(hit.PointToClient(screen), GetChildAtPointSkip.Invisible)) != null; )
+                hit = next;
+            Assert.True(hit == c, c.Name + " is not what the mouse meets there, " + hit.Name + " is");
+            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", All);
+            foreach (int message in new[] { 0x201, 0x202 })
+                wndProc.Invoke(c, new object[] { Message.Create(c.Handle, message, (IntPtr)(message == 0x201 ? 1 : 0), (IntPtr)((p.Y << 16) | p.X)) });
+        }
+
         /// <summary>Database work on the GUI thread once the core's queue is idle there, so what the program queued is written.</summary>
         public T Db<T>(Func<T> f)
         {

@@ -87,7 +87,7 @@ namespace UI.Tests
                 ((ComboBoxEdit)c("cbOperator1")).SelectedIndex = 0;
                 ((ComboBoxEdit)c("cbOperator2")).SelectedIndex = 1;
                 Assert.True(c("teCriterion3").Visible);
-                ((Button)c("btnOk")).PerformClick();
+                MainWindowHost.Press(c("btnOk"));
             });
             h.Settle();
             Assert.Equal("налог И ставка ИЛИ акциз", SearchText());

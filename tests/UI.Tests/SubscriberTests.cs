@@ -82,12 +82,14 @@ namespace UI.Tests
 
         private static GridView View(Control root, string grid) { return (GridView)MainWindowHost.Find<GridControl>(root, grid).MainView; }
 
-        private static void Edit(GridView v, int row, params object[] fieldsAndValues)
+        /// <summary>Types the texts into the subscription row's cells, then clicks the selected subscriber's row as a user does.</summary>
+        private static void Edit(SubscribersManagementForm form, int row, params string[] fieldsAndTexts)
         {
-            v.FocusedRowHandle = row;
-            for (int i = 0; i < fieldsAndValues.Length; i += 2)
-                v.SetRowCellValue(row, v.Columns[(string)fieldsAndValues[i]], fieldsAndValues[i + 1]);
-            v.UpdateCurrentRow();
+            for (int i = 0; i < fieldsAndTexts.Length; i += 2)
+                MainWindowHost.TypeIn(MainWindowHost.Find<GridControl>(form, "gSubscribtions"), row, fieldsAndTexts[i], fieldsAndTexts[i + 1]);
+            GridControl subscribers = MainWindowHost.Find<GridControl>(form, "gSubscribers");
+            System.Drawing.Rectangle cell = subscribers.GetCellDisplayRectangle(subscribers.CurrentCell.ColumnIndex, subscribers.CurrentCell.RowIndex, false);
+            MainWindowHost.Press(subscribers, cell.Location + new System.Drawing.Size(cell.Width / 2, cell.Height / 2));
         }
 
         /// <summary>
@@ -145,12 +147,20 @@ namespace UI.Tests
             {
                 Select(form, tag + "old");
                 GridView sv = View(form, "gSubscribtions");
-                Edit(sv, MainWindowHost.RowOf(sv, "editionID", h.Edition), "begin", new DateTime(2026, 1, 1), "end", new DateTime(2026, 12, 31));
+                Edit(form, MainWindowHost.RowOf(sv, "editionID", h.Edition), "begin", "2026-01-01", "end", "2026-12-31");
             });
             Until(() => Count("SELECT COUNT(*) FROM Subscriptions WHERE SubscriberID = ?v", old) == 1);
             Assert.Equal(h.Edition, Convert.ToInt32(h.Stored("SELECT EditionID FROM Subscriptions WHERE SubscriberID = ?v", old)));
             Assert.Equal(new DateTime(2026, 1, 1), h.Stored("SELECT Subscribes FROM Subscriptions WHERE SubscriberID = ?v", old));
             Assert.Equal(new DateTime(2026, 12, 31, 23, 59, 59), h.Stored("SELECT Subscribtos FROM Subscriptions WHERE SubscriberID = ?v", old));
+            // and read back when the form is opened again
+            form = OpenSubscribers("old");
+            h.Ui(() =>
+            {
+                Select(form, tag + "old");
+                GridView sv = View(form, "gSubscribtions");
+                Assert.Equal(new DateTime(2026, 1, 1), sv.GetDataRow(MainWindowHost.RowOf(sv, "editionID", h.Edition))["begin"]);
+            });
             Assert.Empty(h.Thrown);
         }
 
@@ -253,7 +263,7 @@ namespace UI.Tests
                 Assert.Equal(2, sv.GetDataRow(row)["beginState"]);
                 Assert.Equal(DBNull.Value, sv.GetDataRow(row)["begin"]);
                 Assert.Equal(new DateTime(2026, 6, 30), sv.GetDataRow(row)["end"]);
-                Edit(sv, row, "end", new DateTime(2026, 12, 31));
+                Edit(form, row, "end", "2026-12-31");
             });
             Until(() => Count("SELECT COUNT(*) FROM Subscriptions WHERE Subscribtos = '2026-12-31' AND SubscriberID = ?v", b) == 1);
             Assert.Equal(new DateTime(2026, 12, 31), h.Stored("SELECT Subscribtos FROM Subscriptions WHERE SubscriberID = ?v", a));

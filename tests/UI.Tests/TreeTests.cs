@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using Xunit;
 using ZalvaRa.DomainLogic.DomainModel;
 using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.Options;
+using ZalvaRa.SevenZipWrapper;
 using ZalvaRa.UI.Forms;
 using ZalvaRa.UI.Utils;
 
@@ -21,7 +23,7 @@ namespace UI.Tests
     public class TreeTestsHost : MainWindowHost
     {
         public const int Alpha = 7, Beta = 8;
-        public readonly int Notice;
+        public readonly int Notice, Order;
 
         public TreeTestsHost()
         {
@@ -36,14 +38,16 @@ namespace UI.Tests
             int publisher = Insert("Publishers", "NameRus,NameUkr", "Минфин", "Мінфін");
             int type = Insert("Types", "NameRus,NameUkr", "Приказ", "Наказ");
             Func<int, string, int> document = (issue, title) => Insert("Documents", "IssueID,RubricID,TypeID,PublisherID,FileID,TitleRus,TitleUkr,dDateAccept",
-                issue, rubric, type, publisher, Insert("Files", "TextRus", title), title, title, new DateTime(2026, 1, 10));
-            int order = document(march6, "Приказ о ставках");
+                issue, rubric, type, publisher, Insert("Files", "FileRus,TextRus", SZipWrapper.CompressData(Encoding.UTF8.GetBytes("<html><body>" + title + "</body></html>")), title), title, title, new DateTime(2026, 1, 10));
+            Order = document(march6, "Приказ о ставках");
+            // as the document editor saves it: without a publisher
+            Scalar("UPDATE Documents SET PublisherID = NULL WHERE DocumentID = ?v", Order);
             document(march5, "Письмо об акцизе");
             Notice = document(january, "Уведомление о сроках");
             int taxes = Insert("SuperTopics", "EditionID,NameRus,NameUkr", Alpha, "Налоги", "Податки");
             Insert("SuperTopics", "EditionID,NameRus,NameUkr", Alpha, "Бухучёт", "Бухоблік");
             Insert("SuperTopics", "EditionID,NameRus,NameUkr", Beta, "Право", "Право");
-            Insert("DocumentsTopics", "DocumentID,TopicID", order, Insert("Topics", "SuperTopicID,NameRus,NameUkr", taxes, "НДС", "ПДВ"));
+            Insert("DocumentsTopics", "DocumentID,TopicID", Order, Insert("Topics", "SuperTopicID,NameRus,NameUkr", taxes, "НДС", "ПДВ"));
             Insert("Topics", "SuperTopicID,NameRus,NameUkr", taxes, "Акциз", "Акциз");
             // a user who chose the second edition last time
             ZalvaRa.Options.Options.IsFirstRun = false;
@@ -118,6 +122,8 @@ namespace UI.Tests
             Shows(guide, "Бухучёт Налоги[Акциз НДС]");
             Select(guide, () => guide.Nodes[1].Nodes[1]);
             Lists("Приказ о ставках");
+            h.OpenFromContents(h.Order, "Приказ о ставках");
+            h.Ui(h.Tabs().OfType<ChildForm>().Single().Close);
 
             // back and forth
             Choose(TreeTestsHost.Beta);

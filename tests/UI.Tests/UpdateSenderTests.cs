@@ -228,7 +228,7 @@ namespace UI.Tests
             WithoutSchedule(schedule =>
             {
                 int stage = 0;
-                bool refusedBackwards = false;
+                bool refusedBackwards = false, tickingEnables = false;
                 h.OnDialog = f =>
                 {
                     var resend = f as ResendUpdateForm;
@@ -247,6 +247,11 @@ namespace UI.Tests
                     else if (resend != null && stage == 2)
                     {
                         stage = 3;
+                        // the user ticks both dates' check boxes: OK comes with the second
+                        bool before = Field<SimpleButton>(resend, "_simpleButtonOk").Enabled;
+                        foreach (DateEdit date in new[] { Field<DateEdit>(resend, "_dateEditFrom"), Field<DateEdit>(resend, "_dateEditTo") })
+                            MainWindowHost.Press(date, new System.Drawing.Point(8, date.Height / 2));
+                        tickingEnables = !before && Field<SimpleButton>(resend, "_simpleButtonOk").Enabled;
                         Field<DateEdit>(resend, "_dateEditFrom").EditValue = new DateTime(2026, 2, 10, 18, 0, 0);
                         Field<DateEdit>(resend, "_dateEditTo").EditValue = new DateTime(2026, 2, 9);
                         refusedBackwards = !Field<SimpleButton>(resend, "_simpleButtonOk").Enabled;
@@ -264,6 +269,7 @@ namespace UI.Tests
 
                 Assert.Equal(3, stage);
                 Assert.True(refusedBackwards, "OK stays disabled while the period ends before it starts");
+                Assert.True(tickingEnables, "ticking the dates enables OK");
                 ReSendUpdateItem item = UpdateSchedule.LoadSchedule(schedule).ReSendItems.Single();
                 Assert.Equal(h.Subscriber, item.SubscriberID);
                 Assert.Equal(new[] { h.Update3 }, item.UpdateNumbers);

@@ -24,6 +24,9 @@ namespace ZalvaRa.UI.Controls
     // The HTML last given to the control (text, file or page). Without a renderer (Mono's
     // WebBrowser has no Document) this is the page the control hands back.
     private string bodyHtml = string.Empty;
+    // The page last opened (OpenHTMLPage), against which a browser resolves its relative links;
+    // null while the editing file is shown.
+    private System.Uri pageUri;
 
     // Set by DocumentEditor when it loads the texts; nothing reads it.
     public bool isChanged { get; set; }
@@ -137,6 +140,7 @@ namespace ZalvaRa.UI.Controls
 
     public void SetCurrentFile(string fullFileName) {
       editingFile = fullFileName;
+      pageUri = null;
       // A missing file is only remembered as the editing file. Nothing is navigated, so the
       // current page stays shown.
       if (editingFile != null && System.IO.File.Exists(editingFile)) {
@@ -381,6 +385,7 @@ namespace ZalvaRa.UI.Controls
       SetDesignMode(false);
       webBrowser1.Stop();
       bodyHtml = System.IO.File.ReadAllText(GetEditingFile());
+      pageUri = null;
       webBrowser1.Navigate(GetEditingFile());
     }
 
@@ -426,7 +431,7 @@ namespace ZalvaRa.UI.Controls
 
     public void OpenHTMLPage(string fileName) {
       if (System.IO.File.Exists(fileName)) {
-        System.Uri pageUri = new System.Uri(fileName);
+        pageUri = new System.Uri(fileName);
         bodyHtml = System.IO.File.ReadAllText(fileName);
         webBrowser1.Stop();
         webBrowser1.Navigate(pageUri);
@@ -443,9 +448,9 @@ namespace ZalvaRa.UI.Controls
     public System.Collections.Generic.List<string> GetImages() {
       System.Collections.Generic.List<string> images = new System.Collections.Generic.List<string>();
       if (GetDoc() == null) {
-        // No DOM: the img tags of the kept HTML, src resolved against the editing file, copied
-        // and rewritten to the bare file name as below.
-        System.Uri baseUri = new System.Uri(GetEditingFile() ?? System.IO.Path.Combine(GetTemporaryFolder(), "page.htm"));
+        // No DOM: the img tags of the kept HTML, src resolved against the page shown (the opened
+        // page, else the editing file), copied and rewritten to the bare file name as below.
+        System.Uri baseUri = pageUri ?? new System.Uri(GetEditingFile() ?? System.IO.Path.Combine(GetTemporaryFolder(), "page.htm"));
         bodyHtml = System.Text.RegularExpressions.Regex.Replace(bodyHtml, "(<img\\b[^>]*?\\bsrc\\s*=\\s*[\"']?)([^\"'\\s>]+)", delegate(System.Text.RegularExpressions.Match m) {
           System.Uri imageUri = new System.Uri(baseUri, m.Groups[2].Value);
           if (!imageUri.IsFile || !System.IO.File.Exists(imageUri.LocalPath))

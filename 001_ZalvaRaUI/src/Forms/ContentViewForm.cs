@@ -759,7 +759,7 @@ namespace ZalvaRa.UI.Forms {
 				searchDocumentRow.TitleUkr = Convert.ToString(art["TitleUkr"]);
 				// TitleUkr is assigned twice. Only the translated-title reference name from this
 				// line remains in the row.
-				searchDocumentRow.TitleUkr = Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)art["publisher"]).GetName(UICulture()));
+				searchDocumentRow.TitleUkr = art["publisher"] == null ? "" : Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)art["publisher"]).GetName(UICulture()));
 				searchDocumentRow.Pages = Convert.ToString(art["PageColumn"]);
 				searchDocumentRow.artifact = art;
 				// The rubric's SortKey is copied as an integer, so a rubric without a numeric
@@ -875,7 +875,7 @@ namespace ZalvaRa.UI.Forms {
 							searchDocumentRow.IdentityNumber = Convert.ToString(document_art["IdentityNumber"]);
 							searchDocumentRow.Rubric = Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)document_art["rubric"]).GetName(UICulture()));
 							searchDocumentRow.TitleRus = Convert.ToString(document_art.GetName(UICulture()));
-							searchDocumentRow.TitleUkr = Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)document_art["publisher"]).GetName(UICulture()));
+							searchDocumentRow.TitleUkr = document_art["publisher"] == null ? "" : Convert.ToString(((ZalvaRa.DomainLogic.DomainModel.Artifact)document_art["publisher"]).GetName(UICulture()));
 							searchDocumentRow.Pages = Convert.ToString(document_art["PageColumn"]);
 							searchDocumentRow.artifact = document_art;
 							searchDocumentRow.rubricSortKey = Convert.ToInt32(((ZalvaRa.DomainLogic.DomainModel.Artifact)document_art["rubric"])["SortKey"]);

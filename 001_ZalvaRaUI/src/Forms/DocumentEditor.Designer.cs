@@ -1081,7 +1081,7 @@ namespace ZalvaRa.UI.Forms
 
         private bool IsForeground()
         {
-            if (((DocumentEditor)MainWindow.ActiveMdiChild).Equals(this))
+            if (this.Equals(MainWindow.ActiveMdiChild))
             {
                 return true;
             }

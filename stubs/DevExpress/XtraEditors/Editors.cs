@@ -255,6 +255,8 @@ namespace DevExpress.XtraEditors
         public DateTime DateTime { get { return Checked ? Value : DateTime.MinValue; } set { EditValue = value; } }
         public event EventHandler EditValueChanged;
         protected override void OnValueChanged(EventArgs e) { base.OnValueChanged(e); if (EditValueChanged != null) EditValueChanged(this, e); }
+        // Mono raises nothing when the check box is ticked or cleared, though EditValue changes with it
+        protected override void WndProc(ref Message m) { bool was = Checked; base.WndProc(ref m); if (Checked != was) OnValueChanged(EventArgs.Empty); }
     }
 
     public class SpinEdit : NumericUpDown

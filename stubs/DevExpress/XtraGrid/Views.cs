@@ -73,7 +73,7 @@ namespace DevExpress.XtraGrid.Views.Base
             g.RowValidating += OnGridRowValidating; g.RowValidated += OnGridRowValidated;
             g.CellValueChanged += OnGridCellValueChanged; g.CellBeginEdit += OnGridCellBeginEdit;
             g.ColumnWidthChanged += OnGridColumnWidthChanged; g.CellFormatting += OnGridCellFormatting;
-            g.CellValidating += OnGridCellValidating;
+            g.CellValidating += OnGridCellValidating; g.Leave += OnGridLeave;
             Sync();
         }
         internal override void Detach()
@@ -86,7 +86,7 @@ namespace DevExpress.XtraGrid.Views.Base
             g.RowValidating -= OnGridRowValidating; g.RowValidated -= OnGridRowValidated;
             g.CellValueChanged -= OnGridCellValueChanged; g.CellBeginEdit -= OnGridCellBeginEdit;
             g.ColumnWidthChanged -= OnGridColumnWidthChanged; g.CellFormatting -= OnGridCellFormatting;
-            g.CellValidating -= OnGridCellValidating;
+            g.CellValidating -= OnGridCellValidating; g.Leave -= OnGridLeave;
         }
 
         void OnGridClick(object s, EventArgs e) { if (Click != null) Click(this, e); }
@@ -118,6 +118,13 @@ namespace DevExpress.XtraGrid.Views.Base
             focused = now;
             if (FocusedRowChanged != null && !Initializing) FocusedRowChanged(this, new FocusedRowChangedEventArgs(now));
         }
+        /// <summary>As DevExpress, a modified row is also validated and committed when the focus leaves the grid.</summary>
+        void OnGridLeave(object s, EventArgs e)
+        {
+            if (GridControl.CurrentRow == null || GridControl.CurrentRow.IsNewRow) return;
+            GridControl.EndEdit();
+            CommitRow(GridControl.CurrentRow.Index);
+        }
         void OnGridCellValueChanged(object s, DataGridViewCellEventArgs e) { if (e.RowIndex >= 0) dirty.Add(GetRow(e.RowIndex)); }
         void OnGridCellValidating(object s, DataGridViewCellValidatingEventArgs e)
         {
@@ -137,6 +144,7 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             object row = GetRow(e.RowIndex);
             if (!dirty.Remove(row)) return;
+            if (row == added) added = null;
             var edited = row as IEditableObject;
             if (edited != null) edited.EndEdit();
             if (row != null && RowUpdated != null) RowUpdated(this, new RowObjectEventArgs(e.RowIndex, row));
@@ -182,7 +190,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 e.Cancel = true;
                 var calendar = new MonthCalendar { MaxSelectionCount = 1 };
                 object v = GetRowCellValue(row, column.FieldName);
-                if (v is DateTime) calendar.SetDate((DateTime)v);
+                if (v is DateTime && (DateTime)v >= calendar.MinDate && (DateTime)v <= calendar.MaxDate) calendar.SetDate((DateTime)v);
                 ToolStripDropDown dd = null;
                 calendar.DateSelected += delegate { SetRowCellValue(row, column, calendar.SelectionStart); dd.Close(); };
                 dd = PopupHost.Show(calendar, GridControl, new Point(cell.Left, cell.Bottom), null);
