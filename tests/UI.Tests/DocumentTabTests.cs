@@ -102,18 +102,8 @@ namespace UI.Tests
         {
             ChildForm child = Open();
             InfoPanelControl panel = h.Ui(() => child.Controls.OfType<InfoPanelControl>().Single());
-            h.Ui(() =>
-            {
-                Button button = panel.popupContainer.Controls.OfType<Button>().Single();
-                // what the mouse meets at the button's centre, from the tab's area down
-                Point at = child.PointToClient(button.PointToScreen(new Point(button.Width / 2, button.Height / 2)));
-                Assert.True(child.ClientRectangle.Contains(at));
-                Control hit = child;
-                for (Control next; (next = hit.GetChildAtPoint(hit.PointToClient(child.PointToScreen(at)))) != null; )
-                    hit = next;
-                Assert.Same(button, hit);
-                button.PerformClick();
-            });
+            // the button is what the mouse meets at its centre, down through the tab
+            h.Ui(() => MainWindowHost.Press(panel.popupContainer.Controls.OfType<Button>().Single()));
             h.WaitUntil(() => panel.Popup.Visible, "the info popup");
             h.Ui(() =>
             {

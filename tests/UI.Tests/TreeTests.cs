@@ -123,7 +123,7 @@ namespace UI.Tests
             Select(guide, () => guide.Nodes[1].Nodes[1]);
             Lists("Приказ о ставках");
             h.OpenFromContents(h.Order, "Приказ о ставках");
-            h.Ui(h.Tabs().OfType<ChildForm>().Single().Close);
+            h.Ui(h.DocumentTab().Close);
 
             // back and forth
             Choose(TreeTestsHost.Beta);
