@@ -205,12 +205,7 @@ namespace UI.Tests
             Later(() => MainWindowHost.Descendants(dialog).OfType<Button>().Single(b => b.Text == "OK").PerformClick());
             Form save = Shown(f => f.GetType().Name == "DialogForm" && MainWindowHost.Field(f, "owner") is SaveFileDialog, "the file name dialog");
             h.Ui(() => ((ComboBox)MainWindowHost.Field(MainWindowHost.Field(save, "owner"), "fileNameComboBox")).Text = output);
-            // Mono's file view makes thumbnails of its folder's images on a thread that holds a lock
-            // while it invokes the GUI thread, and Save stops it on the GUI thread under that lock: a
-            // deadlock when the dialog opens in a folder with images (Mono remembers the last folder
-            // in ~/.mono/mwf_config). Stopped here, off the GUI thread, first.
-            object view = MainWindowHost.Field(MainWindowHost.Field(save, "owner"), "mwfFileView");
-            view.GetType().GetMethod("StopThumbnailCreation", MainWindowHost.All).Invoke(view, null);
+            MainWindowHost.StopThumbnails(save);
             Later(() => ((Button)MainWindowHost.Field(MainWindowHost.Field(save, "owner"), "openSaveButton")).PerformClick());
             h.WaitUntil(() => File.Exists(output) && File.ReadAllText(output).Contains("%%EOF"), "the printed file");
 

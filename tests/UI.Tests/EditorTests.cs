@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 using DevExpress.XtraEditors;
@@ -118,12 +119,20 @@ namespace UI.Tests
         /// <summary>Runs the press, answering the file dialog it opens as a user does: the path typed, Open pressed.</summary>
         private void Choose(string path, Action press)
         {
-            h.OnDialog = d =>
+            Form dialog = null;
+            h.OnDialog = d => dialog = d;
+            try
             {
-                d.Controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                ((Button)d.AcceptButton).PerformClick();
-            };
-            try { press(); }
+                Task pressed = Task.Run(press);
+                h.WaitUntil(() => dialog != null, "the file dialog");
+                MainWindowHost.StopThumbnails(dialog);
+                h.Ui(() =>
+                {
+                    dialog.Controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                    ((Button)dialog.AcceptButton).PerformClick();
+                });
+                pressed.Wait();
+            }
             finally { h.OnDialog = null; }
             Assert.Empty(h.Thrown);
         }

@@ -328,6 +328,18 @@ namespace UI.Tests
                 g.Rows[RowOf(v, field, value)].Selected = true;
         }
 
+        /// <summary>
+        /// Stops the thumbnails Mono's file dialog makes of its folder's images; called off the GUI
+        /// thread before the dialog is closed. The thumbnail thread holds a lock while it invokes the
+        /// GUI thread, and closing stops it on the GUI thread under that lock: a deadlock when the
+        /// dialog opens in a folder with images (Mono remembers the last one in ~/.mono/mwf_config).
+        /// </summary>
+        public static void StopThumbnails(Form fileDialog)
+        {
+            object view = Field(Field(fileDialog, "owner"), "mwfFileView");
+            view.GetType().GetMethod("StopThumbnailCreation", All).Invoke(view, null);
+        }
+
         public static object Field(object o, string name)
         {
             for (Type t = o.GetType(); t != null; t = t.BaseType)
