@@ -113,9 +113,24 @@ namespace UI.Tests
                 Assert.Equal(1, panel.cbOutbound.Properties.Items.Count);
                 Assert.Equal(new[] { "Приложение 1" }, panel.lbAttachments.Items.Cast<object>().Select(i => panel.lbAttachments.GetItemText(i)));
                 // the attachment buttons act on a selected attachment only
-                Assert.False(panel.bOpenAttachment.Enabled || panel.bSaveAttachment.Enabled);
+                Assert.False(panel.bOpenAttachment.Enabled || panel.bSaveAttachment.Enabled || panel.bPrint.Enabled);
                 MainWindowHost.Press(panel.lbAttachments, panel.lbAttachments.GetItemRectangle(0).Location + new Size(5, 5));
                 Assert.True(panel.bOpenAttachment.Enabled && panel.bSaveAttachment.Enabled);
+                // to the linked document and back by its inbound link: the refilled list has no selection
+                panel.cbOutbound.SelectedIndex = 0;
+            });
+            h.WaitUntil(() => child.GetDocument().ID != h.Document && panel.cbInbound.Properties.Items.Count == 1, "the linked document");
+            h.Settle();
+            h.Ui(() => MainWindowHost.Press(panel.popupContainer.Controls.OfType<Button>().Single()));
+            h.Ui(() => panel.cbInbound.SelectedIndex = 0);
+            h.WaitUntil(() => child.GetDocument().ID == h.Document && panel.lbAttachments.Items.Count == 1, "the document again");
+            h.Settle();
+            h.Ui(() => MainWindowHost.Press(panel.popupContainer.Controls.OfType<Button>().Single()));
+            h.WaitUntil(() => panel.Popup.Visible, "the info popup");
+            h.Ui(() =>
+            {
+                Assert.Equal(-1, panel.lbAttachments.SelectedIndex);
+                Assert.False(panel.bOpenAttachment.Enabled || panel.bSaveAttachment.Enabled || panel.bPrint.Enabled);
                 panel.popupContainer.ClosePopup();
             });
 

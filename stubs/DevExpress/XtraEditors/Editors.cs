@@ -345,6 +345,20 @@ namespace DevExpress.XtraEditors
         public int ItemCount { get { return Items.Count; } }
         public void BeginInit() { }
         public void EndInit() { }
+        protected override ObjectCollection CreateItemCollection() { return new ItemCollection(this); }
+
+        /// <summary>Mono's Items.Clear drops the selection without SelectedIndexChanged; the selected index did change, so it is raised.</summary>
+        class ItemCollection : ObjectCollection
+        {
+            readonly ListBoxControl owner;
+            public ItemCollection(ListBoxControl owner) : base(owner) { this.owner = owner; }
+            public override void Clear()
+            {
+                bool selected = owner.SelectedIndex >= 0;
+                base.Clear();
+                if (selected) owner.OnSelectedIndexChanged(EventArgs.Empty);
+            }
+        }
     }
 }
 
