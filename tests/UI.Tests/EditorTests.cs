@@ -166,16 +166,19 @@ namespace UI.Tests
                 value.SetValue(entries.GetValue(4), "Импорт", null);
                 value.SetValue(entries.GetValue(5), "Імпорт", null);
             });
-            // the empty date of a new document opens its calendar on this month; a day is clicked
+            // the empty date of a new document opens its calendar on this month; the next month's
+            // arrow is clicked, then a day there (the 20th, never shown as a trailing day)
             Popup(editor, 6);
             DateTime day = h.Ui(() =>
             {
                 MonthCalendar calendar = ((List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", MainWindowHost.All).GetValue(null))
                     .Select(w => w.Target).OfType<ToolStripDropDown>().Where(d => d.Visible).SelectMany(MainWindowHost.Descendants).OfType<MonthCalendar>().Single();
-                DateTime tenth = new DateTime(calendar.SelectionStart.Year, calendar.SelectionStart.Month, 10);
-                MainWindowHost.Press(calendar, Enumerable.Range(0, calendar.Width * calendar.Height).Select(i => new System.Drawing.Point(i % calendar.Width, i / calendar.Width))
-                    .First(p => calendar.HitTest(p).HitArea == MonthCalendar.HitArea.Date && calendar.HitTest(p).Time == tenth));
-                return tenth;
+                DateTime twentieth = new DateTime(calendar.SelectionStart.Year, calendar.SelectionStart.Month, 20).AddMonths(1);
+                Func<Func<MonthCalendar.HitTestInfo, bool>, System.Drawing.Point> at = hit => Enumerable.Range(0, calendar.Width * calendar.Height)
+                    .Select(i => new System.Drawing.Point(i % calendar.Width, i / calendar.Width)).First(p => hit(calendar.HitTest(p)));
+                MainWindowHost.Press(calendar, at(i => i.HitArea == MonthCalendar.HitArea.NextMonthButton));
+                MainWindowHost.Press(calendar, at(i => i.HitArea == MonthCalendar.HitArea.Date && i.Time == twentieth));
+                return twentieth;
             });
             h.Click("btnEditorSave");
             h.WaitUntil(() => "Импорт".Equals(h.Stored("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc)), "the saved document");

@@ -276,6 +276,7 @@ namespace UI.Tests
             System.Drawing.Point p = at ?? new System.Drawing.Point(c.Width / 2, c.Height / 2), screen = c.PointToScreen(p);
             Assert.True(c.Visible && c.Enabled, c.Name + " can't be clicked: it is disabled or hidden");
             Control hit = c.TopLevelControl;
+            Assert.True(hit.ClientRectangle.Contains(hit.PointToClient(screen)), c.Name + " is not shown there: the point is outside its window");
             for (Control next; (next = hit.GetChildAtPoint(hit.PointToClient(screen), GetChildAtPointSkip.Invisible)) != null; )
                 hit = next;
             Assert.True(hit == c, c.Name + " is not what the mouse meets there, " + hit.Name + " is");

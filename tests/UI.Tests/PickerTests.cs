@@ -155,7 +155,7 @@ namespace UI.Tests
                 v.ClearSelection();
                 v.FocusedRowHandle = row;
                 v.SelectRow(row);
-                if (button != null) ((Button)picker.Controls.Find(button, true)[0]).PerformClick();
+                if (button != null) MainWindowHost.Press(picker.Controls.Find(button, true)[0]);
             });
         }
 
@@ -208,7 +208,7 @@ namespace UI.Tests
             Pick(issues, "gridView", "IssueName", "A " + h.Tag, null);
             Assert.False(h.Ui(() => flag.Checked));
             h.OnDialog = f => f.DialogResult = DialogResult.Yes;
-            try { h.Ui(() => { flag.Checked = true; ((Button)issues.Controls.Find("updateButton", true)[0]).PerformClick(); }); }
+            try { h.Ui(() => { MainWindowHost.Press(flag); MainWindowHost.Press(issues.Controls.Find("updateButton", true)[0]); }); }
             finally { h.OnDialog = null; }
             h.Settle();
             Assert.Equal(1, h.Ui(() => Convert.ToInt32(PickerTestsHost.Scalar("SELECT Type FROM Issues WHERE IssueID = ?v", h.IssueA))));

@@ -206,13 +206,18 @@ namespace DevExpress.XtraEditors
     /// <summary>Drop-down that hosts a control, such as a popup editor's PopupContainerControl.</summary>
     internal static class PopupHost
     {
-        public static ToolStripDropDown Show(Control content, Control at, Point location, Action closed)
+        public static ToolStripDropDown Show(Control content, Control at, Point location, Action closed, Font font = null)
         {
             content.Visible = true;
             var dropDown = new ToolStripDropDown { Padding = Padding.Empty };
-            dropDown.Items.Add(new ToolStripControlHost(content) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = content.Size });
+            // a popup container keeps the font it was laid out in: its controls scale up with the drop-down's larger one
+            if (font != null) dropDown.Font = font;
+            var host = new ToolStripControlHost(content) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = content.Size };
+            dropDown.Items.Add(host);
             if (closed != null) dropDown.Closed += delegate { closed(); };
             dropDown.Show(at, location);
+            // shown, the content takes the drop-down's font, and a MonthCalendar grows with it
+            host.Size = content.Size;
             return dropDown;
         }
 
@@ -223,7 +228,7 @@ namespace DevExpress.XtraEditors
             if (content == null) { closed(); return null; }
             if (!item.PopupFormMinSize.IsEmpty)
                 content.Size = new Size(Math.Max(content.Width, item.PopupFormMinSize.Width), Math.Max(content.Height, item.PopupFormMinSize.Height));
-            return Show(content, at, new Point(under.Left, under.Bottom), closed);
+            return Show(content, at, new Point(under.Left, under.Bottom), closed, content.Font);
         }
     }
 
