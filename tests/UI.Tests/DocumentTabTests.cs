@@ -103,7 +103,8 @@ namespace UI.Tests
             ChildForm child = Open();
             InfoPanelControl panel = h.Ui(() => child.Controls.OfType<InfoPanelControl>().Single());
             // the button is what the mouse meets at its centre, down through the tab
-            h.Ui(() => MainWindowHost.Press(panel.popupContainer.Controls.OfType<Button>().Single()));
+            Action openPopup = () => h.Ui(() => MainWindowHost.Press(panel.popupContainer.Controls.OfType<Button>().Single()));
+            openPopup();
             h.WaitUntil(() => panel.Popup.Visible, "the info popup");
             h.Ui(() =>
             {
@@ -121,11 +122,11 @@ namespace UI.Tests
             });
             h.WaitUntil(() => child.GetDocument().ID != h.Document && panel.cbInbound.Properties.Items.Count == 1, "the linked document");
             h.Settle();
-            h.Ui(() => MainWindowHost.Press(panel.popupContainer.Controls.OfType<Button>().Single()));
+            openPopup();
             h.Ui(() => panel.cbInbound.SelectedIndex = 0);
             h.WaitUntil(() => child.GetDocument().ID == h.Document && panel.lbAttachments.Items.Count == 1, "the document again");
             h.Settle();
-            h.Ui(() => MainWindowHost.Press(panel.popupContainer.Controls.OfType<Button>().Single()));
+            openPopup();
             h.WaitUntil(() => panel.Popup.Visible, "the info popup");
             h.Ui(() =>
             {
