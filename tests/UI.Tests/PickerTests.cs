@@ -14,13 +14,13 @@ using ZalvaRa.UI.Forms;
 namespace UI.Tests
 {
     /// <summary>
-    /// The main window on an edition with two issues, two rubrics and a supertopic's two topics; the
-    /// four types the search ribbon lists and type 9, which a new document starts with.
+    /// The main window on an edition with two issues, two rubrics and a supertopic's two topics, and a
+    /// second edition; the four types the search ribbon lists and type 9, which a new document starts with.
     /// </summary>
     public class PickerTestsHost : MainWindowHost
     {
         public readonly string Tag = "p" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        public const int Edition = 4;
+        public const int Edition = 4, OtherEdition = 3;
         public readonly int IssueA;
         /// <summary>The files of the new documents: closing the unsaved editor deletes the document, not its file.</summary>
         public readonly List<int> Files = new List<int>();
@@ -30,6 +30,7 @@ namespace UI.Tests
         {
             // an explicit key: the edition switcher has pictures for a few editions, and editions 5-15 are special
             Scalar("REPLACE INTO Editions (EditionID, NameRus, NameUkr) VALUES (?v, 'Вестник', 'Вісник')", Edition);
+            Scalar("REPLACE INTO Editions (EditionID, NameRus, NameUkr) VALUES (?v, 'Бюджет', 'Бюджет')", OtherEdition);
             IssueA = Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr,Type,Visible", Edition, 2026, 1, new DateTime(2026, 3, 1), "A " + Tag, "A ua " + Tag, 2, 1);
             Insert("Issues", "EditionID,Year,Number,dDate,NameRus,NameUkr,Type,Visible", Edition, 2026, 2, new DateTime(2026, 3, 8), "B " + Tag, "B ua " + Tag, 2, 1);
             Insert("Rubrics", "EditionID,Number,NameRus,NameUkr", Edition, 7, "Налоги " + Tag, "Податки " + Tag);
@@ -52,6 +53,7 @@ namespace UI.Tests
             Files.ForEach(f => Scalar("DELETE FROM Files WHERE FileID = ?v", f));
             if (type9) Scalar("DELETE FROM Types WHERE TypeID = ?v", 9);
             Scalar("DELETE FROM Editions WHERE EditionID = ?v", Edition);
+            Scalar("DELETE FROM Editions WHERE EditionID = ?v", OtherEdition);
         }
     }
 
@@ -195,6 +197,85 @@ namespace UI.Tests
             Pick(topics, "gvTopics", "Description", "Уголь " + h.Tag, "btnAdd");
             Assert.Equal("Уголь " + h.Tag, Cell(topics, "gvSelectedTopics", "Description"));
             Assert.Equal("Уголь " + h.Tag, Close(fields, topics, "Темы"));
+            h.Ui(() => fields.FindForm().Close());
+            Assert.Empty(h.Thrown);
+        }
+
+        /// <summary>Presses the picker's button and answers its question Yes.</summary>
+        private void Confirm(Control picker, string button)
+        {
+            h.OnDialog = f => f.DialogResult = DialogResult.Yes;
+            try { h.Ui(() => MainWindowHost.Press(picker.Controls.Find(button, true)[0])); }
+            finally { h.OnDialog = null; }
+            h.Settle();
+        }
+
+        /// <summary>Types over what the box holds, as a user who selects its text first.</summary>
+        private static void Retype(Control picker, string box, string text)
+        {
+            Control c = picker.Controls.Find(box, true)[0];
+            c.Text = "";
+            MainWindowHost.Type(c, text);
+        }
+
+        private static void Choose(Control picker, string combo, string item)
+        {
+            var c = (ComboBoxEdit)picker.Controls.Find(combo, true)[0];
+            c.SelectedItem = c.Properties.Items.Cast<object>().Single(i => i.ToString() == item);
+        }
+
+        [Fact]
+        public void EditorPickersMoveAndDeleteRubricsAndDeleteASupertopicWithItsTopics()
+        {
+            DataGridView fields = Editor();
+            var rubrics = Drop(fields, "Рубрика", "pickRubric");
+
+            // a rubric inserted after the picked one and deleted: the pick stays
+            Pick(rubrics, "grdAvailable", "RubricCount", 8, "bttForward");
+            h.Ui(() =>
+            {
+                Retype(rubrics, "ctrNameRU", "Акцизы " + h.Tag);
+                Retype(rubrics, "ctrNameEN", "Акцизи " + h.Tag);
+                ((SpinEdit)rubrics.Controls.Find("ctrRubric", true)[0]).Value = 9;
+                MainWindowHost.Press(rubrics.Controls.Find("bttInsert", true)[0]);
+            });
+            Pick(rubrics, "grdAvailable", "RubricCount", 9, null);
+            Confirm(rubrics, "bttDelete");
+            Assert.Null(h.Stored("SELECT RubricID FROM Rubrics WHERE NameRus = ?v", "Акцизы " + h.Tag));
+            Assert.Equal(2, Rows(rubrics, "grdAvailable"));
+            Assert.Equal(1, Rows(rubrics, "grdAvailSelected"));
+            Assert.Equal("Право " + h.Tag, Cell(rubrics, "grdAvailSelected", "CaptionId"));
+
+            // a rubric moved to the other edition is stored there, and back again
+            Pick(rubrics, "grdAvailable", "RubricCount", 7, null);
+            foreach (var edition in new[] { Tuple.Create("Бюджет", PickerTestsHost.OtherEdition), Tuple.Create("Вестник", PickerTestsHost.Edition) })
+            {
+                h.Ui(() => Choose(rubrics, "ctrEdition", edition.Item1));
+                Confirm(rubrics, "bttModify");
+                Assert.Equal(edition.Item2, Convert.ToInt32(h.Stored("SELECT EditionID FROM Rubrics WHERE NameRus = ?v", "Налоги " + h.Tag)));
+            }
+            Assert.Equal("Право " + h.Tag, Close(fields, rubrics, "Рубрика"));
+
+            // a supertopic made in Supertopic mode, a topic under it in Topic mode; the supertopic deleted takes its topic
+            var topics = Drop(fields, "Темы", "pickTopic");
+            Func<string, Control> mode = text => ((Control)MainWindowHost.Field(topics, "rbSupertopic")).Controls.Cast<Control>().Single(b => b.Text == text);
+            foreach (var made in new[] { new[] { "Supertopic", "Вестник", "Раздел " + h.Tag }, new[] { "Topic", "Раздел " + h.Tag, "Сталь " + h.Tag } })
+                h.Ui(() =>
+                {
+                    MainWindowHost.Press(mode(made[0]));
+                    Choose(topics, "cbxTopic", made[1]);
+                    Retype(topics, "tbTitle", made[2]);
+                    Retype(topics, "tbDescription", made[2] + " ua");
+                    MainWindowHost.Press(topics.Controls.Find("btnCreateTopic", true)[0]);
+                });
+            Assert.Equal(3, Rows(topics, "gvTopics"));
+            Pick(topics, "gvTopics", "Description", "Сталь " + h.Tag, null);
+            h.Ui(() => MainWindowHost.Press(mode("Supertopic")));
+            Confirm(topics, "btnDeleteTopic");
+            Assert.Null(h.Stored("SELECT SuperTopicID FROM SuperTopics WHERE NameRus = ?v", "Раздел " + h.Tag));
+            Assert.Null(h.Stored("SELECT TopicID FROM Topics WHERE NameRus = ?v", "Сталь " + h.Tag));
+            Assert.Equal(2, Rows(topics, "gvTopics"));
+            Close(fields, topics, "Темы");
             h.Ui(() => fields.FindForm().Close());
             Assert.Empty(h.Thrown);
         }

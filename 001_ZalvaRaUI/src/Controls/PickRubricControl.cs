@@ -494,16 +494,19 @@ namespace ZalvaRa.UI.Controls
       //
       // remove the entries from the lists
       //
-      RubricEntry entity = PLinq.FirstOrDefault(Available, test => test.Rubric.Equals(GetCurrentArtifact()));
+      // Held before its row is removed: that moves the focused row, which replaces the current
+      // artifact.
+      Artifact deletedArtifact = GetCurrentArtifact();
+      RubricEntry entity = PLinq.FirstOrDefault(Available, test => test.Rubric.Equals(deletedArtifact));
       Available.Remove(entity);
 
-      entity = PLinq.FirstOrDefault(Selected, test => (test.Rubric as Artifact).ID == GetCurrentArtifact().ID);
+      entity = PLinq.FirstOrDefault(Selected, test => (test.Rubric as Artifact).ID == deletedArtifact.ID);
       Selected.Remove(entity);
 
-      if (GetCurrentArtifact() is RubricArtifact)
+      if (deletedArtifact is RubricArtifact)
       {
-        SlaveList.Remove(GetCurrentArtifact() as RubricArtifact);
-        Remove(Selected, GetCurrentArtifact() as RubricArtifact);
+        SlaveList.Remove(deletedArtifact as RubricArtifact);
+        Remove(Selected, deletedArtifact as RubricArtifact);
       }
 
       ctrSelected.RefreshDataSource();

@@ -496,6 +496,13 @@ namespace ZalvaRa.UI.Controls
       topicsToBeRemoved = rbSupertopic.SelectedIndex == 0 ? 
         (ArtifactCollection)((Artifact)_activeTopic[CommonParam.Edition])[CommonParam.TT_ISubtopics_Subtopic] :
         (ArtifactCollection)((Artifact)_activeTopic[CommonParam.TT_ISubtopics_Artifact])[CommonParam.TZ_IMatches_Topic];
+      // A supertopic's topics are deleted with it.
+      if (rbSupertopic.SelectedIndex == 0)
+      {
+        ArtifactCollection subtopics = (ArtifactCollection)_activeTopic[CommonParam.TZ_IMatches_Topic];
+        if (!subtopics.IsLoaded) subtopics.StartLoadingSync();
+        foreach (Artifact topic in new List<Artifact>(subtopics.Artifacts)) subtopics.DeleteChild(topic);
+      }
       // Deletes through the parent collection when it is loaded, so the cached list stays correct.
       // Otherwise the artifact is deleted on its own.
       if (topicsToBeRemoved.IsLoaded)

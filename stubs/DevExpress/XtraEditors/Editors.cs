@@ -309,11 +309,20 @@ namespace DevExpress.XtraEditors
             for (int i = 0; i < Properties.Items.Count; i++)
             {
                 int index = i;
-                var rb = new RadioButton { Text = Properties.Items[i].Description, Left = 4, Top = 2 + i * 22, AutoSize = true, Checked = i == selectedIndex };
+                var rb = new RadioButton { Text = Properties.Items[i].Description, AutoSize = true, Checked = i == selectedIndex };
                 rb.CheckedChanged += delegate { if (rb.Checked) SelectedIndex = index; };
                 Controls.Add(rb);
             }
+            Arrange();
         }
+        /// <summary>Items 22 px apart in as many columns as the group's height needs, the columns spread over its width.</summary>
+        void Arrange()
+        {
+            int rows = Math.Max(1, (Height - 4) / 22), columns = Math.Max(1, (Controls.Count + rows - 1) / rows);
+            for (int i = 0; i < Controls.Count; i++)
+                Controls[i].Location = new Point(4 + i / rows * (Width / columns), 2 + i % rows * 22);
+        }
+        protected override void OnSizeChanged(EventArgs e) { base.OnSizeChanged(e); Arrange(); }
     }
 
     public class PictureEdit : PictureBox

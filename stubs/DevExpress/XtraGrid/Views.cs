@@ -114,6 +114,14 @@ namespace DevExpress.XtraGrid.Views.Base
                     else if (row != null) CommitRow(row.Index);
                 }));
             int now = FocusedRowHandle;
+            // Mono moves the current row while it removes one, before the rows match the list: the row that takes
+            // the focus is told once they do, as DevExpress tells it after a delete
+            var list = ListOf() as IList;
+            if (s != null && list != null && now >= list.Count && GridControl.IsHandleCreated)
+            {
+                GridControl.BeginInvoke(new MethodInvoker(delegate { focused = int.MaxValue; OnGridCurrentCellChanged(null, e); }));
+                return;
+            }
             if (now == focused) return;
             focused = now;
             if (FocusedRowChanged != null && !Initializing) FocusedRowChanged(this, new FocusedRowChangedEventArgs(now));

@@ -360,6 +360,20 @@ namespace ZalvaRa.DomainLogic.DomainModel.ArtifactCollections
             stub["editionid"] = Owner.ID;
         }
 
+        /// <summary>
+        /// A super topic moved here from another edition is stored under this one.
+        /// </summary>
+        protected override void ConnectArtifact (Artifact newCreated)
+        {
+            base.ConnectArtifact (newCreated);
+            if (int.Parse (newCreated["editionid"].ToString ()) != Owner.ID)
+            {
+                newCreated["editionid"] = Owner.ID;
+                newCreated._connections["edition"] = Owner;
+                newCreated.Save ();
+            }
+        }
+
         public override string ToString ()
         {
             return string.Format ("ArtifactCollection.SuperTopicsCollection : Owner='{0}'", Owner.ToString ());

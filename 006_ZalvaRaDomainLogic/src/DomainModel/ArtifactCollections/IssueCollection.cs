@@ -54,6 +54,20 @@ namespace ZalvaRa.DomainLogic.DomainModel.ArtifactCollections
 			stub["EditionID"] = Owner.ID;
 		}
 
+		/// <summary>
+		/// An issue moved here from another edition is stored under this one.
+		/// </summary>
+		protected override void ConnectArtifact(Artifact newCreated)
+		{
+			base.ConnectArtifact(newCreated);
+			if (int.Parse(newCreated["EditionID"].ToString()) != Owner.ID)
+			{
+				newCreated["EditionID"] = Owner.ID;
+				newCreated._connections["edition"] = Owner;
+				newCreated.Save();
+			}
+		}
+
 		public override string ToString()
 		{
 			return string.Format("ArtifactCollection.IssueCollection : Owner='{0}'", Owner.ToString());
