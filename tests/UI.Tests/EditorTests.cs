@@ -203,9 +203,7 @@ namespace UI.Tests
             // the contents' tab chosen, then the first editor's: its handler runs before the second one's
             foreach (Form tab in new Form[] { h.Window.GetContentViewForm(), first })
                 h.Ui(() => h.Window.GetTabbedMdiManager().SelectedPage = h.Window.GetTabbedMdiManager().Pages.Single(p => p.MdiChild == tab));
-            h.OnDialog = f => f.DialogResult = DialogResult.Yes;
-            try { h.Click("btnEditorDelete"); }
-            finally { h.OnDialog = null; }
+            h.AnswerYes(() => h.Click("btnEditorDelete"));
             Assert.Equal(new Form[] { second }, h.Tabs().OfType<DocumentEditor>());
             Close(second);
             Assert.Empty(h.Thrown);

@@ -43,6 +43,14 @@ namespace UI.Tests
 
         public MainWindowHost() { StartDatabase(); }
 
+        /// <summary>Runs the body with each question it asks answered Yes.</summary>
+        public void AnswerYes(Action body)
+        {
+            OnDialog = f => f.DialogResult = DialogResult.Yes;
+            try { body(); }
+            finally { OnDialog = null; }
+        }
+
         /// <summary>
         /// Deletes the rows on the GUI thread once the core's queue has run out (the gateway has one
         /// connection), then closes the window.

@@ -204,9 +204,7 @@ namespace UI.Tests
         /// <summary>Presses the picker's button and answers its question Yes.</summary>
         private void Confirm(Control picker, string button)
         {
-            h.OnDialog = f => f.DialogResult = DialogResult.Yes;
-            try { h.Ui(() => MainWindowHost.Press(picker.Controls.Find(button, true)[0])); }
-            finally { h.OnDialog = null; }
+            h.AnswerYes(() => h.Ui(() => MainWindowHost.Press(picker.Controls.Find(button, true)[0])));
             h.Settle();
         }
 
@@ -288,10 +286,8 @@ namespace UI.Tests
             var flag = (CheckEdit)MainWindowHost.Field(issues, "isFerrochromEdit");
             Pick(issues, "gridView", "IssueName", "A " + h.Tag, null);
             Assert.False(h.Ui(() => flag.Checked));
-            h.OnDialog = f => f.DialogResult = DialogResult.Yes;
-            try { h.Ui(() => { MainWindowHost.Press(flag); MainWindowHost.Press(issues.Controls.Find("updateButton", true)[0]); }); }
-            finally { h.OnDialog = null; }
-            h.Settle();
+            h.Ui(() => MainWindowHost.Press(flag));
+            Confirm(issues, "updateButton");
             Assert.Equal(1, h.Ui(() => Convert.ToInt32(PickerTestsHost.Scalar("SELECT Type FROM Issues WHERE IssueID = ?v", h.IssueA))));
 
             Close(fields, issues, "Выпуск");

@@ -158,9 +158,7 @@ namespace UI.Tests
             h.WaitUntil(() => "Изменённая декларация".Equals(h.Stored("SELECT TitleRus FROM Documents WHERE DocumentID = ?v", doc)), "the edited title");
 
             // deleted once the question is answered: its text is emptied and the tab closes
-            h.OnDialog = f => f.DialogResult = DialogResult.Yes;
-            try { h.Click("btnEditorDelete"); }
-            finally { h.OnDialog = null; }
+            h.AnswerYes(() => h.Click("btnEditorDelete"));
             Assert.DoesNotContain(editor, h.Tabs());
             Assert.DoesNotContain("Налоговая", (string)h.Stored("SELECT TextRus FROM Files WHERE FileID = (SELECT FileID FROM Documents WHERE DocumentID = ?v)", doc));
             File.Delete(attachment);

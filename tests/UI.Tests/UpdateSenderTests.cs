@@ -65,9 +65,7 @@ namespace UI.Tests
         private UpdateSender Open()
         {
             // closed even while a subscriber's updates still load (it asks then)
-            h.OnDialog = f => f.DialogResult = DialogResult.Yes;
-            try { h.Tabs().Where(f => f is UpdateSender).ToList().ForEach(open => h.Ui(open.Close)); }
-            finally { h.OnDialog = null; }
+            h.AnswerYes(() => h.Tabs().Where(f => f is UpdateSender).ToList().ForEach(open => h.Ui(open.Close)));
             h.Click("btnUpdateSender");
             return h.Tabs().OfType<UpdateSender>().Single();
         }

@@ -180,6 +180,19 @@ namespace ZalvaRa.DomainLogic.DomainModel
             // to the list of children too - without recretinh children                       
         }
 
+        /// <summary>
+        /// A child moved here from another owner is stored under this one: its owner ID field and
+        /// its link to the owner are set, and it is saved, when the ID differs.
+        /// </summary>
+        protected void StoreOwner(Artifact child, string ownerIDField, string ownerLink)
+        {
+            if (int.Parse(child[ownerIDField].ToString()) == Owner.ID)
+                return;
+            child[ownerIDField] = Owner.ID;
+            child._connections[ownerLink] = Owner;
+            child.Save();
+        }
+
         public virtual void DisconnectChild(Artifact child)
         {
             // simply remove it from collection, if not already removed

@@ -366,12 +366,7 @@ namespace ZalvaRa.DomainLogic.DomainModel.ArtifactCollections
         protected override void ConnectArtifact (Artifact newCreated)
         {
             base.ConnectArtifact (newCreated);
-            if (int.Parse (newCreated["editionid"].ToString ()) != Owner.ID)
-            {
-                newCreated["editionid"] = Owner.ID;
-                newCreated._connections["edition"] = Owner;
-                newCreated.Save ();
-            }
+            StoreOwner (newCreated, "editionid", "edition");
         }
 
         public override string ToString ()

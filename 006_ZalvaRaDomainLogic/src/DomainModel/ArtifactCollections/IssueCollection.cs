@@ -60,12 +60,7 @@ namespace ZalvaRa.DomainLogic.DomainModel.ArtifactCollections
 		protected override void ConnectArtifact(Artifact newCreated)
 		{
 			base.ConnectArtifact(newCreated);
-			if (int.Parse(newCreated["EditionID"].ToString()) != Owner.ID)
-			{
-				newCreated["EditionID"] = Owner.ID;
-				newCreated._connections["edition"] = Owner;
-				newCreated.Save();
-			}
+			StoreOwner(newCreated, "EditionID", "edition");
 		}
 
 		public override string ToString()
