@@ -114,6 +114,35 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         }
 
         /// <summary>
+        /// The older versions this document is linked to: OLD_VERSION link rows with this id as
+        /// the source, as OldVersionsCollection writes them.
+        /// </summary>
+        public static IDataReader GetLinkedOlderVersions(int documentID)
+        {
+            return GetVersionLinks(documentID, "DocIDTarget", "DocIDSource");
+        }
+
+        /// <summary>
+        /// The same link rows as GetLinkedOlderVersions read the other way: the newer versions.
+        /// </summary>
+        public static IDataReader GetLinkedNewerVersions(int documentID)
+        {
+            return GetVersionLinks(documentID, "DocIDSource", "DocIDTarget");
+        }
+
+        private static IDataReader GetVersionLinks(int documentID, string otherSide, string thisSide)
+        {
+            using (MySqlCommand command = Gateway.CreateCommand())
+            {
+                command.CommandText = "SELECT documents.* FROM documentlinks" +
+                " JOIN documents ON documents.DocumentID=documentlinks." + otherSide +
+                " WHERE documentlinks." + thisSide + "=@ID AND documentlinks.Relation='OLD_VERSION'";
+                command.Parameters.AddWithValue("@ID", documentID);
+                return command.ExecuteReader();
+            }
+        }
+
+        /// <summary>
         /// Returns at most one row: the nearest lower version that shares the same primary document
         /// and the same first version field.
         /// </summary>

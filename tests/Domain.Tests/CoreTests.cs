@@ -19,7 +19,7 @@ namespace Domain.Tests
     public class CoreTests : IClassFixture<CoreHost>, IDisposable
     {
         private readonly CoreHost h;
-        private readonly int edition, issue, doc;
+        private readonly int edition, issue, type, file, doc;
         private readonly string tag = "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
         public CoreTests(CoreHost host)
@@ -27,8 +27,8 @@ namespace Domain.Tests
             h = host;
             edition = h.Insert("Editions", "NameRus,NameUkr", tag, tag);
             issue = h.Insert("Issues", "EditionID,Year,Number,NameRus,NameUkr", edition, 2026, 1, "1", "1");
-            int type = h.Insert("Types", "NameRus,NameUkr", "T", "T");
-            int file = h.Insert("Files", "FileRus,TextRus", Encoding.UTF8.GetBytes("<html>" + tag + "</html>"), tag + "word");
+            type = h.Insert("Types", "NameRus,NameUkr", "T", "T");
+            file = h.Insert("Files", "FileRus,TextRus", Encoding.UTF8.GetBytes("<html>" + tag + "</html>"), tag + "word");
             doc = h.Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, type, file, "Title " + tag, "Title " + tag);
         }
 
@@ -141,6 +141,41 @@ namespace Domain.Tests
             docs.StartLoading();
             Assert.True(h.View.WaitFor(s, ArtifactUpdateKind.CONNECTIONS));
             Assert.Equal(new[] { doc }, docs.Artifacts.Select(a => a.ID).ToArray());
+        }
+
+        /// <summary>
+        /// An older version linked through "oldversions" is read back from a fresh load, is the
+        /// older one's newer version, and goes when unlinked; an OUTBOUND link between the two is
+        /// no version and stays.
+        /// </summary>
+        [Fact]
+        public void OlderVersionLinkedIsReadFromBothSidesUntilUnlinked()
+        {
+            int older = h.Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, type, file, "Old " + tag, "Old " + tag);
+            CoreHost.Execute("INSERT INTO DocumentLinks (DocIDSource, DocIDTarget, Relation) VALUES (?p0, ?p1, 'OUTBOUND')", doc, older);
+            Func<int, string, int[]> versions = (id, kind) =>
+            {
+                var c = (ArtifactCollection)Create(typeof(DocumentArtifact), id)[kind];
+                c.Invalidate();
+                c.StartLoadingSync();
+                return c.Artifacts.Select(a => a.ID).ToArray();
+            };
+            Assert.Empty(versions(doc, "oldversions"));
+
+            var oldversions = (ArtifactCollection)Create(typeof(DocumentArtifact), doc)["oldversions"];
+            oldversions.StartLoadingSync();
+            oldversions.AddExistingChild(Create(typeof(DocumentArtifact), older));
+            h.Core.WaitQueueToComplete();
+            Assert.Equal(new[] { older }, versions(doc, "oldversions"));
+            Assert.Equal(new[] { doc }, versions(older, "newversions"));
+            Assert.Empty(versions(doc, "newversions"));
+
+            oldversions.DisconnectChild(oldversions.Artifacts.Single());
+            h.Core.WaitQueueToComplete();
+            Assert.Empty(versions(doc, "oldversions"));
+            Assert.Empty(versions(older, "newversions"));
+            Assert.Equal(1L, CoreHost.Execute("SELECT COUNT(*) FROM DocumentLinks WHERE DocIDSource = ?p0", doc));
+            CoreHost.Execute("DELETE FROM DocumentLinks WHERE DocIDSource = ?p0", doc);
         }
 
         [Fact]

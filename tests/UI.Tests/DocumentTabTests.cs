@@ -42,6 +42,8 @@ namespace UI.Tests
             int linked = Insert("Documents", "IssueID,RubricID,TypeID,PublisherID,FileID,TitleRus,TitleUkr,dDateAccept", Issue, rubric, type, publisher, file, "Письмо об акцизе", "Лист про акциз", new DateTime(2026, 1, 7));
             Insert("DocumentsTopics", "DocumentID,TopicID", Document, topic);
             Scalar("INSERT INTO DocumentLinks (DocIDSource, DocIDTarget, Relation) VALUES (?v, " + linked + ", 'OUTBOUND')", Document);
+            int older = Insert("Documents", "IssueID,RubricID,TypeID,FileID,TitleRus,TitleUkr,dDateAccept", Issue, rubric, type, file, "Приказ о ставках", "Наказ про ставки", new DateTime(2025, 12, 20));
+            Scalar("INSERT INTO DocumentLinks (DocIDSource, DocIDTarget, Relation) VALUES (?v, " + older + ", 'OLD_VERSION')", Document);
             Insert("Attachments", "DocumentID,FileID,NameRus,NameUkr", Document, file, "Приложение 1", "Додаток 1");
             Start("ru");
         }
@@ -112,6 +114,9 @@ namespace UI.Tests
                 Assert.Equal("15-п", panel.tNumber.Text);
                 Assert.Equal("НДС", panel.tTopic.Text);
                 Assert.Equal(1, panel.cbOutbound.Properties.Items.Count);
+                // its older version, the newest first, by the date each was accepted
+                Assert.Equal(new[] { "<Дата поступления: " + new DateTime(2026, 1, 5).ToShortDateString(), "Дата поступления: " + new DateTime(2025, 12, 20).ToShortDateString() },
+                    panel.cbVersion.Properties.Items.Cast<object>().Select(i => i.ToString()));
                 Assert.Equal(new[] { "Приложение 1" }, panel.lbAttachments.Items.Cast<object>().Select(i => panel.lbAttachments.GetItemText(i)));
                 // the attachment buttons act on a selected attachment only
                 Assert.False(panel.bOpenAttachment.Enabled || panel.bSaveAttachment.Enabled || panel.bPrint.Enabled);

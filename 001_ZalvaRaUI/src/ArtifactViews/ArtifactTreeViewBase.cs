@@ -432,8 +432,8 @@ namespace ZalvaRa.UI.ArtifactViews
         {
             DateTime xdate, ydate;
 
-            xdate = x["Date"] != null ? ((DateTime)x["Date"]) : System.DateTime.MinValue;
-            ydate = y["Date"] != null ? ((DateTime)y["Date"]) : System.DateTime.MinValue;
+            xdate = x["dDateAccept"] != null ? ((DateTime)x["dDateAccept"]) : System.DateTime.MinValue;
+            ydate = y["dDateAccept"] != null ? ((DateTime)y["dDateAccept"]) : System.DateTime.MinValue;
 
             if (xdate < ydate) return 1;
             else

@@ -31,7 +31,7 @@ namespace ZalvaRa.UI.ArtifactViews
         public override string ToString()
         {
             // A missing receipt date shows as an empty value after the label.
-            DateTime DateReceived = Artif["ReceiptDate"] != null ? (DateTime)Artif["ReceiptDate"] : DateTime.MinValue;
+            DateTime DateReceived = Artif["dDateAccept"] != null ? (DateTime)Artif["dDateAccept"] : DateTime.MinValue;
           
             
             string result = string.Format(Format,StringLocalizer.Instance.GetString("ArtifactStatus.ReceiptDate",

@@ -167,6 +167,8 @@ namespace DevExpress.XtraGrid.Views.Base
         internal virtual void OnCellFormatting(DataGridViewCellFormattingEventArgs e) { }
         void OnGridCellFormatting(object s, DataGridViewCellFormattingEventArgs e) { if (e.RowIndex >= 0) OnCellFormatting(e); }
 
+        ToolStripDropDown cellDropDown;
+
         /// <summary>Runs the cell's editor when it is not a plain text editor: popup, combo or date drop-downs.</summary>
         void OnGridCellBeginEdit(object s, DataGridViewCellCancelEventArgs e)
         {
@@ -178,10 +180,12 @@ namespace DevExpress.XtraGrid.Views.Base
             var popup = item as RepositoryItemPopupContainerEdit;
             var combo = item as RepositoryItemComboBox;
             var date = item as RepositoryItemDateEdit;
+            // one drop-down at a time, as PopupContainerEdit.ShowPopup: a click on its cell while it is shown opens no second one
+            if (cellDropDown != null && cellDropDown.Visible && (popup != null || combo != null || date != null)) { e.Cancel = true; return; }
             if (popup != null)
             {
                 e.Cancel = true;
-                PopupHost.Show(popup, this, GridControl, cell,
+                cellDropDown = PopupHost.Show(popup, this, GridControl, cell,
                     delegate { SetRowCellValue(row, column, popup.RaiseQueryResultValue(this, GetRowCellValue(row, column.FieldName))); });
             }
             else if (combo != null && combo.Items.Count > 0)
@@ -191,7 +195,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 foreach (object o in combo.Items) list.Items.Add(o);
                 ToolStripDropDown dd = null;
                 list.Click += delegate { if (list.SelectedItem != null) { SetRowCellValue(row, column, list.SelectedItem); dd.Close(); } };
-                dd = PopupHost.Show(list, GridControl, new Point(cell.Left, cell.Bottom), null);
+                dd = cellDropDown = PopupHost.Show(list, GridControl, new Point(cell.Left, cell.Bottom), null);
             }
             else if (date != null)
             {
@@ -201,7 +205,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 if (v is DateTime && (DateTime)v >= calendar.MinDate && (DateTime)v <= calendar.MaxDate) calendar.SetDate((DateTime)v);
                 ToolStripDropDown dd = null;
                 calendar.DateSelected += delegate { SetRowCellValue(row, column, calendar.SelectionStart); dd.Close(); };
-                dd = PopupHost.Show(calendar, GridControl, new Point(cell.Left, cell.Bottom), null);
+                dd = cellDropDown = PopupHost.Show(calendar, GridControl, new Point(cell.Left, cell.Bottom), null);
             }
         }
         internal virtual RepositoryItem CellEditor(int rowHandle, GridColumn column) { return column.ColumnEdit; }

@@ -6,7 +6,7 @@ using ZalvaRa.DatabaseLayer.Gateways;
 namespace ZalvaRa.DomainLogic.DomainModel.ArtifactCollections
 {
 	/// <summary>
-	/// Newer versions of a document, read only; versions are linked from the older side through
+	/// Newer versions of a document, read only; versions are linked from the newer side through
 	/// OldVersionsCollection.
 	/// </summary>
 	public class NewVersionsCollection : ArtifactCollection
@@ -36,7 +36,7 @@ namespace ZalvaRa.DomainLogic.DomainModel.ArtifactCollections
 		{
 			get
 			{
-				return new Artifact.GetReaderDeleg(DocumentsGateway.GetNewerVersions);
+				return new Artifact.GetReaderDeleg(DocumentsGateway.GetLinkedNewerVersions);
 			}
 		}
 		public override Type ContainerArtifactType

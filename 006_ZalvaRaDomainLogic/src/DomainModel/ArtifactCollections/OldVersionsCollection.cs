@@ -38,7 +38,7 @@ namespace ZalvaRa.DomainLogic.DomainModel.ArtifactCollections
 		{
 			get
 			{
-				return new Artifact.GetReaderDeleg(DocumentsGateway.GetOlderVersions);
+				return new Artifact.GetReaderDeleg(DocumentsGateway.GetLinkedOlderVersions);
 			}
 		}
 		public override Type ContainerArtifactType
