@@ -88,14 +88,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         /// </summary>
         public static IDataReader GetOutbounds(int documentID)
         {
-            using (MySqlCommand command = Gateway.CreateCommand())
-            {
-                command.CommandText = "SELECT documents.* FROM documentlinks" +
-                " JOIN documents ON documents.DocumentID=documentlinks.DocIDTarget" +
-                " WHERE documentlinks.DocIDSource=@ID AND documentlinks.Relation='OUTBOUND'";
-                command.Parameters.AddWithValue("@ID", documentID);
-                return command.ExecuteReader();
-            }
+            return GetLinked(documentID, "OUTBOUND", "DocIDTarget", "DocIDSource");
         }
 
         /// <summary>
@@ -103,14 +96,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         /// </summary>
         public static IDataReader GetInbounds(int documentID)
         {
-            using (MySqlCommand command = Gateway.CreateCommand())
-            {
-                command.CommandText = "SELECT documents.* FROM documentlinks" +
-                " JOIN documents ON documents.DocumentID=documentlinks.DocIDSource" +
-                " WHERE documentlinks.DocIDTarget=@ID AND documentlinks.Relation='OUTBOUND'";
-                command.Parameters.AddWithValue("@ID", documentID);
-                return command.ExecuteReader();
-            }
+            return GetLinked(documentID, "OUTBOUND", "DocIDSource", "DocIDTarget");
         }
 
         /// <summary>
@@ -119,7 +105,7 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         /// </summary>
         public static IDataReader GetLinkedOlderVersions(int documentID)
         {
-            return GetVersionLinks(documentID, "DocIDTarget", "DocIDSource");
+            return GetLinked(documentID, "OLD_VERSION", "DocIDTarget", "DocIDSource");
         }
 
         /// <summary>
@@ -127,17 +113,21 @@ namespace ZalvaRa.DatabaseLayer.Gateways
         /// </summary>
         public static IDataReader GetLinkedNewerVersions(int documentID)
         {
-            return GetVersionLinks(documentID, "DocIDSource", "DocIDTarget");
+            return GetLinked(documentID, "OLD_VERSION", "DocIDSource", "DocIDTarget");
         }
 
-        private static IDataReader GetVersionLinks(int documentID, string otherSide, string thisSide)
+        /// <summary>
+        /// The documents at the other side of this document's link rows of the relation.
+        /// </summary>
+        private static IDataReader GetLinked(int documentID, string relation, string otherSide, string thisSide)
         {
             using (MySqlCommand command = Gateway.CreateCommand())
             {
                 command.CommandText = "SELECT documents.* FROM documentlinks" +
                 " JOIN documents ON documents.DocumentID=documentlinks." + otherSide +
-                " WHERE documentlinks." + thisSide + "=@ID AND documentlinks.Relation='OLD_VERSION'";
+                " WHERE documentlinks." + thisSide + "=@ID AND documentlinks.Relation=@Relation";
                 command.Parameters.AddWithValue("@ID", documentID);
+                command.Parameters.AddWithValue("@Relation", relation);
                 return command.ExecuteReader();
             }
         }
