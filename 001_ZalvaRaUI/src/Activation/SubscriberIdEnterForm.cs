@@ -86,10 +86,10 @@ namespace ZalvaRa.UI.Activation
             // that.
             if (re.Success && re.Index == 0 && re.Length == value.Length)
             {
-                long int_value = long.Parse(value);
+                long int_value;
                 // Parsed as long so texts too long for int do not throw; only 1 to 1999999999
                 // pass.
-                if (int_value > 0 && int_value < 2000000000)
+                if (long.TryParse(value, out int_value) && int_value > 0 && int_value < 2000000000)
                     return;
             }
 
@@ -153,7 +153,8 @@ namespace ZalvaRa.UI.Activation
 
             if (re.Success && re.Index == 0 && re.Length == value.Length)
             {
-                int_value = long.Parse(value);
+                if (!long.TryParse(value, out int_value))
+                    int_value = long.MaxValue;
             }
 
             // A value too big gets the range message; everything else, including text that fails
