@@ -327,7 +327,8 @@ namespace ZalvaRa.UI.ArtifactViews
         public void OnCurentCultureChanged(string oldLanguage, string newLanguage)
         {
             RTLanguareSwitcher.ProcessContainer(Owner.Popup.Controls, new ComponentResourceManager(typeof(InfoPanelControl)));
-            OnDocumentDisplayed(_CurDoc);
+            if (_CurDoc != null)
+                OnDocumentDisplayed(_CurDoc);
         }
 
         private void bSaveAttachment_Click(object sender, EventArgs e)
@@ -394,7 +395,13 @@ namespace ZalvaRa.UI.ArtifactViews
         private void bPrint_Click(object sender, EventArgs e)
         {
             Artifact a = ((ArtifactWrap)Owner.lbAttachments.SelectedItem).Artif;
-            SaveAttachmentToFile(a, ZalvaRa.DomainLogic.FileUtility.FileUtility.BalanceTemporaryFolder);
+            string attachPath = SaveAttachmentToFile(a, Path.Combine(ZalvaRa.DomainLogic.FileUtility.FileUtility.BalanceTemporaryFolder, a.GetName(Program.GetBalanceCore().ActiveLanguage)));
+            if (attachPath != null)
+            {
+                System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(attachPath);
+                info.Verb = "print";
+                System.Diagnostics.Process.Start(info);
+            }
         }
         #endregion
     }
