@@ -270,9 +270,9 @@ namespace ZalvaRa.UI.ArtifactViews
 						// An entry is removed when another same-named entry's parent contains it;
 						// for example, if entry B sits inside the parent of entry A and both are
 						// named alike, B is dropped and A kept.
-						if (i == j) continue;
-						// The group list itself is not altered, so a removed entry can still serve
-						// as the parent side of later comparisons.
+						if (i == j || !searchResults.Contains(l[i])) continue;
+						// The group list itself is not altered, so an entry already removed is
+						// skipped as the parent side of later comparisons.
 						if (v1.Artifacts.Contains(l[j])
 							&& searchResults.Contains(l[j])) searchResults.Remove(l[j]);
 					}
