@@ -141,7 +141,9 @@ namespace ZalvaRa.UI.Controls
             }
             else
             {
-                rows.Add((UpdateRow)gv.GetDataRow(rowHandle));
+                UpdateRow dataRow = (UpdateRow)gv.GetDataRow(rowHandle);
+                if (dataRow != null)
+                    rows.Add(dataRow);
             }
 
             return rows;
@@ -339,7 +341,7 @@ namespace ZalvaRa.UI.Controls
 
             foreach (IssueArtifact iss in toUnpick)
             {
-                SelectedIssues.Remove(iss);
+                while (SelectedIssues.Remove(iss)) { }
                 RemoveIssue(pickedDT, iss);
             }
             UpdatePickButton();
