@@ -824,6 +824,7 @@ namespace ZalvaRa.UI.Controls
             // bttDelete
             // 
             this.bttDelete.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.bttDelete.Enabled = false;
             this.bttDelete.Location = new System.Drawing.Point(536, 74);
             this.bttDelete.Name = "bttDelete";
             this.bttDelete.Size = new System.Drawing.Size(75, 23);
