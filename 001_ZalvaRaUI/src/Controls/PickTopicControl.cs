@@ -222,9 +222,9 @@ namespace ZalvaRa.UI.Controls
 
       topics = GetTopicsFromView(gvTopics, _topics, selRows);
 
-      // Caps how many topics are taken from this selection, not the total. With a maximum of 3, 2
-      // already selected and 5 new rows picked, up to 3 are added, which gives 5 in all.
-      for (int i = 0; i < System.Math.Min(this.MaximumTopics, topics.Count); i++)
+      // Caps the total number of selected topics. With a maximum of 3, 2 already selected and 5 new
+      // rows picked, only 1 is added, which gives 3 in all.
+      for (int i = 0; i < topics.Count && _selectedTopics.Count < this.MaximumTopics; i++)
         if (!this._initialSelectedList.Contains(topics[i]))
         {
           this._initialSelectedList.Add(topics[i]);
@@ -515,7 +515,13 @@ namespace ZalvaRa.UI.Controls
         // Deleting a supertopic removes every grid row listed under it. Both cached searches are
         // invalidated because its topics are affected too.
         entriesToBeRemoved.AddRange(PLinq.Where(_topics, new Predicate<TopicEntry>(TopicEntryPredicate)));
-        foreach (TopicEntry entry in entriesToBeRemoved) _topics.Remove(entry);
+        entriesToBeRemoved.AddRange(PLinq.Where(_selectedTopics, new Predicate<TopicEntry>(TopicEntryPredicate)));
+        foreach (TopicEntry entry in entriesToBeRemoved)
+        {
+          _topics.Remove(entry);
+          _selectedTopics.Remove(entry);
+          this._initialSelectedList.Remove((TopicArtifact)entry.Topic);
+        }
         SearchArtifact.GetAllSuperTopics.Result.Invalidate();
         SearchArtifact.GetAllTopics.Result.Invalidate();
       }
@@ -523,8 +529,11 @@ namespace ZalvaRa.UI.Controls
       {
         TopicEntry entryToBeRemoved = PLinq.FirstOrDefault(_topics, new Predicate<TopicEntry>(TopicPredicate));
         _topics.Remove(entryToBeRemoved);
+        this._initialSelectedList.Remove((TopicArtifact)_activeTopic);
+        RemoveFromBindingList(_selectedTopics, (TopicArtifact)_activeTopic);
         SearchArtifact.GetAllTopics.Result.Invalidate();
       }
+      this.EnableSelectButtons();
       // Refreshes the editor from whatever row now has focus.
       gvTopics_FocusedRowChanged(null, null);
     }
