@@ -372,7 +372,7 @@ namespace ZalvaRa.UI.Controls
 
             // Reads a public instance property by name through reflection; throws
             // MissingMethodException if the object's type has no such property.
-            var res = value.GetType().InvokeMember(ItemNamePropertyName, BindingFlags.Instance | BindingFlags.GetProperty, null, value, null);
+            var res = value.GetType().InvokeMember(ItemNamePropertyName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty, null, value, null);
             return res != null ? res.ToString() : string.Empty;
         }
 
