@@ -175,7 +175,7 @@ namespace ZalvaRa.UI.Controls
             // Duplicate keys throw from Dictionary.Add, including a repeated real item.
             items.Add(obj, galleryItem);
 
-            string caption = GetObjectName(obj);
+            string caption = empty ? obj.ToString() : GetObjectName(obj);
 
             // задание картинки и подписи в элементе галерей
             galleryItem.Image = CreateSelectionImage(caption, RubricNameImageSize.Width);
@@ -206,7 +206,7 @@ namespace ZalvaRa.UI.Controls
         {
             if (string.IsNullOrEmpty(ItemNamePropertyName)) return value.ToString();
 
-            var res = value.GetType().InvokeMember(ItemNamePropertyName, BindingFlags.Instance | BindingFlags.GetProperty, null, value, null);
+            var res = value.GetType().InvokeMember(ItemNamePropertyName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty, null, value, null);
             return res != null ? res.ToString() : string.Empty;
         }
 
