@@ -322,10 +322,10 @@ namespace ZalvaRa.UI.Controls {
             string name = textEdit.Name;
             int number = Convert.ToInt32(name[name.Length - 1].ToString());
             if (e.KeyCode == Keys.Delete) {
-                // Delete triggers compaction only if at least one field is empty, so editing
+                // Delete triggers compaction only if at least one visible field is empty, so editing
                 // inside fully filled fields leaves the layout alone.
                 foreach (TextEdit criterion in textEdits) {
-                    if (string.IsNullOrEmpty(criterion.Text)) {
+                    if (criterion.Visible && string.IsNullOrEmpty(criterion.Text)) {
                         RebuildCriteria(number);
                         break;
                     }
