@@ -399,8 +399,9 @@ namespace ZalvaRa.UI.Forms
 
         public int GetSelectLength()
         {
-            IHTMLSelectElement _sel = (IHTMLSelectElement)aWebBrowser.Document.DomDocument;
-            return (_sel.length);
+            IHTMLDocument2 _doc = (IHTMLDocument2)aWebBrowser.Document.DomDocument;
+            IHTMLTxtRange _sel = (IHTMLTxtRange)_doc.selection.createRange();
+            return (_sel.text == null ? 0 : _sel.text.Length);
         }
 
         /// <summary>
@@ -728,7 +729,7 @@ namespace ZalvaRa.UI.Forms
 
             SelectElement(begin, end);
             _selContent.execCommand("BackColor", false, 
-                Convert.ToString(_htmlMarkerInProcess[markerIndex].getMarker()["f_marker_id"]));
+                ToString(Convert.ToInt32(_htmlMarkerInProcess[markerIndex].getMarker()["f_marker_id"])));
 
             _doc.execCommand("Unselect", false, null);
         }
@@ -842,12 +843,12 @@ namespace ZalvaRa.UI.Forms
                     {
                         mark = true;
                         _selContent.execCommand("BackColor", false, stylebyte[ci]);
-                        _selContent.setEndPoint("EndToStart", _selContent);
+                        _selContent.setEndPoint("StartToEnd", _selContent);
 
                         while (_selContent.findText(_searchStrings[i], 1, 0x0))
                         {
                             _selContent.execCommand("BackColor", false, stylebyte[ci]);
-                            _selContent.setEndPoint("EndToStart", _selContent);
+                            _selContent.setEndPoint("StartToEnd", _selContent);
                         }
                     }
                 }
@@ -1067,7 +1068,7 @@ namespace ZalvaRa.UI.Forms
             if (!bCommentWindowEditShow && type.Length != 0)
             {
                 int index;
-                if (!int.TryParse(type, out index))
+                if (!int.TryParse(type, out index) || index < 0 || index >= _commentInProcess.Count)
                     return;
 
                 if ((index != _ws.CommentIndex || _ws.Visible == false) && Convert.ToString(_commentInProcess[index].getComment()["f_doc_fram_sas_meta_lock"]) != string.Empty)
@@ -1218,7 +1219,7 @@ namespace ZalvaRa.UI.Forms
                 IHTMLElement objParentElement = _selContent.parentElement();
 
                 // Comments with empty text get an empty "type", so hovering them shows no popup.
-                SetAttribute(objParentElement, "type", Convert.ToString(_commentInProcess[index].getComment()["f_doc_fram_sas_meta_lock"]) == string.Empty ? string.Empty : empty, "#ff0000");
+                SetAttribute(objParentElement, "type", Convert.ToString(_commentInProcess[index].getComment()["f_doc_fram_sas_meta_lock"]) == string.Empty ? string.Empty : empty, "#FF0000");
 
                 if (!_commentInProcess[index].GetIsDeleted())
                 {
@@ -1357,7 +1358,7 @@ namespace ZalvaRa.UI.Forms
                 int _begin = Convert.ToInt32(_htmlMarkerInProcess[i].getMarker()["f_start"]);
                 int _end = Convert.ToInt32(_htmlMarkerInProcess[i].getMarker()["f_start"]) + Convert.ToInt32(_htmlMarkerInProcess[i].getMarker()["f_count"]);
 
-                string _marker = Convert.ToString(_htmlMarkerInProcess[i].getMarker()["f_marker_id"]);
+                string _marker = ToString(Convert.ToInt32(_htmlMarkerInProcess[i].getMarker()["f_marker_id"]));
 
                 if (_begin >= x && _end <= y )
                 {
@@ -1397,9 +1398,11 @@ namespace ZalvaRa.UI.Forms
                 // full intercept
                 if (_begin >= x && _end <= y)
                 {
-                    // CutMarkerReal reloads the whole list, so after it the index i may refer to a
-                    // different comment.
+                    // CutMarkerReal reloads the whole list, after which the index i may refer to a
+                    // different comment, so the scan starts over.
                     CutMarkerReal(i);
+                    i = -1;
+                    continue;
                 }
 
                 // split
