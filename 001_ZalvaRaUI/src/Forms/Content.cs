@@ -80,13 +80,14 @@ namespace ZalvaRa.UI.Forms {
 		}
 		
 		/// <summary>
-		/// Returns true only if a node matched and was expanded; the node is not selected.
+		/// Returns true only if a node matched; the node is expanded and selected.
 		/// </summary>
 		public bool SelectActiveNode(string x, string y, Artifact z) {
 			if( contentTree == null ) return false ;
 			TreeNode n = contentTree.RecursiveSearch(x,y,z) ;
 			if( n != null ) {
 				n.Expand() ; 
+				contentTree.Tree.SelectedNode = n ;
 				return true; 
 			} else 
 				return false;		
