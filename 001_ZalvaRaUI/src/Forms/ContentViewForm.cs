@@ -249,10 +249,10 @@ namespace ZalvaRa.UI.Forms {
 						(string)((ColumnView)this.contentAView).GetRowCellValue(rowHandle, "NameUkr"),
 						Convert.ToDateTime(((ColumnView)this.contentAView).GetRowCellValue(rowHandle, "IssueDate")).Year.ToString(),
 						this.mainArtifact)) {
-						// The document list for a month is built from the DateTime field set by
-						// the last month or document build, not from the IssueDate of the clicked
-						// row.
-						SetContentForDocuments((ArtifactCollection)this.mainArtifact["Documents"], DateTime);
+						// The document list for a month is built from the IssueDate of the
+						// clicked row.
+						SetContentForDocuments((ArtifactCollection)this.mainArtifact["Issues"],
+							Convert.ToDateTime(((ColumnView)this.contentAView).GetRowCellValue(rowHandle, "IssueDate")));
 					}
 					break;
 			}
@@ -641,8 +641,7 @@ namespace ZalvaRa.UI.Forms {
 		/// <param name="dt"></param>
 		private void ViewContentForMonths(ArtifactCollection manuscript_item,
 			contentTempDataSet.SearchIssueDataTable searchRoot, DateTime dt) {
-			// The date is stored in the DateTime field. A later double-click on a month row passes
-			// this value, not the row's own date, to SetContentForDocuments.
+			// The date is stored in the DateTime field.
 			DateTime = dt;
 			foreach (Artifact art in manuscript_item.Artifacts) {
 				contentTempDataSet.SearchIssueRow searchIssueRow = searchRoot.NewSearchIssueRow();
