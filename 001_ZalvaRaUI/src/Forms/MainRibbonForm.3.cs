@@ -752,6 +752,7 @@ namespace ZalvaRa.UI.Forms
                 // it is not retried on the next start.
                 Options.Options.IsIndexRebuildNeeded = false;
                 this.Close();
+                return;
             }
 
             // formLoad queues CheckUpdates one more message later, so the update check runs only
@@ -1132,8 +1133,9 @@ namespace ZalvaRa.UI.Forms
                     = (bool)this.chkSaveUserPasswordSettings.EditValue;
                 if (this.txtPasswordSettings.EditValue != null)
                 {
-                    CommonOptions.UserPassword
-                        = this.txtPasswordSettings.EditValue.ToString();
+                    if (this.txtPasswordSettings.EditValue.ToString() != "**********")
+                        CommonOptions.UserPassword
+                            = this.txtPasswordSettings.EditValue.ToString();
                 }
                 else 
                 {
