@@ -604,7 +604,7 @@ namespace ZalvaRa.UI.Forms
                     // Connecting happens before disconnecting. Otherwise, removing the predefined
                     // group from a subscriber with one group would delete that subscriber.
                     ConnectSubscriberToGroups(subscriber, groups);
-                    if (f != null)
+                    if (f != null && !groups.Contains(f))
                     {
                         List<GroupArtifact> l = new List<GroupArtifact>();
                         l.Add(f);
