@@ -44,7 +44,7 @@ sealed partial class StatusReport
             result.Append(",sb_=").Append(sb_.ToString()).Append("}");
         }else{
             result.Append("StringChecksum::uncomplete{shekelSerie_=").Append(shekelStatus_)
-                .Append(",serial_=").Append(serial_).Append(",sb_=").Append(shekelSerie_.ToString())
+                .Append(",serial_=").Append(serial_).Append(",sb_=").Append(shekelSerie_)
             .Append("}");
         }
         return result.ToString();
