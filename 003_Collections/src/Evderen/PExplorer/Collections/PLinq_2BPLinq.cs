@@ -62,10 +62,10 @@ namespace Evderen.PExplorer.Collections
         {
             int ret = 0, i = 0;
             IEnumerator<T> enu = col.GetEnumerator();
-            // The test is i <= upper, so up to upper + 1 elements are examined. For upper 2,
-            // elements 0, 1 and 2 reach pred, so the result can be as high as 3. A negative upper
+            // The test is i < upper, so at most upper elements are examined. For upper 2,
+            // elements 0 and 1 reach pred, so the result is at most 2. A negative upper
             // examines nothing and returns 0.
-            while (i <= upper && enu.MoveNext())
+            while (i < upper && enu.MoveNext())
             {
                 // 上限に達するため列挙しない.
                 i++;
@@ -208,9 +208,9 @@ namespace Evderen.PExplorer.Collections
         {
             IEnumerator<T> enu = col.GetEnumerator();
             int index = 0;
-            // As in Count with an upper bound, up to upper + 1 source elements are examined, not
-            // upper matches. For upper 1, at most elements 0 and 1 are tested.
-            while (index <= upper && enu.MoveNext())
+            // As in Count with an upper bound, up to upper source elements are examined, not
+            // upper matches. For upper 1, only element 0 is tested.
+            while (index < upper && enu.MoveNext())
             {
                 index++;
                 if (pred(enu.Current))
@@ -428,7 +428,7 @@ namespace Evderen.PExplorer.Collections
                 {
                     // Elements are compared with Equals. CompareTo from the IComparable constraint
                     // is not called.
-                    if (!enum1.Current.Equals(enum2.Current))
+                    if (!Equals(enum1.Current, enum2.Current))
                     {
                         return false;
                     }
@@ -478,7 +478,7 @@ namespace Evderen.PExplorer.Collections
             if (list != null) { return list.Contains(value); }
             foreach (Object item in col)
             {
-                if (item.Equals(value)) { return true; }
+                if (Equals(item, value)) { return true; }
             }
             return false;
         }
