@@ -249,6 +249,12 @@ namespace ZalvaRa.CommonUI.Forms
                 keeper.Result = LoginResult.Canceled;
                 OnLoginFinished(keeper);
             }
+            else if (e.Error != null)
+            {
+                LoginResultKeeper keeper = new LoginResultKeeper();
+                keeper.Result = LoginResult.ConnectionFailed;
+                OnLoginFinished(keeper);
+            }
             else
             {
                 OnLoginFinished(e.Result as LoginResultKeeper);
