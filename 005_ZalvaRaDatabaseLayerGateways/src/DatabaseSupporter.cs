@@ -1616,7 +1616,8 @@ namespace ZalvaRa.DatabaseLayer.Gateways
 
 		private static void cOnScriptError(object sender, MySqlScriptErrorEventArgs args)
 		{
-			// Does nothing.
+			// Marks the error as ignored so the script continues.
+			args.Ignore = true;
 		}
 
 		/// <summary>
