@@ -85,9 +85,13 @@ namespace ZalvaRa.DomainLogic.CoreObjects
         /// </summary>
         public void UpdateCachedArtifacts()
         {
-            // The snapshot is taken without the lock. An item added during the update is not
+            // The snapshot is taken under the lock. An item added during the update is not
             // refreshed.
-            List<Artifact> cachedArtifacts = new List<Artifact>(artifacts.Values);
+            List<Artifact> cachedArtifacts;
+            lock (artifacts)
+            {
+                cachedArtifacts = new List<Artifact>(artifacts.Values);
+            }
 
             //Invalidate exising artifacts
             foreach (Artifact art in cachedArtifacts)
