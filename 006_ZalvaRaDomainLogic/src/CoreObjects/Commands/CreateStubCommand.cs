@@ -117,7 +117,7 @@ namespace ZalvaRa.DomainLogic.CoreObjects.Commands
         }
 
         /// <summary>
-        /// Strings start as "", byte arrays as null, and every other type as its default instance,
+        /// Strings start as "", byte arrays and unmapped (null) types as null, and every other type as its default instance,
         /// e.g. 0 for int and DateTime.MinValue for DateTime.
         /// </summary>
         private static Dictionary<string, Object> GeneratePropertiesStub(Dictionary<string, Type> schema)
@@ -127,7 +127,7 @@ namespace ZalvaRa.DomainLogic.CoreObjects.Commands
             {
                 if (type_kv.Value == typeof(string))
                     to_ret.Add(type_kv.Key, "");
-                else if (type_kv.Value == typeof(System.Byte[]))
+                else if (type_kv.Value == null || type_kv.Value == typeof(System.Byte[]))
                     to_ret.Add(type_kv.Key, null);
                 else
                     to_ret.Add(type_kv.Key, Activator.CreateInstance(type_kv.Value));
