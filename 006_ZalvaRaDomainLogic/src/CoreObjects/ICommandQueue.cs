@@ -91,7 +91,11 @@ namespace ZalvaRa.DomainLogic.CoreObjects
                         if (ShutdownRequested) break;
                     }
 
-                    ExecutionCompleeted.Set();
+                    lock (queue)
+                    {
+                        if (queue.Count == 0)
+                            ExecutionCompleeted.Set();
+                    }
                 }
             }
             catch (Exception e)
