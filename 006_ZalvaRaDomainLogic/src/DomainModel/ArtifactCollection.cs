@@ -196,7 +196,9 @@ namespace ZalvaRa.DomainLogic.DomainModel
         public virtual void DisconnectChild(Artifact child)
         {
             // simply remove it from collection, if not already removed
-            this.Artifacts.Remove(child);
+            List<Artifact> list = this.Artifacts;
+            if (list != null)
+                list.Remove(child);
         }
 
         public void DeleteChild(Artifact child)
