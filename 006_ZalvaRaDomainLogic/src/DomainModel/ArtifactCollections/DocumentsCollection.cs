@@ -156,7 +156,7 @@ namespace ZalvaRa.DomainLogic.DomainModel.ArtifactCollections
 		{
 			base.DisconnectChild(child);
 			
-			// Only topic links have a separate row to delete; issue, rubric and update links are
+			// Only topic and update links have a separate row to delete; issue and rubric links are
 			// left to the base removal.
 			if (Owner is TopicArtifact)
 			{
@@ -176,6 +176,19 @@ namespace ZalvaRa.DomainLogic.DomainModel.ArtifactCollections
 				ArtifactCollection topicsColl = (ArtifactCollection)child["topics"];
 				if (topicsColl.IsLoaded && topicsColl.Artifacts.Contains(Owner))
 					topicsColl.DisconnectChild(Owner);
+			}
+			else if (Owner is UpdateArtifact)
+			{
+				if (cachedUpdateStub == null)
+				{
+					cachedUpdateStub = new ArtifactStub();
+					cachedUpdateStub.GeneratePropertiesStub("updatedocuments", "", null);
+				}
+				ArtifactStub updateStub = new ArtifactStub();
+				updateStub.ClonePropertiesStub(cachedUpdateStub);
+				updateStub["UpdateID"] = Owner.ID;
+				updateStub["DocumentID"] = child.ID;
+				updateStub.Delete();
 			}
 		}
 
