@@ -487,13 +487,13 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 			if (IsRus(culture))
 			{
 				DecrFileRus		= data;
-                this["FileRus"] = data;
+                this["FileRus"] = (data == null) ? null : (byte[])data.Clone();
 				this["TextRus"] = wordIndex;
 			}
 			else
 			{
 				DecrFileUkr		= data;
-				this["FileUkr"] = data;
+				this["FileUkr"] = (data == null) ? null : (byte[])data.Clone();
 				this["TextUkr"] = wordIndex;
 			}
 		}
