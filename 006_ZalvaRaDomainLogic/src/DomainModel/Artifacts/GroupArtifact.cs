@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Runtime.Serialization;
 using ZalvaRa.DatabaseLayer.Gateways;
 using ZalvaRa.DomainLogic.DomainModel.ArtifactCollections;
 
@@ -33,6 +34,11 @@ namespace ZalvaRa.DomainLogic.DomainModel.Artifacts
 			: base(id, reader)
 		{
 			BUri = CreateBUri(id);
+		}
+
+		public GroupArtifact(SerializationInfo info, StreamingContext context)
+			: base(info, context)
+		{
 		}
 
 		#endregion //constructors
