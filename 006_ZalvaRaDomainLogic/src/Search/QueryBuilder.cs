@@ -158,11 +158,11 @@ namespace ZalvaRa.DomainLogic.Search
                 var p = "";
                 foreach (var x in parameters)
                 {
-                    // Conditions are joined by commas rather than AND, so more than one entry
-                    // yields comma-separated SQL.
-                    p += x.Insert(builder) + ", ";
+                    // Conditions are joined by AND, so every entry must hold for a row to be
+                    // deleted.
+                    p += x.Insert(builder) + " AND ";
                 }
-                p = p.Remove(p.Length - 2, 2);
+                p = p.Remove(p.Length - 5, 5);
                 q = q.Replace("@parameters", p);
             }
 
