@@ -436,7 +436,7 @@ namespace ZalvaRa.OnlineUpdater
                 hasValidHash = hashMatch.Success && (hashMatch.Index == 0);
             }
             string expectedHash = hasValidHash ? hash32.Trim().ToLower() : null;
-            hash32 = hasValidHash ? "?MD5=" + hash32.Trim().ToLower() : string.Empty;
+            hash32 = hasValidHash ? ".MD5_" + hash32.Trim().ToLower() : string.Empty;
             SetDownloadError(null);
             try
             {
