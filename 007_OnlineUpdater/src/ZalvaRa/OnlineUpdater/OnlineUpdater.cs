@@ -610,6 +610,7 @@ namespace ZalvaRa.OnlineUpdater
                 catch (Exception exception)
                 {
                     Logger.Error(exception, "Âûðîæäåííàÿ ñèòóàöèÿ! Ìåòîä UpdThreadFunc íå äîëæåí ãåíåðèðîâàòü èñêëþ÷åíèÿ!");
+                    SetState(new UpdaterStateError(DateTime.Now, exception));
                 }
                 finally
                 {
@@ -1214,7 +1215,7 @@ namespace ZalvaRa.OnlineUpdater
             List<string> list = new List<string>(udlds.Count);
             foreach (UpdateItem item in udlds)
             {
-                string item2 = item.File.Trim() + ";" + item.Hash.Trim() + ";";
+                string item2 = item.File.Trim();
                 list.Add(item2.ToLower());
             }
             foreach (string str2 in Directory.GetFiles(GetTargetDir()))
