@@ -416,7 +416,7 @@ namespace ZalvaRa.Options
             {
                 var purePrefix = "http://" + source + "/";
                 if (purePrefix.Length < uri.Length && uri.Substring(0, purePrefix.Length).ToLower() == purePrefix)
-                    uri = uri.Substring(0, 7) + source + uri.Substring(uri.IndexOf("/", purePrefix.Length));
+                    uri = uri.Substring(0, 7) + source + uri.Substring(purePrefix.Length - 1);
 
                 purePrefix = "http://" + source + "/update";
                 if (uri.ToLower() == purePrefix)
