@@ -138,7 +138,7 @@ namespace ZalvaRa.Options
 
 		public static UpdaterSettings LoadFromXML(string file)
 		{
-			using (FileStream Stream = new FileStream(file, FileMode.Open))
+			using (FileStream Stream = new FileStream(file, FileMode.Open, FileAccess.Read))
 			{
 				XmlSerializer xs = new XmlSerializer(typeof(UpdaterSettings));
 				return (UpdaterSettings)xs.Deserialize(Stream);
