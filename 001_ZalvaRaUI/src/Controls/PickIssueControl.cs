@@ -887,6 +887,7 @@ namespace ZalvaRa.UI.Controls
             // deleteButton
             // 
             deleteButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            deleteButton.Enabled = false;
             deleteButton.Location = new Point(536, 74);
             deleteButton.Name = "deleteButton";
             deleteButton.Size = new Size(75, 23);

@@ -335,6 +335,7 @@ namespace ZalvaRa.UI.Controls
       // btnDeleteTopic
       // 
       this.btnDeleteTopic.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+      this.btnDeleteTopic.Enabled = false;
       this.btnDeleteTopic.Location = new System.Drawing.Point(504, 106);
       this.btnDeleteTopic.Name = "btnDeleteTopic";
       this.btnDeleteTopic.Size = new System.Drawing.Size(75, 23);
