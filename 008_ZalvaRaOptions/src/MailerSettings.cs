@@ -113,7 +113,7 @@ namespace ZalvaRa.Options
 
 		public static MailerSettings LoadFromXML(string file)
 		{
-			using (FileStream Stream = new FileStream(file, FileMode.Open))
+			using (FileStream Stream = new FileStream(file, FileMode.Open, FileAccess.Read))
 			{
 				XmlSerializer xs = new XmlSerializer(typeof(MailerSettings));
 				return (MailerSettings)xs.Deserialize(Stream);

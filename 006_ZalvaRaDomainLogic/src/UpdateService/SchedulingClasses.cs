@@ -107,7 +107,7 @@ namespace ZalvaRa.DomainLogic.UpdateService
                 return null;
             }
 
-            using (FileStream fs = new FileStream(path, FileMode.Open))
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 XmlSerializer x2 = new XmlSerializer(typeof(UpdateSchedule));
                 return (UpdateSchedule)x2.Deserialize(fs);
