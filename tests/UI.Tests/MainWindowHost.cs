@@ -235,19 +235,26 @@ namespace UI.Tests
             return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Descendants(n.Nodes)));
         }
 
-        /// <summary>Double-clicks the document's row in the contents, once it is listed, and waits for its tab.</summary>
-        public void OpenFromContents(int document, string title)
+        /// <summary>Double-clicks the row of the contents that passes the test, once it is listed.</summary>
+        public void OpenContentsRow(Func<GridView, int, bool> test, string what)
         {
             var grid = Ui(() => (GridControl)Field(Window.GetContentViewForm(), "contentGrid"));
             var view = (GridView)grid.MainView;
-            Func<IEnumerable<int>> rows = () => Enumerable.Range(0, view.DataRowCount).Where(r => ((Artifact)view.GetRowCellValue(r, "Artifact")).ID == document);
-            WaitUntil(() => rows().Any(), "the document in the contents");
+            Func<IEnumerable<int>> rows = () => Enumerable.Range(0, view.DataRowCount).Where(r => test(view, r));
+            WaitUntil(() => rows().Any(), what);
             Ui(() =>
             {
                 System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(grid.Columns.Cast<DataGridViewColumn>().First(c => c.Visible).Index, rows().Single(), false);
                 typeof(Control).GetMethod("OnMouseDoubleClick", All).Invoke(grid,
                     new object[] { new MouseEventArgs(MouseButtons.Left, 2, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0) });
             });
+            Settle();
+        }
+
+        /// <summary>Double-clicks the document's row in the contents, once it is listed, and waits for its tab.</summary>
+        public void OpenFromContents(int document, string title)
+        {
+            OpenContentsRow((view, r) => ((Artifact)view.GetRowCellValue(r, "Artifact")).ID == document, "the document in the contents");
             WaitUntil(() => Tabs().Any(f => f is ChildForm && f.Text == title), "the document's tab");
             Settle();
         }

@@ -107,6 +107,11 @@ namespace UI.Tests
             Choose(TreeTestsHost.Alpha);
             Shows(contents, "2026[Март[№6 №5]] 2025[Ноябрь[№20]]");
             Lists("2025 | 2026");
+            // a double click on a year row lists its months, on a month row that month's documents
+            h.OpenContentsRow((view, r) => "2026".Equals(view.GetDataRow(r)["NameRus"]), "the year 2026");
+            Lists("Март");
+            h.OpenContentsRow((view, r) => "Март".Equals(view.GetDataRow(r)["NameRus"]), "March");
+            Lists("Письмо об акцизе | Приказ о ставках");
             Select(contents, () => contents.Nodes[0].Nodes[0]);
             Lists("Письмо об акцизе | Приказ о ставках");
             // a month's documents are dated by their issues
