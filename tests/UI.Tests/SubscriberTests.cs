@@ -205,12 +205,7 @@ namespace UI.Tests
             SubscribersManagementForm form = OpenSubscribers("a", "b");
             h.WaitUntil(() => form.GetGroups().Any(g => g.ID == gid), "the new group in the subscribers form");
             h.Ui(() => Select(form, tag + "a", tag + "b"));
-            h.Click<AddSubscribersToGroupsForm>("btnAddSubscribersToGroups", dlg =>
-            {
-                var list = (CheckedListBox)dlg.Controls.Cast<Control>().First(c => c is CheckedListBox);
-                list.SetItemChecked(form.GetGroups().FindIndex(g => g.ID == gid), true);
-                ((Button)dlg.AcceptButton).PerformClick();
-            });
+            AddToGroup(form, gid);
 
             // joining a real group takes the subscribers out of the predefined one
             foreach (int sub in subs)
@@ -219,7 +214,27 @@ namespace UI.Tests
                     && Count("SELECT COUNT(*) FROM SubscribersGroups WHERE SubscriberID = ?v", sub) == 1);
                 Assert.Equal(gid, Convert.ToInt32(h.Stored("SELECT GroupID FROM SubscribersGroups WHERE SubscriberID = ?v", sub)));
             }
+
+            // the predefined group ticked for subscribers who are only in it: they stay there
+            int[] kept = { Subscriber("c", 1), Subscriber("d", 1) };
+            form = OpenSubscribers("c", "d");
+            h.Ui(() => Select(form, tag + "c", tag + "d"));
+            AddToGroup(form, 1);
+            h.Settle();
+            foreach (int sub in kept)
+                Assert.Equal(1, Convert.ToInt32(h.Stored("SELECT GroupID FROM SubscribersGroups WHERE SubscriberID = ?v", sub)));
             Assert.Empty(h.Thrown);
+        }
+
+        /// <summary>"Добавить в группы" for the selected subscribers, with the group ticked.</summary>
+        private void AddToGroup(SubscribersManagementForm form, int group)
+        {
+            h.Click<AddSubscribersToGroupsForm>("btnAddSubscribersToGroups", dlg =>
+            {
+                var list = (CheckedListBox)dlg.Controls.Cast<Control>().First(c => c is CheckedListBox);
+                list.SetItemChecked(form.GetGroups().FindIndex(g => g.ID == group), true);
+                ((Button)dlg.AcceptButton).PerformClick();
+            });
         }
 
         [Fact]
