@@ -3,7 +3,7 @@ namespace ZalvaRa.UI.Forms
     public partial class MainRibbonForm
     {
         /// <summary>
-        /// Texts and keys of the update messages in MainRibbonForm.6. Members passed to
+        /// Texts and keys of the update messages in MainRibbonForm.UpdatesAndRibbon. Members passed to
         /// StringLocalizer.GetString are keys (their own names); members shown directly are the
         /// text of the language whose branch uses them. The _drm_ marker names and Simple stay
         /// opaque ids.
