@@ -37,7 +37,7 @@ if ! sql -e 'SELECT 1' >/dev/null 2>&1; then
   for _ in $(seq 60); do sql -e 'SELECT 1' >/dev/null 2>&1 && break; sleep 1; done
 fi
 if [ "${1:-}" = --fresh ]; then sql -e 'DROP DATABASE IF EXISTS balancebase; DROP DATABASE IF EXISTS balance'; fi
-sql < 005_ZalvaRaDatabaseLayerGateways/schema/balancebase.sql
+sql < ZalvaRa.DatabaseLayer/schema/balancebase.sql
 # the logins of Gateway.cs; DatabaseSupporter reads the database `balance` and mysql.proc
 sql <<'EOF'
 CREATE USER IF NOT EXISTS '<database user>'@'127.0.0.1' IDENTIFIED BY '<database password>';

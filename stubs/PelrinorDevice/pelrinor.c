@@ -1,10 +1,10 @@
 /*
  * Stand-in for the key device libraries pelrinor3.dll, pelrinor_tmp.dll, pelrinor.dll and
- * armdll.dll (see 002 PelrinorDllFunctions.cs), which do not exist on this machine. It answers
+ * armdll.dll (see PelrinorDllFunctions.cs), which do not exist on this machine. It answers
  * as the libraries do on a machine with no key device plugged in: no device is found, every
  * device call fails, and nothing that only the vendor's library can make (device user keys,
  * secure updates) is made. Only the functions the code calls are here.
- * Built by 002_PelrinorKeys.csproj (gcc) as libpelrinor.so; ZalvaRa.PelrinorKeys.dll.config maps
+ * Built by ZalvaRa.PelrinorKeys.csproj (gcc) as libpelrinor.so; ZalvaRa.PelrinorKeys.dll.config maps
  * the four DLL names to it under Mono.
  */
 #include <stdio.h>
