@@ -312,7 +312,7 @@ namespace ZalvaRa.UI.Forms
 
             atz.Enabled = (xtraTabbedMdiManager1.SelectedPage.MdiChild is IPrintableEx);
 
-            // For content views, the two print buttons follow aqf instead of the IPrintable
+            // For content views, the two print buttons follow _contentViewForm instead of the IPrintable
             // defaults set above, since this check runs later.
             if (xtraTabbedMdiManager1.SelectedPage.MdiChild is ContentViewForm)
             {
@@ -439,8 +439,8 @@ namespace ZalvaRa.UI.Forms
 
         private void OnSyncFormClick(object sender, ItemClickEventArgs e)
         {
-            if (arm != null)
-                arm();
+            if (syncFormAction != null)
+                syncFormAction();
         }
 
         /// <summary>
@@ -467,8 +467,8 @@ namespace ZalvaRa.UI.Forms
 
         private string FontColorState
         {
-            get { return bff; }
-            set { bff = value; }
+            get { return fontColorState; }
+            set { fontColorState = value; }
         }
 
         /// <summary>
@@ -608,20 +608,21 @@ namespace ZalvaRa.UI.Forms
 		}
 
         /// <summary>
-        /// The flag is read and written only under arw, since the supervisor thread polls it.
+        /// The flag is read and written only under updateCheckInProgressLock, since the supervisor
+        /// thread polls it.
         /// </summary>
         private bool isUpdateCheckInProgress()
         {
-            lock (arw)
+            lock (updateCheckInProgressLock)
             {
-                return arv;
+                return updateCheckInProgress;
             }
         }
         private void setCheckForUpdatesInProgress(bool value)
         {
-            lock (arw)
+            lock (updateCheckInProgressLock)
             {
-                arv = value;
+                updateCheckInProgress = value;
             }
         }
 
@@ -632,7 +633,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private int isUpdaterRunningNow()
         {
-            lock (arx)
+            lock (updaterActivityLock)
             {
                 int returnValue = 0;
                 if (OnlineUpdater.OnlineUpdater.Instance.UpdateInProgress()) 
@@ -645,9 +646,9 @@ namespace ZalvaRa.UI.Forms
 
         public bool UpdateProcessSupervisorIsRunning()
         {
-            lock (ary)
+            lock (supervisorLock)
             {
-                return !(arz == null);
+                return !(supervisorThread == null);
             }
         }
 
@@ -658,27 +659,27 @@ namespace ZalvaRa.UI.Forms
 
         /// <summary>
         /// This does nothing if a supervisor thread already exists, so at most one runs at a time
-        /// under the ary lock. The two menu items are disabled here and their previous states
+        /// under supervisorLock. The two menu items are disabled here and their previous states
         /// saved, so the thread can restore them.
         /// </summary>
-        private void startUpdateProcessSupervisor(int root)
+        private void startUpdateProcessSupervisor(int firstSleepOffset)
         {
-            lock (ary)
+            lock (supervisorLock)
             {
-                if (arz != null)
+                if (supervisorThread != null)
                 {
                     return;
                 }
-                asa = avd.Enabled;
+                startUpdateWasEnabled = avd.Enabled;
                 avd.Enabled = false;
-                asb = ave.Enabled;
+                stopUpdateWasEnabled = ave.Enabled;
                 ave.Enabled = false;
                 DownloaderInfoFormStartStopButtonSetMode(true, false); 
                 // The offset is read by the thread as extra milliseconds added to its first sleep.
-                asc = root;
+                supervisorFirstSleepOffset = firstSleepOffset;
                 ThreadStart ts = new ThreadStart(updateProcessSupervisorMethod);
-                arz = new Thread(ts);
-                arz.Start();
+                supervisorThread = new Thread(ts);
+                supervisorThread.Start();
             }
         }
 
@@ -694,7 +695,7 @@ namespace ZalvaRa.UI.Forms
                 int delayedWork = 0;
 
                 // Give at least a little offset to an updater, waiting for it, it gets finished.
-                Thread.Sleep(asc + 2 * sleepSpan);
+                Thread.Sleep(supervisorFirstSleepOffset + 2 * sleepSpan);
 
                 // If nothing reports as running after that wait, the loop is skipped and the
                 // buttons are restored at once.
@@ -734,8 +735,8 @@ namespace ZalvaRa.UI.Forms
                 }
                 // This restores the enabled states saved by startUpdateProcessSupervisor before
                 // the thread started. It runs whether or not the wait loop ran.
-                avd.Enabled = asa;
-                ave.Enabled = asb;
+                avd.Enabled = startUpdateWasEnabled;
+                ave.Enabled = stopUpdateWasEnabled;
 
                 bool isExpired = SecurityKey.TrialSubscription && SecurityKey.IsExpired();
                 // The start/stop button is re-enabled only if the key is not an expired trial.
@@ -743,12 +744,12 @@ namespace ZalvaRa.UI.Forms
             }
             finally
             {
-                lock (ary)
+                lock (supervisorLock)
                 {
                     // The thread reference is cleared in finally, so a supervisor can be started
                     // again even if the watch threw. UpdateProcessSupervisorIsRunning turns false
                     // here.
-                    arz = null;
+                    supervisorThread = null;
                 }
             }
             // The follow-up steps run only after the reference is cleared. They start only when
@@ -813,20 +814,20 @@ namespace ZalvaRa.UI.Forms
         }
 
         /// <summary>
-        /// The explicit-from-menu flag is guarded by ase for the same reason.
+        /// The explicit-from-menu flag is guarded by explicitFromMenuLock for the same reason.
         /// </summary>
         private bool isExplicitFromMenu()
         {
-            lock (ase)
+            lock (explicitFromMenuLock)
             {
-                return asd;
+                return explicitFromMenu;
             }
         }
         private void setExplicitFromMenu(bool value)
         {
-            lock (ase)
+            lock (explicitFromMenuLock)
             {
-                asd = value;
+                explicitFromMenu = value;
             }
         }
 

@@ -230,8 +230,8 @@ namespace ZalvaRa.UI.Forms
 		/// <summary>
 		/// Артефакт, выбранный для отображения с учетом поиска, фильтра и истории. Может быть разным в нескольких вкладках.
 		/// </summary>
-		ZalvaRa.DomainLogic.DomainModel.Artifact GetSelectedArtifact() { return bfe; }
-		void SetSelectedArtifact(ZalvaRa.DomainLogic.DomainModel.Artifact x) { bfe = x; }
+		ZalvaRa.DomainLogic.DomainModel.Artifact GetSelectedArtifact() { return selectedArtifact; }
+		void SetSelectedArtifact(ZalvaRa.DomainLogic.DomainModel.Artifact x) { selectedArtifact = x; }
 
 		public ZalvaRa.UI.Utils.EditionKeeper GetCurrentEditionKeeperRef() { return _edition; }
 
@@ -248,19 +248,19 @@ namespace ZalvaRa.UI.Forms
 
 		#region  Subscriber Options
 
-		public ZalvaRa.DomainLogic.DomainModel.Artifact GetSubscriberOptions() { return aqi; }
-		public void SetSubscriberOptions(ZalvaRa.DomainLogic.DomainModel.Artifact x) { aqi = x; }
+		public ZalvaRa.DomainLogic.DomainModel.Artifact GetSubscriberOptions() { return subscriberOptions; }
+		public void SetSubscriberOptions(ZalvaRa.DomainLogic.DomainModel.Artifact x) { subscriberOptions = x; }
 
 		#endregion
 
 
 		#region  Download Updates
 
-		public string GetUpdateDownloadMessage() { return aqk; }
-		public void SetUpdateDownloadMessage(string x) { aqk = x; }
+		public string GetUpdateDownloadMessage() { return updateDownloadMessage; }
+		public void SetUpdateDownloadMessage(string x) { updateDownloadMessage = x; }
 
-		public string GetUpdateDownloadDetails() { return aql; }
-		public void SetUpdateDownloadDetails(string x) { aql = x; }
+		public string GetUpdateDownloadDetails() { return updateDownloadDetails; }
+		public void SetUpdateDownloadDetails(string x) { updateDownloadDetails = x; }
 
 		UpdateDownloaderInfo downloaderInfoForm = null;
 		object downloaderInfoLocker = new object();

@@ -484,12 +484,12 @@ namespace ZalvaRa.UI.Forms
         private static Predicate<EditionKeeper> _editionPredicate;
 
         /// <summary>
-        /// State the partials keep between calls (the three-letter names are the partials' own).
+        /// State the partials keep between calls.
         /// </summary>
-        private Artifact bfe;
-        private Artifact aqi;
-        private string aqk;
-        private string aql;
+        private Artifact selectedArtifact;
+        private Artifact subscriberOptions;
+        private string updateDownloadMessage;
+        private string updateDownloadDetails;
         private bool _hasUpdates;
         private bool isFirstFormShow = true;
         private bool MustCheckServerAccessible = true;
@@ -505,20 +505,20 @@ namespace ZalvaRa.UI.Forms
         private Artifact m_currentArtifact;
         private Artifact m_userArtifact;
         private int m_progress;
-        private EditNoParameter arm;
+        private EditNoParameter syncFormAction;
         private int aru;
-        private bool arv;
-        private object arw = new object();
-        private object arx = new object();
-        private object ary = new object();
-        private System.Threading.Thread arz;
-        private bool asa;
-        private bool asb;
-        private int asc;
-        private bool asd;
-        private object ase = new object();
+        private bool updateCheckInProgress;
+        private object updateCheckInProgressLock = new object();
+        private object updaterActivityLock = new object();
+        private object supervisorLock = new object();
+        private System.Threading.Thread supervisorThread;
+        private bool startUpdateWasEnabled;
+        private bool stopUpdateWasEnabled;
+        private int supervisorFirstSleepOffset;
+        private bool explicitFromMenu;
+        private object explicitFromMenuLock = new object();
         private int asf;
-        private string bff;
+        private string fontColorState;
         private bool _ProxyControlsSetEnabledFlag;
         private int _editMode;
         private AsyncExecutionForm _executingForm;
