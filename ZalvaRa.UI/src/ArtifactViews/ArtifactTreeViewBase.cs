@@ -356,7 +356,7 @@ namespace ZalvaRa.UI.ArtifactViews
 
         public abstract void OnActiveArtifactChanged(ZalvaRa.DomainLogic.DomainModel.Artifact art, ZalvaRa.DomainLogic.DomainModel.Artifact prevArt, IArtifactView callerView);
 
-        public virtual void OnCurentCultureChanged(string oldLang, string newLang)
+        public virtual void OnCurentCultureChanged(string newLang, string oldLang)
         {
             RecursiveLanguageChange(Tree.Nodes);
         }

@@ -141,7 +141,7 @@ namespace ZalvaRa.UI.ArtifactViews
           
         }
 
-        public void OnCurentCultureChanged(string oldLang, string newLang)
+        public void OnCurentCultureChanged(string newLang, string oldLang)
         {
             // The title only switches between two texts; any language other than "ru" gets
             // "Content".

@@ -197,23 +197,23 @@ namespace ZalvaRa.UI.ArtifactViews
         /// Перехватываем уведомления от менеджера. Только, если 
         /// активно это окно
         /// </summary>
-        public void OnActiveArtifactChanged(Artifact oldArtifact, Artifact newArtifact, IArtifactView initiator)
+        public void OnActiveArtifactChanged(Artifact newArtifact, Artifact oldArtifact, IArtifactView initiator)
         {
             if ((mForm.MdiParent == null && mForm.Visible == false ||
                     mForm.MdiParent != null && mForm.MdiParent.ActiveMdiChild != mForm) && initiator != this)
                 return;
 
-            if (oldArtifact is ZalvaRa.DomainLogic.DomainModel.Artifacts.DocumentArtifact)
+            if (newArtifact is ZalvaRa.DomainLogic.DomainModel.Artifacts.DocumentArtifact)
             {
-                this.artif = oldArtifact;
-                if (oldArtifact is DocumentArtifact)
+                this.artif = newArtifact;
+                if (newArtifact is DocumentArtifact)
                 {
-                    FileArtifact docFile = (FileArtifact)oldArtifact["file"];
+                    FileArtifact docFile = (FileArtifact)newArtifact["file"];
                     if (docFile.Initialized)
                     {
                         // artifact was already initialized - we can display it
                         _SetState(eStates.DisplayLoading);
-                        OnArtifactUpdated(oldArtifact, ArtifactUpdateKind.ArtifactLoaded);
+                        OnArtifactUpdated(newArtifact, ArtifactUpdateKind.ArtifactLoaded);
                     }
                     else
                     {
@@ -224,9 +224,9 @@ namespace ZalvaRa.UI.ArtifactViews
                 }
             }
         }
-        public void OnCurentCultureChanged(string oldLanguage, string newLanguage)
+        public void OnCurentCultureChanged(string newLanguage, string oldLanguage)
         {
-            mForm._OverriddenLanguage = oldLanguage;
+            mForm._OverriddenLanguage = newLanguage;
             OnActiveArtifactChanged(this.artif, this.artif, this);
         }
 

@@ -320,11 +320,11 @@ namespace ZalvaRa.UI.ArtifactViews
             }
         }
 
-        public void OnActiveArtifactChanged(Artifact oldArtifact, Artifact newArtifact, IArtifactView initiator)
+        public void OnActiveArtifactChanged(Artifact newArtifact, Artifact oldArtifact, IArtifactView initiator)
         {
         }
 
-        public void OnCurentCultureChanged(string oldLanguage, string newLanguage)
+        public void OnCurentCultureChanged(string newLanguage, string oldLanguage)
         {
             RTLanguareSwitcher.ProcessContainer(Owner.Popup.Controls, new ComponentResourceManager(typeof(InfoPanelControl)));
             if (_CurDoc != null)

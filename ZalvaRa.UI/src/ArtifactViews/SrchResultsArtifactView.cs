@@ -186,15 +186,14 @@ namespace ZalvaRa.UI.ArtifactViews
 		/// </summary>
 		/// <param name="artifact">The artifact representing the selected tree node</param>
 		/// <param name="prevArtifact">The last selected artifact</param>
-		/// <param name="prevView">
-		/// The last active view, sometimes it is not the view that hold reference 
-		/// to the previous artifact selection (so the argument can be null)
+		/// <param name="initiator">
+		/// The view that made the artifact active (the argument can be null)
 		/// </param>
-		public void OnActiveArtifactChanged(Artifact artifact, Artifact prevArtifact, IArtifactView prevView)
+		public void OnActiveArtifactChanged(Artifact artifact, Artifact prevArtifact, IArtifactView initiator)
 		{
 		}
 
-		public void OnCurentCultureChanged(string culture, string UICulture)
+		public void OnCurentCultureChanged(string newCulture, string oldCulture)
 		{
 			_control.OnCultureChanged();
 		}

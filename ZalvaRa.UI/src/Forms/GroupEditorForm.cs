@@ -323,11 +323,11 @@ namespace ZalvaRa.UI.Forms
 		{
 		}
 
-		public void OnCurentCultureChanged(string oldCulture, string culture)
+		public void OnCurentCultureChanged(string newCulture, string oldCulture)
 		{
 			StringLocalizer stringLocalizer = StringLocalizer.Instance;
-			// The caption is looked up with the previous culture value, not the new one.
-			nameColumn.Caption = stringLocalizer.GetString("NameRus", oldCulture);
+			// The caption is looked up in the new culture.
+			nameColumn.Caption = stringLocalizer.GetString("NameRus", newCulture);
 		}
 
 		protected override void Dispose(bool disposing)

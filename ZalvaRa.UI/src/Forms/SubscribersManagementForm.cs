@@ -1093,39 +1093,39 @@ namespace ZalvaRa.UI.Forms
             #endregion
         }
 
-        public void OnActiveArtifactChanged(Artifact oldArtifact, Artifact currentArtifact, IArtifactView requestingView)
+        public void OnActiveArtifactChanged(Artifact currentArtifact, Artifact oldArtifact, IArtifactView requestingView)
         {
         }
 
-        public void OnCurentCultureChanged(string oldValue, string currentValue)
+        public void OnCurentCultureChanged(string newCulture, string oldCulture)
         {
             StringLocalizer loc = StringLocalizer.Instance;
 
             // All captions come from the string localizer under fixed keys, so those keys must
             // exist for both languages.
-            this.Text = loc.GetString("SubscribersForm_Title", oldValue);
-            gSubscribersGroup.Text = loc.GetString("SubscribersForm_Group_Title", oldValue);
-            colID.Caption = loc.GetString("gSubscribers_ID", oldValue);
+            this.Text = loc.GetString("SubscribersForm_Title", newCulture);
+            gSubscribersGroup.Text = loc.GetString("SubscribersForm_Group_Title", newCulture);
+            colID.Caption = loc.GetString("gSubscribers_ID", newCulture);
 
 
-            colemail.Caption = loc.GetString("gSubscribers_Email", oldValue);
-            colsecuritykey.Caption = loc.GetString("SubscriberForm_SecurityKey", oldValue);
-            colFIO.Caption = loc.GetString("gSubscribers_FIO", oldValue);
-            colcompany.Caption = loc.GetString("gSubscribers_Company", oldValue);
-            colappointment.Caption = loc.GetString("gSubscribers_Appointment", oldValue);
-            collastUpdate.Caption = loc.GetString("gSubscribers_LastUpdate", oldValue);
-            colOKPO.Caption = loc.GetString("gSubscribers_OKPO", oldValue);
-            coltelephone.Caption = loc.GetString("gSubscribers_Telephone", oldValue);
-            colrequisites.Caption = loc.GetString("gSubscribers_Requisites", oldValue);
-            collastKeyUpdate.Caption = loc.GetString("gSubscribers_Lastkeyupdate", oldValue);
-            colnetLicense.Caption = loc.GetString("gSubscribers_NetLicense", oldValue);
-            col_group.Caption = loc.GetString("SubscribersForm_Groups", oldValue);
+            colemail.Caption = loc.GetString("gSubscribers_Email", newCulture);
+            colsecuritykey.Caption = loc.GetString("SubscriberForm_SecurityKey", newCulture);
+            colFIO.Caption = loc.GetString("gSubscribers_FIO", newCulture);
+            colcompany.Caption = loc.GetString("gSubscribers_Company", newCulture);
+            colappointment.Caption = loc.GetString("gSubscribers_Appointment", newCulture);
+            collastUpdate.Caption = loc.GetString("gSubscribers_LastUpdate", newCulture);
+            colOKPO.Caption = loc.GetString("gSubscribers_OKPO", newCulture);
+            coltelephone.Caption = loc.GetString("gSubscribers_Telephone", newCulture);
+            colrequisites.Caption = loc.GetString("gSubscribers_Requisites", newCulture);
+            collastKeyUpdate.Caption = loc.GetString("gSubscribers_Lastkeyupdate", newCulture);
+            colnetLicense.Caption = loc.GetString("gSubscribers_NetLicense", newCulture);
+            col_group.Caption = loc.GetString("SubscribersForm_Groups", newCulture);
 
 
-            gSubscribtionsGroup.Text = loc.GetString("SubscribersForm_Subscriptions_Title", oldValue);
-            gvSubscribtions.Columns.ColumnByName("colEditionName").Caption = loc.GetString("SubscribersForm_Edition_Name", oldValue);
-            gvSubscribtions.Columns.ColumnByName("subscribes").Caption = loc.GetString("SubscribersForm_SubscriptionBegin", oldValue);
-            gvSubscribtions.Columns.ColumnByName("subscribtos").Caption = loc.GetString("SubscribersForm_SubscriptionEnd", oldValue);
+            gSubscribtionsGroup.Text = loc.GetString("SubscribersForm_Subscriptions_Title", newCulture);
+            gvSubscribtions.Columns.ColumnByName("colEditionName").Caption = loc.GetString("SubscribersForm_Edition_Name", newCulture);
+            gvSubscribtions.Columns.ColumnByName("subscribes").Caption = loc.GetString("SubscribersForm_SubscriptionBegin", newCulture);
+            gvSubscribtions.Columns.ColumnByName("subscribtos").Caption = loc.GetString("SubscribersForm_SubscriptionEnd", newCulture);
         }
         #endregion
 

@@ -1228,18 +1228,17 @@ namespace ZalvaRa.UI.Forms
             }
         }
 
-        public void OnActiveArtifactChanged(Artifact oldArtifact, Artifact activeArtifact, IArtifactView sender)
+        public void OnActiveArtifactChanged(Artifact activeArtifact, Artifact oldArtifact, IArtifactView sender)
         {
         }
 
-        public void OnCurentCultureChanged(string oldCulture, string newCulture)
+        public void OnCurentCultureChanged(string newCulture, string oldCulture)
         {
             foreach (object row in _subscriberTable.Rows)
             {
                 SubscriberRow cRow = (SubscriberRow)row;
-                // The name is fetched in oldCulture, which is the culture passed as the previous
-                // one.
-                if (!(cRow.Subscriber is ArtifactStub)) cRow.SubscriberName = ((Artifact)cRow.Subscriber).GetName(oldCulture);
+                // The name is fetched in the new culture.
+                if (!(cRow.Subscriber is ArtifactStub)) cRow.SubscriberName = ((Artifact)cRow.Subscriber).GetName(newCulture);
             }
 
             RefreshTables();

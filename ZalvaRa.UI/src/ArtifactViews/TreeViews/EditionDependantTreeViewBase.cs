@@ -213,10 +213,9 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 		/// </summary>
 		/// <param name="artifact">The artifact representing the selected tree node</param>
 		/// <param name="prevArtifact">The last selected artifact</param>
-		/// <param name="prevView">
-		/// The last active view, sometimes it is not the view that hold reference 
-		/// to the previous artifact selection (so the argument can be null)</param>
-		public override void OnActiveArtifactChanged(Artifact artifact, Artifact prevArtifact, IArtifactView prevView)
+		/// <param name="initiator">
+		/// The view that made the artifact active (the argument can be null)</param>
+		public override void OnActiveArtifactChanged(Artifact artifact, Artifact prevArtifact, IArtifactView initiator)
 		{
 			//We just treat the edition OnActiveArtifactChanged as if it is a change in the 
 			//edition type the treeView shows.

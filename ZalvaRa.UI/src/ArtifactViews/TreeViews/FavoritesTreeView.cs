@@ -182,40 +182,40 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
 
         }
 		
-        public override void OnActiveArtifactChanged(Artifact oldArtifact, Artifact newArtifact, IArtifactView view)
+        public override void OnActiveArtifactChanged(Artifact newArtifact, Artifact oldArtifact, IArtifactView view)
         {
 
             // Activating an item also refreshes it. Each collection is either pushed through
             // OnArtifactUpdated now, if loaded, or loaded in the background, and its Loaded event
             // reaches OnArtifactUpdated later.
-            if(oldArtifact is FolderArtifact)
+            if(newArtifact is FolderArtifact)
             {
-                if (((FolderCollection)oldArtifact["childfolders"]).IsLoaded)
-                    OnArtifactUpdated(oldArtifact, ArtifactUpdateKind.Loaded);
-                else ((FolderCollection)oldArtifact["childfolders"]).StartLoading();
-                if (((BookmarkCollection)oldArtifact["bookmarks"]).IsLoaded)
-                    OnArtifactUpdated(oldArtifact, ArtifactUpdateKind.Loaded);
-                else ((BookmarkCollection)oldArtifact["bookmarks"]).StartLoading();
+                if (((FolderCollection)newArtifact["childfolders"]).IsLoaded)
+                    OnArtifactUpdated(newArtifact, ArtifactUpdateKind.Loaded);
+                else ((FolderCollection)newArtifact["childfolders"]).StartLoading();
+                if (((BookmarkCollection)newArtifact["bookmarks"]).IsLoaded)
+                    OnArtifactUpdated(newArtifact, ArtifactUpdateKind.Loaded);
+                else ((BookmarkCollection)newArtifact["bookmarks"]).StartLoading();
             }
-            if(oldArtifact is BookmarkArtifact)
+            if(newArtifact is BookmarkArtifact)
             {
-                if (((AnchorCollection)oldArtifact["anchors"]).IsLoaded)
-                    OnArtifactUpdated(oldArtifact, ArtifactUpdateKind.Loaded);
-                else ((AnchorCollection)oldArtifact["anchors"]).StartLoading();
+                if (((AnchorCollection)newArtifact["anchors"]).IsLoaded)
+                    OnArtifactUpdated(newArtifact, ArtifactUpdateKind.Loaded);
+                else ((AnchorCollection)newArtifact["anchors"]).StartLoading();
             }
 	    // Selecting an anchor scrolls the open document to its saved position, provided the active
 	    // page holds a ChildForm.
-	    if (oldArtifact is AnchorArtifact)
+	    if (newArtifact is AnchorArtifact)
             {
                 if (MainRibbonForm.GetTabbedMdiManager().SelectedPage.MdiChild is ChildForm)
                 {
                     // Scroll only when the anchor's bookmark points at the document shown in the
                     // selected MDI page; anchors of other documents change nothing.
-                    if ((object)((Artifact)((Artifact)oldArtifact["bookmark"])["document"]) !=
+                    if ((object)((Artifact)((Artifact)newArtifact["bookmark"])["document"]) !=
                         (object)((ChildForm)MainRibbonForm.GetTabbedMdiManager().SelectedPage.MdiChild).GetDocument())
                         return;
                     ((ChildForm)MainRibbonForm.GetTabbedMdiManager().SelectedPage.MdiChild).ScrollToPosition(
-                         Convert.ToInt32(oldArtifact["position"]));
+                         Convert.ToInt32(newArtifact["position"]));
                 }
             }
         }

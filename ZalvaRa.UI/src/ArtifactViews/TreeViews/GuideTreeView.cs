@@ -74,8 +74,8 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews {
             }
         }
 
-        public override void OnCurentCultureChanged(string oldCulture, string newCulture) {
-            base.OnCurentCultureChanged(oldCulture, newCulture);
+        public override void OnCurentCultureChanged(string newCulture, string oldCulture) {
+            base.OnCurentCultureChanged(newCulture, oldCulture);
             // When edition 11 is active, the general sort is skipped and only the guide edition is
             // sorted below.
             if (CommonOptions.ActiveEdition != 11)

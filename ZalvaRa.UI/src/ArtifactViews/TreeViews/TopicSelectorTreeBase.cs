@@ -67,8 +67,8 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews {
             }
         }
 
-        public override void OnCurentCultureChanged(string oldCulture, string newCulture) {
-            base.OnCurentCultureChanged(oldCulture, newCulture);
+        public override void OnCurentCultureChanged(string newCulture, string oldCulture) {
+            base.OnCurentCultureChanged(newCulture, oldCulture);
             // Nodes are re-sorted after a language change because display names change with it.
             Tree.Sort();
         }
