@@ -44,7 +44,7 @@ namespace ZalvaRa.UI.Forms
 				(Program.GetBalanceCore().MainWindow as MainRibbonForm).GetContentViewForm().Activate();
 			}
 
-			this.guideTreeView.gc((ZalvaRa.DomainLogic.DomainModel.Artifact)e.Node.Tag);
+			this.guideTreeView.SetSelectedSuperTopic((ZalvaRa.DomainLogic.DomainModel.Artifact)e.Node.Tag);
 		}
 
 		protected override void Dispose(bool disposing)

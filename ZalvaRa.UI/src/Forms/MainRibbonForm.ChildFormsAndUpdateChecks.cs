@@ -172,22 +172,22 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         public void CreateChildForm(Artifact overview)
         {
-            BeginInvoke(new refreshAllDelegate(_createChildForm),overview, string.Empty, false, false);
+            BeginInvoke(new CreateChildFormDelegate(_createChildForm),overview, string.Empty, false, false);
         }
 
         public void CreateChildForm(Artifact overview, bool check)
         {
-            BeginInvoke(new refreshAllDelegate(_createChildForm), overview, string.Empty, check, false);
+            BeginInvoke(new CreateChildFormDelegate(_createChildForm), overview, string.Empty, check, false);
         }
 
         public void CreateChildForm(Artifact overview, string uri, bool check)
         {
-            BeginInvoke(new refreshAllDelegate(_createChildForm), overview, uri, check, false);
+            BeginInvoke(new CreateChildFormDelegate(_createChildForm), overview, uri, check, false);
         }
 
         public void CreateChildForm(Artifact overview, string uri, bool check, bool search)
         {
-            BeginInvoke(new refreshAllDelegate(_createChildForm), overview, uri, check, search);
+            BeginInvoke(new CreateChildFormDelegate(_createChildForm), overview, uri, check, search);
         }
 
         /// <summary>

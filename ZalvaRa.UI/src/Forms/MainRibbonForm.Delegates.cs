@@ -29,10 +29,9 @@ namespace ZalvaRa.UI.Forms
 		delegate void FormDataDelegate();
 
 		/// <summary>
-		/// Carries the changed artifact plus a status string and flags telling whether it changed
-		/// or was deleted.
+		/// _createChildForm's signature, for opening a document's tab later on the GUI thread.
 		/// </summary>
-		delegate void refreshAllDelegate(Artifact artifact, string ujstat, bool change, bool delete);
+		delegate void CreateChildFormDelegate(Artifact overview, string uri, bool check, bool search);
 
 		delegate void onDocumentCreatedOrUpdated(Artifact artifact);
 

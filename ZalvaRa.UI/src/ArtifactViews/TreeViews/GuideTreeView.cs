@@ -15,8 +15,8 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews {
     internal class GuideTreeView : EditionDependantTreeViewBase {
         private Artifact selectedSuperTopic;
         public GuideTreeView(TreeView treeView, string name) : base(treeView, name) { }
-        public Artifact gc() { return selectedSuperTopic; }
-        public void gc(Artifact superTopic) { selectedSuperTopic = superTopic; }
+        public Artifact GetSelectedSuperTopic() { return selectedSuperTopic; }
+        public void SetSelectedSuperTopic(Artifact superTopic) { selectedSuperTopic = superTopic; }
         protected override TreeNode[] GetChildrenNodes(TreeNode node) {
             if (node.Tag is Artifact) {
                 Artifact artifact;
@@ -41,7 +41,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews {
             // Updates for any topic group other than the selected one are dropped, so only the
             // selected group's branch is refreshed.
             if (artifact is SuperTopicArtifact) {
-                if (gc() != artifact) return;
+                if (GetSelectedSuperTopic() != artifact) return;
             }
 
             if (artifact is EditionArtifact && updateKind == ArtifactUpdateKind.ArtifactAdded) {
