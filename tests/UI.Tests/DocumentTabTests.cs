@@ -84,7 +84,7 @@ namespace UI.Tests
             if (!h.Tabs().OfType<ChildForm>().Any())
             {
                 h.Ui(() => ((BarEditItem)MainWindowHost.Field(h.Window, "_activeEditionCombo")).EditValue =
-                    h.Window.GetEditionKeepers().Single(k => k.EAR.ID == h.Edition).EditionName);
+                    h.Window.GetEditionKeepers().Single(k => k.Edition.ID == h.Edition).EditionName);
                 h.Settle();
                 h.Ui(() =>
                 {

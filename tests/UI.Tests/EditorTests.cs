@@ -39,7 +39,7 @@ namespace UI.Tests
             A = Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, 9, Insert("Files", "TextRus", ""), "Документ А", "Документ А");
             B = Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, 9, Insert("Files", "TextRus", ""), "Документ Б", "Документ Б");
             Start("ru");
-            Ui(() => Window.setActiveEdition(Window.GetEditionKeepers().FindIndex(k => k.EAR.ID == Edition)));
+            Ui(() => Window.setActiveEdition(Window.GetEditionKeepers().FindIndex(k => k.Edition.ID == Edition)));
         }
 
         public override void Dispose()

@@ -65,9 +65,9 @@ namespace UI.Tests
                 Assert.True(window.Visible);
                 // editions 5, 6, 13 and 14 are kept out of the selector
                 if (new[] { 5, 6, 13, 14 }.Contains(edition))
-                    Assert.DoesNotContain(window.GetEditionKeepers(), k => k.EAR.ID == edition);
+                    Assert.DoesNotContain(window.GetEditionKeepers(), k => k.Edition.ID == edition);
                 else
-                    Assert.Contains(window.GetEditionKeepers(), k => k.EAR.ID == edition);
+                    Assert.Contains(window.GetEditionKeepers(), k => k.Edition.ID == edition);
                 Assert.Equal(typeof(ContentViewForm), window.GetTabbedMdiManager().Pages[0].MdiChild.GetType());
                 Assert.Same(window, MainWindowHost.Core.MainWindow);
             });

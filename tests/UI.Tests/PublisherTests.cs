@@ -115,7 +115,7 @@ namespace UI.Tests
         {
             string attachment = Path.Combine(Path.GetTempPath(), h.Tag + ".pdf");
             File.WriteAllText(attachment, "%PDF");
-            h.Ui(() => h.Window.setActiveEdition(h.Window.GetEditionKeepers().FindIndex(k => k.EAR.ID == h.Edition)));
+            h.Ui(() => h.Window.setActiveEdition(h.Window.GetEditionKeepers().FindIndex(k => k.Edition.ID == h.Edition)));
             h.Click("btnAddDocument");
             DocumentEditor editor = h.Tabs().OfType<DocumentEditor>().Single();
             int doc = h.Ui(() => editor.DocumentArtifact.ID);

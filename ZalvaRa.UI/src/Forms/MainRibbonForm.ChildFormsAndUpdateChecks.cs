@@ -101,7 +101,7 @@ namespace ZalvaRa.UI.Forms
             int correctEditionIndex = CommonOptions.ActiveEdition;
             // FindIndex returns -1 when the stored edition is not among the listed ones, and that
             // -1 is passed on unchanged.
-            int correctIndex = editionKeepers.FindIndex(e => ((EditionArtifact) e.EAR).ID == correctEditionIndex);
+            int correctIndex = editionKeepers.FindIndex(e => ((EditionArtifact) e.Edition).ID == correctEditionIndex);
             setActiveEdition(correctIndex);
             ShowActiveEdition(correctIndex);
         }
@@ -114,7 +114,7 @@ namespace ZalvaRa.UI.Forms
             ((CollectionBase)_activeEditionRepositoryItem.Items).Clear();
             foreach (EditionKeeper key in editionKeepers)
             {
-                _activeEditionRepositoryItem.Items.Add(((Artifact)key.EAR).GetName(Program.GetBalanceCore().ActiveLanguage));
+                _activeEditionRepositoryItem.Items.Add(((Artifact)key.Edition).GetName(Program.GetBalanceCore().ActiveLanguage));
             }
         }
         
@@ -151,9 +151,9 @@ namespace ZalvaRa.UI.Forms
             ((CollectionBase)_activeEditionRepositoryItem.Items).Clear();
             foreach (EditionKeeper key in editionKeepers)
             {
-                _activeEditionRepositoryItem.Items.Add(((Artifact)key.EAR).GetName(Program.GetBalanceCore().ActiveLanguage));
+                _activeEditionRepositoryItem.Items.Add(((Artifact)key.Edition).GetName(Program.GetBalanceCore().ActiveLanguage));
             }
-            _activeEditionCombo.EditValue = ((EditionArtifact) _edition.EAR).GetName(Program.GetBalanceCore().ActiveLanguage);
+            _activeEditionCombo.EditValue = ((EditionArtifact) _edition.Edition).GetName(Program.GetBalanceCore().ActiveLanguage);
         }
 
         /// <summary>
@@ -952,7 +952,7 @@ namespace ZalvaRa.UI.Forms
                         proc = 1;
                     // The edition is switched only if the current one differs, to avoid resetting
                     // the switcher needlessly.
-                    if (proc>0 && ((EditionArtifact)(_edition.EAR)).ID != proc)
+                    if (proc>0 && ((EditionArtifact)(_edition.Edition)).ID != proc)
                     {
                         CommonOptions.ActiveEdition = proc;
                         setCorrectEditionLater();

@@ -626,7 +626,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         void editorItem_ItemCreated()
         {
-            _edition = editionKeepers.Find(k => k.EAR == m_currentArtifact);
+            _edition = editionKeepers.Find(k => k.Edition == m_currentArtifact);
         }
 
         void BuildEditionMenu(Artifact art)

@@ -1044,7 +1044,7 @@ namespace ZalvaRa.UI.Forms
 
         private bool IsActiveEdition(EditionKeeper edition)
         {
-            return edition.EAR.ID == CommonOptions.ActiveEdition;
+            return edition.Edition.ID == CommonOptions.ActiveEdition;
         }
         /// <summary>
         /// checkModalOperations returns 2 when data would be lost, 1 when something is still

@@ -976,7 +976,7 @@ namespace ZalvaRa.UI.Forms
 				_activeEditionRepositoryItem.Buttons[0].Image = popupSelectorControl1.EditionPicturesRus.Images[editionIndex + 2];
 			else
 				_activeEditionRepositoryItem.Buttons[0].Image = popupSelectorControl1.EditionPicturesRus.Images[editionIndex];
-			_activeEditionCombo.EditValue = ((Artifact)GetEditionKeepers()[editionIndex].EAR).GetName(Program.GetBalanceCore().ActiveLanguage);
+			_activeEditionCombo.EditValue = ((Artifact)GetEditionKeepers()[editionIndex].Edition).GetName(Program.GetBalanceCore().ActiveLanguage);
 		}
 
 		private void AutoUpdateCheckChanged(object sender, EventArgs e)
@@ -1021,7 +1021,7 @@ namespace ZalvaRa.UI.Forms
 		{
 			// The modification list is cleared before the active artifact is switched.
 			GetModificationList().Clear();
-			Artifact activeArtifact = (Artifact)GetEditionKeepers()[ind].EAR;
+			Artifact activeArtifact = (Artifact)GetEditionKeepers()[ind].Edition;
 			// send one artifact to many views
 			Program.GetBalanceCore().ActiveArtifact_Set(activeArtifact, null);
 

@@ -40,13 +40,13 @@ namespace ZalvaRa.UI.Utils
         
         public EditionKeeper(ZalvaRa.DomainLogic.DomainModel.Artifacts.EditionArtifact _ea, Image _faceImage, bool _enabled, BalanceEditions _edName)
         {
-            this.EAR = _ea;
+            this.Edition = _ea;
             this.Image = _faceImage;
             this.Enabled = _enabled;
             this.EdName = _edName;
         }
 
-        public ZalvaRa.DomainLogic.DomainModel.Artifacts.EditionArtifact EAR
+        public ZalvaRa.DomainLogic.DomainModel.Artifacts.EditionArtifact Edition
         {
             get { return ea; }
             private set { ea = value; }
@@ -91,7 +91,7 @@ namespace ZalvaRa.UI.Utils
         /// </summary>
         public string EditionName
         {
-            get { return EAR.GetName(Program.GetBalanceCore().ActiveLanguage); }
+            get { return Edition.GetName(Program.GetBalanceCore().ActiveLanguage); }
         }
     }
 
