@@ -8,8 +8,6 @@ using log4net.Repository.Hierarchy;
 using log4net.Config;
 using log4net.Appender;
 
-using BII = ZalvaRa.DomainLogic.FileUtility;
-
 namespace ZalvaRa.DomainLogic.Logging
 {
 	public class Logger
@@ -41,7 +39,7 @@ namespace ZalvaRa.DomainLogic.Logging
                     string logFile = elem.GetAttribute("value");
                     // Only the file name is kept. The directory becomes "logs" under the app data
                     // path, e.g. "...\BalanceLocal\logs\app.log".
-                    logFile = Path.Combine(Path.Combine(BII.FileUtility.GetAppdataPath(), "logs"), Path.GetFileName(logFile));
+                    logFile = Path.Combine(Path.Combine(FileUtility.FileUtility.GetAppdataPath(), "logs"), Path.GetFileName(logFile));
                     // With several file elements, LogFile holds the last one.
                     LogFile = logFile;
 

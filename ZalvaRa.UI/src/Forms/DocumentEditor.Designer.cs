@@ -810,7 +810,7 @@ namespace ZalvaRa.UI.Forms
                 ArtifactCollectionWrap<Artifact> at = new ArtifactCollectionWrap<Artifact>
                     (new List<Artifact>(displayerDepDocs.SelectedDocuments));
                 e.Value = at;
-                at.Artifacts[0] = GetEdition(at.Artifacts[0]);
+                at.Artifacts[0] = GetOldestVersion(at.Artifacts[0]);
                 Artifact a = at.Artifacts[0];
                 entries[4].FieldValue = a.GetName("ru");
                 entries[5].FieldValue = a.GetName("UKR");
@@ -828,11 +828,11 @@ namespace ZalvaRa.UI.Forms
             displayerDepDocs.Shutdown();
         }
 
-        private Artifact GetEdition(Artifact at)
+        private Artifact GetOldestVersion(Artifact document)
         {
-            ArtifactCollection paa = (ArtifactCollection)at["oldversions"];
-            if (!paa.IsLoaded) paa.StartLoadingSync();
-            return paa.Artifacts.Count == 0 ? at : GetEdition(paa.Artifacts[0]);
+            ArtifactCollection olderVersions = (ArtifactCollection)document["oldversions"];
+            if (!olderVersions.IsLoaded) olderVersions.StartLoadingSync();
+            return olderVersions.Artifacts.Count == 0 ? document : GetOldestVersion(olderVersions.Artifacts[0]);
         }
 
         private void repositoryItemDepDocs_Popup(object sender, EventArgs e)
