@@ -317,16 +317,16 @@ namespace ZalvaRa.UI.Forms
 		/// The requested button state is stored even when no form is open, so the parameterless
 		/// overload can apply it to a form created later.
 		/// </summary>
-		internal void DownloaderInfoFormStartStopButtonSetMode(bool stat, bool smode)
+		internal void DownloaderInfoFormStartStopButtonSetMode(bool mode, bool enabled)
 		{
 			lock (downloaderInfoLocker)
 			{
-				localStartStopButtonEnabled = stat;
-				localStartStopButtonState = smode;
+				localStartStopButtonMode = mode;
+				localStartStopButtonEnabled = enabled;
 
 				UpdateDownloaderInfo udif = GetDownloaderInfoFormIfExists();
 
-				if(udif != null) udif.StartStopButtonSetMode(stat, smode, this);
+				if(udif != null) udif.StartStopButtonSetMode(mode, enabled, this);
 			}
 		}
 
@@ -336,7 +336,7 @@ namespace ZalvaRa.UI.Forms
 			{
 				UpdateDownloaderInfo udif = GetDownloaderInfoFormIfExists();
 
-				if(udif != null) udif.StartStopButtonSetMode(localStartStopButtonEnabled, localStartStopButtonState, this);
+				if(udif != null) udif.StartStopButtonSetMode(localStartStopButtonMode, localStartStopButtonEnabled, this);
 			}
 		}
 
@@ -488,8 +488,8 @@ namespace ZalvaRa.UI.Forms
 
 		int updatingStatus = 0;
 
+		bool localStartStopButtonMode = true;
 		bool localStartStopButtonEnabled = true;
-		bool localStartStopButtonState = true;
 
 		int trialEndedMessageOpeningTimeout = 0;
 
