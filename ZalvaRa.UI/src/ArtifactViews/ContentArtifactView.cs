@@ -36,7 +36,7 @@ namespace ZalvaRa.UI.ArtifactViews
             get { return _lastArt; }
             set { _lastArt = value; }
         }
-        public bool flag = false;
+        public bool showsMonth = false;
 
         public void DisplayDocument(Artifact artif)
         {
@@ -50,14 +50,14 @@ namespace ZalvaRa.UI.ArtifactViews
       
 
         /// <summary>
-        /// Called after documents are loaded; when flag is set, an issue update redraws the form's
+        /// Called after documents are loaded; when showsMonth is set, an issue update redraws the form's
         /// edition issues for the form's date instead of the issue's own documents.
         /// </summary>
         public void DisplayArtifact(Artifact artif)
         {
             if (artif is IssueArtifact)
             {
-                if (flag)
+                if (showsMonth)
                 {
                     if (_form._mainArtifact is EditionArtifact)
                         _form.SetContentForDocuments((ArtifactCollection)_form._mainArtifact["Issues"], _form.DateTime);
@@ -117,9 +117,9 @@ namespace ZalvaRa.UI.ArtifactViews
                     return;
 
             }
-            // Clearing flag here makes the coming DocumentsLoaded update show the issue's own
+            // Clearing showsMonth here makes the coming DocumentsLoaded update show the issue's own
             // documents.
-            flag = false;
+            showsMonth = false;
             
             artif.GetChildren().StartLoading();
 

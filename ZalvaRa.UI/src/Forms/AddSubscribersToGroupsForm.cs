@@ -10,7 +10,7 @@ using ZalvaRa.UI.Utils;
 namespace ZalvaRa.UI.Forms
 {
     /// <summary>
-    /// Lets the user tick the groups the selected subscribers are added to. AllSubscribers holds
+    /// Lets the user tick the groups the selected subscribers are added to. OfferedGroups holds
     /// the groups offered (the caller passes the management form's groups); SelectedGroups holds
     /// the ticked ones, and is read back after OK.
     /// </summary>
@@ -20,7 +20,7 @@ namespace ZalvaRa.UI.Forms
         private SimpleButton okButton;
         private SimpleButton cancelButton;
 
-        public List<GroupArtifact> AllSubscribers { get; set; }
+        public List<GroupArtifact> OfferedGroups { get; set; }
         public List<GroupArtifact> SelectedGroups { get; set; }
 
         public AddSubscribersToGroupsForm()
@@ -35,8 +35,8 @@ namespace ZalvaRa.UI.Forms
         {
             base.OnLoad(e);
             groupsListBox.Items.Clear();
-            if (AllSubscribers != null)
-                foreach (GroupArtifact group in AllSubscribers)
+            if (OfferedGroups != null)
+                foreach (GroupArtifact group in OfferedGroups)
                     groupsListBox.Items.Add(new GroupArtifactWrapper(group), SelectedGroups != null && SelectedGroups.Contains(group));
         }
 

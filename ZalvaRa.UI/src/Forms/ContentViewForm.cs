@@ -860,7 +860,7 @@ namespace ZalvaRa.UI.Forms {
 			// An issue of the chosen month whose children are not loaded contributes no rows on
 			// this pass. Its children only start loading, and the view and main artifact are
 			// pointed at it. The month list must be rebuilt after loading to show its documents.
-			this.ArtifactView.flag = true;
+			this.ArtifactView.showsMonth = true;
 			DateTime = dt;
 			foreach (Artifact art in manuscript_item.Artifacts) {
 				if (art.GetChildren().IsLoaded) {

@@ -87,7 +87,7 @@ namespace ZalvaRa.UI.Forms
 		}
 
 		//Activate selected favorites item. Create child form if required
-		private void treveBookmark_MouseDoubleClick(object x, System.EventArgs y)
+		private void treveFavorites_MouseDoubleClick(object x, System.EventArgs y)
 		{
 			// The handler is wired to the plain DoubleClick event, so the cast relies on the event
 			// args being mouse args at run time.
@@ -115,7 +115,7 @@ namespace ZalvaRa.UI.Forms
 		}
 
 		//TreeView
-		private void treveBookmark_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
+		private void treveFavorites_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
 		{
 			// These indices follow the order of the ilBookmark images: 0 for a folder, 2 for a
 			// bookmark, 3 for an anchor. Other node types keep their current index.
@@ -162,7 +162,7 @@ namespace ZalvaRa.UI.Forms
 		}
 
 		//LabelEdit
-		private void treveBookmark_LabelEdit(object x, System.Windows.Forms.NodeLabelEditEventArgs y)
+		private void treveFavorites_LabelEdit(object x, System.Windows.Forms.NodeLabelEditEventArgs y)
 		{
 			// A null label means the edit was cancelled; in-place editing is switched off again
 			// without renaming.
@@ -211,7 +211,7 @@ namespace ZalvaRa.UI.Forms
 		}
 
 		// Drag/Drop
-		private void treveAnchors_ItemDrag(object x, System.Windows.Forms.ItemDragEventArgs y)
+		private void treveFavorites_ItemDrag(object x, System.Windows.Forms.ItemDragEventArgs y)
 		{
 			TreeNode node = (TreeNode)y.Item;
 			// Anchor nodes cannot be dragged. Only bookmarks and folders start a drag.
@@ -401,13 +401,13 @@ namespace ZalvaRa.UI.Forms
 			this.treveFavorites.Font = null;
 			this.treveFavorites.ImageList = this.ilBookmark;
 			this.treveFavorites.Name = "treveFavorites";
-			this.treveFavorites.AfterLabelEdit += new System.Windows.Forms.NodeLabelEditEventHandler(this.treveBookmark_LabelEdit);
-			this.treveFavorites.DoubleClick += new System.EventHandler(this.treveBookmark_MouseDoubleClick);
+			this.treveFavorites.AfterLabelEdit += new System.Windows.Forms.NodeLabelEditEventHandler(this.treveFavorites_LabelEdit);
+			this.treveFavorites.DoubleClick += new System.EventHandler(this.treveFavorites_MouseDoubleClick);
 			this.treveFavorites.DragDrop += new System.Windows.Forms.DragEventHandler(this.treveFavorites_DragDrop);
-			this.treveFavorites.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.treveBookmark_AfterSelect);
+			this.treveFavorites.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.treveFavorites_AfterSelect);
 			this.treveFavorites.DragEnter += new System.Windows.Forms.DragEventHandler(this.treveFavorites_DragEnter);
 			this.treveFavorites.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Favorites_KeyDown);
-			this.treveFavorites.ItemDrag += new System.Windows.Forms.ItemDragEventHandler(this.treveAnchors_ItemDrag);
+			this.treveFavorites.ItemDrag += new System.Windows.Forms.ItemDragEventHandler(this.treveFavorites_ItemDrag);
 			this.treveFavorites.DragOver += new System.Windows.Forms.DragEventHandler(this.treveFavorites_DragOver);
 			// 
 			// ilBookmark

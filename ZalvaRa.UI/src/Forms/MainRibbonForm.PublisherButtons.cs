@@ -56,7 +56,7 @@ namespace ZalvaRa.UI.Forms
         private void addBtn_Click(object sender, ItemClickEventArgs e)
         {
             var dlg = new AddSubscribersToGroupsForm();
-            dlg.AllSubscribers = subscribersForm.GetGroups();
+            dlg.OfferedGroups = subscribersForm.GetGroups();
             dlg.SelectedGroups = new List<GroupArtifact>();
             dlg.ShowDialog(this);
             // Groups change only on OK, using the groups ticked in the dialog; cancelling changes
