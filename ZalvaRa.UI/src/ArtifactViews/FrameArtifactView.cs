@@ -72,7 +72,7 @@ namespace ZalvaRa.UI.ArtifactViews
             Artifact concreteRef = (Artifact)artifact["issue"];
             Artifact concrete = (Artifact)concreteRef["edition"];
             // убрали выбор языка
-            mainWin.docLangGroup.Visible = concrete.ID != 11 && concrete.ID != 12;
+            mainWin.docLangGroup.Visible = concrete.ID != (int)BalanceEditions.Docs_for_Consult && concrete.ID != (int)BalanceEditions.Blanki;
             if (mainWin.GetCurrentEditionKeeper().EdName != BalanceEditions.Blanki && mainWin.GetCurrentEditionKeeper().EdName!= BalanceEditions.Docs_for_Consult)
             {
                 mainWin.MDISetImageByChild(mForm, mForm.GetOverriddenLanguage() == "en" ? 1 : 2);

@@ -1634,8 +1634,7 @@ namespace ZalvaRa.UI.Forms
             try 
             {
                 RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Mozilla\Mozilla Firefox\AuroraTimes", true);
-                object obj = (object)dir;
-                key.SetValue("TempPath", obj);
+                key.SetValue("TempPath", dir);
                 key.SetValue("content-files", string.Empty);
                 key.Close();
             }

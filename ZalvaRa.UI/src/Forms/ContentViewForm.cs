@@ -616,7 +616,7 @@ namespace ZalvaRa.UI.Forms {
 
 				contentTempDataSet ds = new contentTempDataSet();
 				contentTempDataSet.SearchIssueDataTable dt = ds.SearchIssue;
-				ViewContentForMonths((ArtifactCollection)manuscript_item, dt, dateTime);
+				ViewContentForMonths(manuscript_item, dt, dateTime);
 				this.contentGrid.DataSource = dt;
 				contentAView.Columns["ItemColumn"].UnGroup();
 				contentAView.Columns["ItemColumn"].Visible = false;
@@ -905,7 +905,7 @@ namespace ZalvaRa.UI.Forms {
 
 				contentTempDataSet ds = new contentTempDataSet();
 				contentTempDataSet.SearchIssueDataTable dt = ds.SearchIssue;
-				ViewContentForIssues((ArtifactCollection)manuscript_item, dt);
+				ViewContentForIssues(manuscript_item, dt);
 
 				this.contentGrid.DataSource = dt;
 				contentAView.Columns["ItemColumn"].UnGroup();

@@ -45,9 +45,8 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         private bool IsProperArtifactInEditionSwitcher(Artifact x)
         {
-            x = (EditionArtifact) x;
-            if ((((EditionArtifact)x).ID != 14 && ((EditionArtifact)x).ID != 13) 
-                && ((EditionArtifact)x).ID != 5 && ((EditionArtifact)x).ID!=6)
+            if ((x.ID != (int)BalanceEditions.Sluzhebnye && x.ID != (int)BalanceEditions.Normativnie_Dockumenty) 
+                && x.ID != (int)BalanceEditions.Metod_Posobia && x.ID != (int)BalanceEditions.Prakt_Rukovodstva)
             {
                 return true;
             }

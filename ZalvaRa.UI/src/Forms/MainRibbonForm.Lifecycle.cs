@@ -336,7 +336,7 @@ namespace ZalvaRa.UI.Forms
         /// </summary>
         void CompareWith(string x)
         {
-            this.dtaCompareTo.EditValue = (object)x;
+            this.dtaCompareTo.EditValue = x;
             Focus();
             ActivateSidePanels();
         }
@@ -353,7 +353,7 @@ namespace ZalvaRa.UI.Forms
         {
             // The selected artifact is passed through the data editor's EditValue, just as
             // CompareWith does.
-            this.dtaSelectedArtifact.EditValue = (object) x;
+            this.dtaSelectedArtifact.EditValue = x;
             Focus();
             ActivateSidePanels();
         }
@@ -538,8 +538,7 @@ namespace ZalvaRa.UI.Forms
         #endregion
 		#region Вспомогательные методы
         /// <summary>
-        /// Each language button switches to its own language when the other one is active
-        /// (they were swapped: "English" switched to Russian and the Balance button to English).
+        /// Each language button switches to its own language when the other one is active.
         /// </summary>
         private void btnBalance_ItemClick(object sender, ItemClickEventArgs e)
         {

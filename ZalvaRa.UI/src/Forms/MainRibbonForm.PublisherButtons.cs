@@ -8,6 +8,7 @@ using ZalvaRa.DomainLogic.History;
 using ZalvaRa.DomainLogic.Interfaces;
 using ZalvaRa.Options;
 using ZalvaRa.UI.Properties;
+using ZalvaRa.UI.Utils;
 
 namespace ZalvaRa.UI.Forms
 {
@@ -81,9 +82,9 @@ namespace ZalvaRa.UI.Forms
             bool visible = adminButton.Checked;
             gearsPageGroup.Visible = visible;
             filterPageGroup.Visible = visible;
-            // The splitter group needs both the checked admin button and an active edition equal
-            // to 11; otherwise it stays hidden.
-            splitterPageGroup.Visible = visible && CommonOptions.ActiveEdition==11;
+            // The splitter group needs both the checked admin button and the active edition
+            // Docs_for_Consult; otherwise it stays hidden.
+            splitterPageGroup.Visible = visible && CommonOptions.ActiveEdition == (int)BalanceEditions.Docs_for_Consult;
             // The glyph reads the same Checked state, so the icon and the group visibility always
             // switch together.
             adminButton.Glyph=adminButton.Checked ? Properties.Resources.FlagCross : Properties.Resources.Disc;

@@ -948,8 +948,7 @@ namespace ZalvaRa.UI.Forms
             {
                 Program.GetBalanceCore().MainWindow.SetStatusString(StringLocalizer.Instance.GetString("StatusCreatingDemoUpdate", Program.GetBalanceCore().ActiveLanguage));
                 ArtifactStub demo = new ArtifactStub();
-                // The stub takes the columns of the subscribers table (it was given "0" as the table,
-                // so it had no name property and the demo subscriber could not be added).
+                // The stub takes the columns of the subscribers table.
                 demo.GeneratePropertiesStub(SubscriberArtifact.SourceTable, SubscriberArtifact.PrimaryKey, typeof(SubscriberArtifact));
                 demo[Strings.Name] = "Демо";
                 // The demo subscriber is attached to the group with ID 1. If that group is
