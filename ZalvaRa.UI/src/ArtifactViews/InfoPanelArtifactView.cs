@@ -362,14 +362,22 @@ namespace ZalvaRa.UI.ArtifactViews
         private void bOpenAttachment_Click(object sender, EventArgs e)
         {
             Owner.popupContainer.ClosePopup();
+            StartSelectedAttachment(string.Empty);
+        }
+
+        /// <summary>
+        /// Saves the selected attachment to the temporary folder and hands it to the system with
+        /// the verb: "" opens it, "print" prints it.
+        /// </summary>
+        private void StartSelectedAttachment(string verb)
+        {
             Artifact a = ((ArtifactWrap)Owner.lbAttachments.SelectedItem).Artif;
             string attachPath = SaveAttachmentToFile(a, Path.Combine(ZalvaRa.DomainLogic.FileUtility.FileUtility.BalanceTemporaryFolder, a.GetName(Program.GetBalanceCore().ActiveLanguage)));
             if (attachPath != null)
             {
-                System.Diagnostics.Process proc = new System.Diagnostics.Process();
                 System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(attachPath);
-                proc.StartInfo = info;
-                proc.Start();
+                info.Verb = verb;
+                System.Diagnostics.Process.Start(info);
             }
         }
 
@@ -394,14 +402,7 @@ namespace ZalvaRa.UI.ArtifactViews
 
         private void bPrint_Click(object sender, EventArgs e)
         {
-            Artifact a = ((ArtifactWrap)Owner.lbAttachments.SelectedItem).Artif;
-            string attachPath = SaveAttachmentToFile(a, Path.Combine(ZalvaRa.DomainLogic.FileUtility.FileUtility.BalanceTemporaryFolder, a.GetName(Program.GetBalanceCore().ActiveLanguage)));
-            if (attachPath != null)
-            {
-                System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(attachPath);
-                info.Verb = "print";
-                System.Diagnostics.Process.Start(info);
-            }
+            StartSelectedAttachment("print");
         }
         #endregion
     }
