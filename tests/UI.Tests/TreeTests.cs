@@ -159,6 +159,20 @@ namespace UI.Tests
             h.Settle();
         }
 
+        /// <summary>Drags the node over the target, which selects it and loads its contents, and drops it there.</summary>
+        private void Drop(TreeView tree, TreeNode node, TreeNode target)
+        {
+            foreach (string handler in new[] { "OnDragOver", "OnDragDrop" })
+            {
+                h.Ui(() =>
+                {
+                    System.Drawing.Point at = tree.PointToScreen(new System.Drawing.Point(target.Bounds.X + 2, target.Bounds.Y + target.Bounds.Height / 2));
+                    typeof(Control).GetMethod(handler, MainWindowHost.All).Invoke(tree, new object[] { new DragEventArgs(new DataObject(node), 0, at.X, at.Y, DragDropEffects.Copy, DragDropEffects.Copy) });
+                });
+                h.Settle();
+            }
+        }
+
         private TreeNode Node<T>(TreeView tree, int id) where T : Artifact
         {
             h.Settle();
@@ -178,6 +192,13 @@ namespace UI.Tests
 
             Rename(tree, Node<FolderArtifact>(tree, id), "Отчёты");
             Assert.Equal("Отчёты", Row("SELECT Name FROM Folders WHERE FolderID = ?v", id));
+
+            // a second folder dragged into the first is stored under it
+            h.Ui(() => tree.SelectedNode = tree.Nodes[0]);
+            Press(favorites, "biAddFolder");
+            int inner = h.Ui(() => ((Artifact)tree.Nodes[0].Nodes.Cast<TreeNode>().Last(n => n.Tag is FolderArtifact).Tag).ID);
+            Drop(tree, Node<FolderArtifact>(tree, inner), Node<FolderArtifact>(tree, id));
+            Assert.Equal((long)id, Convert.ToInt64(Row("SELECT ChildToFolder FROM Folders WHERE FolderID = ?v", inner)));
 
             h.Ui(() => tree.SelectedNode = Node<FolderArtifact>(tree, id));
             Press(favorites, "biDelete");
@@ -207,10 +228,18 @@ namespace UI.Tests
             Rename(tree, Node<BookmarkArtifact>(tree, id), "Ставки");
             Assert.Equal("Ставки", Row("SELECT Name FROM Bookmarks WHERE BookmarkID = ?v", id));
 
+            // dragged into a new folder, the bookmark is stored in it
+            h.Ui(() => tree.SelectedNode = tree.Nodes[0]);
+            Press(favorites, "biAddFolder");
+            int folder = h.Ui(() => ((Artifact)tree.Nodes[0].Nodes.Cast<TreeNode>().Last(n => n.Tag is FolderArtifact).Tag).ID);
+            Drop(tree, Node<BookmarkArtifact>(tree, id), Node<FolderArtifact>(tree, folder));
+            Assert.Equal(folder, Convert.ToInt32(Row("SELECT FolderID FROM Bookmarks WHERE BookmarkID = ?v", id)));
+
             h.Ui(() => tree.SelectedNode = Node<BookmarkArtifact>(tree, id));
             Press(favorites, "biDelete");
             Assert.Equal(0L, Row("SELECT COUNT(*) FROM Bookmarks WHERE BookmarkID = ?v", id));
-            Assert.True(h.Ui(() => tree.SelectedNode == tree.Nodes[0]));
+            TreeNode folderNode = Node<FolderArtifact>(tree, folder);
+            Assert.True(h.Ui(() => tree.SelectedNode == folderNode));
         }
 
         private object Row(string sql, object id) { h.Settle(); return TreeTestsHost.Scalar(sql, id); }

@@ -141,7 +141,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
             TreeNode node = RecursiveSearch(Tree.Nodes, artifact);
             if (node != null)
             {
-                if (bookmarks.IsLoaded)
+                if (bookmarks.IsLoaded && folders.IsLoaded)
                 {
                     // Fill the node only when it is empty or holds just the placeholder, so a
                     // repeated Loaded event does not add the same children twice.
@@ -390,7 +390,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                 // the new one, so it belongs to only one collection.
                 oldCollection.DisconnectChild(child);
 
-                child["sortIndex"] = Convert.ToInt32(actualFolder["sortIndex"]);
+                child["FolderID"] = actualFolder.ID;
                 child.SaveSync();
                 child.ReloadConnections();
                 oldCollection = (BookmarkCollection)actualFolder["bookmarks"];
@@ -441,7 +441,7 @@ namespace ZalvaRa.UI.ArtifactViews.TreeViews
                 FolderCollection oldCollection = (FolderCollection)parentFolder["childfolders"];
                 oldCollection.DisconnectChild(child);
                 
-                child["parent"] = Convert.ToInt32(actualFolder["sortIndex"]);
+                child["ChildToFolder"] = actualFolder.ID;
                 child.SaveSync();
                 child.ReloadConnections();
 
