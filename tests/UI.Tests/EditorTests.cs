@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Xunit;
 using DevExpress.XtraEditors;
 using ZalvaRa.DomainLogic.DomainModel;
+using ZalvaRa.DomainLogic.DomainModel.Artifacts;
 using ZalvaRa.UI.Controls;
 using ZalvaRa.UI.Forms;
 
@@ -18,7 +19,9 @@ namespace UI.Tests
     /// </summary>
     public class EditorHost : MainWindowHost
     {
-        public readonly int Edition, Other, A, B;
+        public readonly int Edition, Other, A, B, Shared;
+        /// <summary>A manual edition: its issue has no date, its document stands under two topics.</summary>
+        public const int Manual = 13;
         public readonly List<KeyValuePair<string, object>> Cleanup = new List<KeyValuePair<string, object>>();
 
         public EditorHost()
@@ -38,6 +41,11 @@ namespace UI.Tests
             }
             A = Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, 9, Insert("Files", "TextRus", ""), "Документ А", "Документ А");
             B = Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", issue, 9, Insert("Files", "TextRus", ""), "Документ Б", "Документ Б");
+            Scalar("REPLACE INTO Editions (EditionID, NameRus, NameUkr) VALUES (?v, 'Сборник', 'Збірник')", Manual);
+            Shared = Insert("Documents", "IssueID,TypeID,FileID,TitleRus,TitleUkr", Insert("Issues", "EditionID,NameRus,NameUkr", Manual, "Сборник", "Збірник"), 9, Insert("Files", "TextRus", ""), "Документ В", "Документ В");
+            int section = Insert("SuperTopics", "EditionID,NameRus,NameUkr", Manual, "Раздел", "Розділ");
+            foreach (string topic in new[] { "Тема 1", "Тема 2" })
+                Insert("DocumentsTopics", "DocumentID,TopicID", Shared, Insert("Topics", "SuperTopicID,NameRus,NameUkr", section, topic, topic));
             Start("ru");
             Ui(() => Window.setActiveEdition(Window.GetEditionKeepers().FindIndex(k => k.Edition.ID == Edition)));
         }
@@ -50,6 +58,7 @@ namespace UI.Tests
                 Ui(() => { foreach (var sql in Cleanup) Scalar(sql.Key, sql.Value); });
             }
             base.Dispose();
+            Scalar("DELETE FROM Editions WHERE EditionID = ?v", Manual);
         }
     }
 
@@ -258,6 +267,36 @@ namespace UI.Tests
             Press(selector, "simpleButton1");
             ClosePopup(selector);
             Assert.Contains("Заголовок=" + picked.GetName("ru"), h.Ui(() => Fields(editor)));
+            Close(editor);
+        }
+
+        /// <summary>
+        /// A document of a manual edition (its issue has no date) is picked from its section and
+        /// stands under each of its topics; sending one back takes all of them.
+        /// </summary>
+        [Fact]
+        public void ManualEditionsDocumentStandsUnderEachTopicAndGoesBackFromAll()
+        {
+            DocumentEditor editor = OpenEditor();
+            var selector = (DocumentSelectorControl)Field(editor, "displayerDepDocs");
+            var left = (TreeView)selector.Controls.Find("treeView1", true).Single();
+            var right = (TreeView)selector.Controls.Find("treeView2", true).Single();
+            Popup(editor, 11);
+            h.Ui(() =>
+            {
+                TreeNode edition = left.Nodes.Cast<TreeNode>().Single(n => ((Artifact)n.Tag).ID == EditorHost.Manual);
+                edition.Expand();
+                left.SelectedNode = edition.Nodes[0];
+            });
+            Press(selector, "simpleButton1");
+            Func<int> copies = () => h.Ui(() => MainWindowHost.Descendants(right.Nodes).Count(n => n.Tag is DocumentArtifact && ((Artifact)n.Tag).ID == h.Shared));
+            Assert.Equal(2, copies());
+
+            h.Ui(() => right.SelectedNode = MainWindowHost.Descendants(right.Nodes).First(n => n.Tag is DocumentArtifact && ((Artifact)n.Tag).ID == h.Shared));
+            Press(selector, "simpleButton2");
+            Assert.Empty(h.Ui(() => selector.SelectedDocuments));
+            Assert.Equal(0, copies());
+            ClosePopup(selector);
             Close(editor);
         }
 

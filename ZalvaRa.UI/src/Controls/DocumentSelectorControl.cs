@@ -123,9 +123,10 @@ namespace ZalvaRa.UI.Controls
                 return result;
             }
 
-            // Loads children on demand, the same way BeforeExpand does. This lets a whole edition,
-            // year or month be collected without the user expanding it first.
-            if (!NodeIsExpanded(node))
+            // Loads children on demand in the left tree, the same way BeforeExpand does. This lets a
+            // whole edition, year or month be collected without the user expanding it first. The
+            // right tree holds only what was picked, so a node emptied there stays empty.
+            if (node.TreeView == treeView1 && !NodeIsExpanded(node))
             {
                 node.Nodes.Clear();
                 var gc = GetNodeCildrens(node);
@@ -376,7 +377,7 @@ namespace ZalvaRa.UI.Controls
             if (!SelectedDocuments.Contains(x))
                 SelectedDocuments.Add(x);
             var parent = (Artifact)x["issue"];
-            var date = (DateTime)parent["dDate"];
+            var date = Convert.ToDateTime(parent["dDate"]);
             var rootEdition = (Artifact)parent["edition"];
 
             if (!EditionKeeper.IsManual((BalanceEditions)rootEdition.ID))
@@ -435,7 +436,7 @@ namespace ZalvaRa.UI.Controls
                 return;
 
             // Collects every document under the chosen node, removes them from the selection, and
-            // then removes the whole node.
+            // then removes the whole node and the documents' copies under other parents.
             List<Artifact> art = FillView(treeView2.SelectedNode);
             foreach (Artifact artifact in art)
             {
@@ -446,6 +447,9 @@ namespace ZalvaRa.UI.Controls
                 treeView2.Nodes.Remove(treeView2.SelectedNode);
             else
                 treeView2.SelectedNode.Parent.Nodes.Remove(treeView2.SelectedNode);
+            foreach (Artifact artifact in art)
+                for (var copy = FindNode(treeView2, artifact); copy != null; copy = FindNode(treeView2, artifact))
+                    copy.Remove();
 
             ShowHideButtons();
         }

@@ -148,14 +148,14 @@ namespace ZalvaRa.UI.Forms
             {
                 if (!SearchArtifact.GetAllIssues.Result.IsLoaded) SearchArtifact.GetAllIssues.Result.StartLoadingSync();
                 DateTime dtdefault = DateTime.MinValue;
-                SearchArtifact.GetAllIssues.Result.Artifacts.ForEach(delegate(Artifact x) { if (((DateTime)x["dDate"]) > dtdefault) { dtdefault = (DateTime)x["dDate"]; } });
-                issue = SearchArtifact.GetAllIssues.Result.Artifacts.Find(delegate(Artifact x) { return ((DateTime)x["dDate"]) == dtdefault; });
+                SearchArtifact.GetAllIssues.Result.Artifacts.ForEach(delegate(Artifact x) { if (Convert.ToDateTime(x["dDate"]) > dtdefault) { dtdefault = Convert.ToDateTime(x["dDate"]); } });
+                issue = SearchArtifact.GetAllIssues.Result.Artifacts.Find(delegate(Artifact x) { return Convert.ToDateTime(x["dDate"]) == dtdefault; });
             }
             else
             {
                 DateTime dtdefault = DateTime.MinValue;
-                issues.Artifacts.ForEach(delegate(Artifact x) { if (((DateTime)x["dDate"]) > dtdefault) { dtdefault = (DateTime)x["dDate"]; } });
-                issue = issues.Artifacts.Find(delegate(Artifact x) { return ((DateTime)x["dDate"]) == dtdefault; });
+                issues.Artifacts.ForEach(delegate(Artifact x) { if (Convert.ToDateTime(x["dDate"]) > dtdefault) { dtdefault = Convert.ToDateTime(x["dDate"]); } });
+                issue = issues.Artifacts.Find(delegate(Artifact x) { return Convert.ToDateTime(x["dDate"]) == dtdefault; });
             }
 
             Artifact classification;
