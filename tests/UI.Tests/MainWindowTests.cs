@@ -142,6 +142,34 @@ namespace UI.Tests
             }
         }
 
+        /// <summary>The proxy settings are applied with a port number only; without one none is saved.</summary>
+        [Fact]
+        public void ProxySettingsAreAppliedOnlyWithAPortNumber()
+        {
+            string before = ZalvaRa.Options.CommonOptions.ProxyServer;
+            Click("settingsEnabledCheckBoxEdit");
+            try
+            {
+                foreach (string port in new[] { "", "3128" })
+                {
+                    Ui(() =>
+                    {
+                        ((BarEditItem)window.mainRibbon.Items["settingsServerEdit"]).EditValue = "proxy" + port + ".local";
+                        ((BarEditItem)window.mainRibbon.Items["settingsPortEdit"]).EditValue = port;
+                    });
+                    Click("submitButton");
+                    Assert.Equal(port == "" ? before : "proxy3128.local", ZalvaRa.Options.CommonOptions.ProxyServer);
+                }
+                Assert.Equal(3128, ZalvaRa.Options.CommonOptions.ProxyPort);
+                Assert.Empty(h.Thrown);
+            }
+            finally
+            {
+                Click("cancelButton");
+                Click("settingsEnabledCheckBoxEdit");
+            }
+        }
+
         /// <summary>"Текст письма" takes typed lines, and typing over the whole text after Enter.</summary>
         [Fact]
         public void LetterTextTakesTypedLines()

@@ -751,12 +751,13 @@ namespace ZalvaRa.UI.Forms
 		//
 		private void ProxySubmitButtonPress(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
 		{
+			// An empty or non-numeric port saves none of the settings.
+			int port;
+			if (!int.TryParse(Convert.ToString(settingsPortEdit.EditValue), out port)) return;
 			CommonOptions.ProxyUser = (string)settingsUserEdit.EditValue;
 			CommonOptions.ProxyPassword = (string)settingsPasswordEdit.EditValue;
 			CommonOptions.ProxyServer = (string)settingsServerEdit.EditValue;
-			// int.Parse throws on an empty or non-numeric port, and the three fields above are
-			// already saved by then.
-			CommonOptions.ProxyPort = int.Parse((string)settingsPortEdit.EditValue);
+			CommonOptions.ProxyPort = port;
 			CommonOptions.IsProxyUsed = settingsEnabledCheckBoxEdit.Checked;
 		}//ProxySubmitButtonPress
 
