@@ -818,9 +818,9 @@ namespace ZalvaRa.UI.Forms
         }
 
         /// <summary>
-        /// Each term that has at least one hit takes the next style in order, so at most five terms
-        /// may produce hits. Empty terms are skipped. After each term with hits the range goes back
-        /// to the document start, so the next term searches the whole text.
+        /// Each term that has at least one hit takes the next style in order, so terms after the
+        /// fifth with hits are not marked. Empty terms are skipped. After each term with hits the
+        /// range goes back to the document start, so the next term searches the whole text.
         /// </summary>
         public void MarkSearchResults()
         {
@@ -833,7 +833,7 @@ namespace ZalvaRa.UI.Forms
             int ci = 0;
 
             // общий цикл
-            for (int i = 0; i < _searchStrings.Length; i++ )
+            for (int i = 0; i < _searchStrings.Length && ci < stylebyte.Length; i++ )
             {
                 // присутствие в общем цикле слова, длина которого не равна 0.
                 if (_searchStrings[i].Length != 0)
