@@ -241,6 +241,16 @@ namespace UI.Tests
             foreach (string f in files) File.Delete(f);
         }
 
+        /// <summary>Opens the editor's "Объекты документа" (its field row 11) and gives the selector and its two trees.</summary>
+        private DocumentSelectorControl OpenSelector(DocumentEditor editor, out TreeView left, out TreeView right)
+        {
+            var selector = (DocumentSelectorControl)Field(editor, "displayerDepDocs");
+            left = (TreeView)selector.Controls.Find("treeView1", true).Single();
+            right = (TreeView)selector.Controls.Find("treeView2", true).Single();
+            Popup(editor, 11);
+            return selector;
+        }
+
         /// <summary>
         /// The editor's "Объекты документа" take one document: a whole edition gives its first, which
         /// goes back with «, and the chosen one's titles fill the editor's.
@@ -249,10 +259,8 @@ namespace UI.Tests
         public void DocumentObjectIsPickedOneAtATimeAndGivesItsTitles()
         {
             DocumentEditor editor = OpenEditor();
-            var selector = (DocumentSelectorControl)Field(editor, "displayerDepDocs");
-            var left = (TreeView)selector.Controls.Find("treeView1", true).Single();
-            var right = (TreeView)selector.Controls.Find("treeView2", true).Single();
-            Popup(editor, 11);
+            TreeView left, right;
+            DocumentSelectorControl selector = OpenSelector(editor, out left, out right);
             h.Ui(() => left.SelectedNode = left.Nodes.Cast<TreeNode>().Single(n => ((Artifact)n.Tag).ID == h.Other));
             Press(selector, "simpleButton1");
             Artifact picked = h.Ui(() => selector.SelectedDocuments.Single());
@@ -278,10 +286,8 @@ namespace UI.Tests
         public void ManualEditionsDocumentStandsUnderEachTopicAndGoesBackFromAll()
         {
             DocumentEditor editor = OpenEditor();
-            var selector = (DocumentSelectorControl)Field(editor, "displayerDepDocs");
-            var left = (TreeView)selector.Controls.Find("treeView1", true).Single();
-            var right = (TreeView)selector.Controls.Find("treeView2", true).Single();
-            Popup(editor, 11);
+            TreeView left, right;
+            DocumentSelectorControl selector = OpenSelector(editor, out left, out right);
             h.Ui(() =>
             {
                 TreeNode edition = left.Nodes.Cast<TreeNode>().Single(n => ((Artifact)n.Tag).ID == EditorHost.Manual);
@@ -289,10 +295,11 @@ namespace UI.Tests
                 left.SelectedNode = edition.Nodes[0];
             });
             Press(selector, "simpleButton1");
-            Func<int> copies = () => h.Ui(() => MainWindowHost.Descendants(right.Nodes).Count(n => n.Tag is DocumentArtifact && ((Artifact)n.Tag).ID == h.Shared));
+            Func<TreeNode, bool> shared = n => n.Tag is DocumentArtifact && ((Artifact)n.Tag).ID == h.Shared;
+            Func<int> copies = () => h.Ui(() => MainWindowHost.Descendants(right.Nodes).Count(shared));
             Assert.Equal(2, copies());
 
-            h.Ui(() => right.SelectedNode = MainWindowHost.Descendants(right.Nodes).First(n => n.Tag is DocumentArtifact && ((Artifact)n.Tag).ID == h.Shared));
+            h.Ui(() => right.SelectedNode = MainWindowHost.Descendants(right.Nodes).First(shared));
             Press(selector, "simpleButton2");
             Assert.Empty(h.Ui(() => selector.SelectedDocuments));
             Assert.Equal(0, copies());
